@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+using SimpleJSON;
+namespace Common.Data.Client
+{
+	/// <summary>
+	/// A list of serial strings.
+	/// </summary>
+	public class SerialInfoData
+	{
+		public List<string> serialInfo;
+
+	}
+}

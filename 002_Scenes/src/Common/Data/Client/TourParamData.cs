@@ -1,0 +1,12 @@
+using SimpleJSON;
+
+namespace Common.Data.Client
+{
+	/// <summary>
+	/// Holds a single type string.
+	/// </summary>
+	public class TourParamData
+	{
+		public string typeString;
+	}
+}

@@ -1,0 +1,22 @@
+using System.Xml.Serialization;
+
+using UnityEngine;
+using Ionic.Zlib;
+using iChuCryptogram;
+
+namespace Common.Data.Server.Common
+{
+    /// <summary>
+    /// An owned character ID.
+    /// </summary>
+    public class CharaListData
+    {
+
+        /// <summary>
+        /// キャラ
+        /// </summary>
+        public ushort chara_id;
+
+    }
+
+}

@@ -1,0 +1,23 @@
+using System.Collections.Generic;
+using System.Xml.Serialization;
+
+using UnityEngine;
+using Ionic.Zlib;
+using iChuCryptogram;
+
+namespace Common.Data.Server.Common
+{
+    /// <summary>
+    /// Gained items keyed by string.
+    /// </summary>
+    public class GetItemInfoListData
+    {
+
+        /// <summary>
+        /// リスト
+        /// </summary>
+        public  Dictionary<string, ItemList >  get_item_list;
+
+    }
+
+}

@@ -1,0 +1,23 @@
+using System.Collections.Generic;
+using System.Xml.Serialization;
+
+using UnityEngine;
+using Ionic.Zlib;
+using iChuCryptogram;
+
+namespace Common.Data.Server.Common
+{
+    /// <summary>
+    /// Opened entries as strings.
+    /// </summary>
+    public class IntimacySaveListData
+    {
+
+        /// <summary>
+        /// 開放リスト
+        /// </summary>
+        public List<string>  open_list;
+
+    }
+
+}

@@ -1,0 +1,22 @@
+using System.Xml.Serialization;
+
+using UnityEngine;
+using Ionic.Zlib;
+using iChuCryptogram;
+
+namespace Common.Data.Server.Common
+{
+    /// <summary>
+    /// Wraps the present box in a response.
+    /// </summary>
+    public class PresentBoxInfoResponseData
+    {
+
+        /// <summary>
+        /// プレゼント
+        /// </summary>
+        public Common.PresentBoxInfoData u_box;
+
+    }
+
+}

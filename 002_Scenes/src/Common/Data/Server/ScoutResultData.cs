@@ -1,0 +1,11 @@
+using Common.Data.Server.Common;
+
+namespace Common.Data.Server
+{
+    public class ScoutResultData
+    {
+        public GetItemInfoListData item_event_info;
+        public GetItemInfoListData reward_item_event_info;
+        public ItemSaveInfoData item_save_info;
+	}
+}

@@ -1,0 +1,15 @@
+using Common.Data.Server.Common;
+using System.Collections.Generic;
+
+namespace Common.Data.Server
+{
+    public class ShopInfoData
+	{
+		public ShopInfoMasterData master;
+	}
+
+    public class ShopInfoMasterData
+    {
+        public Dictionary<string, ProductListData> m_product;
+    }
+}

@@ -1,0 +1,10 @@
+using Common.Data.Server.Common;
+
+namespace Common.Data.Server
+{
+    public class ShopSelectiveGiftExchange
+    {
+        public GetItemInfoListData item_event_info;
+        public ItemSaveInfoData item_save_info;
+    }
+}
