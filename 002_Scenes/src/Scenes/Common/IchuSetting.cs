@@ -408,7 +408,7 @@ namespace Scenes.Common
 					NetworkManager.resourceDownLoad(ConstManager.kRequiredList, (byte[] bin_) =>
 						{
 							PrideRia.Sys.Log("必須リソース(フォント等)ダウンロード完了");
-							Zalraria.ichu.iChuCryptogram _crypt = new Zalraria.ichu.iChuCryptogram();
+							Zalraria.lormedex.iChuCryptogram _crypt = new Zalraria.lormedex.iChuCryptogram();
 							string _json = _crypt.decryptStr(bin_);
 							ResourceManager.requiredListJsonData = LitJson.JsonMapper.ToObject<global::Common.Data.Client.ResourceListJsonData>(_json);
 							DataManager.requiredListJsonDataUpdate();

@@ -11,7 +11,7 @@ namespace Zalraria.lormedex {
     /// <br/>
     /// Cryptogram modle, Zlib compress and decompress, crypt and decrypt equipment.
     /// </summary>
-    public sealed class brireLia {
+    public sealed class iChuCryptogram {
         #region: const field :
         /// <summary>
         /// Encode key(sealed constant)
@@ -51,7 +51,7 @@ namespace Zalraria.lormedex {
         /// Cryptogram constructor.
         /// 암호화 생성자.
         /// </summary>
-        public brireLia() {
+        public iChuCryptogram() {
             _rdm = new Random(DateTime.Now.Millisecond);
             _key = Encoding.UTF8.GetBytes(ENCODE_KEY);
             _limit = ENCODE_KEY.Length;

@@ -1,0 +1,36 @@
+// Stand-in for UnityEngine.AndroidJavaClass: the Android device's Java plug-in classes, which are not here. It keeps every call and answers as a device where nothing is paid.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class AndroidJavaClass : IDisposable
+	{
+		/// <summary>One CallStatic call: the Java class, its method and the arguments handed on.</summary>
+		public sealed class Call
+		{
+			public string className;
+			public string methodName;
+			public object[] args;
+		}
+
+		/// <summary>Every CallStatic call made so far, oldest first.</summary>
+		public static readonly List<Call> calls = new List<Call>();
+
+		public readonly string className;
+
+		public AndroidJavaClass(string className)
+		{
+			this.className = className;
+		}
+
+		public void CallStatic(string methodName, params object[] args)
+		{
+			calls.Add(new Call { className = className, methodName = methodName, args = args });
+		}
+
+		public void Dispose()
+		{
+		}
+	}
+}
