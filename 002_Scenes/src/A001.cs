@@ -1,4 +1,3 @@
-using Common.Enum.Product;
 using UnityEngine;
 
 /// <summary>

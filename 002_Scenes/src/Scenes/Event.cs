@@ -6,7 +6,6 @@ using Common.Scroll;
 using Common.Data.Server;
 using Common.Data.Server.Common;
 using Scenes.Menu;
-using Scenes.Menu.Announce;
 using Scenes.Menu.SubMenu;
 using System.Collections;
 using Random = UnityEngine.Random;

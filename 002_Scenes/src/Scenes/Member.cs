@@ -2,11 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Scenes.Common;
-using UI.Photo;
-using UI.Recollection;
-using UI.Recollection.Main;
-using UI.PartsStamp;
-using LSE = LoveliveSchoolEnum;
 
 namespace Scenes
 {

@@ -10,14 +10,11 @@ namespace Scenes
                 using UnityEngine;
                 using System.Collections;
                 using System.Collections.Generic;
-                using ServerDataDefine;
-                using Actions;
                 using Common;
                 using CommonMenu;
                 using global::Common.Scroll;
                 using PrideRia;
                 using global::Common.Network;
-                using global::Common.Data.Local;
                 using global::Common.Data.Server;
 
                 public partial class Scout : SubMenuCommon 

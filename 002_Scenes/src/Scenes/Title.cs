@@ -8,8 +8,6 @@ namespace Scenes
 		using System.Collections;
 		using System.Collections.Generic;
 		using Common;
-		using Judgement;
-		using Judgement.SkillRand;
 
 		public partial class Title : Common.IchuFramework
 		{

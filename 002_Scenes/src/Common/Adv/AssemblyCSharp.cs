@@ -1,6 +1,6 @@
 namespace Common.Adv
 {
-    using LSE;
+    using static LSE;
     using Scenes.Common;
     using Scenes.Menu;
     using System;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using Scenes.Common;
 using Scenes.Menu;
-using Scenes.Scenario;
 
 namespace Common.Adv
 {

@@ -3,10 +3,10 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using PrideRia;
-using LSE;
 using Scenes.Common;
 using Common.RapData;
 using Common.Data.Server.Common;
+using FadeManager = Scenes.Common.FadeManager;
 
 namespace Common.Adv
 {

@@ -4,9 +4,7 @@ using System;
 using System.Collections.Generic;
 using PrideRia;
 using Scenes.Common;
-using iChuCryptogram;
 using Ionic.Zlib;
-using MaskTransitionSample;
 
 namespace Common.Adv
 {

@@ -1,10 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using iChuCryptogram;
 using Ionic.Zlib;
 using PrideRia;
-using MaskTransitionSample;
 using Scenes.Common;
 
 namespace Common.Adv

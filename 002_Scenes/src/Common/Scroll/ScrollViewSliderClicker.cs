@@ -176,7 +176,7 @@ public class ScrollViewSliderClicker : UnityEngine.MonoBehaviour {
       if ( obj.Value.end.y > world_point.y ) { continue; }
       
       
-       var obj2 = Common.Scenes.Common.Util.getChild( this.gameObject , obj.Key) ;
+       var obj2 = Scenes.Common.Util.getChild( this.gameObject , obj.Key) ;
       // Inactive items are skipped so a hidden button under the same point cannot take the tap.
       if (!obj2.activeInHierarchy) {
       continue;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-using Common.Scenes.Common;
+using Scenes.Common;
 
 namespace Common.Scroll {
 

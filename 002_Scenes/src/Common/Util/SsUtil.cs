@@ -1,6 +1,5 @@
 using PrideRia;
 
-using Library_SpriteStudio;
 
 namespace Common.Util {
   /// <summary>

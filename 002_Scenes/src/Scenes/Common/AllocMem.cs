@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using ConstLSE = LSE.enStr;
 
 namespace Scenes.Common
 {

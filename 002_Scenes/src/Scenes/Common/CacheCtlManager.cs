@@ -3,7 +3,7 @@ using System;
 using System.IO;
 using System.Collections;
 using System.Collections.Generic;
-using LSE;
+using static LSE;
 
 namespace Scenes.Common
 {

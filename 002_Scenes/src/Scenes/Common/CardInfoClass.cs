@@ -1,5 +1,5 @@
 using System;
-using LSE;
+using static LSE;
 using Scenes.Menu;
 using UnityEngine;
 

@@ -5,11 +5,10 @@ using System.Text;
 using Common.Data.Client;
 using Common.Data.Server;
 using Common.Data.Server.Common;
-using LibTypes;
 using PrideRia;
 using UnityEngine;
 using Type = System.Type;
-using Util = PrideRia.Util;
+using ProductListData = Common.Data.Server.Common.ProductListData;
 
 namespace Scenes.Common
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Text;
 using System.Collections.Generic;
-using ZalrariaDebugLib;
 using PrideRia;
 using Common.Data.Server;
 using Common.Data.Server.Common;

@@ -7,12 +7,10 @@ using UnityEngine;
 using Common.Data.Server;
 using Common.Data.Server.Common;
 using Common.Data.Client;
-using Common.Master;
 using LitJson;
 using PrideRia;
 using System.Security.Cryptography;
-using LSE;
-using iChuCryptogram;
+using static LSE;
 
 
 namespace Scenes.Common

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using Common.Data.Server;
 using Common.Data.Client;
 using Common.Data.Server.Common;
-using Common.Data.Client.Common;
 using LitJson;
 using PrideRia;
 

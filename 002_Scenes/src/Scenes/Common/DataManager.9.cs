@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
-using LSE = ZalrariaSys.ZalrariaStaticEnum;
 using Common.Data.Server;
 using Common.Data.Server.Common;
-using Common.Structure;
 
 namespace Scenes.Common
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Common.Const;
 using System;
 using Common;
 using Common.Data;
@@ -10,13 +9,9 @@ using Common.Data.Server.Common;
 using System.IO;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
-using Common.Macros;
 
 using Scenes.Common;
-using ProducerDataSource;
 using System.Linq;
-using Environment;
-using iChuCryptogram.API;
 
 namespace Scenes.Common
 {

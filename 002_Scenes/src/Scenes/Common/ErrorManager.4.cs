@@ -3,7 +3,7 @@ using PrideRia;
 
 namespace Scenes.Common
 {
-    public class ErrorManager : MonoBehaviour
+    public partial class ErrorManager : MonoBehaviour
     {
         /// <summary>
         /// Maps a failed request to an action number from its apiType (which request) and errorType

@@ -5,7 +5,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
-using U = Util;
+using U = Scenes.Common.Util;
 
 namespace Scenes.Common
 {

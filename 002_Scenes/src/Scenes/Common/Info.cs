@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using Clock = TimeManager;
-using Zalraria = PrideRia;
 
 namespace Scenes.Common
 {
@@ -31,8 +29,8 @@ namespace Scenes.Common
 
 		void Awake()
 		{
-			Zalraria.Sys.Log("Awake : Info");
-			Zalraria.Sys.Assert(_instance == null, "Info.Awake(), _instance != null");			
+			PrideRia.Sys.Log("Awake : Info");
+			PrideRia.Sys.Assert(_instance == null, "Info.Awake(), _instance != null");			
 
 			if (_instance == null)
 			{
@@ -41,7 +39,7 @@ namespace Scenes.Common
 				_instance._osVersion = SystemInfo.operatingSystem;
 				//OSのバージョン16桁が引かれてくるので数値だけに
 				_instance._osVersionOnlyNumbers = _instance._osVersion.Split('/')[0].Split(' ')[2];
-				Zalraria.Sys.Log("os:" + _instance._osVersion);
+				PrideRia.Sys.Log("os:" + _instance._osVersion);
 
 				_instance._deviceModel = SystemInfo.deviceModel;
 

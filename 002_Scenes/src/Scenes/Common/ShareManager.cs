@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Scenes.Mypage.Scripts;
-using Scenes.Home.Scripts;
 
 namespace Scenes.Common
 {

@@ -2,15 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
-using CodeStage.AntiCheat.ObscuredTypes;
 
-using Common.Defaine;
-using Common.Basic;
-using Common.Struct;
-using Common.Define;
-using Live.Defines;
 
-using Noah;
 using Common.Data.Client;
 
 namespace Scenes.Common

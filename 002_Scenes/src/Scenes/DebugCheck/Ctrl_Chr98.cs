@@ -1,5 +1,4 @@
 using UnityEngine;
-using LSE;
 using Scenes.Common;
 using Scenes.Menu;
 

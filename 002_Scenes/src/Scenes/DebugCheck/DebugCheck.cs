@@ -1,9 +1,7 @@
 using Scenes.Common;
-using Scenes.Game;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using LSE;
 using System.Security.Cryptography;
 
 

@@ -4,14 +4,12 @@ using System.Collections.Generic;
 using System.Collections;
 using System.Diagnostics;
 using Common.Data.Server;
-using Common.Struct;
 using Common.Scroll;
 using Scenes.Common;
 using Scenes.Menu;
 using Scenes.Menu.SubMenu;
 using Scenes.Menu.CommonMenu;
 
-using LSE = LSEnumDefine;
 using Util = Scenes.Common.Util;
 using DM = Scenes.Common.DataManager;
 using CE = Common.Data.Server.Common;

@@ -1,35 +1,13 @@
-using Common.ChartBoost;
 using Common.Data.Server;
-using common.File.Save;
-using Common.LocalNotification;
-using Common.LocalNotification.Data;
 using Common.RapData;
-using Common.Scroll.Data;
 using Scenes.Common;
-using Scenes.Common.Random;
-using Scenes.Common.Scroll.Effect;
-using Scenes.Common.Story;
-using Scenes.Common.Ticker;
-using Scenes.Event.Common;
-using Scenes.Event.GroupFestival;
-using Scenes.Event.InfoLink;
-using Scenes.Event.Jack;
-using Scenes.Event.Tour;
 using Scenes.Menu;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using iChuCryptogram;
 using Common.Scroll;
-using Common.File.Version;
-using Common.Billing;
-using Common.GooglePlay;
-using Common.Scroll.Page;
-using Scenes.Common.Bg;
-using FullSerializer;
-using Scenes.Event.Bingo;
 
 namespace Scenes.Event
 {

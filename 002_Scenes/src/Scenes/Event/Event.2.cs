@@ -11,6 +11,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using FadeManager = Scenes.Common.FadeManager;
 
 namespace Scenes.Event
 {

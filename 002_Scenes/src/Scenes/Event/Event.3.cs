@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using LSE = LocalizationSystem.Enum;
 
 using Scenes.Common;
 using Action = System.Action;

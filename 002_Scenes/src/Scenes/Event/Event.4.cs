@@ -5,6 +5,7 @@ using Common.Scroll;
 using Common.RapData;
 using Scenes.Common;
 using PrideRia;
+using FadeManager = Scenes.Common.FadeManager;
 
 /// <summary>
 /// イベントトップ画面

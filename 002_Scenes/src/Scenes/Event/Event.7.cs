@@ -5,7 +5,6 @@ using System.Linq;
 using Scenes.Event;
 using Common.Scroll;
 using Scenes.Common;
-using LSE = LibScenarioUiText.LibScenarioUiTextEnum;
 using Scenes.Menu;
 using PrideRia;
 using Common.Data.Server;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 
-using LSE = LocalSE;
 using PrideRia;
 
 using Common.Data;
@@ -14,7 +13,6 @@ using Common.Network.Request;
 using Common.Data.Server;
 
 using Scenes.Common;
-using Scenes.Advertise;
 
 namespace Scenes.Event
 {

@@ -6,6 +6,7 @@ using PrideRia;
 using Scenes.Common;
 using Scenes.Menu.CommonMenu;
 using Common.Data.Server;
+using FadeManager = Scenes.Common.FadeManager;
 namespace Scenes.Event
 {
     public partial class Event : Scenes.Menu.SubMenuCommon

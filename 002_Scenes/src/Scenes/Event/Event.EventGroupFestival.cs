@@ -6,9 +6,8 @@ using System.Collections.Generic;
 using Common.Scroll;
 using Common.RapData;
 using Common.Data.Server;
-using Scenes.Gacha;
 using Scenes.Common;
-using LSE;
+using static LSE;
 
 namespace Scenes.Event
 {

@@ -7,7 +7,7 @@ using Common.Data.Server;
 using Common.RapData;
 using Scenes.Common;
 using Scenes.Menu;
-using LSE;
+using static LSE;
 namespace Scenes.Event
 {
 	public partial class Event

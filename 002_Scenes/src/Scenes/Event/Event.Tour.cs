@@ -2,13 +2,9 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Common.Scroll;
-using Common.Rap;
-using Common.Mission;
 using Common.Data.Server;
-using Common.Effect;
 using Scenes.Common;
 using Scenes.Menu;
-using LSE = LocalizeSheetEnum;
 
 namespace Scenes.Event
 {

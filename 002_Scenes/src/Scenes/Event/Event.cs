@@ -1,5 +1,5 @@
 using PrideRia;
-using LSE;
+using static LSE;
 using System;
 using System.Linq;
 using System.Collections;
@@ -9,10 +9,8 @@ using Common.Data.Server;
 using Common.Data.Server.Common;
 using Common.RapData;
 using Scenes.Common;
-using Scenes.Common.Util;
 using Scenes.Menu;
 using Scenes.Menu.CommonMenu;
-using Scenes.Menu.Player;
 using Scenes.Menu.SubMenu.Ranking;
 using Common.Scroll;
 

@@ -1,7 +1,6 @@
 using Common.Data.Server;
 using Common.RapData;
 using PrideRia;
-using LSE = LibScenarioUiText.LibScenarioUiTextEnum;
 using Scenes.Bg;
 using Scenes.Common;
 using Scenes.Event;
@@ -10,6 +9,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using FadeManager = Scenes.Common.FadeManager;
 
 
 

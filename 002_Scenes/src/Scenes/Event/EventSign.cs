@@ -2,29 +2,13 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using LibBigInt;
-using OrigunCarbon;
-using LacubUtils;
-using iChuCryptogram;
 using Ionic.Zlib;
-using ZalrariaConsts;
-using ZalrariaEnum;
-using LSE;
-using LPResource;
-using LPUtils;
 using Common.Data.Client;
 using Common.Data.Server;
 using Common.RapData;
-using Common.RapData.Server;
 using Scenes.Common;
 using Scenes.Bg;
-using Scenes.Common.Windows;
-using Scenes.Home;
 using Scenes.Menu;
-using Scenes.Mission;
-using Scenes.Unit;
-using Scenes.Unit.UnitSalon;
-using Scenes.Live;
 
 namespace Scenes.Event
 {

@@ -3,11 +3,11 @@ using System.Collections;
 using System.Collections.Generic;
 using Common.Scroll;
 using PrideRia;
-using LSE;
+using static LSE;
 using Scenes.Common;
-using Scenes.Common.Extension.UIComponent;
 using Scenes.Menu;
 using UnityEngine;
+using FadeManager = Scenes.Common.FadeManager;
 
 namespace Scenes.Event
 {

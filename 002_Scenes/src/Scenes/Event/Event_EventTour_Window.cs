@@ -3,20 +3,14 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using Scenes.Common;
-using SortNameSpace;
 using Common;
-using Common.Define;
 using Common.Util;
-using Common.PlayerPrefsData;
 using Common.Scroll;
 using Common.Data.Client;
 using Common.Data.Server;
 using Common.Data.Server.Common;
-using Common.Define.Status;
-using Common.Quest;
 using Common.Network.Request;
 using Common.RapData;
-using TutorialServerData;
 
 namespace Scenes.Event
 {
@@ -33,7 +27,7 @@ namespace Scenes.Event
 			/// <summary>
 			/// Eventイベント用ツアークエストサーバーオブジェクト
 			/// </summary>
-			private class EventTourServer : EventServerCommon
+			private partial class EventTourServer : EventServerCommon
 			{
 				/// <summary>
 				/// ツアーデーター

@@ -6,22 +6,10 @@ using System;
 using Scenes;
 using Scenes.InGame;
 using Scenes.Common;
-using ResultWindow = Scenes.Result.ResultWindow;
-using EventBoostClass = Scenes.InGame.InGameMain.InGameInheritance.EventBoostClass;
 
-using SelectSceneManager = Scenes.Select.SelectSceneManager;
 using Server = Common.Data.Server;
 using RapData = Common.RapData;
 
-using WebAPI = Scenes.Common.WebAPI;
-using INTERNAL_OBJ = Scenes.InGame.InGame.INTERNAL_OBJ;
-using PlayObject = Scenes.InGame.PlayObject;
-using PlayObjectLongHold = PlayObject.PlayObjectLongHold;
-using PlayObjectComboFinish = PlayObject.PlayObjectComboFinish;
-using PlayObjectType = PlayObject.PlayObjectType;
-using PlayObjectTap = PlayObject.PlayObjectTap;
-using ObjectResult = Scenes.InGame.ObjectResult;
-using ObjectClearBoard = Scenes.InGame.ObjectClearBoard;
 
 using InGameConst = Scenes.InGame.InGameConst;
 

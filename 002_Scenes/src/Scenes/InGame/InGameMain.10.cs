@@ -4,15 +4,11 @@ using System.Threading;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using iChuCryptogram;
 using UnityEngine;
 using Scenes.Common;
-using Scenes.Common.Camera;
-using Scenes.Common.CheckPointB;
 using Common;
 using Common.Data;
 using Common.Data.Client;
-using Common.Data.Common;
 using Common.Data.Server;
 using Common.Data.Server.Common;
 using Common.Network.Request;
@@ -23,12 +19,8 @@ using Common.Define;
 using Common.RapData;
 using Common.Util;
 using Scenes.InGame;
-using Scenes.Direction;
 using System.Collections;
 
-using Common.Master;
-using Common.TableData;
-using Scenes.Coupon;
 
 namespace Scenes.InGame
 {

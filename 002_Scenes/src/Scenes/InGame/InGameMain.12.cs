@@ -354,7 +354,7 @@ namespace Scenes.InGame
 
 			Common.IchuFramework IInGameMain.framework { get { return framework; } set { framework = value; } }
 
-			TextureClass IInGameMain.textureClass { get { return textureClass; } set { textureClass = value; } }
+			InGame.TextureClass IInGameMain.textureClass { get { return textureClass; } set { textureClass = value; } }
 
 			UnityEngine.GameObject IInGameMain.gameObject { get { return gameObject; } set { gameObject = value; } }
 

@@ -7,14 +7,13 @@ using UnityEngine;
 using Common;
 using Common.Data.Server;
 using Common.Data.Server.Common;
-using Common.Data.Server.InGame;
-using Common.File;
 using Common.Network.Request;
 using Common.Network.Response;
 using Common.RapData;
 using Common.Scroll;
 
 using Scenes.Common;
+using ProductListData = Common.Data.Server.Common.ProductListData;
 
 namespace Scenes.InGame
 {

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
-using iChuCryptogram;
 using UnityEngine;
 namespace Scenes.InGame
 {

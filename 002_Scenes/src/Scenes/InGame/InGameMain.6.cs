@@ -1,12 +1,8 @@
 using System;
 using System.Collections.Generic;
-using LibSound;
 using UnityEngine;
 using Common.RapData;
-using Common.Struct;
 using Common.Data.Server.Common;
-using Common.Data.Server.Master.SpecialSong;
-using Common.Data.Server.Play.SpecialSong;
 using PrideRia;
 
 namespace Scenes.InGame

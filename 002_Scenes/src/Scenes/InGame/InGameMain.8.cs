@@ -5,10 +5,8 @@ using System.Linq;
 using System.Text;
 using UnityEngine;
 
-using Extensions;
 using Scenes.Common;
 
-using LSE;
 
 namespace Scenes.InGame {
 	/******************************************************************************/

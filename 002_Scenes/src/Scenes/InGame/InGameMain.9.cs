@@ -4,7 +4,6 @@ namespace Scenes.InGame {
   using System.Text;
   using UnityEngine;
   using Scenes.Common;
-  using global::InGame;
   using RapData      = global::Common.RapData.InGameRapData;
   using EventRapData = global::Common.RapData.EventRapData;
 

@@ -6,16 +6,11 @@ using System.IO;
 using System.Linq;
 using Scenes.Common;
 using Scenes.InGame;
-using Scenes.InGameHome;
 using Common.Data;
 using Common.Data.Client;
 using Common.Data.Server;
 using Common.Data.Server.Common;
-using Common.Data.Server.Param;
 using Common.RapData;
-using Common.RapData.WindowEvList;
-using Common.RapAPI;
-using ConstC = Common.Define.Constant;
 
 namespace Scenes.InGame
 {

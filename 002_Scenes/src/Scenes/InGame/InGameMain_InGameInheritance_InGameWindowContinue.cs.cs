@@ -3,41 +3,16 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using LS;
 using Common;
-using Common.Struct;
-using Common.JSStorage;
-using Common.ServerControl;
 using Common.Network.Request;
 using Common.Data.Server;
 using Common.Data.Server.Common;
 using Common.Scroll;
-using Common.InGame;
 using Common.RapData;
 using Scenes.Common;
 using Scenes.Title;
-using Scenes.MyPage;
-using Scenes.Dialog;
-using Scenes.Order;
-using Scenes.Text;
-using Scenes.InGame.BackGround;
-using Scenes.InGame.BG1;
-using Scenes.InGame.BG2;
-using Scenes.InGame.BG3;
-using Scenes.InGame.BG4;
-using Scenes.InGame.CH1;
-using Scenes.InGame.CH2;
-using Scenes.InGame.CH3;
-using Scenes.InGame.CH4;
-using Scenes.InGame.TS;
-using Scenes.RESULT;
-using Scenes.Pachi777;
-using Scenes.CutScene;
-using Scenes.PlayModeSelect;
-using Scenes.Loading;
 using Scenes.Menu;
-using Common.ScenesRequest;
-using Actor3DNamespace;
+using ProductListData = Common.Data.Server.Common.ProductListData;
 
 namespace Scenes.InGame
 {
@@ -296,22 +271,22 @@ namespace Scenes.InGame
                     }
                     else
                     {
-                        Sys.Log("後");
+                        PrideRia.Sys.Log("後");
                         PaymentManager.paymentStartForiOS(_product, _productId, true, false);
-                        Sys.Log("PaymentManager.paymentStart(product_);");
+                        PrideRia.Sys.Log("PaymentManager.paymentStart(product_);");
                         while (PaymentManager.paymentFinish() == false)
                         {
                             yield return response.kWait;
                         }
-                        Sys.Log("while(PaymentManager.paymentFinish()){yield return 0;}");
+                        PrideRia.Sys.Log("while(PaymentManager.paymentFinish()){yield return 0;}");
                         if (PaymentManager.paymentCompleteCheck())
                         {
-                            Sys.Log("if(PaymentManager.paymentCompleteCheck())");
+                            PrideRia.Sys.Log("if(PaymentManager.paymentCompleteCheck())");
                             yield return response.kSuccess;
                         }
                         else if (PaymentManager.titleBackCheck())
                         {
-                            Sys.Log("else if(PaymentManager.titleBackCheck())");
+                            PrideRia.Sys.Log("else if(PaymentManager.titleBackCheck())");
                             isAbort = true;
                             yield return response.kFaild;
                         }

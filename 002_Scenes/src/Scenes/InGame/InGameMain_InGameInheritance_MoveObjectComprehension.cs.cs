@@ -1,15 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
-using Common.InGame;
 using Common.Data.Server.Common;
-using LS;
-using LSE;
 using Scenes.Common;
 using UnityEngine;
-using Common.Struct;
-using Common.JSStorage;
-using Common.ServerControl;
 using Common.Network.Request;
 using Common.Data.Server;
 
@@ -17,25 +11,7 @@ using Common.Scroll;
 
 using Common.RapData;
 using Scenes.InGame;
-using Scenes.InGame.BackGround;
-using Scenes.InGame.BG1;
-using Scenes.InGame.BG2;
-using Scenes.InGame.BG3;
-using Scenes.InGame.BG4;
-using Scenes.InGame.CH1;
-using Scenes.InGame.CH2;
-using Scenes.InGame.CH3;
-using Scenes.InGame.CH4;
-using Scenes.InGame.TS;
-using Scenes.RESULT;
-using Scenes.Pachi777;
-using Scenes.Gazette;
-using Scenes.MyPage;
-using Scenes.CutScene;
-using Scenes.GoodsMenu;
 using Scenes.Menu;
-using Scenes.Quest;
-using iChuCryptogram;
 
 namespace Scenes.InGame
 {

@@ -1,10 +1,6 @@
-using LSE;
 using UnityEngine;
 using Scenes.Common;
 using Common.Util;
-using Scenes.Common.Sound;
-using Scenes.System;
-using Scenes.Tools;
 using Scenes.Menu;
 #if UNITY_EDITOR
 using UnityEditor;

@@ -1,12 +1,8 @@
 using Common;
 using Common.RapData;
 using Common.Util;
-using LSE;
 using Scenes.Common;
-using Scenes.Common.Sound;
 using Scenes.Menu;
-using Scenes.System;
-using Scenes.Tools;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

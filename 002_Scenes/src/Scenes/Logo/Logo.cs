@@ -3,6 +3,7 @@ using System.Collections;
 
 using PrideRia;
 using Scenes.Common;
+using FadeManager = Scenes.Common.FadeManager;
 
 namespace Scenes.Logo
 {

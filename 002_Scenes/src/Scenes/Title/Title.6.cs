@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using System.Collections;
 using System.Security.Cryptography;
-using iChuCryptogram;
 using PrideRia;
 
 // ATTENTION

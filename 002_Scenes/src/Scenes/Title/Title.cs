@@ -3,14 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using PrideRia;
-using ZalrariaNetHttp;
 using Scenes.Common;
 using Scenes.Menu;
 using Scenes.Menu.SubMenu.Etc;
-using Scenes.Data.BasePack;
-using Scenes.Data.Origin;
-using Scenes.Data.SceneCharacterLibrary;
-using S3TNet;
 
 
 namespace Scenes.Title

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Scenes.Menu;
 using Scenes.Common;
-using Effect;
 
 namespace Scenes.Title
 {

@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Scenes.Common;
-using Scenes.Common.Model;
 using Scenes.Menu;
 
 namespace Scenes.Title

@@ -7,17 +7,14 @@ using System.IO;
 using UnityEngine;
 using PrideRia;
 using Scenes.Common;
-using Scenes.GachaExchange;
 using Scenes.Menu;
-using Scenes.Quest;
 
 using Zalraria.lormedex;
 using LitJson;
-using PartsModeling;
-using Zalraria.Type;
 using Common.Define;
 using Common.Data.Server;
 using Common.Data.Client;
+using FadeManager = Scenes.Common.FadeManager;
 
 namespace Scenes.Title {
     public partial class Title : Scenes.Common.IchuFramework {

@@ -3,14 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using PrideRia;
-using ZalrariaNetHttp;
-using Scenes.Data.BasePack;
-using Scenes.Data.Lottery;
-using Scenes.Data.Origin;
-using Scenes.Data.Nest;
-using Scenes.Data.SceneCharacterLibrary;
 using Scenes.Common;
-using S3TNet;
 
 namespace Scenes.Title
 {

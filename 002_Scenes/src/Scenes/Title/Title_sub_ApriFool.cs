@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using PrideRia.Tween;
 using PrideRia;
-using S3TNet;
 using Scenes.Common;
 using Scenes.Menu;
 

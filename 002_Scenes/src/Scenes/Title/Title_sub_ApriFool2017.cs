@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using PrideRia.Tween;
 using PrideRia;
-using S3TNet;
 using Scenes.Common;
 using Scenes.Menu;
 

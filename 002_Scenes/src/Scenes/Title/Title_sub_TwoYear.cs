@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using PrideRia;
 using Scenes.Common;
-using Scenes.Common.Ex;
 using Scenes.Menu;
 
 namespace Scenes.Title

@@ -5,11 +5,10 @@ using System.IO;
 using System.Linq;
 using Common.Scroll;
 using PrideRia;
-using LSE;
+using static LSE;
 using Scenes.Common;
 using Scenes.Menu;
 using UnityEngine;
-using Util = Scenes.Common.Util;
 
 /// <summary>
 /// DL

@@ -1,6 +1,5 @@
 using Common.Data.Server;
 using Common.Data.Server.Common;
-using SimpleJSON;
 using System;
 
 namespace Common.Data.Client

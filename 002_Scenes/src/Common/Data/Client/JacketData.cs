@@ -1,5 +1,4 @@
 using System;
-using SimpleJSON;
 using Common.Data.Server;
 
 namespace Common.Data.Client

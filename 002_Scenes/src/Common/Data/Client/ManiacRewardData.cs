@@ -1,7 +1,6 @@
 using Common.Data.Server;
 using System;
 using System.Collections.Generic;
-using SimpleJSON;
 
 namespace Common.Data.Client
 {

@@ -1,6 +1,5 @@
 using Common.Data.Client;
 using Common.Data.Server;
-using SimpleJSON;
 
 namespace Common.Data.Client
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Common.Data.Server;
-using SimpleJSON;
 
 namespace Common.Data.Client
 {

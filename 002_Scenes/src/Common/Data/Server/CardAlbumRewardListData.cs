@@ -1,4 +1,3 @@
-using Common.Enum;
 using System;
 
 namespace Common.Data.Server

@@ -1,4 +1,3 @@
-using Common.Enum.Product;
 using System;
 
 namespace Common.Data.Server

@@ -2,7 +2,6 @@ using System.Xml.Serialization;
 
 using UnityEngine;
 using Ionic.Zlib;
-using iChuCryptogram;
 
 namespace Common.Data.Server
 {

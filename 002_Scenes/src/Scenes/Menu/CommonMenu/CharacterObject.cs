@@ -4,7 +4,6 @@ namespace Scenes.Menu.CommonMenu
 	using System.Collections.Generic;
 	using Scenes.Common;
 	using PrideRia;
-	using LSE;
 
 	// --------------------------------------------------------
 	// 右上キャラブロック

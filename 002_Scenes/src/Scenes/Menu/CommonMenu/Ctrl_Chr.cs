@@ -4,7 +4,7 @@ namespace Scenes.Menu.CommonMenu
 	/// CommonMenu・キャラクターオブジェクトの制御
 	/// プレゼンター
 	/// --------------------------------------------------------
-	public sealed class Ctrl_Chr : Scenes.Menu.CommonMenu.MenuButtonControl
+	public sealed class Ctrl_Chr : Scenes.Menu.MenuButtonControl
 	{
 		//--------------------
 		// コンストラクタ

@@ -4,7 +4,7 @@ namespace Scenes.Menu.CommonMenu
 	/// CommonMenu・トップフッターパネルオブジェクトの制御
 	/// プレゼンター
 	/// --------------------------------------------------------
-	public sealed class Ctrl_FooterPanel : Scenes.Menu.CommonMenu.MenuButtonControl
+	public sealed class Ctrl_FooterPanel : Scenes.Menu.MenuButtonControl
 	{
 		//--------------------
 		// コンストラクタ

@@ -4,7 +4,7 @@ namespace Scenes.Menu.CommonMenu
 	/// CommonMenu・タイトルパネルオブジェクトの制御
 	/// プレゼンター
 	/// --------------------------------------------------------
-	public sealed class Ctrl_Title : Scenes.Menu.CommonMenu.MenuButtonControl
+	public sealed class Ctrl_Title : Scenes.Menu.MenuButtonControl
 	{
 		//--------------------
 		// コンストラクタ

@@ -9,6 +9,7 @@ namespace Scenes.Menu.CommonMenu
 	using Scenes.Common;
 
 	using ItemList = global::Common.Data.Server.Common.ItemList;
+	using CardAlbumRewardListData = global::Common.Data.Server.CardAlbumRewardListData;
 
 	/// <summary>
 	/// A one-shot reward popup: call init, then open, and after the window closes through button 4,

@@ -4,14 +4,12 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-using Scenes.Event.Marathon;
-using Scenes.Event.GamePlay;
-using Scenes.Event.Poker;
 using Scenes.Common;
 using Scenes.Menu.TutorialMenu;
 using Scenes.Bg;
 
 using Scenes.Menu.SubMenu.Friend;
+using FadeManager = Scenes.Common.FadeManager;
 
 namespace Scenes.Menu.CommonMenu {
     public class MenuCmn : IchuSetting {

@@ -7,9 +7,6 @@ using UnityEngine;
 using Common.Data.Server;
 using System.IO;
 using System.Collections;
-using Scenes.Common.Ichu.Network;
-using Common.Ichu.Network.Request.Card;
-using Common.Ichu.Network.Response.Card;
 using Scenes.Menu.SubMenu.Scout;
 
 namespace Scenes.Menu.CommonMenu
@@ -21,7 +18,7 @@ namespace Scenes.Menu.CommonMenu
         /// level, affection and skill level are fixed at their starting values rather than read
         /// from an owned card. cardidList and cardStatusList are indexed by the same scroll number.
         /// </summary>
-        class Scout : InfoCmn,ICardInfo
+        partial class Scout : InfoCmn,ICardInfo
         {
             public MenuCmnCardInfo main { get; set;}
 

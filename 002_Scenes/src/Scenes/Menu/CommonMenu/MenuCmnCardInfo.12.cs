@@ -1,15 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Scenes.Common;
-using Scenes.Common.Model;
 using Common.Data;
 using Common.Data.Client;
-using Scenes.Common.Menu;
-using Scenes.Transition;
-using Scenes.Common.Message;
-using Scenes.Common.RandomShop;
-using Scenes.Shop.ArenaShop.Common;
-using Common.Data.MsgPack;
 
 namespace Scenes.Menu.CommonMenu
 {

@@ -3,15 +3,10 @@ using System.Linq;
 using System;
 using Common.Data.Server.Common;
 using Common.Scroll;
-using Common.Dialog;
 using UnityEngine;
-using Scenes.Battle.BattleData;
-using Scenes.Chara;
 using Scenes.Common;
-using Scenes.WindowControl;
 using Scenes.Menu.SubMenu.Shop;
 using GameCommonData = Common.Data;
-using Common.Maintenance;
 using Common.Data.Client;
 
 namespace Scenes.Menu.CommonMenu

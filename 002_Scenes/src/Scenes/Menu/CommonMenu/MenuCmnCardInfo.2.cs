@@ -9,11 +9,9 @@ using System.Collections.Generic;
 
 using Scenes.Common;
 using Scenes.Menu.CommonMenu;
-using Scenes.Card.CardComposition;
 using Common.Data.Client;
 using Common.Data.Server;
 
-using iChuCryptogram;
 
 using StringManager = PrideRia.StringManager;
 

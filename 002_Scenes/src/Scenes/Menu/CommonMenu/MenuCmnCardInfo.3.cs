@@ -3,11 +3,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Common.Data.Client;
-using Scenes.Card;
 using Scenes.Common;
-using Scenes.User;
 using UnityEngine;
-using EventType = Scenes.Common.EventType;
 using PrideRia;
 
 namespace Scenes.Menu.CommonMenu

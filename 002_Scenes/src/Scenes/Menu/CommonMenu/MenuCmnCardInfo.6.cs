@@ -1,23 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Scenes.Menu.Common;
-using Common.Data.Local;
 using Common.Data.Server;
-using Global;
-using LC.Prime.Client;
 using PrideRia;
-using Dialog.MenuDialog;
-using AdditiveModules.Dialog;
-using Common.Picking;
-using Menu.Utility;
-using Common.Camera;
 using Scenes.Common;
-using Message;
-using CardData;
 using Common.Data.Server.Common;
-using CardChara.Common;
-using Dialog.Common;
 
 
 /// <summary>

@@ -2,12 +2,10 @@ using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 
-using Common.Data.MstDataLib;
 using Common.Data.Server;
 
 using PrideRia;
 using Scenes.Common;
-using Scenes.Menu.Detail;
 
 namespace Scenes.Menu.CommonMenu
 {

@@ -3,17 +3,13 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Common.Data.Local;
 using Common.Network.Request;
 using Common.Network.Response;
 using Common.Network;
 using Common.Data;
 using Common.Data.Client;
 using Common.Data.Server.Common;
-using Common.Enum;
-using Scenes.Card;
 using Scenes.Common;
-using Resources = Scenes.Common.ResourceLoadManager;
 using WEB = Scenes.Common.NetworkManager;
 using PrideRia;
 #endregion

@@ -9,7 +9,6 @@ using Common.Data.Server.Common;
 
 using Common.Scroll;
 
-using Scenes.Common.Ui;
 
 namespace Scenes.Menu.CommonMenu
 {

@@ -2,16 +2,12 @@ using UnityEngine;
 using System.Linq;
 using System.Collections.Generic;
 using Scenes.Common;
-using Live;
-using Common.Struct;
 using Common.Define;
 using Common.Data.Server;
 using Common.Data.Server.Common;
 using Common.Data.Client;
-using Common.Data.Server.Enum;
 using Common.Data;
 using Common.Util;
-using Common.Struct.player;
 using Common;
 
 namespace Scenes.Menu.CommonMenu
@@ -22,7 +18,7 @@ namespace Scenes.Menu.CommonMenu
 		/// Fills one scroll page with a friend's profile and featured card; ScrollSetStart runs
 		/// first and ScrollSetEnd last, so per-page setup must stay between them.
 		/// </summary>
-		private class Friend : InfoCmn, ICardInfo {
+		private partial class Friend : InfoCmn, ICardInfo {
 			public void ScrollSet(int scrollNum_,GameObject obj_){
 				ScrollSetStart(scrollNum_,obj_);
 

@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using Common.Data.Client;
 using Common.Data.Server;
-using Common.Define;
-using LSE;
+using static LSE;
 using PrideRia;
 using Scenes.Common;
-using Scenes.Menu.SubMenu.ChrProfile;
 using Scenes.Menu.SubMenu.Shop;
 using UnityEngine;
 

@@ -3,10 +3,8 @@ using System.Collections;
 using System;
 using System.Collections.Generic;
 
-using ZalrariaDataSet;
 using PrideRia;
-using LSE;
-using iChuCryptogram;
+using static LSE;
 
 using Scenes.Common;
 using Common.Network.Request;

@@ -5,26 +5,18 @@ using System.Linq;
 
 using UnityEngine;
 
-using Card.Ichu;
 
 using Common.Network;
 using Common.Network.Request;
 using Common.Data.Server;
 using Common.Data.Server.Common;
-using Common.Network.OBJ;
 using Common.Scroll;
 
-using Common.Network.Information;
 using Scenes.Common;
-using Scenes.Battle;
 using Scenes.Menu.CommonMenu;
 using Scenes.Title;
-using Scenes.Shop.CommonShop;
-using Scenes.Shop.CommonCoin;
 
-using LSE;
 using PrideRia;
-using CrossPulicEnum;
 
 namespace Scenes.Menu.SubMenu
 {

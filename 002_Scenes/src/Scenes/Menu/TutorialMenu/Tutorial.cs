@@ -1,12 +1,10 @@
-using Common.Data.MasterData;
 using Common.Data.Server;
 using Common.Data.Server.Common;
-using Common.Define;
 using Common.Network.Request;
 using PrideRia;
 using Scenes.Common;
-using Scenes.Menu.CommonMenu.EventGetRewardWindow;
-using Scenes.Menu.Gacha.GachaResult;
+using Scenes.Menu.CommonMenu;
+using static Scenes.Menu.CommonMenu.EventGetRewardWindow;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -2,7 +2,6 @@ using System.Xml.Serialization;
 
 using UnityEngine;
 using Ionic.Zlib;
-using iChuCryptogram;
 
 namespace Common.Data.Server.Common
 {
@@ -35,7 +34,7 @@ namespace Common.Data.Server.Common
         /// <summary>
         /// カード図鑑報酬
         /// </summary>
-        public CardAlbumRewardListData u_card_album_reward;
+        public UserCardAlbumRewardData u_card_album_reward;
 		
         /// <summary>
         /// 楽曲

@@ -2,8 +2,6 @@ using Common;
 using PrideRia;
 using Scenes;
 using Scenes.Common;
-using Scenes.Common.PopUp;
-using Scenes.Common.PrefabParts;
 using Scenes.InGame;
 using Scenes.Menu;
 using Scenes.Menu.CommonMenu;
@@ -13,6 +11,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using FadeManager = Scenes.Common.FadeManager;
 
 namespace Scenes.Menu.SubMenu.Etc
 {

@@ -2,7 +2,6 @@ using Common;
 using PrideRia;
 using Scenes;
 using Scenes.Common;
-using Scenes.Common.PopUp;
 using Scenes.InGame;
 using Scenes.Menu;
 using Scenes.Menu.CommonMenu;
@@ -50,7 +49,7 @@ namespace Scenes.Menu.SubMenu.Etc
         /// has finished. When assFlag is set, the third link (Option) is clicked automatically, and
         /// that button handles touch blocking itself.
         /// </summary>
-        public override IEnumerator etcSubMain(){NoTouchManager.noTouchEnable(true);bool wait=true;parent.menuCommon.character.createSceneTorkAsync(9001,()=>{wait=false;});while(wait){yield return null;}parent.menuCommon.buttonActive(false);parent.play(_etcTop,"In");parent.play(parent.menuCommon.titlePanel,"In");parent.play(parent.menuCommon.announcePanel,"Off");parent.SetTopCharPlayAnimation();if(!parent.menuCommon.statusPanel.isAnmSts("In")){parent.play(parent.menuCommon.statusPanel,"In");}while(!parent.isAllAnmEnd()){yield return null;}parent.menuCommon.buttonActive(true);parent.menuCommon.character.torkStart();if(DataManager.assFlag){GameObject.Find("Etc/"+MenuCmnConst.kAnchorRightTop+"/Etc_Top/Ctrl_ScrollView/ScrollView/Ctrl_Link/Link_Obj_03").SendMessage("OnClick");}else{NoTouchManager.noTouchEnable(false);}while(!_sceneMove&&parent.status==kStatus._kMainLoop){yield return null;}}
+        public override IEnumerator etcSubMain(){NoTouchManager.noTouchEnable(true);bool wait=true;parent.menuCommon.character.createSceneTorkAsync(9001,()=>{wait=false;});while(wait){yield return null;}parent.menuCommon.buttonActive(false);parent.play(_etcTop,"In");parent.play(parent.menuCommon.titlePanel,"In");parent.play(parent.menuCommon.announcePanel,"Off");parent.SetTopCharPlayAnimation();if(!parent.menuCommon.statusPanel.isAnmSts("In")){parent.play(parent.menuCommon.statusPanel,"In");}while(!parent.isAllAnmEnd()){yield return null;}parent.menuCommon.buttonActive(true);parent.menuCommon.character.torkStart();if(DataManager.assFlag){GameObject.Find("Etc/"+MenuCmnConst.kAnchorRightTop+"/Etc_Top/Ctrl_ScrollView/ScrollView/Ctrl_Link/Link_Obj_03").SendMessage("OnClick");}else{NoTouchManager.noTouchEnable(false);}while(!_sceneMove&&parent.status==SubMenuBase.kStatus._kMainLoop){yield return null;}}
         /// <summary>
         /// The top panel and character are animated out only for targets outside the listed
         /// info-style screens. A null result for Help means no next screen was set, as with ranking

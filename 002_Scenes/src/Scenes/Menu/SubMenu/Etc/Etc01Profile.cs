@@ -24,7 +24,7 @@ namespace Scenes.Menu.SubMenu.Etc
         /// loaded.
         /// </summary>
         public override IEnumerator etcSubInit(){Sys.Log("Option:Init");parent.play(parent.menuCommon.titlePanel,"In");var CardInfo=GameObject.Find("MenuCmn/"+MenuCmnConst.kAnchorCenter+"/MenuCmn_CardInfo").GetComponent<MenuCmnCardInfo>();CardInfo.PlayerProfileIn(1);_sceneMove=false;bool wait=false;parent.menuCommon.character.createSceneTorkAsync(9010,()=>{wait=true;});while(!wait){yield return null;}yield return null;}
-        public override IEnumerator etcSubMain(){Sys.Log("Option:Main");parent.menuCommon.character.torkStart();parent.menuCommon.buttonActive(true);while(!_sceneMove&&parent.status==kStatus._kMainLoop){yield return null;}}
+        public override IEnumerator etcSubMain(){Sys.Log("Option:Main");parent.menuCommon.character.torkStart();parent.menuCommon.buttonActive(true);while(!_sceneMove&&parent.status==SubMenuBase.kStatus._kMainLoop){yield return null;}}
         /// <summary>
         /// The wait for the card info to slide out is skipped when a common-menu click is already
         /// moving to another scene.

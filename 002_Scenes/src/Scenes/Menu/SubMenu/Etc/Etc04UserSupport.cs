@@ -4,7 +4,7 @@ namespace Scenes.Menu.SubMenu.Etc
 	using System.Collections;
 	using System.Collections.Generic;
 	using Common;
-	using LSE;
+	using static LSE;
 	using PrideRia;
 	using UnityEngine;
 

@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-using LSE;
+using static LSE;
 using PrideRia;
 using Scenes.Common;
 

@@ -4,9 +4,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System;
 using Scenes.Common;
-using LSE;
+using static LSE;
 using Common.Scroll;
-using Answer;
 using Common.Data;
 using System.Text.RegularExpressions;
 using Common.RapData;
@@ -16,9 +15,6 @@ using Common.Data.Server;
 using Common.Data.Server.Common;
 using Common.Data.Client;
 using Common.Network.Request;
-using Local.Common.Network;
-using CodeStage.AntiCheat.ObscuredTypes;
-using Common.Data.Server.Climax;
 using PrideRia;
 
 namespace Scenes.Menu.SubMenu.Home

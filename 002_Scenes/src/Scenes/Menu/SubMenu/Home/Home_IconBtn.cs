@@ -1,4 +1,3 @@
-using Scenes.Menu.Notice;
 using Scenes.Common;
 using Scenes.Menu.CommonMenu;
 using UnityEngine;

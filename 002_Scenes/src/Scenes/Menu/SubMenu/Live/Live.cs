@@ -2,22 +2,13 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using iChuCryptogram;
 using Common.Data.Client;
-using Common.Loader;
-using Common.Resource;
 using Scenes.Common;
 using Scenes.Menu.CommonMenu;
-using LSE = ZalrariaSmith.Enum;
-using PNU = PhotonNetworkUtility;
-using RE = RapidEvent;
 using Common.LiveRapData;
-using LSC = ZalrariaSmith.Const;
-using common.query.data;
 using Common.Scroll;
 using Common.RapData;
 
-using Def = LSDef.LSDef;
 
 namespace Scenes.Menu.SubMenu.Live
 {

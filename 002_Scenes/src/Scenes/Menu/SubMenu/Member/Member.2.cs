@@ -8,6 +8,7 @@ using Common.Data.Client;
 using Common.Data.Server.Common;
 using PrideRia;
 using Scenes.Common;
+using FadeManager = Scenes.Common.FadeManager;
 
 namespace Scenes.Menu.SubMenu.Member
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Scenes.Common;
-using Scenes.Common.Dialog;
 
 namespace Scenes.Menu.SubMenu.Member
 {

@@ -1,5 +1,4 @@
 using PrideRia;
-using LSE;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,7 +6,6 @@ using UnityEngine;
 using Common.Data.Client;
 using Common.Data.Server;
 using Common.Data.Server.Common;
-using Common.Data.Server.Result;
 using Scenes.Common;
 
 namespace Scenes.Menu.SubMenu.Member

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Common.Scroll;
 using Common.Data.Server;
 using Common.Data.Server.Common;
+using CardAlbumRewardListData = Common.Data.Server.CardAlbumRewardListData;
 
 namespace Scenes.Menu.SubMenu.Member {
   // memberメニュー

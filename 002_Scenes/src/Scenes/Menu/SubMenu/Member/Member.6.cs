@@ -7,9 +7,7 @@ using Scenes.Common;
 using Common.Data.Client;
 using Common.Data.Server;
 using Common.Data.Server.Common;
-using Common.Data.Setting;
 using Common.Scroll;
-using Common.Struct;
 namespace Scenes.Menu.SubMenu.Member
 {
 	/// <summary>

@@ -8,6 +8,7 @@ using Scenes.Menu.CommonMenu;
 using global::Common.Data.Server;
 using global::Common.Data.Server.Common;
 using global::Common.Data.Client;
+using FadeManager = Scenes.Common.FadeManager;
 
 namespace Scenes.Menu.SubMenu.Member
 {

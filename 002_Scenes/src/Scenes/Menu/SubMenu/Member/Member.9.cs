@@ -4,16 +4,8 @@ using System.Linq;
 using UnityEngine;
 using System;
 using Scenes.Common;
-using Scenes.Common.Model;
-using Scenes.SongSelect.Common;
-using Scenes.Member.SetCard.Set.Common;
-using Scenes.Member.PradtcticeSong;
-using Scenes.Title.TitleCommon;
-using Scenes.Common.GameParameter;
-using LSE;
+using static LSE;
 using PrideRia;
-using Mothers.Event;
-using Towel;
 
 namespace Scenes.Menu.SubMenu.Member
 {

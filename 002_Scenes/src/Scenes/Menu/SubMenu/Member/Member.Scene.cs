@@ -6,10 +6,11 @@ using Common.Data.Server;
 using Common.Data.Server.Common;
 using Common.Scroll;
 using PrideRia;
-using LSE;
+using static LSE;
 using Scenes.Common;
 using Scenes.Menu.CommonMenu;
 using UnityEngine;
+using CardAlbumRewardListData = Common.Data.Server.CardAlbumRewardListData;
 
 namespace Scenes.Menu.SubMenu.Member
 {

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using Scenes.Common;
 using Scenes.Menu.CommonMenu;
 using Scenes.Menu.SubMenu.Member;
-using LSE;
+using static LSE;
 using Common.Data.Server;
 using Common.Data.Server.Common;
 using Common.Data.Client;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using LibNative;
 using Common.Data.Server;
 using Scenes.Common;
 using Common.Scroll;

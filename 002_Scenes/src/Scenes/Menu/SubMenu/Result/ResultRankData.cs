@@ -1,4 +1,3 @@
-using iChuCryptogram;
 
 
 namespace Scenes.Menu.SubMenu.Result

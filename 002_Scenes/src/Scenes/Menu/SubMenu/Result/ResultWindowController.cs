@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using LSE;
+using static LSE;
 using Common;
 using Common.RapData;
 using Common.Scroll;

@@ -9,7 +9,7 @@ using UnityEngine;
 using Common.Data.Server.Common;
 using Common.Data.Server;
 using Scenes.Menu.SubMenu.Scout;
-using LSE;
+using static LSE;
 
 namespace Scenes.Menu.SubMenu.Scout
 {

@@ -7,10 +7,11 @@ using UnityEngine;
 using Common.Data.Client;
 using Common.Data.Server.Common;
 using PrideRia;
-using LSE;
+using static LSE;
 
 using Scenes.Common;
 using Scenes.Menu.CommonMenu;
+using FadeManager = Scenes.Common.FadeManager;
 
 namespace Scenes.Menu.SubMenu.Scout
 {

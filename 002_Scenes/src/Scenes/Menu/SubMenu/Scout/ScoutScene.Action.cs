@@ -4,7 +4,7 @@ using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using PrideRia;
-using LSE;
+using static LSE;
 
 namespace Scenes.Menu.SubMenu.Scout {
 	public partial class Scout : SubMenuCommon {

@@ -8,7 +8,7 @@ using Scenes.Common;
 using Scenes.Menu.CommonMenu;
 using Common.Scroll;
 using Common.RapData;
-using Common.Utility;
+using FadeManager = Scenes.Common.FadeManager;
 
 namespace Scenes.Menu.SubMenu.Shop
 {

@@ -5,23 +5,12 @@ using System.Collections.Generic;
 using PrideRia;
 using UnityEngine;
 
-using LSE;
-using Common.Definition;
-using Common.GoManager;
-using Common.Packet;
+using static LSE;
 using Scenes.Common;
-using Scenes.Menu.MenuScene;
 using Scenes.Menu.CommonMenu;
-using Scenes.Menu.DynamicMenu;
-using Scenes.Member;
 using Common.Data.Server;
-using Common.Data.User.Shop;
 using Common.Scroll;
-using Scenes.Menu.PartyMember;
-using Scenes.Menu.Shareplay;
-using Scenes.Menu.ShareplayFavorite;
 
-using iChuCryptogram;
 
 namespace Scenes.Menu.SubMenu.Shop
 {

@@ -9,7 +9,6 @@ namespace Scenes.Menu.SubMenu.Shop
     using PrideRia;
     using Scenes.Common;
     using Scenes.Menu.CommonMenu;
-    using ScrollViewItemEx;
     using System;
     using System.Collections;
     using System.Collections.Generic;

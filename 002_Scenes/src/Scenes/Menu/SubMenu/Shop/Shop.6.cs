@@ -2,17 +2,11 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Common.Enum;
-using Common.Define;
 using Common.Data.Server;
 using Common.Data.Server.Common;
 using Common.Scroll;
 using Scenes.Common;
-using LSE = LocalSettingEnum;
 using PrideRia;
-using PrideRiaAudioManager;
-using UnityExtention;
-using Utage;
 
 namespace Scenes.Menu.SubMenu.Shop
 {

@@ -1,12 +1,9 @@
 using Common.Data.Server;
 using Common.Data.Server.Common;
 using Common.Network;
-using Common.Network.Web.ServerApi;
-using Common.OperateLog;
 using Common.Scroll;
 using PrideRia;
 using Scenes.Common;
-using Scenes.CommonTemporary.MenuTemporary;
 using Scenes.Event;
 using Scenes.Menu.CommonMenu;
 using System;
@@ -16,6 +13,7 @@ using System.Linq;
 using UnityEngine;
 using Animator = UnityEngine.Animator;
 using Util = Scenes.Common.Util;
+using ProductListData = Common.Data.Server.Common.ProductListData;
 
 namespace Scenes.Menu.SubMenu.Shop
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Common.Data.Server;
 using Common.RapData;
-using LSE;
+using static LSE;
 using Scenes.Common;
 using UnityEngine;
 

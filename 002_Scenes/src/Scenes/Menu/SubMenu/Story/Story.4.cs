@@ -1,28 +1,13 @@
 using System.Collections.Generic;
 using Common.Data.Server;
-using LSE;
+using static LSE;
 using Scenes.Common;
-using Scenes.Common.Data;
-using Scenes.Common.Utility;
 using Scenes.Menu.CommonMenu;
-using Scenes.Menu.Introduction;
-using Scenes.Menu.SubMenu.Mission;
-using Scenes.Menu.SubMenu.MyPage;
-using Scenes.Menu.SubMenu.MyPage.StaminaPotion;
 using Scenes.Menu.SubMenu.Shop;
-using Scenes.Menu.UserControl;
-using Scenes.Partida.Script;
 using UnityEngine;
 using Common.Data;
-using Common.InfoBaner;
 using Common.RapData;
 using Common.Scroll;
-using Scenes.Mission;
-using Scenes.Partida.Script.Mission;
-using Scenes.Shop;
-using Scenes.Story;
-using Scenes.Treasure;
-using Scenes.Treasure.Data;
 
 namespace Scenes.Menu.SubMenu.Story
 {

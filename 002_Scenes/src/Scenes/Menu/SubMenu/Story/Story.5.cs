@@ -2,13 +2,10 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using LSE;
 using Scenes.Common;
 using Scenes.Menu.CommonMenu;
 using Scenes.Menu.SubMenu;
 using Common.Scroll;
-using Common.InputContoller;
-using Common.Animation;
 using Common.Data.Server;
 
 

@@ -4,9 +4,6 @@ namespace Scenes.Menu.SubMenu.Story {
     using global::Common.Data.Client;
     using global::Common.Data.Server;
     using global::Common.RapData;
-    using global::Common.UIDataConvert;
-    using global::Common.UserInfo;
-    using global::Common.UserInfo.Story;
     using UnityEngine;
 
     public partial class Story : SubMenuBase {

@@ -13,9 +13,7 @@ using Common.Network;
 using Scenes.Menu.CommonMenu;
 using Common.RapData;
 using PrideRia;
-using Scenes.Common.Combine.Panel.Rank;
 
-using LSE = iChuCryptogram;
 
 namespace Scenes.Menu.SubMenu.Story
 {

@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using LSE;
-using iChuUI;
 using PrideRia;
 using Scenes.Common;
 using Scenes.Menu.CommonMenu;
@@ -15,7 +13,7 @@ using Common.Data.Server.Common;
 
 namespace Scenes.Menu.SubMenu.Story
 {
-    public partial class Story : Scenes.Menu.SubMenu.SubMenuBase
+    public partial class Story : Scenes.Menu.SubMenuBase
     {
         //--------------------------- displayChange ---------------------------
         IEnumerator MovePanel(GameObject panel_, Action act_)

@@ -1,7 +1,5 @@
 using UnityEngine;
 using Scenes.Menu.CommonMenu;
-using Scenes.Story;
-using LoadManage;
 using Common;
 using Common.RapData;
 using Scenes.Common;

@@ -5,22 +5,12 @@ namespace Scenes.Menu.SubMenu.Story
 	using System.Collections.Generic;
 	using PrideRia;
 	using UnityEngine;
-	using global::Common.CommonValue;
-	using global::Common.ScaleAnimation;
-	using global::Common.Info;
 	using global::Common.Data.Server;
 	using global::Common.RapData;
-	using global::Common.Window;
-	using global::Common.Window.NewWindow;
-	using global::Common.Window.NewWindow.Contents.Header;
-	using global::Common.Window.NewWindow.Contents.Body;
 	using global::Common.Network;
 	using global::Common.Scroll;
-	using LovecaLib.Unity;
 	using Scenes.Common;
 	using Scenes.Menu.CommonMenu;
-	using CardChange=Scenes.Common.Character.CharacterLib.Charactor.CardChange;
-	using Scenes.GachaResult;
 
 	public partial class Story: SubMenuBase
 	{

@@ -1,7 +1,6 @@
 using UnityEngine;
 using PrideRia;
 using Scenes.Menu.CommonMenu;
-using Scenes.Story;
 
 namespace Scenes.Menu.SubMenu.StoryTest
 {

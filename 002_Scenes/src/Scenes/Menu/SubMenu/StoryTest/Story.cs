@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using PrideRia;
-using LoadManage;
 using Scenes.Menu.CommonMenu;
-using Scenes.Story;
 using Common.RapData;
 
 
