@@ -52,4 +52,49 @@ public partial class LSE
 		/// </summary>
 		Max
 	}
+
+	/// <summary>
+	/// Error ids of the title's entry and registration checks, compared with ErrorObject.errorType.
+	/// They start at 1: 0 is the errorType of an ErrorObject that names no error.
+	/// </summary>
+	public enum enError
+	{
+		LS_Common_Error_Column0_1 = 1,
+		LS_Common_Error_Column0_2,
+		LS_Common_Error_Column5_2,
+		LS_Registration_Error_Type2,
+		LS_Registration_Error_Column0,
+		LS_Registration_Error_Column4,
+		LanternError350,
+	}
+
+	/// <summary>
+	/// Growth messages the title asks the server for.
+	/// </summary>
+	public enum enGrowthMessage
+	{
+		Action,
+	}
+
+	/// <summary>
+	/// Kind of the live being played, kept in InGameRapData.liveKind for the result.
+	/// </summary>
+	public enum LiveKind
+	{
+		LIVE_KIND_NORMAL,
+		LIVE_KIND_SPECIAL,
+		LIVE_KIND_GUERRILA,
+		LIVE_KIND_EVENT,
+	}
+
+	public static class Event
+	{
+		/// <summary>
+		/// Event types as Event.getLastEventId takes them; the macaroon shop reads the bingo event (4).
+		/// </summary>
+		public enum Type
+		{
+			kBingoMacaroon = 4,
+		}
+	}
 }

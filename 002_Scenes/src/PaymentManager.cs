@@ -205,11 +205,11 @@ public class PaymentManager : MonoBehaviour
 				}else if( error_.errorType == 551 ){
 					
 					ErrorManager.openErrorWindow( error_, null, null, null, button );
-				}else if( error_.errorType == ErrorCode.FORCE_UPDATE ){
+				}else if( error_.errorType == ConstManager.kNetworkStatusCode461 ){
 					
 					// Force update sets the error flag only when the window's button is pressed,
 					// and the caller then reads it through etcErrorCheck.
-					ErrorManager.openErrorWindow( error_, delegate{_etcErrorFlag = true; _etcErrorCode = ErrorCode.FORCE_UPDATE; openErrWindowFlag = false;});
+					ErrorManager.openErrorWindow( error_, delegate{_etcErrorFlag = true; _etcErrorCode = ConstManager.kNetworkStatusCode461; openErrWindowFlag = false;});
 				}else{
 					switch( ErrorManager.errorAction( error_ ) )
 					{

@@ -17,6 +17,9 @@ namespace UnityEngine
 		/// <summary>Every CallStatic call made so far, oldest first.</summary>
 		public static readonly List<Call> calls = new List<Call>();
 
+		/// <summary>Answers of CallStatic&lt;T&gt; by method name; empty, a test may set its own.</summary>
+		public static readonly Dictionary<string, object> answers = new Dictionary<string, object>();
+
 		public readonly string className;
 
 		public AndroidJavaClass(string className)
@@ -27,6 +30,20 @@ namespace UnityEngine
 		public void CallStatic(string methodName, params object[] args)
 		{
 			calls.Add(new Call { className = className, methodName = methodName, args = args });
+		}
+
+		/// <summary>
+		/// Keeps the call like CallStatic. Unless a test set an answer, it answers as a device where nothing
+		/// is paid: default(T), and "" for a string (callers hash or join it).
+		/// </summary>
+		public T CallStatic<T>(string methodName, params object[] args)
+		{
+			CallStatic(methodName, args);
+			if (answers.TryGetValue(methodName, out object answer))
+			{
+				return (T)answer;
+			}
+			return typeof(T) == typeof(string) ? (T)(object)string.Empty : default(T);
 		}
 
 		public void Dispose()

@@ -270,6 +270,25 @@ namespace Common.Network.Request
 			return Scenes.Common.DataManager.staticInfoData.base_url_resource+kS3UrlHead;
 		}
 
+		/// <summary>
+		/// accessType の値
+		/// </summary>
+		public static class AccessType
+		{
+			public const byte get = 0;
+			public const byte post = 1;
+		}
+
+		/// <summary>
+		/// resourceType の値。json は resourceAccessType.invalid と同じ 0
+		/// </summary>
+		public static class ResourceType
+		{
+			public const byte json = (byte)resourceAccessType.invalid;
+			public const byte binary = 1;
+			public const byte image = 2;
+			public const byte gZipJson = 3;
+		}
 
 	}
 }

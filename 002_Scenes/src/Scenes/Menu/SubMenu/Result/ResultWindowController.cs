@@ -934,7 +934,7 @@ namespace Scenes.Menu.SubMenu.Result {
             _listManiac.Add(new ManiacData(InGameRapData.maniacTypePerfect          , enStr.MenuCommon_Maniac_LiveTypeTitle06, enStr.MenuCommon_Maniac_LiveTypeClearInfo06        ));     // パーフェクトライブ
             _listManiac.Add(new ManiacData(InGameRapData.maniacTypeNoArcadeColor    , enStr.MenuCommon_Maniac_LiveTypeTitle07, enStr.MenuCommon_Maniac_LiveTypeClearInfo07        ));     // アーケードカラー無し
             // The old style challenge is listed only for the special difficulty.
-            if (ResultRapData.data.difficulty == DataConst.difficultySpecial) {
+            if (ResultRapData.data.difficulty == ConstManager.kMusicDifficultyExpert) {
                 _listManiac.Add(new ManiacData(InGameRapData.maniacTypeOldType          , enStr.MenuCommon_Maniac_LiveTypeTitle08, enStr.MenuCommon_Maniac_LiveTypeClearInfo08        ));     // オールドスタイルのみ
             }
 
@@ -1096,9 +1096,9 @@ namespace Scenes.Menu.SubMenu.Result {
                 var songId = Util.padUShort2Str(InGameRapData.outside.musicData.song_id, 1);
                 var div = 0;
                 if (DataManager.lowFrequencyData.m_song_difficulty_normal.ContainsKey(songId)) {
-                    div = DataConst.scheduleTypeSongNormal;
+                    div = ConstManager.kMusicTypeNormal;
                 } else if (DataManager.basicInfoData.master.m_song_difficulty_special.ContainsKey(songId)) {
-                    div = DataConst.scheduleTypeSongSpecial;
+                    div = ConstManager.kMusicTypeSpecial;
                 }
                 var reward = DataManager.getManiacReward(InGameRapData.outside.musicData.song_id, (byte)ResultRapData.data.difficulty, type_, div);
                 // The old style challenge never shows a reward.
