@@ -1,0 +1,100 @@
+// Stand-in for Unity's asset loading: Resources, AssetBundle and its requests, TextAsset. No assets exist here, so loads give null.
+using System;
+
+namespace UnityEngine
+{
+	public static class Resources
+	{
+		/// <summary>No asset exists here: null.</summary>
+		public static Object Load(string path)
+		{
+			return null;
+		}
+
+		public static Object Load(string path, Type systemTypeInstance)
+		{
+			return null;
+		}
+
+		public static T Load<T>(string path) where T : Object
+		{
+			return null;
+		}
+
+		public static AsyncOperation UnloadUnusedAssets()
+		{
+			return new AsyncOperation { _doneFrame = Time.frameCount };
+		}
+
+		public static void UnloadAsset(Object assetToUnload)
+		{
+		}
+	}
+
+	public class TextAsset : Object
+	{
+		public string text { get; set; }
+		public byte[] bytes { get; set; }
+	}
+
+	/// <summary>Bundle contents can't be read here: a loaded bundle is an empty placeholder whose assets are null.</summary>
+	public class AssetBundle : Object
+	{
+		public static AssetBundle LoadFromMemory(byte[] binary)
+		{
+			return binary == null ? null : new AssetBundle();
+		}
+
+		public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary)
+		{
+			return new AssetBundleCreateRequest { assetBundle = LoadFromMemory(binary), _doneFrame = Time.frameCount + 1 };
+		}
+
+		public static AssetBundle LoadFromFile(string path)
+		{
+			return System.IO.File.Exists(path) ? new AssetBundle() : null;
+		}
+
+		public Object LoadAsset(string name)
+		{
+			return null;
+		}
+
+		public Object LoadAsset(string name, Type type)
+		{
+			return null;
+		}
+
+		public T LoadAsset<T>(string name) where T : Object
+		{
+			return null;
+		}
+
+		public Object Load(string name, Type type)
+		{
+			return null;
+		}
+
+		public AssetBundleRequest LoadAssetAsync(string name, Type type)
+		{
+			return new AssetBundleRequest { _doneFrame = Time.frameCount + 1 };
+		}
+
+		public void Unload(bool unloadAllLoadedObjects)
+		{
+		}
+	}
+
+	public class AssetBundleRequest : AsyncOperation
+	{
+		public Object asset
+		{
+			get { return null; }
+		}
+	}
+
+	public class AssetBundleCreateRequest : AsyncOperation
+	{
+		public AssetBundle assetBundle { get; internal set; }
+	}
+}
