@@ -10,6 +10,7 @@ using FadeManager = Scenes.Common.FadeManager;
 
 namespace Common.Adv
 {
+	using Util = Scenes.Common.Util;
 	/// <summary>
 	/// Drives one story scene. It reads binary scenario commands from ReadBinary, queues them on
 	/// ScriptExecutionManagement and gates reading on asynchronous work through _syncObjectCount,

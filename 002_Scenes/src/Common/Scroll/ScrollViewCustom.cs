@@ -5,6 +5,7 @@ using Scenes.Common;
 
 namespace Common.Scroll
 {
+	using Util = Scenes.Common.Util;
 	/// <summary>
 	/// Outer MonoBehaviour that only forwards to a vertical or horizontal implementation chosen in
 	/// initialize(); every public member except initialize, Awake and OnEnable dereferences

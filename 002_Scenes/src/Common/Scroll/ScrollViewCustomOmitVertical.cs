@@ -6,6 +6,7 @@ using UnityEngine;
 
 namespace Common.Scroll
 {
+    using Util = Scenes.Common.Util;
     /// <summary>
     /// Scrolling list whose rows are copies of the first child of ctrlPath, each holding one
     /// visible part chosen by key. Taps are hit-tested against collider rectangles cached per part

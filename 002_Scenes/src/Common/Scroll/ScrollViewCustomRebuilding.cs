@@ -7,6 +7,7 @@ using Scenes.Menu;
 
 namespace Common.Scroll
 {
+	using Util = Scenes.Common.Util;
 	public partial class ScrollViewCustomRebuilding : MonoBehaviour
 	{
 		/// <summary>

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 using UnityEngine;
+using Scenes.Common;
 namespace Scenes.InGame
 {
   public partial class InGameMain

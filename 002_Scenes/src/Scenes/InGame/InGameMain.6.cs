@@ -651,7 +651,7 @@ public partial class InGameMain {
 				// it every note.
 				if ( index_ != InGameConst.Judge.kMiss &&
 					 !_anim.enabled ) {
-					_anim.playAnimation ( Scenes.Common.Util.AnimationKey.kOn );
+					_anim.playAnimation ( (int)Scenes.Common.Util.AnimationKey.kOn );
 				}
 				if ( countUpPlus != null ){
 					countUpPlus ( getScore + comboPlus, false );

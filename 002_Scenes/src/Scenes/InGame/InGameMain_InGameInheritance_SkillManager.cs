@@ -1072,7 +1072,7 @@ namespace Scenes.InGame
                                 case 3:
                                 case 4:
                                 case 5:
-                                    main._skillScoreUpAnimationKey = Util.AnimationKey.ACTION_LIVE_PERSISTENT_SKILL_UP;
+                                    main._skillScoreUpAnimationKey = (int)Util.AnimationKey.ACTION_LIVE_PERSISTENT_SKILL_UP;
                                     int sclType = 0;
                                     switch (_keepCategory)
                                     {

@@ -619,7 +619,7 @@ namespace Scenes.Menu.SubMenu.Member
 
 			private IEnumerator<bool> RatorTargetViewList(int step_, long? cno_)
 			{
-				ListAnimation(Util.AnimationKey.kOut);
+				ListAnimation("Out");
 				// The list is deactivated only after every out animation has ended, so the new
 				// list is not built over a panel still animating.
 				while ( !root.isAllAnmEnd() )
