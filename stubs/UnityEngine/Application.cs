@@ -22,6 +22,9 @@ namespace UnityEngine
 
 		public static int targetFrameRate = -1;
 
+		/// <summary>The URL the app was opened with; empty when none.</summary>
+		public static string absoluteURL = string.Empty;
+
 		public static bool isEditor
 		{
 			get { return false; }
@@ -222,6 +225,16 @@ namespace UnityEngine
 		public static int width { get; set; } = 1136;
 		public static int height { get; set; } = 640;
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
+		public static ScreenOrientation orientation { get; set; }
+		public static bool autorotateToPortrait { get; set; }
+		public static bool autorotateToPortraitUpsideDown { get; set; }
+		public static bool autorotateToLandscapeLeft { get; set; }
+		public static bool autorotateToLandscapeRight { get; set; }
+	}
+
+	public enum ScreenOrientation
+	{
+		AutoRotation = 5,
 	}
 
 	public sealed class SleepTimeout

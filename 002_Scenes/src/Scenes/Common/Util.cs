@@ -198,7 +198,7 @@ namespace Scenes.Common
 		/// </summary>
 		public static void enabledWindowNoButton(string key_)
 		{
-			AdvancedDialogBox dialog = WindowManager.bodyObject(key_).GetComponentInParent<AdvancedDialogBox>();
+			AdvancedDialogBox dialog = (AdvancedDialogBox)WindowManager.bodyObject(key_).GetComponentInParent(typeof(AdvancedDialogBox));
 			Transform button = dialog.BtnParent.Find(_kWindowNoButton);
 			if (button != null) {
 				button.GetComponent<BoxCollider>().enabled = false;
@@ -403,7 +403,7 @@ namespace Scenes.Common
 			if (max_ <= 0) {
 				return 0.0f;
 			}
-			return Mathf.Clamp01((float)(value_ / max_));
+			return (float)Math.Clamp(value_ / max_, 0.0, 1.0);
 		}
 
 		/// <summary>
@@ -719,7 +719,7 @@ namespace Scenes.Common
 			case ConstManager.kItemEventInfoCardExtended:		id = LSE.enStr.System_GetMembersFrame; break;
 			case ConstManager.kItemEventInfoBadge:				id = LSE.enStr.System_GetBadge; break;
 			case ConstManager.kItemEventInfoElectionTicket:		id = LSE.enStr.System_GetElectionTicket; break;
-			case ConstManager.kItemEventInfoCrown:				id = LSE.enStr.System_GetCrown; break;
+			case ConstManager.kItemEventInfoCrown:				id = LSE.enStr.System_Crown; break;
 			case ConstManager.kItemEventInfoKumaCaronRed:		id = LSE.enStr.System_GetKumaCaronRed; break;
 			case ConstManager.kItemEventInfoKumaCaronYellow:	id = LSE.enStr.System_GetKumaCaronYellow; break;
 			case ConstManager.kItemEventInfoKumaCaronBlue:		id = LSE.enStr.System_GetKumaCaronBlue; break;
@@ -730,29 +730,30 @@ namespace Scenes.Common
 		}
 
 		/// <summary>
-		/// The counter word of an item type: its "{0}unit" string with the number left out.
+		/// The counter word shown after an item's amount; cards have none.
 		/// </summary>
 		public static string itemNameUnit(this byte type_)
 		{
 			LSE.enStr id;
 			switch (type_) {
-			case ConstManager.kItemEventInfoFriendPoint:	id = LSE.enStr.System_GetItem_Unit1; break;
+			case ConstManager.kItemEventInfoCoin:				id = LSE.enStr.System_Coin; break;
 			case ConstManager.kItemEventInfoDisc:
 			case ConstManager.kItemEventInfoScout:
+			case ConstManager.kItemEventInfoGorgeousTicket:		id = LSE.enStr.System_Mai; break;
+			case ConstManager.kItemEventInfoLpFull:
+			case ConstManager.kItemEventInfoLpHalf:
+			case ConstManager.kItemEventInfoCardExtended:
+			case ConstManager.kItemEventInfoBadge:
 			case ConstManager.kItemEventInfoElectionTicket:
 			case ConstManager.kItemEventInfoCrown:
 			case ConstManager.kItemEventInfoKumaCaronRed:
 			case ConstManager.kItemEventInfoKumaCaronYellow:
-			case ConstManager.kItemEventInfoKumaCaronBlue:
-			case ConstManager.kItemEventInfoGorgeousTicket:	id = LSE.enStr.System_GetItem_Unit2; break;
-			case ConstManager.kItemEventInfoLpFull:
-			case ConstManager.kItemEventInfoLpHalf:
-			case ConstManager.kItemEventInfoCardExtended:	id = LSE.enStr.System_GetItem_Unit3; break;
-			case ConstManager.kItemEventInfoCoin:			id = LSE.enStr.System_GetItem_Unit4; break;
-			case ConstManager.kItemEventInfoPlayerExp:		id = LSE.enStr.System_GetItem_Unit6; break;
-			default:										id = LSE.enStr.System_GetItem_Unit5; break;
+			case ConstManager.kItemEventInfoKumaCaronBlue:		id = LSE.enStr.System_ko; break;
+			case ConstManager.kItemEventInfoFriendPoint:		id = LSE.enStr.System_Pt; break;
+			case ConstManager.kItemEventInfoPlayerExp:			id = LSE.enStr.System_Exp; break;
+			default: return string.Empty;
 			}
-			return replaceMulti(StringIchuManager.getString(id), string.Empty);
+			return StringIchuManager.getString(id);
 		}
 
 		/// <summary>
