@@ -550,6 +550,7 @@ public partial class LSE
 		Etc_Etc_MailSubject03,
 		Etc_Etc_MailSubject04,
 		Etc_Etc_MailSubject05,
+		Etc_Etc_TakeOverSuccess_Window,
 
 		GroupDescription_GroupDescription_FF,
 		GroupDescription_GroupDescription_TB,

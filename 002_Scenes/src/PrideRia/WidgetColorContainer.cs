@@ -31,5 +31,11 @@ namespace PrideRia
 				GetComponent<UIWidget>().color = WidgetColor[ApplyColorIndex];
 			}
 		}
+
+		/// ApplyColorIndex の値
+		public enum colorIndex {
+			NORMAL = 0,
+			DISABLE = 1,
+		}
 	}
 }

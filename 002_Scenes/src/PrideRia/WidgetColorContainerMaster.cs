@@ -78,5 +78,10 @@ namespace PrideRia
 			this.denyList = null;
 		}
 		
+		/// ApplyColorIndex の値
+		public enum colorIndex {
+			NORMAL = 0,
+			DISABLE = 1,
+		}
 	}
 }

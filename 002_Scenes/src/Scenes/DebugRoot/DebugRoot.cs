@@ -680,9 +680,9 @@ namespace Scenes.DebugRoot
                 int scrollType = 0;
 
                 Dictionary<int, System.Action> btnList = new Dictionary<int, Action>();
-                // button8 confirms the deletion and button16 cancels it; each action closes the
+                // Yes confirms the deletion and No cancels it; each action closes the
                 // window by the same ID it was opened with.
-                btnList.Add((int)WindowManager.buttonType.button8, () =>
+                btnList.Add(WindowManager.kBtnYes, () =>
                 {
                     //セーブデータを削除
                     string path = Application.persistentDataPath;
@@ -700,7 +700,7 @@ namespace Scenes.DebugRoot
                     DataManager.requiredInfoLoad(false);
                     WindowManager.close("dbg");
                 });
-                btnList.Add((int)WindowManager.buttonType.button16, () =>
+                btnList.Add(WindowManager.kBtnNo, () =>
                 {
                     WindowManager.close("dbg");
                 });
@@ -721,7 +721,7 @@ namespace Scenes.DebugRoot
                 int scrollType = 0;
 
                 Dictionary<int, System.Action> btnList = new Dictionary<int, Action>();
-                btnList.Add((int)WindowManager.buttonType.button8, () =>
+                btnList.Add(WindowManager.kBtnYes, () =>
                 {
                     string path = _filePath;
                     DataManager.fileDelete(path, new List<string>() { "ComCacheData" });
@@ -730,7 +730,7 @@ namespace Scenes.DebugRoot
                     DataManager.comCacheReset();
                     WindowManager.close("dbg2");
                 });
-                btnList.Add((int)WindowManager.buttonType.button16, () =>
+                btnList.Add(WindowManager.kBtnNo, () =>
                 {
                     WindowManager.close("dbg2");
                 });
@@ -751,7 +751,7 @@ namespace Scenes.DebugRoot
                 int scrollType = 0;
 
                 Dictionary<int, System.Action> btnList = new Dictionary<int, Action>();
-                btnList.Add((int)WindowManager.buttonType.button8, () =>
+                btnList.Add(WindowManager.kBtnYes, () =>
                 {
                     PrideRia.Sys.Log("path:" + _filePath);
                     string path = _filePath;
@@ -760,7 +760,7 @@ namespace Scenes.DebugRoot
                     DataManager.listReset();
                     WindowManager.close("dbg3");
                 });
-                btnList.Add((int)WindowManager.buttonType.button16, () =>
+                btnList.Add(WindowManager.kBtnNo, () =>
                 {
                     WindowManager.close("dbg3");
                 });
@@ -781,7 +781,7 @@ namespace Scenes.DebugRoot
                 int scrollType = 0;
 
                 Dictionary<int, System.Action> btnList = new Dictionary<int, Action>();
-                btnList.Add((int)WindowManager.buttonType.button8, () =>
+                btnList.Add(WindowManager.kBtnYes, () =>
                 {
                     // Registered cue sheets are removed before the sound files are deleted.
                     SoundManager.removeAllCueList();
@@ -796,7 +796,7 @@ namespace Scenes.DebugRoot
                     DataManager.fileDelete(path, new List<string>() { "required" });
                     WindowManager.close("dbg4");
                 });
-                btnList.Add((int)WindowManager.buttonType.button16, () =>
+                btnList.Add(WindowManager.kBtnNo, () =>
                 {
                     WindowManager.close("dbg4");
                 });
@@ -912,7 +912,7 @@ namespace Scenes.DebugRoot
                     int scrollType = 0;
 
                     Dictionary<int, System.Action> btnList = new Dictionary<int, Action>();
-                    btnList.Add((int)WindowManager.buttonType.button4, () =>
+                    btnList.Add(WindowManager.kBtnCenterOk, () =>
                     {
                         //セーブデータを削除
                         string path = Application.persistentDataPath;
@@ -948,7 +948,7 @@ namespace Scenes.DebugRoot
                     int scrollType = 0;
 
                     Dictionary<int, System.Action> btnList = new Dictionary<int, Action>();
-                    btnList.Add((int)WindowManager.buttonType.button4, () =>
+                    btnList.Add(WindowManager.kBtnCenterOk, () =>
                     {
                         //セーブデータを削除
                         string path = Application.persistentDataPath;

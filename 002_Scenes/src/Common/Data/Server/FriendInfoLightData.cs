@@ -11,5 +11,13 @@ namespace Common.Data.Server
         public byte message_count;
         public UInt16 friend_requested_count;
         public byte friend_requested_new_flag;
+
+        /// <summary>
+        /// friend_requested_new_flag の値
+        /// </summary>
+        public enum requested_new_flg
+        {
+            ON = 1,
+        }
     }
 }

@@ -119,6 +119,36 @@ namespace Common.Data.Server.Common
         /// </summary>
         public Dictionary<string, FriendClearSongListData> song;
 
+        /// <summary>
+        /// friend_status の値 (the field holds the name friend_status, so the values stand here)
+        /// </summary>
+        public enum friend_status_type
+        {
+            OTHERS = 0,
+            FRIEND = 1,
+            REQUEST = 2,
+            APPROVAL = 3,
+        }
+
+        /// <summary>
+        /// good_active_flag / good_passive_flag の値
+        /// </summary>
+        public enum active_flg
+        {
+            NOT_APPLY = 0,
+            WAIT = 1,
+        }
+
+        /// <summary>
+        /// DataManager.friendList のリスト番号
+        /// </summary>
+        public enum friend_type
+        {
+            FOLLOW = 1,
+            REQUEST = 2,
+            REQUEST_PASSIVE = 3,
+        }
+
     }
 
 }

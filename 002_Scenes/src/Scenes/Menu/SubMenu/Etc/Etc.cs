@@ -53,7 +53,7 @@ namespace Scenes.Menu.SubMenu.Etc
         /// The white fade and background clear run only when returning from the in-game
         /// timing-adjust mode.
         /// </summary>
-        public override void subSceneEndFunc(){if(RapData.InGameRapData.classType==InGameMain.ClassType.kTimingAdjust){FadeManager.whiteFadeOut(()=>{Scenes.Bg.CommonBg.bgClear(true);},1f);}}
+        public override void subSceneEndFunc(){if(global::Common.RapData.InGameRapData.classType==InGameMain.ClassType.kTimingAdjust){FadeManager.whiteFadeOut(()=>{Scenes.Bg.CommonBg.bgClear(true);},1f);}}
         /// <summary>
         /// The status panel is animated out only when clickAdjust was set, and the flag is reset
         /// here so the next exit does not repeat it.

@@ -137,7 +137,7 @@ namespace Scenes.Menu.SubMenu.Etc
 			var settingButton = (GameObject)Scenes.Common.ResourceManager.load("Data/UI/Etc/Etc_LinkWinX");
 			settingButton.SetActive(true);
 			// Button 1 of this window closes it and then goes back to the Etc root screen.
-			WindowManager.boxOpenId31(_kSupportWindowKey, StringIchuManager.getString(enStr.Etc_Etc_Question_WindowTitle), settingButton, WindowManager.scrollType.kBase, new Dictionary<int, Action>(){
+			WindowManager.boxOpenId31(_kSupportWindowKey, StringIchuManager.getString(enStr.Etc_Etc_Question_WindowTitle), settingButton, WindowManager.scrollType.kScroll01, new Dictionary<int, Action>(){
 				{1, () => {WindowManager.close(_kSupportWindowKey); backButtonAcitonFunc();}},
 			}, 
 			() =>
@@ -322,7 +322,7 @@ namespace Scenes.Menu.SubMenu.Etc
 			// The close button sets isEnd before closing. The close callback clears windowWait
 			// only when isEnd is set, so it ends the wait loop below only for a close started by
 			// that button.
-			WindowManager.boxOpenId31(_kSupportWindowKey, StringIchuManager.getString(enStr.Etc_Etc_Question_WindowTitle), settingButton, WindowManager.scrollType.kBase, new Dictionary<int, Action>(){
+			WindowManager.boxOpenId31(_kSupportWindowKey, StringIchuManager.getString(enStr.Etc_Etc_Question_WindowTitle), settingButton, WindowManager.scrollType.kScroll01, new Dictionary<int, Action>(){
 				{1, () => {isEnd = true;WindowManager.close(_kSupportWindowKey);}},
 			}, 
 			() =>

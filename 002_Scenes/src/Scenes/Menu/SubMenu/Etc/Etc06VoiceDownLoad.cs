@@ -988,8 +988,8 @@ namespace Scenes.Menu.SubMenu.Etc
                 window12Create( "Etc_SelectDelete",
 
                                 PrideRia.StringManager.GetInstance().getString(12506),
-                                PrideRia.StringManager.GetInstance().getString(12020).Replace("{0}", StringIchuManager.getString(2000000 + DataManager.cardInfoM(cardId_).chara_id * 1000 +
-                                                                                                            DataManager.cardInfoM(cardId_).card_variation_id)),
+                                PrideRia.StringManager.GetInstance().getString(12020).Replace("{0}", StringIchuManager.getString((uint)(2000000 + DataManager.cardInfoM(cardId_).chara_id * 1000 +
+                                                                                                            DataManager.cardInfoM(cardId_).card_variation_id))),
                                 delegate ()
                                 {
                                     List<ushort> cardIdlist = new List<ushort>();
@@ -1112,13 +1112,13 @@ namespace Scenes.Menu.SubMenu.Etc
             // はいボタン
             Dictionary<int, Action> actionList12 = new Dictionary<int, Action>
             {
-                {(int)WindowManager.button._kYes,delegate(){ yes_(); WindowManager.close(windowName_);}},
-                {(int)WindowManager.button._kNo,delegate(){ if(no_!=null)no_(); WindowManager.close(windowName_);}},
+                {WindowManager.kBtnYes,delegate(){ yes_(); WindowManager.close(windowName_);}},
+                {WindowManager.kBtnNo,delegate(){ if(no_!=null)no_(); WindowManager.close(windowName_);}},
             };
 
 
             // メイン処理.
-            WindowManager.boxOpenId12(windowName_, titleName_, windowTitleName_, (WindowManager.scrollType)WindowManager.windowFullFile.kFullNo3, actionList12,
+            WindowManager.boxOpenId12(windowName_, titleName_, windowTitleName_, WindowManager.scrollType.kScroll03, actionList12,
                 delegate ()
                 {
                     PrideRia.Sys.Log("終了処理");
@@ -1134,7 +1134,11 @@ namespace Scenes.Menu.SubMenu.Etc
         private void window42Create(string windowName_, string titleName_, string windowTitleName_, Action yes_, Action no_ = null, Action close_ = null)
         {
             NoTouchManager.noTouchEnable(true);
-            WindowManager.boxOpenId42(windowName_, titleName_, windowTitleName_, WindowManager.scrollType.kScroll03);
+            WindowManager.boxOpenId42(windowName_, titleName_, windowTitleName_, WindowManager.scrollType.kScroll03, new Dictionary<int, Action>
+            {
+                {WindowManager.kBtnYes,delegate(){ yes_(); WindowManager.close(windowName_);}},
+                {WindowManager.kBtnNo,delegate(){ if(no_!=null)no_(); WindowManager.close(windowName_);}},
+            }, delegate () { if (close_ != null) close_(); NoTouchManager.noTouchEnable(false); });
         }
 
 
@@ -1412,7 +1416,7 @@ namespace Scenes.Menu.SubMenu.Etc
         {
             // The character name string id uses the same scheme as the CV label, with offset 1.
             // For id 12 it is 1012001.
-            return PrideRia.StringManager.GetInstance().getString(1000001 + chrId_ * 1000);
+            return PrideRia.StringManager.GetInstance().getString((uint)(1000001 + chrId_ * 1000));
         }
 
         /// <summary>

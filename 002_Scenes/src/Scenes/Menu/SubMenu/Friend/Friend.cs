@@ -1567,7 +1567,7 @@ namespace Scenes.Menu.SubMenu.Friend
                     yield return false;
                 }
 
-                main.menuCommon.oneLineInfoPlay(kAnnounceKey);
+                main.menuCommon.oneLineInfoPlay(kAnnounceKey, null);
                 _state = eState.kBreak;
                 yield break;
             }
@@ -1615,20 +1615,20 @@ namespace Scenes.Menu.SubMenu.Friend
                 // has a second (deny) button.
                 switch(_searchResultData.friend_status)
                 {
-                    case (byte)FriendListInfoData.friend_status.FRIEND :
+                    case (byte)FriendListInfoData.friend_status_type.FRIEND :
                         anmKey = FriendDisplayInclusion.kButtonActionTypeMessage;
                         break;
 
-                    case (byte)FriendListInfoData.friend_status.REQUEST :
+                    case (byte)FriendListInfoData.friend_status_type.REQUEST :
                         anmKey = FriendDisplayInclusion.kButtonActionTypeRequestCancel;
                         break;
 
-                    case (byte)FriendListInfoData.friend_status.APPROVAL :
+                    case (byte)FriendListInfoData.friend_status_type.APPROVAL :
                         anmKey = FriendDisplayInclusion.kButtonActionTypeApprovalDecide;
                         btnKey = FriendDisplayInclusion.kButtonActionTypeApprovalDeny;
                         break;
 
-                    case (byte)FriendListInfoData.friend_status.OTHERS :
+                    case (byte)FriendListInfoData.friend_status_type.OTHERS :
                         anmKey = FriendDisplayInclusion.kButtonActionTypeSearchRequest;
                         break;
                 }
@@ -1684,7 +1684,7 @@ namespace Scenes.Menu.SubMenu.Friend
 
                 switch(_searchResultData.friend_status)
                 {
-                    case (byte)FriendListInfoData.friend_status.FRIEND :
+                    case (byte)FriendListInfoData.friend_status_type.FRIEND :
                         targetObjectName.Add(FriendDisplayInclusion.kButtonCtrlMessage);
                         targetObjectName.Add(FriendDisplayInclusion.kButtonCtrlIcon);
 
@@ -1694,14 +1694,14 @@ namespace Scenes.Menu.SubMenu.Friend
                         str = LSE.enStr.Friend_Friend_Label_Search_Friend;
                         break;
 
-                    case (byte)FriendListInfoData.friend_status.REQUEST :
+                    case (byte)FriendListInfoData.friend_status_type.REQUEST :
                         targetObjectName.Add(FriendDisplayInclusion.kButtonCtrlCancel);
                         main._display.setViewRequestData(_acResultObject);
 
                         str = LSE.enStr.Friend_Friend_Label_Search_Pending;
                         break;
 
-                    case (byte)FriendListInfoData.friend_status.APPROVAL :
+                    case (byte)FriendListInfoData.friend_status_type.APPROVAL :
                         targetObjectName.Add(FriendDisplayInclusion.kButtonCtrlDecide);
                         targetObjectName.Add(FriendDisplayInclusion.kButtonCtrlDeny);
 
@@ -1709,7 +1709,7 @@ namespace Scenes.Menu.SubMenu.Friend
                         str = LSE.enStr.Friend_Friend_Label_Search_Wait;
                         break;
 
-                    case (byte)FriendListInfoData.friend_status.OTHERS :
+                    case (byte)FriendListInfoData.friend_status_type.OTHERS :
                         targetObjectName.Add(FriendDisplayInclusion.kButtonCtrlRequest);
                         main._display.setViewSearchGuestData(_acResultObject);
 
@@ -1752,15 +1752,15 @@ namespace Scenes.Menu.SubMenu.Friend
 
                     case FriendDisplayInclusion.kButtonActionTypeRequestCancel :
                     case FriendDisplayInclusion.kButtonActionTypeApprovalDeny :
-                        _searchResultData.friend_status = (byte)FriendListInfoData.friend_status.OTHERS;
+                        _searchResultData.friend_status = (byte)FriendListInfoData.friend_status_type.OTHERS;
                         break;
 
                     case FriendDisplayInclusion.kButtonActionTypeApprovalDecide :
-                        _searchResultData.friend_status = (byte)FriendListInfoData.friend_status.FRIEND;
+                        _searchResultData.friend_status = (byte)FriendListInfoData.friend_status_type.FRIEND;
                         break;
                     
                     case FriendDisplayInclusion.kButtonActionTypeSearchRequest :
-                        _searchResultData.friend_status = (byte)FriendListInfoData.friend_status.REQUEST;
+                        _searchResultData.friend_status = (byte)FriendListInfoData.friend_status_type.REQUEST;
                         break;
                 }
                 _act = null;
@@ -2520,7 +2520,7 @@ namespace Scenes.Menu.SubMenu.Friend
 
                 main.menuCommon.buttonActive(true);
                 main.menuCommon.character.torkStart();
-                main.menuCommon.oneLineInfoPlay(kAnnounceKey);
+                main.menuCommon.oneLineInfoPlay(kAnnounceKey, null);
                 _state = eState.kBreak;
                 yield break;
             }
@@ -2823,7 +2823,7 @@ namespace Scenes.Menu.SubMenu.Friend
                 }
 
                 _main.menuCommon.buttonActive(true);
-                _main.menuCommon.oneLineInfoPlay(_interface.announceKey);
+                _main.menuCommon.oneLineInfoPlay(_interface.announceKey, null);
                 _state = viewStatus.kBraek;
                 yield return false;
             }

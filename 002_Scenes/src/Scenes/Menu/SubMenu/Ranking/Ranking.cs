@@ -1242,7 +1242,7 @@ namespace Scenes.Menu.SubMenu.Ranking
 				tmp.Add(_kNameRankingAnnounce, announce);
 
 				main.menuCommon.oneLineInfoEntry(tmp);
-				main.menuCommon.oneLineInfoPlay(_kNameRankingAnnounce);
+				main.menuCommon.oneLineInfoPlay(_kNameRankingAnnounce, null);
 			}
 			#endregion
 
