@@ -25,6 +25,8 @@ public class UIAtlas : MonoBehaviour
 {
 	public Material spriteMaterial;
 	public List<UISpriteData> spriteList = new List<UISpriteData>();
+	/// <summary>The texture of the atlas material.</summary>
+	public Texture texture { get { return spriteMaterial != null ? spriteMaterial.mainTexture : null; } }
 }
 
 public class UISpriteData

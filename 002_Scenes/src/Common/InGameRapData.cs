@@ -360,6 +360,16 @@ namespace Common
             {
                 _instance._outside = null;   //生存時間を1フレームに。
             }
+
+            // マニアックチャレンジのプレート番号（1から順に）
+            public const byte maniacTypeEasy            = 1;    // かんたん
+            public const byte maniacType32Notes         = 2;    // 32分
+            public const byte maniacTypeCombo05         = 3;    // コンボ5
+            public const byte maniacTypeCombo10         = 4;    // コンボ10
+            public const byte maniacTypeCombo15         = 5;    // コンボ15
+            public const byte maniacTypePerfect         = 6;    // パーフェクトライブ
+            public const byte maniacTypeNoArcadeColor   = 7;    // アーケードカラー無し
+            public const byte maniacTypeOldType         = 8;    // オールドスタイルのみ
         }
     }
 }

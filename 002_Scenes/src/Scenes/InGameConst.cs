@@ -101,6 +101,20 @@ namespace Scenes
 				kSecond
 			}
 
+			// マニアックタイプ（ConstManager.kManiacType*の値）
+			public enum ManiacType : byte
+			{
+				kNormal		= Scenes.Common.ConstManager.kManiacTypeDefault,
+				kMirror		= Scenes.Common.ConstManager.kManiacTypeMirror,
+				kDifferent	= Scenes.Common.ConstManager.kManiacTypeCrossMirror,
+				kDangerous	= Scenes.Common.ConstManager.kManiacTypeDangerous,
+				kPerfect	= Scenes.Common.ConstManager.kManiacTypePerfect,
+				kBlindHigh	= Scenes.Common.ConstManager.kManiacTypeBlindHigh,
+				kBlindLow	= Scenes.Common.ConstManager.kManiacTypeBlindLow,
+				kBlindMove	= Scenes.Common.ConstManager.kManiacTypeBlindMove,
+				kJackYanai	= Scenes.Common.ConstManager.kManiacTypeSpeed,	// スピード変更のみ（マニアック扱いしない）
+			}
+
 			// スキル発動状態
 			public enum SkillIgnition
 			{
@@ -166,6 +180,9 @@ namespace Scenes
 				kJackWait,													// ジャッジ中 ドラム表示完了待ち
 				kCountDownFromPause,										// PAUSE解除カウントダウン
 			}
+
+			// 同時に判定する指の数（レーン数）
+			public const int FINGER_MAX = 4;
 
 			// リクエストタイプ
 			public const byte kRequestTypeContinue = 1;						// コンティニュー時のリクエスト

@@ -13,8 +13,6 @@ using Common.Data.Server;
 using Common.Data.Server.Common;
 using Common.Network.Request;
 
-using Common.Define;
-
 
 using Common.RapData;
 using Common.Util;
@@ -141,7 +139,7 @@ namespace Scenes.InGame
 
       protected override void SetEventResultResponse()
       {
-        string playMode     = Scenes.Common.Util.padByte2Str( (int)global::Common.Define.eGM_MODE.T , 1 );
+        string playMode     = Scenes.Common.Util.padByte2Str( Scenes.Common.ConstManager.kEventTour , 1 );
         string eventId      = Scenes.Common.Util.padUShort2Str( global::Common.RapData.InGameRapData.eventId ?? 0, 1 );
 
         // An empty u_event_point map is taken to mean the event is no longer running, so the
@@ -296,7 +294,7 @@ namespace Scenes.InGame
         }
         else
         {
-          global::Common.RapData.ResultRapData.data.eventType = (int)eEVENT_TYPE.NORMAL;
+          global::Common.RapData.ResultRapData.data.eventType = Scenes.Common.ConstManager.kEventDefault;
           // isFromEventEnd tells the result screen that the event ended while the song was
           // playing.
           global::Common.RapData.ResultRapData.isFromEventEnd = true;
@@ -479,7 +477,7 @@ namespace Scenes.InGame
       {
         Action retryAction;
         // リアルタイム判定済対読了アクション
-        if( e_.errorType == (int)global::Common.Network.eResultCode.ERRORINFO_READ )
+        if( e_.errorType == Scenes.Common.ConstManager.kNetworkStatusCode551 )
         {
           Scenes.Common.ErrorManager.openErrorWindow( e_ ,null , null , null , () =>
           {
@@ -493,14 +491,14 @@ namespace Scenes.InGame
         // sequence with success still false.
         switch( Scenes.Common.ErrorManager.errorAction( e_ ) )
         {
-          case (int)eERR_ACTION.CORD:
+          case Scenes.Common.ConstManager.kErrorActionTitleReturn:
             retryAction = () =>
             {
               isAbort = true;
               Scenes.Common.NetworkManager.end();
             };
             break;
-          case (int)eERR_ACTION.RETRY:
+          case Scenes.Common.ConstManager.kErrorActionReconnection:
             retryAction = () =>
             {
               Scenes.Common.NetworkManager.retryIdentity();

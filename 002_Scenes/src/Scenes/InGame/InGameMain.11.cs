@@ -477,19 +477,19 @@ namespace Scenes.InGame {
 					_actAdjustCancelData = new windowBody() ;
 					_actAdjustCancelData.body = StringIchuManager.getString(LSE.enStr.Etc_Etc_TimingAdjustCancel_Window) ;
 					_actAdjustCancel = new Dictionary<int, Action> {					// 再調整はしない
-						{ (int)MsgBoxButtonMask.Cancel, BtnNo },						// いいえ
-						{ (int)MsgBoxButtonMask.Yes,    BtnActionRemove } ,				// はい
+						{ WindowManager.kBtnNo, BtnNo },						// いいえ
+						{ WindowManager.kBtnYes,    BtnActionRemove } ,				// はい
 					};
 
 					_actAdjustRetryData = new windowBody() ;
 					_actAdjustRetryData.body = StringIchuManager.getString(LSE.enStr.Etc_Etc_ReTimingAdjust_Window) ;
 					_actAdjustRetry = new Dictionary<int, Action> {						// リトライは行わない
-						{ (int)MsgBoxButtonMask.Cancel, BtnNo },						// いいえ
-						{ (int)MsgBoxButtonMask.Yes,    BtnActionRetryOk } ,			// はい
+						{ WindowManager.kBtnNo, BtnNo },						// いいえ
+						{ WindowManager.kBtnYes,    BtnActionRetryOk } ,			// はい
 					};
 
 					_actAdjustEntry = new Dictionary<int, Action> {						// ウィンドウ終了
-						{ (int)MsgBoxButtonMask.OK,     BtnActionRemove } ,				// はい
+						{ WindowManager.kBtnCenterOk,     BtnActionRemove } ,				// はい
 					} ;
 
 					_actAdjustEntryData = new windowBody() ;
@@ -498,14 +498,14 @@ namespace Scenes.InGame {
 					if( MenuRapData.isMoveAdjust == true ) {
 						StringIchuManager.loadCategory( LSE.enCategory.Tutorial ) ;
 						_actAdjustAuto = new Dictionary<int, Action> {						// AUTOON
-							{ (int)MsgBoxButtonMask.Button1, BtnActionAutoYes } ,			// はい
-							{ (int)MsgBoxButtonMask.Cancel, BtnActionAutoNo },				// いいえ
+							{ WindowManager.kBtnYes, BtnActionAutoYes } ,			// はい
+							{ WindowManager.kBtnNo, BtnActionAutoNo },				// いいえ
 						};
 						_actAdjustAutoData = new windowBody() ;
 						_actAdjustAutoData.body = StringIchuManager.getString(LSE.enStr.Tutorial_Tutorial_InGame_Window04) ;
 
 						_actAdjustAutoEnd = new Dictionary<int, Action> {						// ウィンドウ終了
-							{ (int)MsgBoxButtonMask.OK,     BtnActionRemove } ,				// はい
+							{ WindowManager.kBtnCenterOk,     BtnActionRemove } ,				// はい
 						} ;
 
 						_actAdjustAutoEndData = new windowBody() ;

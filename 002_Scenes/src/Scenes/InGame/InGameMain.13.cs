@@ -807,6 +807,10 @@ namespace Scenes.InGame {
 						case Scenes.Common.Util.AnimationKey.kJackInOut:
 							name = "Jack_InOut";
 							break;
+
+						default:
+							name = ((Scenes.Common.Util.AnimationKey)i).ToString().TrimStart('k');
+							break;
 					}
 
 					_playKey[i] = name;

@@ -389,9 +389,9 @@ namespace Scenes.InGame
                 _hideCountDown = new ObjectHide(_objectCountDown.animator.gameObject, ObjectHide.HideType.kPosition, false);
                 // キューシートのセット
                 _cuesheet = SoundManager.addCueList(path2, false,DataManager.ingameSongDataPath(path2),0);
-                _cuesheet.volume(DataManager.optionData.bgmLiveVolume);
+                _cuesheet.volume((float)DataManager.optionData.bgmLiveVolume);
                 _seAtom = SoundManager.addCueList(_kSECueSheetName, true, DataManager.seDataPath(_kSECueSheetName), 0).getAtom();
-                _seAtom.volume = DataManager.optionData.seLiveVolume;
+                _seAtom.volume = (float)DataManager.optionData.seLiveVolume;
                 _gskm.atomSource = _seAtom;
                 _skillScoreUpAnimationKey = 3;
                 // ステップ更新開始
@@ -486,8 +486,8 @@ namespace Scenes.InGame
                         _step = InGameConst.Step.kGameSuccess;
                         // One MoveNext runs the clear routine up to its first yield in this same
                         // frame.
-                        clr = RatorGameSuccess();
-                        clr.MoveNext();
+                        _stepRoutine = RatorGameSuccess();
+                        _stepRoutine.MoveNext();
                     }
                     else
                     {
@@ -543,8 +543,8 @@ namespace Scenes.InGame
                         // With no revive available, the run fails. The step changes, so this
                         // branch does not run again.
                         _step = InGameConst.Step.kGameFaild;
-                        clr = RatorGameFaild();
-                        clr.MoveNext();
+                        _stepRoutine = RatorGameFaild();
+                        _stepRoutine.MoveNext();
                     }
                     // The gauges keep updating during the revive and on the failing frame so their
                     // display stays current.

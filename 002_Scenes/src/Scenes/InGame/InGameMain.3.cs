@@ -126,11 +126,11 @@ namespace Scenes.InGame
                         this.sync = (mod.type == this.type) ? true : false;
                         if (!this.sync)
                         {
-                            this.sync = ((mod.type == (int)MoveObjectIconManage.ObjectType.kNormalMove &&
-                                        this.type == (int)MoveObjectIconManage.ObjectType.kNormalStop)
+                            this.sync = ((mod.type == (int)InGameConst.Type.kPush &&
+                                        this.type == (int)InGameConst.Type.kWait)
                                         ||
-                                        (mod.type == (int)MoveObjectIconManage.ObjectType.kNormalStop &&
-                                        this.type == (int)MoveObjectIconManage.ObjectType.kNormalMove)
+                                        (mod.type == (int)InGameConst.Type.kWait &&
+                                        this.type == (int)InGameConst.Type.kPush)
                                         );
                         }
                         // The sync result is copied to the other entry so both sides agree

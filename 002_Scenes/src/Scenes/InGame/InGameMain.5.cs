@@ -958,12 +958,12 @@ namespace Scenes.InGame
                 {
                     switch (category_)
                     {
-                        case (int)SkillManager.Category.kCategoryA: return _kCategoryKey01;
-                        case (int)SkillManager.Category.kCategoryB: return _kCategoryKey02;
-                        case (int)SkillManager.Category.kCategoryC: return _kCategoryKey03;
-                        case (int)SkillManager.Category.kCategoryD: return _kCategoryKey04;
-                        case (int)SkillManager.Category.kCategoryE: return _kCategoryKey05;
-                        case (int)SkillManager.Category.kCategoryF: return _kCategoryKey06;
+                        case Common.ConstManager.kSkillCategoryIdxScoreUp: return _kCategoryKey01;
+                        case Common.ConstManager.kSkillCategoryIdxToughness: return _kCategoryKey02;
+                        case Common.ConstManager.kSkillCategoryIdxRange: return _kCategoryKey03;
+                        case Common.ConstManager.kSkillCategoryIdxBaseUpWild: return _kCategoryKey04;
+                        case Common.ConstManager.kSkillCategoryIdxBaseUpPop: return _kCategoryKey05;
+                        case Common.ConstManager.kSkillCategoryIdxBaseUpCool: return _kCategoryKey06;
 
                     }
 

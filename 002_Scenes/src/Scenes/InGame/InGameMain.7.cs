@@ -63,7 +63,7 @@ namespace Scenes.InGame
 					// The heat-haze damage animation only starts when it is not already running,
 					// so repeated hits in a row do not restart it.
 					if( !_dmgAnimator.enabled )
-						_dmgAnimator.playAnimation((int)InGameConst.SKILLDAMAGEANIMATIONKEY.kKagero);
+						_dmgAnimator.playAnimation((int)Scenes.Common.Util.AnimationKey.kDmg);
 
 					// This is the whole percentage, rounded down. For example, 37 of 120 gives
 					// 30.83, which becomes 30.
@@ -210,7 +210,7 @@ namespace Scenes.InGame
 								if (!_dmg)
 								{
 									//スキルアイコン表示(非表示で表示）
-									skm.skillIconDisplay((int)SkillManager.SKILLDRAWINDEX.HpBar, false);
+									skm.skillIconDisplay(Scenes.Common.ConstManager.kSkillCategoryIdxToughness, false);
 								}
 								else if (_dmg)
 								{
@@ -221,7 +221,7 @@ namespace Scenes.InGame
 										_skillAnimator.playAnimation((int)SkillManager.SKILLANIMATIONKEY.kBase);
 										
 										//スキルアイコン表示(非表示で表示）
-										skm.skillIconDisplay((int)SkillManager.SKILLDRAWINDEX.HpBar, false);
+										skm.skillIconDisplay(Scenes.Common.ConstManager.kSkillCategoryIdxToughness, false);
 									}
 								}
 							}

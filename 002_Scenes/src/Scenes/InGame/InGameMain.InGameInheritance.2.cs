@@ -455,8 +455,8 @@ namespace Scenes.InGame
                     // TouchPhaseの確認
                     switch(data.type)
                     {
-                        case InGameConst.MoveObjectType.kNormal:
-                        case InGameConst.MoveObjectType.kLongStart:
+                        case (int)InGameConst.Type.kPush:
+                        case (int)InGameConst.Type.kWait:
                             // Normal notes and long-note starts grade only on Began, and long-note
                             // ends grade only on Ended. Any other note type is never graded here.
                             if(phase_ != TouchPhase.Began)
@@ -464,7 +464,7 @@ namespace Scenes.InGame
                                 return;
                             }
                             break;
-                        case InGameConst.MoveObjectType.kLongEnd:
+                        case (int)InGameConst.Type.kEnd:
                             if(phase_ != TouchPhase.Ended)
                             {
                                 return;
@@ -488,7 +488,7 @@ namespace Scenes.InGame
                     // A tap that is _jugdeRange or more after the note is ignored, but a long-note
                     // end is always graded, so a late release still scores as Bad or Miss instead
                     // of being dropped.
-                    if(data.type != InGameConst.MoveObjectType.kLongEnd && delta >= _jugdeRange)
+                    if(data.type != (int)InGameConst.Type.kEnd && delta >= _jugdeRange)
                     {
                         return;
                     }
@@ -521,7 +521,7 @@ namespace Scenes.InGame
                     // except for long-note starts, which stay as waitData until released.
                     data.push = true;
                     //--
-                    if(data.type != InGameConst.MoveObjectType.kLongStart)
+                    if(data.type != (int)InGameConst.Type.kWait)
                     {
                         if(data.data != null)
                         {
@@ -841,7 +841,7 @@ namespace Scenes.InGame
                     // Only long-note entries are kept, sorted by time, so each start is followed
                     // by its end. Entries must pair up this way: an end with no start before it
                     // would find tmp null.
-                    var numQry  = from re in spanList where (re.type != InGameConst.MoveObjectType.kNormal) orderby(re.times) select re;
+                    var numQry  = from re in spanList where (re.type != (int)InGameConst.Type.kPush) orderby(re.times) select re;
                     int cnt         = numQry.Count();
                     if(cnt > 0)
                     {// Long分の判定のみ入れます
@@ -857,7 +857,7 @@ namespace Scenes.InGame
                         {
                             switch(re.type)
                             {
-                                case InGameConst.MoveObjectType.kLongStart:
+                                case (int)InGameConst.Type.kWait:
                                     tmp         = new MoveObjectCircleTrailData();
                                     startTimes      = re.times;
                                     continue;

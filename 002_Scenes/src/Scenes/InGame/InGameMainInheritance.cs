@@ -132,7 +132,7 @@ namespace Scenes.InGame
 				// Variation
 				cData.Add( InGameConst.cardInfoKey.kVariation, (int)data.card_variation_id );
 				// スキルID
-				cData.Add( InGameConst.cardInfoKey.kSkillInfo, int.Parse( Util.padInt2Str( Util.null2Num(data.skill_id, 0), 1 ) + Util.padInt2Str( data.skill_level(), 2 ) ) );
+				cData.Add( InGameConst.cardInfoKey.kSkillID, int.Parse( Util.padInt2Str( Util.null2Num(data.skill_id, 0), 1 ) + Util.padInt2Str( data.skill_level(), 2 ) ) );
 				// レアリティ
 				cData.Add( InGameConst.cardInfoKey.kRarity, (int)data.rarity );
 				// 仲良し度
@@ -310,7 +310,7 @@ namespace Scenes.InGame
 				_monitorAnimatorCharacter.playOptional(0);
 			}
 			// 指定したキャラをスタートエフェクトに合わせて配置する
-			protected void CharPositionChange( Animator action_, bool disp_ ) {
+			protected void CharPositionChange( Animator action_, bool disp_ = false ) {
 				// When disp_ is true the grandparent moves up by _startEffectHidePosition, and
 				// when false it moves down. Calls must alternate to return it to its starting
 				// height.

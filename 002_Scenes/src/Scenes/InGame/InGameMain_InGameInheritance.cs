@@ -432,7 +432,7 @@ namespace Scenes.InGame
 						FadeManager.whiteFadeIn(()=>{
 							_step = InGameConst.Step.kStartEffect;
 
-							ResidentCueManager.getCommonCueSheet().volume(DataManager.optionData.seLiveVolume);
+							ResidentCueManager.getCommonCueSheet().volume((float)DataManager.optionData.seLiveVolume);
 							// セットされた時点でSEを開始させる
 							ResidentCueManager.commonSePlay(_kSEStartAudience);
 
@@ -860,7 +860,7 @@ namespace Scenes.InGame
 
 	
 		            StringIchuManager.clearCategoryAll();
-		            ResidentCueManager.getCommonCueSheet().volume(DataManager.optionData.seVolume);
+		            ResidentCueManager.getCommonCueSheet().volume((float)DataManager.optionData.seVolume);
 		            yield return 0;
 	        }
 

@@ -27,14 +27,6 @@ namespace Scenes.InGame
                 private Vector2[] _timeTable;
                 private Quaternion _syncRotation;
                 
-                private struct MoveObjectKeepData
-                {
-                    public LS.InGameManiac.ManiacData mData;
-                    public LS.InGameManiac.ManiacData plus;
-                    public LS.InGameManiac.ManiacData d;
-                    public LS.InGameManiac.ManiacData l2;
-                    public LS.InGameManiac.ManiacData ll;
-                }
                 private MoveObjectKeepData _k;
                 
                 private Queue<MoveObjectDataClass> _queue;
@@ -54,14 +46,6 @@ namespace Scenes.InGame
                 /// </summary>
                 private MoveObjectCircleTrail _circleTrail;
 
-                private struct MoveObjectWaitEndData
-                {
-                    /// <summary>
-                    /// まだ終わらないシーンは元のデータを残しておく。
-                    /// </summary>
-                    public MoveObjectDataClass tmpData { get; set; }
-                }
-
                 private MoveObjectWaitEndData _waitData;
 
                 #region スレッド条件
@@ -69,20 +53,6 @@ namespace Scenes.InGame
                 /// スレッド
                 /// </summary>
                 private System.Threading.Thread _thread;
-
-                /// <summary>
-                /// スレッド用に乱数を取得しなければならない。
-                /// </summary>
-                private struct MoveObjectThreadData
-                {
-                    public MoveObjectStructClass data;
-                    public float radius;
-                    public Vector2 ci;
-                    public float degreePlus;
-                    public float degreeSecond;
-
-                    public float sd;
-                }
 
                 private MoveObjectThreadData _threadData;
                 #endregion

@@ -589,6 +589,17 @@ namespace Scenes.InGame
                     kToughness  = 4
                 }
 
+                // HPゲージ・HPポップのアニメーションキー（Util.AnimationKeyの値）
+                public enum SKILLANIMATIONKEY
+                {
+                    kToughnessUp           = (int)Util.AnimationKey.kInOut,    // 回復：入待機出
+                    kToughnessDown         = (int)Util.AnimationKey.kOn,       // ダメージ：点灯
+                    kToughnessNonAnimation = (int)Util.AnimationKey.kOff,
+                    kBase                  = (int)Util.AnimationKey.kOff,      // 通常表示
+                    kOn                    = (int)Util.AnimationKey.kLoop,     // 警告色：InGame_HpGaugeColor_Loop
+                    kOff                   = (int)Util.AnimationKey.kOff       // 警告色：InGame_HpGaugeColor_Off
+                }
+
                 public interface ISkill
                 {
                     int category { get; set; }
@@ -1077,13 +1088,13 @@ namespace Scenes.InGame
                                     switch (_keepCategory)
                                     {
                                         case 3:
-                                            sclType = (int)ScoreManager.elementType.kElementWild;
+                                            sclType = ConstManager.kElementWild;
                                             break;
                                         case 4:
-                                            sclType = (int)ScoreManager.elementType.kElementPop;
+                                            sclType = ConstManager.kElementPop;
                                             break;
                                         case 5:
-                                            sclType = (int)ScoreManager.elementType.kElementCool;
+                                            sclType = ConstManager.kElementCool;
                                             break;
                                     }
 

@@ -197,9 +197,9 @@ namespace Scenes.InGame
 
                 public bool isElementsBoost {
                     get
-                    { return _skillId == (int)Common.ConstManager.elements.kPfire ||
-                             _skillId == (int)Common.ConstManager.elements.kPwind ||
-                             _skillId == (int)Common.ConstManager.elements.kPland; }
+                    { return _skillId == _kWildBoost ||
+                             _skillId == _kPopBoost ||
+                             _skillId == _kCoolBoost; }
                 }
 
                 public bool isScoreUp {
@@ -209,9 +209,9 @@ namespace Scenes.InGame
                 
                 public bool isElemenBaseUp {
                     get
-                    { return _skillId == (int)Common.ConstManager.elements.kAfire ||
-                             _skillId == (int)Common.ConstManager.elements.kAwind ||
-                             _skillId == (int)Common.ConstManager.elements.kAland; }
+                    { return _skillId == _kWildUp ||
+                             _skillId == _kPopUp ||
+                             _skillId == _kCoolUp; }
                 }
 
                 public bool isNoDamageScoueUp {
@@ -224,9 +224,9 @@ namespace Scenes.InGame
                     { bool ret = false;
  
                       switch (_skillId)
-                      { case (int)Common.ConstManager.skillUseId.kElementalPressureFire:
-                        case (int)Common.ConstManager.skillUseId.kElementalPressureWind: 
-                        case (int)Common.ConstManager.skillUseId.kElementalPressureLand: 
+                      { case _kWildPressure:
+                        case _kPopPressure: 
+                        case _kCoolPressure: 
                           ret = true;
                           break; }
 
@@ -258,16 +258,16 @@ namespace Scenes.InGame
                   bool set = false;
 
                   switch (_skillId)
-                  { case (int)Common.ConstManager.elements.kPfire:
-                      set = matchInt(key_,(int)Common.ConstManager.elements.kAfire);
+                  { case _kWildBoost:
+                      set = matchInt(key_,Common.ConstManager.kElementWild);
                       break;
 
-                    case (int)Common.ConstManager.elements.kPwind:
-                      set = matchInt(key_,(int)Common.ConstManager.elements.kAwind);
+                    case _kPopBoost:
+                      set = matchInt(key_,Common.ConstManager.kElementPop);
                       break;
 
-                    case (int)Common.ConstManager.elements.kPland:
-                      set = matchInt(key_,(int)Common.ConstManager.elements.kAland);
+                    case _kCoolBoost:
+                      set = matchInt(key_,Common.ConstManager.kElementCool);
                       break;
                   }
 
@@ -309,16 +309,16 @@ namespace Scenes.InGame
                   if (!_enable) { return ret; }
 
                   switch (_skillId)
-                  { case (int)Common.ConstManager.elements.kHfire: // 全属性が火属性になる。
-                      ret = (int)Common.ConstManager.elements.kAfire;
+                  { case _kAllWild: // 全属性が火属性になる。
+                      ret = Common.ConstManager.kElementWild;
                       break;
 
-                    case (int)Common.ConstManager.elements.kHwind: // 全属性が風属性になる。
-                      ret = (int)Common.ConstManager.elements.kAwind;
+                    case _kAllPop: // 全属性が風属性になる。
+                      ret = Common.ConstManager.kElementPop;
                       break;
 
-                    case (int)Common.ConstManager.elements.kHland: // 全属性が大地属性になる。
-                      ret = (int)Common.ConstManager.elements.kAland;
+                    case _kAllCool: // 全属性が大地属性になる。
+                      ret = Common.ConstManager.kElementCool;
                       break;
                   }
 
@@ -331,16 +331,16 @@ namespace Scenes.InGame
                   bool set = false;
 
                   switch (_skillId)
-                  { case (int)Common.ConstManager.elements.kAfire:
-                      set = matchInt(key_,(int)Common.ConstManager.elements.kAfire);
+                  { case _kWildUp:
+                      set = matchInt(key_,Common.ConstManager.kElementWild);
                       break;
 
-                    case (int)Common.ConstManager.elements.kAwind:
-                      set = matchInt(key_,(int)Common.ConstManager.elements.kAwind);
+                    case _kPopUp:
+                      set = matchInt(key_,Common.ConstManager.kElementPop);
                       break;
 
-                    case (int)Common.ConstManager.elements.kAland:
-                      set = matchInt(key_,(int)Common.ConstManager.elements.kAland);
+                    case _kCoolUp:
+                      set = matchInt(key_,Common.ConstManager.kElementCool);
                       break;
                   }
 
@@ -353,16 +353,16 @@ namespace Scenes.InGame
                   bool set = false;
 
                   switch (_skillId)
-                  { case (int)Common.ConstManager.skillUseId.kElementalPressureFire:
-                      set = matchInt(key_,(int)Common.ConstManager.elements.kAfire);
+                  { case _kWildPressure:
+                      set = matchInt(key_,Common.ConstManager.kElementWild);
                       break;
 
-                    case (int)Common.ConstManager.skillUseId.kElementalPressureWind:
-                      set = matchInt(key_,(int)Common.ConstManager.elements.kAwind);
+                    case _kPopPressure:
+                      set = matchInt(key_,Common.ConstManager.kElementPop);
                       break;
 
-                    case (int)Common.ConstManager.skillUseId.kElementalPressureLand:
-                      set = matchInt(key_,(int)Common.ConstManager.elements.kAland);
+                    case _kCoolPressure:
+                      set = matchInt(key_,Common.ConstManager.kElementCool);
                       break;
                   }
 
@@ -479,7 +479,7 @@ namespace Scenes.InGame
                   return getRevise(true,ret); }
 
                 public void toughnessIgnition(int current_, int max_)
-                { if (!_enable || _ignition == InGameConst.SkillIgnition.kFinish || _ignition == InGameConst.SkillIgnition.kRun || _skillData.condId != (int)Common.ConstManager.skillCondId.kToughness) { return; }
+                { if (!_enable || _ignition == InGameConst.SkillIgnition.kFinish || _ignition == InGameConst.SkillIgnition.kRun || _skillData.condId != _kIgnitionToughness) { return; }
 
                   // Current toughness as a percentage of max. For example, 30 of 200 gives 15,
                   // which fires when condition is 15 or more. A max_ of 0 yields a division by
@@ -535,12 +535,12 @@ namespace Scenes.InGame
                   _lastIgnitionSkill = setValue; }
 
                 public void IgnitionConditionTotal()
-                { if (!_enable || _ignition != InGameConst.SkillIgnition.kNone || (_skillData.condId != (int)Common.ConstManager.skillCondId.kTotalCombo &&
-                                                                                     _skillData.condId != (int)Common.ConstManager.skillCondId.kTotalPerfect)) { return; }
+                { if (!_enable || _ignition != InGameConst.SkillIgnition.kNone || (_skillData.condId != _kIgnitionCombo &&
+                                                                                     _skillData.condId != _kIgnitionPerfect)) { return; }
 
                   switch (_skillData.condId)
-                  { case (int)Common.ConstManager.skillCondId.kTotalCombo  : if (countCombo >= _skillData.condition)   { _ignition = InGameConst.SkillIgnition.kIgnition; } break;
-                    case (int)Common.ConstManager.skillCondId.kTotalPerfect: if (countPerfect >= _skillData.condition) { _ignition = InGameConst.SkillIgnition.kIgnition; } break; }
+                  { case _kIgnitionCombo  : if (countCombo >= _skillData.condition)   { _ignition = InGameConst.SkillIgnition.kIgnition; } break;
+                    case _kIgnitionPerfect: if (countPerfect >= _skillData.condition) { _ignition = InGameConst.SkillIgnition.kIgnition; } break; }
                   
                   if (_ignition == InGameConst.SkillIgnition.kIgnition)
                   { _ignitionTime = InGameCommon.getCommonTime();
@@ -593,7 +593,7 @@ namespace Scenes.InGame
                   _grpMonitorAnimator = new ObjectPlayAnimator(objMon.GetComponent<Animator>());
                   Util.getChildComp<UILabel>(objMon,"Label_Logo").text             = groupName;
 
-                  // Only the chosen cut-in target stays active. With kOff, neither object is shown
+                  // Only the chosen cut-in target stays active. With none, neither object is shown
                   // and _hideGrp stays null, so playAnimation checks it for null.
                   if (optionCutin == Common.ConstManager.optionCutin.kFront)
                   { _hideGrp = new ObjectHide(obj,ObjectHide.HideType.kPosition,false);
@@ -631,9 +631,9 @@ namespace Scenes.InGame
                   if (!_isAnimation) 
                   { 
 					if (optionCutin == Common.ConstManager.optionCutin.kFront)
-					{  _grpCutinAnimator.play((int)Animations.Cutin_In); }
+					{  _grpCutinAnimator.play(ObjectPlayAnimator.kInOut); }
 					else if (optionCutin == Common.ConstManager.optionCutin.kMonitor)
-					{  _grpMonitorAnimator.play((int)Animations.Cutin_In); }
+					{  _grpMonitorAnimator.play(ObjectPlayAnimator.kInOut); }
 
                     if (_hideGrp != null) { _hideGrp.animatorEnable(); }
                     _hideStr.animatorEnable();
@@ -656,7 +656,7 @@ namespace Scenes.InGame
                     { if (_grpCutinAnimator.isEnd || !_grpCutinAnimator.obj.activeInHierarchy)   { _grpCutinAnimator.obj.SetActive(false);   endCount++; } }
                     else if (optionCutin == Common.ConstManager.optionCutin.kMonitor)             
                     { if (_grpMonitorAnimator.isEnd || !_grpMonitorAnimator.obj.activeInHierarchy) { _grpMonitorAnimator.obj.SetActive(false); endCount++; } }
-                    else if (optionCutin == Common.ConstManager.optionCutin.kOff)                                                              { endCount++; }
+                    else if (optionCutin == Common.ConstManager.optionCutin.none)                                                              { endCount++; }
                       
                     if (_grpStringAnimator.GetCurrentAnimatorStateInfo(0).normalizedTime >= 1 || !_grpStringAnimator.gameObject.activeInHierarchy)  { _grpStringAnimator.gameObject.SetActive(false);                                    endCount++; }
                       
@@ -752,9 +752,9 @@ namespace Scenes.InGame
                   // int.Parse throws if that substring has more digits than int can hold.
                   Util.setRandomSeed(int.Parse(rdm.ToString().Substring(9))); 
 
-                  _skillUseList = new List<ISkill>[(int)SkillType.kMaxValue];
+                  _skillUseList = new List<ISkill>[ConstManager.kSkillCategoryIdxLimit];
 
-                  _skillCategoryDataList = new SkillCategoryData[(int)SkillType.kMaxValue];
+                  _skillCategoryDataList = new SkillCategoryData[ConstManager.kSkillCategoryIdxLimit];
 
                   _skillUseCategory = new List<int>();
 
@@ -769,7 +769,7 @@ namespace Scenes.InGame
                   _skillRangeUp = false;
 
                   // 初期データ保持
-                  _skillBurstIgnitionList = new SkillRelayClass[(int)SkillType.kMaxValue];
+                  _skillBurstIgnitionList = new SkillRelayClass[ConstManager.kSkillCategoryIdxLimit];
                   // Only categories 3 to 5 get relay slots up front; the other entries stay null.
                   _skillBurstIgnitionList[3]     = new SkillRelayClass();
                   _skillBurstIgnitionList[4]     = new SkillRelayClass();
@@ -829,7 +829,7 @@ namespace Scenes.InGame
                   _skillIconCtrl = Util.getChild(main._anchorBottom,"InGame_Skill_Icon/Ctrl_Skill_Icon");
                   // The grid helper component is removed so ObjectGridSkillIcon controls the
                   // layout by itself.
-                  Destroy(_skillIconCtrl.GetComponent<PrideRia.UIGridAssist>());
+                  UnityEngine.Object.Destroy(_skillIconCtrl.GetComponent<PrideRia.UIGridAssist>());
                   
                   _skillIconCtrlUIGrid = new ObjectGridSkillIcon(_skillIconCtrl);  // UIGrid表示
 
@@ -838,14 +838,14 @@ namespace Scenes.InGame
                   GameObject ctrl = _skillIconCtrl.transform.GetChild(0).gameObject;    // Ctrl_Skill_0作成用
 
                   // アイコンオブジェクトをスキルカテゴリの数だけ生成
-                  for (int i=0;i<(int)SkillType.kMaxValue;i++)
+                  for (int i=0;i<ConstManager.kSkillCategoryIdxLimit;i++)
                   {  if (_skillUseList[i] == null) { continue;}
                      _skillCategoryDataList[i]               = new SkillCategoryData();
                      _skillCategoryDataList[i].count         = _skillUseList[i].Count;
                      switch (i)
-                     { case (int)SkillType.kScoreUp: _keepSkillEnableCategory.score = true; break;
-                       case (int)SkillType.kToughness: _keepSkillEnableCategory.toughness = true; break;
-                       case (int)SkillType.kRangeUp: _keepSkillEnableCategory.range = true; break; }
+                     { case ConstManager.kSkillCategoryIdxScoreUp: _keepSkillEnableCategory.score = true; break;
+                       case ConstManager.kSkillCategoryIdxToughness: _keepSkillEnableCategory.toughness = true; break;
+                       case ConstManager.kSkillCategoryIdxRange: _keepSkillEnableCategory.range = true; break; }
 
                      NGUITools.AddChild(_skillIconCtrl,ctrl); }
 
@@ -855,7 +855,7 @@ namespace Scenes.InGame
                   _skillScoreUpAnimationKey = Util.AnimationKey.kOn;
 
                   // 作成用のCtrl_Skill_0を削除
-                  DestroyImmediate(ctrl);
+                  UnityEngine.Object.DestroyImmediate(ctrl);
 
                   _skillIconCtrlUIGrid.init();
 
@@ -870,7 +870,7 @@ namespace Scenes.InGame
                   uint digit;
                   // 初期スコアアップ数字オブジェクトロード
                   _scoreUpObject = Util.getChild(obj,"Num_Score");  // スコアUP数字
-                  Destroy(_scoreUpObject.GetComponent<PrideRia.UIGridAssist>());
+                  UnityEngine.Object.Destroy(_scoreUpObject.GetComponent<PrideRia.UIGridAssist>());
                   _scoreUpGrid = new ObjectNumGrid(_scoreUpObject,true);      // UIGrid制御
 
                   digit = (uint)_scoreUpObject.transform.childCount;

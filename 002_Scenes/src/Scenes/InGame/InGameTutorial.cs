@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using AnimationKey = Scenes.Common.Util.AnimationKey;
+using static Scenes.InGame.InGameCommon;
 #if UNITY_EDITOR
 using UnityEditor;
 #endif
@@ -474,7 +475,7 @@ public partial class InGameMain
                     {
 						_tutorialStep = eTutorial.kSubmitInit;
                         MenuRapData.isMoveAdjust = _tutorialWindow.isNextAdjust;
-                        InGameRapData.classType = ( _tutorialWindow.isNextAdjust ) ? ClassType.kTutorial : ClassType.kNormal;
+                        InGameRapData.classType = ( _tutorialWindow.isNextAdjust ) ? ClassType.kTutorial : ClassType.kDefault;
                     }
                     break;
             }
@@ -515,18 +516,18 @@ public partial class InGameMain
 			{
 				return;
 			}
-			if ( indexJudge_ != (int)SuccessLevel.kPerfect &&  indexJudge_ != (int)SuccessLevel.kMiss )
+			if ( indexJudge_ != (int)InGameConst.Judge.kPerfect &&  indexJudge_ != (int)InGameConst.Judge.kMiss )
 			{
 				int key = 0;
 				bool before = (_stime - ((MoveObjectInputTutorial)_moveObjectInput).current.progress) > 0.0;
                 switch (indexJudge_)
                 {
-                    case (int)SuccessLevel.kBad:
-                    case (int)SuccessLevel.kOk:
-                    	key = _tutorialTapSupportInt[ ( before ? eTapSupport.kQuickerOut : eTapSupport.kLaterOut )];
+                    case (int)InGameConst.Judge.kBad:
+                    case (int)InGameConst.Judge.kGood:
+                    	key = _tutorialTapSupportInt[ ( before ? eTapSupport.kFirst : eTapSupport.kSlow )];
                 	break;
-                    case (int)SuccessLevel.kGood:
-                    	key = _tutorialTapSupportInt[ ( before ? eTapSupport.kQuicker : eTapSupport.kLater )];
+                    case (int)InGameConst.Judge.kGreat:
+                    	key = _tutorialTapSupportInt[ ( before ? eTapSupport.kFirstBit : eTapSupport.kSlowBit )];
                 	break;
                 }
 				

@@ -574,11 +574,11 @@ namespace Scenes.TimingAdjust {
 					TachEffectCtrlManager.effectViewFlag = true;
 					isOpen = true;
 					Dictionary<int, System.Action> dic = new Dictionary<int, System.Action>();
-					dic.Add((int)WindowManager.FlagID.RIGHT_TOP_BUTTON_MSG01, new System.Action(() => {
+					dic.Add(WindowManager.kBtnYes, new System.Action(() => {
 						close(eStep.kDestructor);
 						TachEffectCtrlManager.effectViewFlag = false;
 					}));
-					dic.Add((int)WindowManager.FlagID.BUTTON03_MSG02, _cancelAction);
+					dic.Add(WindowManager.kBtnNo, _cancelAction);
 					WindowManager.boxOpenId12("TimingAdjust", title, StringIchuManager.getString(LSE.enStr.Etc_Etc_TimingAdjustCancel_Window), WindowManager.scrollType.kScroll03, dic, new System.Action(() => {
 						isOpen = false;
 						main._step = _step;
@@ -593,7 +593,7 @@ namespace Scenes.TimingAdjust {
 					_retryClick = false;
 					isOpen = true;
 					Dictionary<int, System.Action> dic = new Dictionary<int, System.Action>();
-					dic.Add((int)WindowManager.FlagID.RIGHT_TOP_BUTTON_MSG01, new System.Action(() => {
+					dic.Add(WindowManager.kBtnYes, new System.Action(() => {
 						main._cuesheet.play(_kNamePlayNameLoop);
 						main._ctrlKuma.setLabelString(_kPathKumaText, LSE.enStr.Etc_Etc_TimingAdjustKuma01_Window);
 						close(eStep.kKumaOpen);
@@ -602,7 +602,7 @@ namespace Scenes.TimingAdjust {
 						TachEffectCtrlManager.effectViewFlag = false;
 						_retryClick = true;
 					}));
-					dic.Add((int)WindowManager.FlagID.BUTTON03_MSG02, _cancelAction);
+					dic.Add(WindowManager.kBtnNo, _cancelAction);
 					WindowManager.boxOpenId12("TimingAdjust", title, StringIchuManager.getString(LSE.enStr.Etc_Etc_ReTimingAdjust_Window), WindowManager.scrollType.kScroll03, dic, new System.Action(() => {
 						if (_retryClick) {
 							// On retry the test-play UI plays its out animation only when the
@@ -625,7 +625,7 @@ namespace Scenes.TimingAdjust {
 					_retryClick = false;
 					isOpen = true;
 					Dictionary<int, System.Action> dic = new Dictionary<int, System.Action>();
-					dic.Add((int)WindowManager.FlagID.CLOSE_CROSS, new System.Action(() => { 
+					dic.Add(WindowManager.kBtnCenterOk, new System.Action(() => { 
 						close(eStep.kDestructor); 
 						TachEffectCtrlManager.effectViewFlag = false;
 					}));
@@ -648,13 +648,13 @@ namespace Scenes.TimingAdjust {
 					_retryClick = false;
 					isOpen = true;
 					Dictionary<int, System.Action> dic = new Dictionary<int, System.Action>();
-					dic.Add((int)WindowManager.FlagID.BUTTON04_MSG02, new System.Action(() => {
+					dic.Add(WindowManager.kBtnYes, new System.Action(() => {
 						DataManager.optionData.inGameAdjustAutoSetting = (int)Util.tutorialAdjustDecision.kOkTimingAdjust;
 						DataManager.optionUpdate();
 						close(eStep.kAutoEnd);
 						TachEffectCtrlManager.effectViewFlag = false;
 					}));
-					dic.Add((int)WindowManager.FlagID.BUTTON03_MSG02, new System.Action(() => {
+					dic.Add(WindowManager.kBtnNo, new System.Action(() => {
 						DataManager.optionData.inGameAdjustAutoSetting = (int)Util.tutorialAdjustDecision.kOkSwichAdjust;
 						DataManager.optionUpdate();
 						close(eStep.kAutoEnd);
@@ -673,7 +673,7 @@ namespace Scenes.TimingAdjust {
 					_retryClick = false;
 					isOpen = true;
 					Dictionary<int, System.Action> dic = new Dictionary<int, System.Action>();
-					dic.Add((int)WindowManager.FlagID.CLOSE_CROSS, new System.Action(() => {
+					dic.Add(WindowManager.kBtnCenterOk, new System.Action(() => {
 						close(eStep.kMove);
 						TachEffectCtrlManager.effectViewFlag = false;
 					}));
@@ -1644,7 +1644,7 @@ namespace Scenes.TimingAdjust {
 				Vector3 mousePos = Input.touchCount > 0 ? (Vector3)Input.GetTouch(i_).position : Input.mousePosition;
 				// Normal notes are judged only on a touch that has just begun. A held or moving
 				// finger does not hit them.
-				if (mo.type == InGameConst.Type.kNormal && tp != TouchPhase.Began) { 
+				if (mo.type == InGameConst.Type.kPush && tp != TouchPhase.Began) { 
 					return;
 				}
 				InGameConst.Judge judge = InGameConst.Judge.kMiss;
