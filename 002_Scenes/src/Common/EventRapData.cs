@@ -336,6 +336,13 @@ namespace Common
                 set { _instance._isActiveCancel = value; }
             }
 
+            //sceneTypeの値
+            public const byte kSceneTypeEventStamp = Scenes.Common.ConstManager.kEventSceneTypeSign;
+            public const byte kSceneTypeEventFestival = Scenes.Common.ConstManager.kEventSceneTypeGrpFes;
+            public const byte kSceneTypeEventJack = Scenes.Common.ConstManager.kEventSceneTypeJack;
+            public const byte kSceneTypeEventTour = Scenes.Common.ConstManager.kEventSceneTypeTour;
+            public const byte kSceneTypeEventElection = Scenes.Common.ConstManager.kEventSceneTypeElection;
+            public const byte kSceneTypeEventBingo = Scenes.Common.ConstManager.kEventSceneTypeBingo;
         }
     }
 }

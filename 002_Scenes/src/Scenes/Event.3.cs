@@ -201,7 +201,7 @@ namespace Scenes
                     }
 
                     // ボタン制御
-                    _buttonActionList[(byte)buttonType.kLog].active( _server.val.@get.log.Count > 0 );
+                    _buttonActionList[_kActionIndexLog].active( _server.val.@get.log.Count > 0 );
 
                     // Cleared on every init so a return from the seal manager or reward screen
                     // starts from the normal state.
@@ -535,7 +535,7 @@ namespace Scenes
                 private byte CreateScrollViewBefore(int index_)
                 {
                     // 切り替わる
-                    byte _returnValue = (byte)viewInformation.kNoData;
+                    byte _returnValue = _kPartsIndexNoData;
                     // The row kind depends on the view and on whether the row belongs to the local
                     // player. The no-data view always yields kNoData.
                     if (_viewType != viewType.kNoData)
@@ -543,12 +543,12 @@ namespace Scenes
                         // ログの時は別のデータ
                         if (_viewType == viewType.kLog)
                         {
-                            _returnValue = (IsDataSelf(_server.val.@get.log[index_])) ? (byte)viewInformation.kMyHistory : (byte)viewInformation.kDefatHistory;
+                            _returnValue = (IsDataSelf(_server.val.@get.log[index_])) ? _kPartsIndexLogSelf : _kPartsIndexLogFriend;
                         }
                         // 通常
                         else if (_viewType == viewType.kDefault)
                         {
-                            _returnValue = (IsDataSelf(_server.val.@get.data[index_])) ? (byte)viewInformation.kMyEncounter : (byte)viewInformation.kDefatEncounter;
+                            _returnValue = (IsDataSelf(_server.val.@get.data[index_])) ? _kPartsIndexSelf : _kPartsIndexFriend;
                         }
                     }
 
@@ -712,29 +712,29 @@ namespace Scenes
                         return;
                     }
 
-                    switch ((buttonType)act_.type)
+                    switch (act_.type)
                     {
-                        case buttonType.kLog:
+                        case _kActionIndexLog:
                             Scenes.Common.ResidentCueManager.clickPlay();
                             SetRator(RatorMoveLog());
                             break;
 
-                        case buttonType.kRule:
+                        case _kActionIndexRule:
                             _window.init(EventJackWindow.openType.kRules);
                             _state = state.kWindow;
                             break;
 
-                        case buttonType.kRanking:
+                        case _kActionIndexRanking:
                             Scenes.Common.ResidentCueManager.clickPlay();
                             SetRator(RatorMoveRanking());
                             break;
 
-                        case buttonType.kReward:
+                        case _kActionIndexReward:
                             Scenes.Common.ResidentCueManager.clickPlay();
                             SetRator(RatorMoveReward());
                             break;
 
-                        case buttonType.kManage:
+                        case _kActionIndexSheet:
                             // The seal manager's open rator runs in place of this screen's. The
                             // flag marks that its callbacks are active.
                             SetRator(_sealManager.open());

@@ -512,10 +512,10 @@ namespace Scenes
                             }
                             _useBingoCardObject = _panelList[pIdx];
                             main._bingoPanel.stepUpFukidashiObject = Common.Util.getChild(_mgoBingoMini.gameObj, "Ctrl_Huki");
-                            main._bingoPanel.setBingoPanelData(_useBingoCardObject);
+                            main._bingoPanel.setBingoPanelData(_useBingoCardObject, null);
                             main._bingoPanel.setPanelMask(_useBingoCardObject, main._bingoPanel.selectMusicData);
                             EventDelegate.Callback[] _clickCallbackList = FuncToEventDelegateCallBack(_viewActionList.Length);
-                            main._bingoPanel.setBingoPanelClickAction(_panelList[pIdx], ref _clickCallbackList);
+                            main._bingoPanel.setBingoPanelClickAction(_panelList[pIdx], ref _clickCallbackList, false);
                             // init must run before display or displayFix, and both must run before
                             // the music library and ScrollViewInit read currentDifficulty.
                             _selectDifficulty.init(main._bingoPanel.bingoCardData.difficulty, main._isConditionsTypeTotalScore);

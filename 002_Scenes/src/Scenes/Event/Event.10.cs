@@ -43,53 +43,6 @@ namespace Scenes.Event
                         Util.getChildComp<UISprite>(obj_, "Ctrl_LvMark/LvMark" + Util.padInt2Str(i, 2)).spriteName = i > ssdd.difficulty_detail ? "Event_TuLvMarkBase" : "Event_TuLvMark" + Util.padInt2Str(i, 2);
                     }
                 }
-                private class ButtonActionClass
-                {
-                    private EventTourWindow _main;
-                    public ButtonActionClass(EventTourWindow main_)
-                    {
-                        this._main = main_;
-                    }
-                    public int type { get; set; }
-                    public int val { get; set; }
-                    public void action()
-                    {
-                        _main.ClickAction(this);
-                    }
-                }
-                public enum openType
-                {
-                    kTourReset,
-                    kTourStart,
-                    kRules,
-                    kMapHpRecover,
-                    kMapReset,
-                    kMapMusicInfo,
-                    kOpenMusicList,
-                    kDifficultyContinue,
-                    kTourClear,
-                    kBeltHpRecover
-                }
-                private enum step
-                {
-                    kNone,
-                    kTourReset,
-                    kTourStart,
-                    kMapHpRecover,
-                    kMapReset,
-                    kMapAgain,
-                    kMapMusicInfo,
-                    kOpenMusicList,
-                    kOpenMusicListCreate,
-                    kDifficultyContinue,
-                    kRules,
-                    kDiscShortage,
-                    kClearSequence,
-                    kClear,
-                    kBeltOneLine,
-                    kSubmit,
-                    kFinish
-                }
             }
             private partial class EventTourMap : EventTourSC
             {
@@ -142,24 +95,24 @@ namespace Scenes.Event
                 {
                     base.awake();
                     String[] children = root.GetAnimationNameList();
-                    _mgoMapHp = Util.getMenuGameObject(root.SetGameObjectFromResource(EventTourSC._kAnchorLeftTop, "Event_TourHp"), children);
-                    _mgoMapBtn = Util.getMenuGameObject(root.SetGameObjectFromResource(EventTourSC._kAnchorBottom, "Event_TourBtn"), children);
-                    _mgoMapMusicList = Util.getMenuGameObject(root.SetGameObjectFromResource(EventTourSC._kAnchorRight, "Event_ListTourMusic"), children);
-                    _mgoMapMusicCity = Util.getMenuGameObject(root.SetGameObjectFromResource(EventTourSC._kAnchorLeft, "Event_TourCity"), children);
-                    _mgoMapMusicMask = Util.getMenuGameObject(root.SetGameObjectFromResource(EventTourSC._kAnchorLeft, "Event_TourMask"), children);
+                    _mgoMapHp = Util.getMenuGameObject(root.SetGameObjectFromResource(_kAnchorLeftTop, "Event_TourHp"), children);
+                    _mgoMapBtn = Util.getMenuGameObject(root.SetGameObjectFromResource(_kAnchorBottom, "Event_TourBtn"), children);
+                    _mgoMapMusicList = Util.getMenuGameObject(root.SetGameObjectFromResource(_kAnchorRight, "Event_ListTourMusic"), children);
+                    _mgoMapMusicCity = Util.getMenuGameObject(root.SetGameObjectFromResource(_kAnchorLeft, "Event_TourCity"), children);
+                    _mgoMapMusicMask = Util.getMenuGameObject(root.SetGameObjectFromResource(_kAnchorLeft, "Event_TourMask"), children);
                     _mgoList.AddRange(new MenuGameObject[] { main._mgoMap, _mgoMapHp, root._reward.mgoPoint });
                     _mgoManagerClass = new EventTourObjectSwitch(this, _mgoMapBtn, _mgoMapMusicList, _mgoMapMusicCity, _mgoMapMusicMask);
-                    root.SetScrollViewAdjust2(Util.getChild(root._goRootObject, EventTourSC._kAnchorRight), Util.getChild(root._goRootObject, EventTourSC._kAnchorRightBottom), _mgoMapMusicList.gameObj);
+                    root.SetScrollViewAdjust2(Util.getChild(root._goRootObject, _kAnchorRight), Util.getChild(root._goRootObject, _kAnchorRightBottom), _mgoMapMusicList.gameObj);
                     _damageString = StringIchuManager.getString(LSE.enStr.Event_Event_Tour_Damage);
-                    _actionButtonList = new EventTourSC.ActionButtonClass[EventTourSC._kActionButtonCount];
-                    // The HP recover button has no object of its own, so it is set with null. The
-                    // other two bind to their button children.
-                    Action<int> onetouch = (index_) => { _actionButtonList[index_].set(EventTourSC._kActionButtonCreateStep, index_, null); };
-                    Action<int, GameObject> ontouch = (index, go) => { _actionButtonList[index].set(EventTourSC._kActionButtonCreateStep, index, go); };
+                    _actionButtonList = new EventTourSC.ActionButtonClass[_kActionIndexLimit];
+                    // The HP recover button gets its object from the HP gauge below. The other two
+                    // bind to their button children.
+                    Action<int> onetouch = (index_) => { _actionButtonList[index_] = new ActionButtonClass(this) { type = index_ }; };
+                    Action<int, GameObject> ontouch = (index, go) => { onetouch(index); _actionButtonList[index].obj = go; Util.attachClickEventToObject(go, _actionButtonList[index].action); };
                     String[] btns = new String[] { "Ctrl_Btn01", "Ctrl_Btn02", "Ctrl_Btn03" };
-                    onetouch(_kActionButtonIndexHpRecover);
-                    ontouch(_kActionButtonIndexRest, Util.getChild(_mgoMapBtn.gameObj, btns[_kActionButtonIndexRest]));
-                    ontouch(_kActionButtonIndexNextLive, Util.getChild(_mgoMapBtn.gameObj, btns[_kActionButtonIndexNextLive]));
+                    onetouch(_kActionIndexHpRecover);
+                    ontouch(_kActionIndexRest, Util.getChild(_mgoMapBtn.gameObj, btns[_kActionIndexRest]));
+                    ontouch(_kActionIndexNextLive, Util.getChild(_mgoMapBtn.gameObj, btns[_kActionIndexNextLive]));
                     // The cheer icon lives under the third button.
                     _cheerObject = Util.getChild(_mgoMapBtn.gameObj, btns[2] + "/CheerIcon");
                     _hpGauge = new EventTourHpGauge(_mgoMapHp.gameObj, this);
@@ -169,9 +122,9 @@ namespace Scenes.Event
                     root._moveSupport.success = this.MoveSupportSuccess;
                     root._moveSupport.donwloadEnd = this.DownloadEndAction;
                     _titleList = new Dictionary<byte, String>();
-                    _titleList.Add(1, EventTourSC._kTitleNameTopTourWild);
-                    _titleList.Add(2, EventTourSC._kTitleNameTopTourPop);
-                    _titleList.Add(3, EventTourSC._kTitleNameTopTourCool);
+                    _titleList.Add(1, _kTitleNameTopTourWild);
+                    _titleList.Add(2, _kTitleNameTopTourPop);
+                    _titleList.Add(3, _kTitleNameTopTourCool);
                     _isAnimationSkip = false;
                 }
                 public override void init()

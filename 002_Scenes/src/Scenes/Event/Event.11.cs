@@ -298,6 +298,7 @@ namespace Scenes.Event
 					public enum playKey
 					{
 						kNOn,
+						kNOff,
 						kSIn,
 						kSOn,
 						kSOut
@@ -309,7 +310,7 @@ namespace Scenes.Event
 					/// This order must match the playKey enum, since play and skip use the enum
 					/// value as an index.
 					/// </summary>
-					private string[] _keyList = { "N_On", "S_In", "S_On", "S_Out" };
+					private string[] _keyList = { "N_On", "N_Off", "S_In", "S_On", "S_Out" };
 					private string[] _playKeyList;
 					private Animator _animator;
 					private Animator _animatorClear;

@@ -35,6 +35,7 @@ namespace Scenes.Event
 			kTeam,
 			kBuyDisc,
 			kHome,
+			kNone,
 		}
 
 		private interface IEvent
@@ -148,7 +149,7 @@ namespace Scenes.Event
 						Util.getChild(obj, "IconLeader").SetActive(nowUnit.leader_card_no == cardCode);
 
 						// 詳細情報ボタン有効化
-						root._cardInfo.tapPoint((int)CardInfoManager.CardInfoType.kEvenet,
+						root._cardInfo.tapPoint(ConstManager.kEventTour,
 							main._eventData.event_id, cardId);
 					}
 
@@ -311,7 +312,7 @@ namespace Scenes.Event
 		{
 			// 255 stays as the scene type when no event has started.
 			EventRapData.sceneType = 255;
-			byte tmpType = (byte)EventManager.eEVENT_TYPE.NONE;
+			byte tmpType = ConstManager.kEventDefault;
 			List<EventDataStr> valList = new List<EventDataStr>();
 
 			System.Type type1 = typeof(EventGroupFestivalInfoData);
@@ -340,10 +341,10 @@ namespace Scenes.Event
 				tmp = valList[0];
 				// Only the call whose type matches the newest event changes sceneType and tmpType;
 				// the others leave them as they are.
-				SetEvetSceneType(tmp, type1, 1, (byte)EventManager.eEVENT_TYPE.IN_GROUP_FESTIVAL, ref tmpType);
-				SetEvetSceneType(tmp, type2, 2, (byte)EventManager.eEVENT_TYPE.JACK, ref tmpType);
-				SetEvetSceneType(tmp, type3, 3, (byte)EventManager.eEVENT_TYPE.TOUR, ref tmpType);
-				SetEvetSceneType(tmp, type5, 5, (byte)EventManager.eEVENT_TYPE.BINGO, ref tmpType);
+				SetEvetSceneType(tmp, type1, 1, ConstManager.kEventGroupFestival, ref tmpType);
+				SetEvetSceneType(tmp, type2, 2, ConstManager.kEventJack, ref tmpType);
+				SetEvetSceneType(tmp, type3, 3, ConstManager.kEventTour, ref tmpType);
+				SetEvetSceneType(tmp, type5, 5, ConstManager.kEventBingo, ref tmpType);
 			}
 
 			// バッジ表示フラグ設定

@@ -27,7 +27,7 @@ namespace Scenes.Event
         byte type = EventRapData.sceneType;
         switch( type )
         {
-          case (byte)EventTimeManager.PublicType.kTour:
+          case ConstManager.kEventSceneTypeTour:
             ( (EventTour)(object)_instance._interface ).positionMoveMap( type_ );
             break;
         }
@@ -37,7 +37,7 @@ namespace Scenes.Event
     /********************************/
     public static void updateElementData( uint point_, ushort eventId_, string cf_ )
     {
-      if ( InGameRapData.eventType == (byte)EventTimeManager.PublicType.kTour )
+      if ( InGameRapData.eventType == ConstManager.kEventTour )
       {
         var data = new EventTour.EventTourSaveDataClass( eventId_ );
         data.updateTourResult( point_, cf_ );
@@ -53,18 +53,18 @@ namespace Scenes.Event
 
       switch( sceneType_ )
       {
-        case (byte)EventTimeManager.PublicType.kTimeScore:
+        case ConstManager.kEventSceneTypeGrpFes:
           CommonBg.load( _kBackgroundNameKey, "MenuBg_3001" );
           break;
 
-        case (byte)EventTimeManager.PublicType.kCardLock:
+        case ConstManager.kEventSceneTypeJack:
           CommonBg.load( _kBackgroundNameKey, "MenuBg_4001" );
           break;
 
-        case (byte)EventTimeManager.PublicType.kTour:
-        case (byte)EventTimeManager.PublicType.kMuseum:
-          // kMuseum always uses MenuBg_6002. kTour uses MenuBg_6001 unless live_ is set.
-          if ( sceneType_ == (byte)EventTimeManager.PublicType.kTour && !live_ )
+        case ConstManager.kEventSceneTypeTour:
+        case ConstManager.kEventSceneTypeTourMap:
+          // The tour map always uses MenuBg_6002. The tour uses MenuBg_6001 unless live_ is set.
+          if ( sceneType_ == ConstManager.kEventSceneTypeTour && !live_ )
           {
             CommonBg.load( _kBackgroundNameKey, "MenuBg_6001" );
           }
@@ -74,11 +74,11 @@ namespace Scenes.Event
           }
           break;
 
-        case (byte)EventTimeManager.PublicType.kSigDrawing:
+        case ConstManager.kEventSceneTypeBingo:
           CommonBg.load( _kBackgroundNameKey, "MenuBg_7001" );
           break;
 
-        case (byte)EventTimeManager.PublicType.kQuest:
+        case ConstManager.kEventSceneTypeElection:
           CommonBg.load( _kBackgroundNameKey, "MenuBg_8001" );
           break;
       }
@@ -129,7 +129,7 @@ namespace Scenes.Event
       var type = EventTimeManager.getInstance().type;
       switch ( type )
       {
-        case (byte)EventTimeManager.Type.kJackCalling:
+        case ConstManager.kEventJack:
           LoadEventAtlasTex( type );
           break;
       }
@@ -184,126 +184,32 @@ namespace Scenes.Event
       string atlasName = null;
       switch( type_ )
       {
-        case (byte)EventTimeManager.Type.kTimeScore:
+        case ConstManager.kEventSceneTypeSign:
           atlasName = "Event_Sig";
           break;
 
-        case (byte)EventTimeManager.Type.kCardLock:
+        case ConstManager.kEventSceneTypeGrpFes:
           atlasName = "Event_Gf";
           break;
 
-        case (byte)EventTimeManager.Type.kJackCalling:
+        case ConstManager.kEventSceneTypeJack:
           atlasName = "Event_Jc";
           break;
 
-        case (byte)EventTimeManager.Type.kTour:
+        case ConstManager.kEventSceneTypeTour:
           atlasName = "Event_Tu";
           break;
 
-        case (byte)EventTimeManager.Type.kQuest:
+        case ConstManager.kEventSceneTypeElection:
           atlasName = "Election";
           break;
 
-        case (byte)EventTimeManager.Type.kBingo:
+        case ConstManager.kEventSceneTypeBingo:
           atlasName = kAtlasNameBingo;
           break;
       }
 
       AtlasManager.TargetAtlasTexLoad( atlasName );
-    }
-
-
-    /********************************/
-    private void SetEventStory( MenuGameObject mgoStory_, string storyId_, Action act_ )
-    {
-      var scrollStory = mgoStory_.gameObj.getComponentToObject<ScrollViewCustomOmitVertical>(); // ScrollViewComponent
-
-      var partsList = new Dictionary<byte, GameObject>();
-      partsList.Add( ScrollViewCustomOmitVertical.kDefaultPartsKey, mgoStory_.gameObj.getChild( _kScrollViewPartsPath ) );
-      scrollStory.parts = partsList;
-
-      scrollStory.ctrlPath = mgoStory_.gameObj.getChild( _kScrollViewPath );
-      scrollStory.panelPath = mgoStory_.gameObj.getChild( "Ctrl_ScrollView/ScrollView" );
-      this._eventStoryNewList = new Dictionary<Animator, Util.AnimationKey>();
-
-      byte maxEpisode = 0;
-      var userStoryList = new Dictionary<byte, byte>();
-
-      // Without any cleared episode for this story, maxEpisode stays 0, so only episode 1
-      // (maxEpisode + 1) is listed.
-      if ( DataManager.userData.u_story_event_episode.Count > 0 && DataManager.userData.u_story_event_episode.ContainsKey( storyId_ ) )
-      {
-        var userStory = DataManager.userData.u_story_event_episode[ storyId_ ].Values;
-        var uMaxEpData = Util.GetEnumeratorFirst( userStory.OrderByDescending( re => re.story_event_episode_id).GetEnumerator() );
-        if ( uMaxEpData != null )
-        {
-          maxEpisode = uMaxEpData.story_event_episode_id;
-        }
-        foreach (var data in userStory.OrderByDescending(re => re.story_event_episode_id))
-        {
-          userStoryList.Add( data.story_event_episode_id, data.clear_flag );
-        }
-      }
-
-      // Episodes are shown up to one past the highest the user has reached. For example, if the
-      // user reached episode 3, episodes 1 to 4 are listed, newest first.
-      var storyData = DataManager.basicInfoData.master.m_story_event_episode[ storyId_ ].Values.Where( re => ( re.story_event_episode_id <= ( maxEpisode + 1 ) ) );
-      var eData = storyData.OrderByDescending( re => re.story_event_episode_id );
-
-      var episodeList = new List<EventStoryEpisodeListData>();
-
-      foreach ( var data in eData )
-      {
-        episodeList.Add( data );
-      }
-
-      var ctrlScale = "Ctrl_Scale";
-
-      scrollStory.max = episodeList.Count;
-      scrollStory.create( ( obj_, idx_ ) =>
-      {
-        var epData = episodeList[ idx_ ];
-        byte episode = epData.story_event_episode_id;
-        string episodeNum = episode.padByte2Str(1);
-
-        UILabel episodeLabel = obj_.getChildComp<UILabel>( ctrlScale + "/Ctrl_LabelS/Label_EpisodeNum" );
-        episodeLabel.text = episodeNum;
-        
-        int forceIndex = 0;
-
-        // An episode with no user record is the next locked one. It gets colour index 1 and no
-        // click handler.
-        if ( !userStoryList.ContainsKey( episode ) )
-        {
-          forceIndex = 1;
-        }
-        else
-        {
-          var anim_ = obj_.getChildComp<Animator>( ctrlScale + "/Ctrl_New" );
-          // A clear_flag of 1 shows pattern 4; any other value shows pattern 3.
-          _eventStoryNewList.Add( anim_, ( userStoryList[ episode ] == 1 ) ? Util.AnimationKey.showPattern4 : Util.AnimationKey.showPattern3);
-        }
-
-        obj_.getChildComp<PrideRia.WidgetColorContainerMaster>( ctrlScale + "/Ctrl_Panel" ).ApplyColorIndex = forceIndex;
-        obj_.getChildComp<PrideRia.UILabelColorContainerMaster>( ctrlScale + "/Ctrl_LabelS" ).ApplyColorIndex = forceIndex;
-
-        if ( forceIndex == 0 )
-        {
-          var btn = obj_.getChild( ctrlScale ).getComponentToObject<MenuButtonClickEventDelegate>();
-          // The handler list is cleared first because scroll items are reused; otherwise clicks
-          // would stack several handlers.
-          btn.onClick.Clear();
-          EventDelegate.Add( btn.onClick, () =>
-          {
-            // The episode captured here is this item's own value, so each button selects its own
-            // episode.
-            StoryRapData._selectStoryData = episode;
-            act_();
-          } );
-        }
-      }, null );
-
-      scrollStory.init();
     }
 
     /***********************************************************/
@@ -395,8 +301,6 @@ namespace Scenes.Event
 
           this._bingoPanel.setBingoTexture( this._server.val.get.cardData );
           this.SetInterface( this._kInterfaceIndexMain );
-          // 5 is passed as the scene type. setBackground has no case for it, so the background is
-          // only cleared and drawn with no image loaded.
           Event.setBackground( 5 );
 
           this.main._reward.init( this.main._keyEventType, this.main._keyEventId );
@@ -765,9 +669,9 @@ namespace Scenes.Event
       private partial class EventBingoWindow : EventWindowCommon
       {
         private List<string> _listWindowKey;
-        private step   _step = step.none;
-        private step   _next = step.none;
-        private windowBodyData _wbdSelectDifficulty = null;
+        private step   _step = step.kNone;
+        private step   _next = step.kNone;
+        private windowBodyData _wbdSelectDifficulty;
         private const string _kWindowKeyVenue     = "EventBingoVenue";
         private const string _kWindowKey         = "EventBingo";  
         private const int    _kActionIndexVenue1 = 0;
@@ -776,16 +680,16 @@ namespace Scenes.Event
         private const int    _kActionIndexDiffculty1 = 1;
         private const int    _kActionIndexDiffculty2 = 2;
         private const int    _kActionIndexDiffculty3 = 3;
-        private windowBodyData _wbdResetCharge    = null;
-        private windowBodyData _wbdResetShortage      = null;
-        private windowBodyData _wbdResetNoCharge      = null;
-        private windowBodyData _wbdBingoStepUp    = null;
-        private windowBodyData _wbdNoticeSetting  = null;
-        private windowBodyData _wbdDownLoadPrefab = null;
-        private windowBodyData _wbdMovingConfirm  = null;
-        private windowBodyData _wbdMovingAlert    = null;
-        private windowBodyData _wbdLpShortage     = null;
-        private windowBodyData _wbdBingoStepUpShortage    = null;
+        private windowBodyData _wbdResetCharge;
+        private windowBodyData _wbdResetShortage;
+        private windowBodyData _wbdResetNoCharge;
+        private windowBodyData _wbdBingoStepUp;
+        private windowBodyData _wbdNoticeSetting;
+        private windowBodyData _wbdDownLoadPrefab;
+        private windowBodyData _wbdMovingConfirm;
+        private windowBodyData _wbdMovingAlert;
+        private windowBodyData _wbdLpShortage;
+        private windowBodyData _wbdBingoStepUpShortage;
 
         private Dictionary<int, Action> _dicShut              = null;
         private Dictionary<int, Action> _dicResetChargeYesNo  = null;

@@ -96,31 +96,31 @@ namespace Scenes.Event
 					_wbdMovingAlert = new windowBodyData(LSE.enStr.Event_Event_Bingo_WindowTitle_09, LSE.enStr.Event_Event_Bingo_Window_07);
 
 					_dicShut = new Dictionary<int, Action>();
-					_dicShut.Add( (int)WindowManager.windowCtrl.kUiBtnClose, ClickActionShut);
+					_dicShut.Add( WindowManager.kBtnShut, ClickActionShut);
 
 					_dicResetChargeYesNo = new Dictionary<int, Action>();
-					_dicResetChargeYesNo.Add((int)WindowManager.windowCtrl.kUiBtnLeft, ClickActionResetCharge);
-					_dicResetChargeYesNo.Add((int)WindowManager.windowCtrl.kUiBtnRightCancel, ClickActionShut);
+					_dicResetChargeYesNo.Add(WindowManager.kBtnYes, ClickActionResetCharge);
+					_dicResetChargeYesNo.Add(WindowManager.kBtnNo, ClickActionShut);
 
 					_dicResetNoChargeYesNo = new Dictionary<int, Action>();
-					_dicResetNoChargeYesNo.Add((int)WindowManager.windowCtrl.kUiBtnLeft, ClickActionResetNoCharge);
-					_dicResetNoChargeYesNo.Add((int)WindowManager.windowCtrl.kUiBtnRightCancel, ClickActionShut);
+					_dicResetNoChargeYesNo.Add(WindowManager.kBtnYes, ClickActionResetNoCharge);
+					_dicResetNoChargeYesNo.Add(WindowManager.kBtnNo, ClickActionShut);
 
 					_dicBingoStepUp = new Dictionary<int, Action>();
-					_dicBingoStepUp.Add((int)WindowManager.windowCtrl.kUiBtnLeft, ClickActionBingoStepUp);
-					_dicBingoStepUp.Add((int)WindowManager.windowCtrl.kUiBtnRightCancel, ClickActionShut);
+					_dicBingoStepUp.Add(WindowManager.kBtnYes, ClickActionBingoStepUp);
+					_dicBingoStepUp.Add(WindowManager.kBtnNo, ClickActionShut);
 
 					_dicCenterOk = new Dictionary<int, Action>();
-					_dicCenterOk.Add((int)WindowManager.windowCtrl.kUiBtnCenter, ClickActionShut);
+					_dicCenterOk.Add(WindowManager.kBtnCenterOk, ClickActionShut);
              
 					_dicYesNo = new Dictionary<int, Action>();
-					_dicYesNo.Add((int)WindowManager.windowCtrl.kUiBtnLeft, ClickActionYes);
-					_dicYesNo.Add((int)WindowManager.windowCtrl.kUiBtnRight, ClickActionShut);
+					_dicYesNo.Add(WindowManager.kBtnYes, ClickActionYes);
+					_dicYesNo.Add(WindowManager.kBtnNo, ClickActionShut);
              
 					_dicDownLoadPrefabYesNoShut = new Dictionary<int, Action>();
-					_dicDownLoadPrefabYesNoShut.Add((int)WindowManager.windowCtrl.kUiBtnLeft, ClickActionDownLoadYes);
-					_dicDownLoadPrefabYesNoShut.Add((int)WindowManager.windowCtrl.kUiBtnRight, ClickActionShut);
-					_dicDownLoadPrefabYesNoShut.Add((int)WindowManager.windowCtrl.kUiBtnClose, ClickActionShut);
+					_dicDownLoadPrefabYesNoShut.Add(WindowManager.kBtnYes, ClickActionDownLoadYes);
+					_dicDownLoadPrefabYesNoShut.Add(WindowManager.kBtnNo, ClickActionShut);
+					_dicDownLoadPrefabYesNoShut.Add(WindowManager.kBtnShut, ClickActionShut);
 
 					_listWindowKey = new List<string>();
 					_isFirst = false;
@@ -705,7 +705,7 @@ namespace Scenes.Event
 					for( int i=0, max=scrollPanel.transform.childCount; i < max ; i++ ) {
 						for( int n=0, max2=_bingoDataStruct.Length; n < max2 ; n++ ) {
 							GameObject obj = Util.getChild( scrollPanel.transform.GetChild(i).gameObject, _bingoDataStruct[n].name );
-							main._bingoPanel.setBingoPanelClickAction( obj, ref act );
+							main._bingoPanel.setBingoPanelClickAction( obj, ref act, true );
 						}
 					}
 

@@ -398,7 +398,7 @@ namespace Scenes.Event
 
                     if (_isAnnouneInit)
                     {
-                        root.menuCommon.oneLineInfoAutoPlay();
+                        root.menuCommon.oneLineInfoAutoPlay(null);
                     }
 
                     _isCenter = true;
@@ -460,7 +460,7 @@ namespace Scenes.Event
                                         if (!_isDiscShortage)
                                         {
                                             SetStepUpAnimation();
-                                            main._bingoPanel.setupActive(GetActivePanelObject(_wrap.getCenterObject()), false);
+                                            main._bingoPanel.setupActive(GetActivePanelObject(_wrap.getCenterObject()), false, null);
                                         }
                                         else
                                             SetMoveOverData(overStep.kBuyDisc);
@@ -525,7 +525,7 @@ namespace Scenes.Event
                             // 50, this is true and the "cannot" window opens instead of the
                             // step-up window. WindowClosedAction reads this flag again later.
                             _isDiscShortage = (DataManager.userStatus.disc_total() < main._bingoPanel.stepUpNext.val);
-                            main._window.init(!_isDiscShortage ? EventBingoWindow.openType.kSetNextStep : EventBingoWindow.openType.kCannotEpisode);
+                            main._window.init(!_isDiscShortage ? EventBingoWindow.openType.kStepUp : EventBingoWindow.openType.kDiscShortage);
                             main._window.targetVenus = _wrap.getScrollPos();
                             main._window.stepupCost = main._bingoPanel.stepUpNext.val;
                             main._window.nextStep = main._bingoPanel.stepUpNext.key;
@@ -570,7 +570,7 @@ namespace Scenes.Event
                                 break;
                             }
                         case 1:
-                            main._window.init(!main._bingoPanel.isNoChargeReset() ? EventBingoWindow.openType.kMusicChangePreCheck : EventBingoWindow.openType.kMusicChangePreCheckFree);
+                            main._window.init(!main._bingoPanel.isNoChargeReset() ? EventBingoWindow.openType.kResetCharge : EventBingoWindow.openType.kResetNoChage);
                             main._window.targetVenus = _wrap.getScrollPos();
                             _state = eState.kWindow;
                             break;

@@ -55,11 +55,11 @@ namespace Scenes.Event
 
                         switch (data_.taskType)
                         {
-                            case GlobalDefine.kEventBingoType.kSongAll:
-                            case GlobalDefine.kEventBingoType.kSongSpecify:
+                            case EventBingoPanelManager.kTaskIdTypeAll:
+                            case EventBingoPanelManager.kTaskIdTypeTotal:
                                 // 曲条件.
 
-                                if (data_.taskType == GlobalDefine.kEventBingoType.kSongSpecify)
+                                if (data_.taskType == EventBingoPanelManager.kTaskIdTypeTotal)
                                 {
                                     // A specified-song task overrides the difficulty passed in
                                     // with the one stored on the square.
@@ -807,18 +807,18 @@ namespace Scenes.Event
                 {
                     // ボタンの属性に対応するアクション.
                     _dicShutCenterOk = new System.Collections.Generic.Dictionary<int, System.Action>();
-                    _dicShutCenterOk.Add((int)global::Common.Window.ButtonAttribute.kCenterButton, ClickActionPrepare);    // 準備中へ行く.
-                    _dicShutCenterOk.Add((int)global::Common.Window.ButtonAttribute.kShut, ClickActionShut);    // シャットボタンはShutに行く.
+                    _dicShutCenterOk.Add(Scenes.Common.WindowManager.kBtnCenterOk, ClickActionPrepare);    // 準備中へ行く.
+                    _dicShutCenterOk.Add(Scenes.Common.WindowManager.kBtnShut, ClickActionShut);    // シャットボタンはShutに行く.
 
                     _dicYesNo = new System.Collections.Generic.Dictionary<int, System.Action>();
-                    _dicYesNo.Add((int)global::Common.Window.ButtonAttribute.kYes, ClickActionCenterYes);
-                    _dicYesNo.Add((int)global::Common.Window.ButtonAttribute.kNo, ClickActionShut);
+                    _dicYesNo.Add(Scenes.Common.WindowManager.kBtnYes, ClickActionCenterYes);
+                    _dicYesNo.Add(Scenes.Common.WindowManager.kBtnNo, ClickActionShut);
 
                     _dicCenterOk = new System.Collections.Generic.Dictionary<int, System.Action>();
-                    _dicCenterOk.Add((int)global::Common.Window.ButtonAttribute.kCenterButton, ClickActionShut);
+                    _dicCenterOk.Add(Scenes.Common.WindowManager.kBtnCenterOk, ClickActionShut);
 
                     _dicShut = new System.Collections.Generic.Dictionary<int, System.Action>();
-                    _dicShut.Add((int)global::Common.Window.ButtonAttribute.kShut, ClickActionShut);
+                    _dicShut.Add(Scenes.Common.WindowManager.kBtnShut, ClickActionShut);
 
                     // データとタイトルの作成.
                     _wbdSlot = new windowBodyData(LSE.enStr.Election_Election_WindowTitle_02, 
@@ -1391,7 +1391,7 @@ namespace Scenes.Event
             /// </summary>
             private void SetAnnounceString(string key_)
             {
-                main.menuCommon.oneLineInfoPlay(key_);
+                main.menuCommon.oneLineInfoPlay(key_, null);
             }
 
             /// <summary>

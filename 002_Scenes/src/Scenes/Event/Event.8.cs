@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using PrideRia;
 
 using Common.Data;
-using Common.Enums;
 using Common.Network;
 using Common.Network.Request;
 using Common.Data.Server;
@@ -1309,7 +1308,7 @@ namespace Scenes.Event
 			{
 				// window
 				_window		= new EventJackSealWindow( this );
-				_sever		= new EventJackSealServer( this, getLastEventId( (byte)eventInID.kSeal ) );
+				_sever		= new EventJackSealServer( this, getLastEventId( ConstManager.kEventJack ) );
 
 				SetLevelStatus();
 
@@ -1326,7 +1325,7 @@ namespace Scenes.Event
 				int count = 0;
 				if( eventId == 0 )
 				{
-					eventId = getLastEventId( (byte)eventInID.kSeal );
+					eventId = getLastEventId( ConstManager.kEventJack );
 				}
 
 				string evetnIdKey			= Util.padUShort2Str( eventId, 1 );

@@ -327,7 +327,7 @@ namespace Scenes.Event
             {
                 _getWindow.init(
     new EventGetRewardWindow.EventGetRewardClass(_sdata.randomItem["1"].type, _sdata.randomItemIcon, _sdata.ramdomItemIconVariation, _sdata.randomItem["1"].num, _sdata.randomItem["1"].id), (EventGetRewardWindow.titleType)2,
-                (_sdata.randomItem["1"].type == 1) ? string.Format(StringIchuManager.getString(LSE.enStr.Event_Event_Sign_Window_01), Util.rarityName(DataManager.cardInfoM((ushort)_sdata.randomItem["1"].id).rarity), StringIchuManager.getString(1000001 + DataManager.cardInfoM((ushort)_sdata.randomItem["1"].id).chara_id * 1000)) :
+                (_sdata.randomItem["1"].type == 1) ? string.Format(StringIchuManager.getString(LSE.enStr.Event_Event_Sign_Window_01), Util.rarityName(DataManager.cardInfoM((ushort)_sdata.randomItem["1"].id).rarity), StringIchuManager.getString(1000001u + DataManager.cardInfoM((ushort)_sdata.randomItem["1"].id).chara_id * 1000u)) :
                 string.Format(StringIchuManager.getString(LSE.enStr.Event_Event_Sign_Window_10), Util.itemName(_sdata.randomItem["1"].type), _sdata.randomItem["1"].num.ToString(), Util.itemNameUnit(_sdata.randomItem["1"].type)), () => clc(), false);
                 _getWindow.open();
             }
@@ -341,7 +341,7 @@ namespace Scenes.Event
             {
                 
                 EventSignUseItemList list = null;
-                EventSignUseItem item = null;
+                global::Common.Data.Server.Common.ItemList item = null;
                 if (_sdata.RewardGrid[_sdata.grid.ToString()].self_reward_flg == false)
                 {//アイテムリスト
                     if (DataManager.basicInfoData.master.m_event_sign_useitem_list.Count > 0)
@@ -349,7 +349,7 @@ namespace Scenes.Event
                 }
                 else
                 {//アイテム
-                    if (_sdata.RewardGrid[_sdata.grid.ToString()].reward_type == 1 && DataManager.cardInfoM((ushort)_sdata.RewardGrid[_sdata.grid.ToString()].reward_card_id).character_rarity == 5)
+                    if (_sdata.RewardGrid[_sdata.grid.ToString()].reward_type == 1 && DataManager.cardInfoM((ushort)_sdata.RewardGrid[_sdata.grid.ToString()].reward_card_id).rarity == 5)
                     {
                         Util.getChildComp<WidgetColorContainerMaster>(_sBtn, "Ctrl_Btn04").ApplyColorIndex = 0;
                     }
@@ -360,7 +360,7 @@ namespace Scenes.Event
                     // This placeholder keeps item non-null on the goal square even when the reward
                     // list lookup finds nothing. It has default fields, so a type 1 list reward
                     // falls back to them.
-                    item = new EventSignUseItem();
+                    item = new global::Common.Data.Server.Common.ItemList();
                 }
 
                 if (list != null)
@@ -382,7 +382,7 @@ namespace Scenes.Event
                             rewardItem = new EventGetRewardWindow.EventGetRewardClass(item.type, _sdata.RewardGrid[_sdata.grid.ToString()].reward_icon_id, _sdata.RewardGrid[_sdata.grid.ToString()].reward_icon_v_id, _sdata.RewardGrid[_sdata.grid.ToString()].reward_num, (ushort)item.id);
                             _getWindow.init(
                                 rewardItem, (EventGetRewardWindow.titleType)1,
-                                (item.type == 1) ? string.Format(StringIchuManager.getString(LSE.enStr.Event_Event_Sign_Window_01), Util.rarityName(DataManager.cardInfoM((ushort)item.id).rarity), StringIchuManager.getString(1000001 + DataManager.cardInfoM((ushort)item.id).chara_id * 1000)) :
+                                (item.type == 1) ? string.Format(StringIchuManager.getString(LSE.enStr.Event_Event_Sign_Window_01), Util.rarityName(DataManager.cardInfoM((ushort)item.id).rarity), StringIchuManager.getString(1000001u + DataManager.cardInfoM((ushort)item.id).chara_id * 1000u)) :
                                 string.Format(StringIchuManager.getString(LSE.enStr.Event_Event_Sign_Window_10), Util.itemName(item.type), item.num.ToString(), Util.itemNameUnit(item.type)), () => clc());//goalもここから行く
                             Sys.Log("アイテムID：" + item.id + ",個数" + item.num);
 
@@ -397,7 +397,7 @@ namespace Scenes.Event
                             {
                                 _getWindow.init(
                                     rewardItem, (EventGetRewardWindow.titleType)3,
-                                    (_sdata.RewardGrid[_sdata.grid.ToString()].reward_type == 1) ? string.Format(StringIchuManager.getString(LSE.enStr.Event_Event_Sign_Window_01), Util.rarityName(DataManager.cardInfoM((ushort)_sdata.RewardGrid[_sdata.grid.ToString()].reward_card_id).rarity), StringIchuManager.getString(1000001 + DataManager.cardInfoM((ushort)_sdata.RewardGrid[_sdata.grid.ToString()].reward_card_id).chara_id * 1000)) :
+                                    (_sdata.RewardGrid[_sdata.grid.ToString()].reward_type == 1) ? string.Format(StringIchuManager.getString(LSE.enStr.Event_Event_Sign_Window_01), Util.rarityName(DataManager.cardInfoM((ushort)_sdata.RewardGrid[_sdata.grid.ToString()].reward_card_id).rarity), StringIchuManager.getString(1000001u + DataManager.cardInfoM((ushort)_sdata.RewardGrid[_sdata.grid.ToString()].reward_card_id).chara_id * 1000u)) :
                                     string.Format(StringIchuManager.getString(LSE.enStr.Event_Event_Sign_Window_10), Util.itemName(_sdata.RewardGrid[_sdata.grid.ToString()].reward_type), _sdata.RewardGrid[_sdata.grid.ToString()].reward_num.ToString(), Util.itemNameUnit(_sdata.RewardGrid[_sdata.grid.ToString()].reward_type)), () => clc());
 
 
@@ -406,7 +406,7 @@ namespace Scenes.Event
                             {
                                 _getWindow.init(
                                     rewardItem, (EventGetRewardWindow.titleType)3,
-                                    (_sdata.RewardGrid[_sdata.grid.ToString()].reward_type == 1) ? string.Format(StringIchuManager.getString(LSE.enStr.Event_Event_Sign_Window_06), Util.rarityName(DataManager.cardInfoM((ushort)_sdata.RewardGrid[_sdata.grid.ToString()].reward_card_id).rarity), StringIchuManager.getString(1000001 + DataManager.cardInfoM((ushort)_sdata.RewardGrid[_sdata.grid.ToString()].reward_card_id).chara_id * 1000)) :
+                                    (_sdata.RewardGrid[_sdata.grid.ToString()].reward_type == 1) ? string.Format(StringIchuManager.getString(LSE.enStr.Event_Event_Sign_Window_06), Util.rarityName(DataManager.cardInfoM((ushort)_sdata.RewardGrid[_sdata.grid.ToString()].reward_card_id).rarity), StringIchuManager.getString(1000001u + DataManager.cardInfoM((ushort)_sdata.RewardGrid[_sdata.grid.ToString()].reward_card_id).chara_id * 1000u)) :
                                     string.Format(StringIchuManager.getString(LSE.enStr.Event_Event_Sign_Window_13), Util.itemName(_sdata.RewardGrid[_sdata.grid.ToString()].reward_type), _sdata.RewardGrid[_sdata.grid.ToString()].reward_num.ToString(), Util.itemNameUnit(_sdata.RewardGrid[_sdata.grid.ToString()].reward_type)), () => clc());
 
 
@@ -536,13 +536,13 @@ namespace Scenes.Event
                 WindowManager.boxOpenId13(
                 "EventSignWindow",
                 string.Format(StringIchuManager.getString(LSE.enStr.Event_Event_Sign_08), StringIchuManager.getString(LSE.enStr.Common_TargetNone), _sdata.vipCount.ToString()),
-                        new List<string>{StringIchuManager.getString(LSE.enStr.System_Cancel),
+                        string.Join("<BR>", new List<string>{StringIchuManager.getString(LSE.enStr.System_Cancel),
 
 StringIchuManager.getString(LSE.enStr.Event_Event_Sign_18),
 
 "●" +  StringIchuManager.getString(LSE.enStr.Event_Event_Sign_18) +  "●"  + "P" + "●" + StringIchuManager.getString(LSE.enStr.System_Move)
 
-                        },
+                        }), WindowManager.scrollType.kScroll01,
                         new Dictionary<int, System.Action>{
 
                             {(int)1, () =>
@@ -566,7 +566,7 @@ StringIchuManager.getString(LSE.enStr.Event_Event_Sign_18),
                                                 else
                                                 {
                                                     Sys.Log("VIP回数足りない");
-                                                    ResidentCueManager.commonSePlay(ResidentCueManager.commonSeCancel);
+                                                    ResidentCueManager.cancellPlay();
                                                 }
                                             }
                             }
@@ -588,8 +588,8 @@ StringIchuManager.getString(LSE.enStr.Event_Event_Sign_18),
                                  string providedDefaultNameA = Util.getUIAssetPath("Common", _fItem.item_type, _fItem.item_img_id, 0);
                                  string providedDefaultNameB = Util.getUIAssetPath("Common", _fItem.item_type, _fItem.item_img_id, 1);
 
-                                 WindowManager.boxOpenId36(providedNameA, providedDefaultNameA, providedDefaultNameB,
-                                    (StringIchuManager.getString(LSE.enStr.Event_Event_Sign_18) + "<BR>" + string.Format(StringIchuManager.getString(LSE.enStr.Event_Event_Sign_19), StringIchuManager.getString(LSE.enStr.Common_TargetNone), _sdata.vipCount.ToString(), (_fItem.item_type == 1) ? Util.rarityName(DataManager.cardInfoM((ushort)_fItem.item_img_id).rarity) + StringManager.GetInstance().getString(1100001 + DataManager.cardInfoM((ushort)_fItem.item_img_id).chara_id * 100) : _fItem.item_num.ToString())),
+                                 WindowManager.boxOpenId02(providedNameA, null,
+                                    (StringIchuManager.getString(LSE.enStr.Event_Event_Sign_18) + "<BR>" + string.Format(StringIchuManager.getString(LSE.enStr.Event_Event_Sign_19), StringIchuManager.getString(LSE.enStr.Common_TargetNone), _sdata.vipCount.ToString(), (_fItem.item_type == 1) ? Util.rarityName(DataManager.cardInfoM((ushort)_fItem.item_img_id).rarity) + StringManager.GetInstance().getString(1100001u + DataManager.cardInfoM((ushort)_fItem.item_img_id).chara_id * 100u) : _fItem.item_num.ToString())), WindowManager.scrollType.kScroll01,
                                      new Dictionary<int, Action> {
                                 {4, () => {NoTouchManager.noTouchEnable(false);WindowManager.close(providedNameA); }  }
                                      },
@@ -610,6 +610,38 @@ StringIchuManager.getString(LSE.enStr.Event_Event_Sign_18),
                 }
             }
 
+            /// <summary>
+            /// サイン会のメイン処理. The start button asks the server for the next square while a
+            /// move is allowed, and a reply that changes the square starts the walk. Runs until
+            /// the screen is left.
+            /// </summary>
+            IEnumerator mainProcess()
+            {
+                _runningMainProcess = true;
+                bool request = false;
+                Util.getChildComp<Menu.MenuButtonClickAction>(_sBtn, "Ctrl_Btn01").clickAction(() => { request = _sdata.moveOk; });
+
+                while (_runningMainProcess)
+                {
+                    if (request)
+                    {
+                        request = false;
+                        byte grid = _sdata.grid;
+                        yield return main.StartCoroutine(NetworkRequest());
+                        if (_sdata.grid != grid)
+                        {
+                            _sdata.moveOk = false;
+                            yield return main.StartCoroutine(KumaMove());
+                        }
+                        else
+                        {
+                            NoTouchManager.noTouchEnable(false);
+                        }
+                    }
+                    yield return null;
+                }
+            }
+
             IEnumerator NetworkRequest(bool vip_ =false)
             {
                 LoadingCtlManager.connectingDraw(true);
@@ -620,19 +652,19 @@ StringIchuManager.getString(LSE.enStr.Event_Event_Sign_18),
 
                 (data) => {
                     LoadingCtlManager.connectingDraw(false);
-                    _sdata.grid = data.grid;
-                    _sdata.up_date = data.up_date;
+                    _sdata.grid = data.u_event_sign[_sdata.event_sign_id.ToString()].grid;
+                    _sdata.up_date = data.u_event_sign[_sdata.event_sign_id.ToString()].up_date;
                     // Remaining VIP moves are the master maximum minus the moves used, in byte
                     // arithmetic. If the server reports more used moves than the maximum, the
                     // result wraps to a large value.
-                    _sdata.vipCount = (byte)(DataManager.basicInfoData.master.m_event_sign.vip_forward_max_count - data.vip_forward_count);
-                    _sdata.forward_count = data.forward_count;
-                    _sdata.randomItem = data.random_dictionary;
-                    _sdata.gridItem = data.get_item_info;
+                    _sdata.vipCount = (byte)(DataManager.basicInfoData.master.m_event_sign.vip_forward_max_count - data.u_event_sign[_sdata.event_sign_id.ToString()].vip_forward_count);
+                    _sdata.forward_count = data.u_event_sign[_sdata.event_sign_id.ToString()].forward_count;
+                    _sdata.randomItem = data.reward_random_event_info.get_item_list;
+                    _sdata.gridItem = data.reward_grid_event_info;
                     // Arriving at the goal advances event_sign_sheet_id here. SignData also
                     // advances it when grid equals the sheet size, so this counter alone does not
                     // decide the next sheet.
-                    if (data.master.m_event_sign_sheet[_sdata.event_sign_id.ToString()][_sdata.event_sign_sheet_id.ToString()].sheet_grid_count == _sdata.grid)
+                    if (DataManager.basicInfoData.master.m_event_sign_sheet[_sdata.event_sign_id.ToString()][_sdata.event_sign_sheet_id.ToString()].sheet_grid_count == _sdata.grid)
                     {
                         _sdata.event_sign_sheet_id += 1; 
                     }
@@ -644,7 +676,7 @@ StringIchuManager.getString(LSE.enStr.Event_Event_Sign_18),
                     }
                 }, (e) => {
 
-                    ErrorManager.serverErrorProcess(e);
+                    ErrorManager.openErrorWindow(e, () => { NetworkManager.end(); NoTouchManager.noTouchEnable(false); });
                 }, null);
 
                 // One frame is yielded first so the request has a chance to become active before
@@ -853,6 +885,16 @@ StringIchuManager.getString(LSE.enStr.Event_Event_Sign_18),
                 public byte randomItemIcon { get; set; }
                 public byte ramdomItemIconVariation { get; set; }
                 public bool moveOk { get; set; }
+            }
+
+            /// <summary>
+            /// VIP移動の確認で表示するアイテム
+            /// </summary>
+            class FlareItem
+            {
+                public int item_type;
+                public int item_img_id;
+                public int item_num;
             }
 
 

@@ -132,21 +132,21 @@ namespace Scenes.Event
 
 				switch( act_.type )
 				{
-					case (int)eventGFESType.kRuleButton:
+					case _kActionIndexRule:
 						{
 							this._window.init(EventGroupFestivalWindow.openType.kRules);
 							this._state = state.kWindow;
 						}
 						break;
-					case (int)eventGFESType.kRankingButton:
+					case _kActionIndexRanking:
 						ResidentCueManager.clickPlay();
 						this.SetRator( this.RatorMoveRanking() );
 						break;
-					case (int)eventGFESType.kRewardButton:
+					case _kActionIndexReward:
 						ResidentCueManager.clickPlay();
 						this.SetRator( this.RatorMoveReward() );
 						break;
-					case (int)eventGFESType.kLiveButton:
+					case _kActionIndexMoveNext:
 						{
 							this._window.init(EventGroupFestivalWindow.openType.kNext);
 							this._state = state.kWindow;

@@ -164,7 +164,7 @@ namespace Scenes.Event
 
 			public void subStart()
 			{
-				this.main._keyEventType = Util.padByte2Str( (int)keyEventType.kJackDefault, 1 );
+				this.main._keyEventType = Util.padByte2Str( ConstManager.kEventJack, 1 );
 
 				this._eventData = this.main.GetEventData<EventJackInfoData>( DataManager.basicInfoData.master.m_event_jack );
 
@@ -402,9 +402,8 @@ namespace Scenes.Event
 				}
 				else
 				{
-					// The LP recovery button selects the friend-LP cost. Every other button uses
-					// the plain LP cost.
-					this._consumeType = (this._window.actIndex == _kWindowActionIndexLp ? jackComsumeType.kFriendLp : jackComsumeType.kLp );
+					// The LP button helps at half LP. The other button spends friend points.
+					this._consumeType = (this._window.actIndex == _kWindowActionIndexLp ? jackComsumeType.kHalf : jackComsumeType.kFriendPt );
 					this.MoveConsumeLp();
 				}
 			}

@@ -43,6 +43,7 @@ namespace Scenes.Event
                     kSubmit,
                     kWindow,
                     kBreak,
+                    kView,
                 }
                 
                 /////////////////////////////

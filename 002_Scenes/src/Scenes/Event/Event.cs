@@ -336,7 +336,7 @@ namespace Scenes.Event
         /// <summary>
         /// タッチの制御
         /// </summary>
-        private bool ToggleTouch(bool active_)
+        private bool ToggleTouch(bool active_ = true)
         {
             var isToggleSuccess = false;
 
@@ -537,7 +537,7 @@ namespace Scenes.Event
             dic.Add(key_, text_);
 
             menuCommon.oneLineInfoEntry(dic);
-            menuCommon.oneLineInfoPlay(key_);
+            menuCommon.oneLineInfoPlay(key_, null);
         }
 
         private void SetEventStory(MenuGameObject mgoStory_, string storyId_, Action<GameObject,int> act_)
@@ -759,7 +759,7 @@ namespace Scenes.Event
             }
 
             menuCommon.oneLineInfoEntry(data);
-            menuCommon.oneLineInfoPlay(_kAnnounceKey);
+            menuCommon.oneLineInfoPlay(_kAnnounceKey, null);
         }
 
         private void SetAnnounceMultipleLine(params string[] args_)
@@ -773,7 +773,7 @@ namespace Scenes.Event
             }
 
             menuCommon.oneLineInfoEntry(dic);
-            menuCommon.oneLineInfoAutoPlay();
+            menuCommon.oneLineInfoAutoPlay(null);
         }
 
         private string GetAnnounceString(enStr text_, DateTime start_, DateTime end_)

@@ -32,6 +32,17 @@ namespace Scenes.Event
             private const int _kActionIndexReward = 2;
             private const int _kActionIndexMoveNext = 3;
             private const int _kActionIndexLimit = 4;
+            /// <summary>
+            /// Statuses of TimeManager.eventTime. kUnionLinkOK is not one it reports.
+            /// </summary>
+            private enum eventStatus
+            {
+                kNoEvent = ConstManager.kEventBefore,
+                kNormal = ConstManager.kEventOpenSongOpen,
+                kTimeCount = ConstManager.kEventOpenSongClose,
+                kEventEnd = ConstManager.kEventEnd,
+                kUnionLinkOK,
+            }
             //
             private string _stringMusicOpen;
             private string _stringMusicClose;

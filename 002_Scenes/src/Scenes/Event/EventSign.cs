@@ -138,7 +138,7 @@ public partial class Event : Scenes.Menu.SubMenuCommon
                     Scenes.Common.NoTouchManager.noTouchEnable(false);
                     Scenes.Common.WindowManager.close(diskConsumedWindow);
                 });
-                Scenes.Common.WindowManager.boxOpenId12(diskConsumedWindow, title, message, Scenes.Common.WindowManager.scrollType.kScroll, buttons, () => { }, null, null);
+                Scenes.Common.WindowManager.boxOpenId12(diskConsumedWindow, title, message, Scenes.Common.WindowManager.scrollType.kScroll01, buttons, () => { }, null, null);
             }
             else
             {
@@ -286,7 +286,7 @@ public partial class Event : Scenes.Menu.SubMenuCommon
                         Scenes.Common.WindowManager.close(consumedWindow);
                     }
                 });
-                Scenes.Common.WindowManager.boxOpenId12(consumedWindow, title, message, Scenes.Common.WindowManager.scrollType.kScroll, buttons, () => { isWindowOpen = false; }, null, null);
+                Scenes.Common.WindowManager.boxOpenId12(consumedWindow, title, message, Scenes.Common.WindowManager.scrollType.kScroll01, buttons, () => { isWindowOpen = false; }, null, null);
                 while (isWindowOpen)
                 {
                     // If the main process stops while the window is open, the window is closed so
@@ -324,7 +324,7 @@ public partial class Event : Scenes.Menu.SubMenuCommon
                         Scenes.Common.WindowManager.close(shortfallWindow);
                     }
                 });
-                Scenes.Common.WindowManager.boxOpenId12(shortfallWindow, title, message, Scenes.Common.WindowManager.scrollType.kScroll, buttons, () => { isWindowOpen = false; }, null, null);
+                Scenes.Common.WindowManager.boxOpenId12(shortfallWindow, title, message, Scenes.Common.WindowManager.scrollType.kScroll01, buttons, () => { isWindowOpen = false; }, null, null);
                 while (isWindowOpen)
                 {
                     if (!_runningMainProcess)

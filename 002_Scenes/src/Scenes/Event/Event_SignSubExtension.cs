@@ -21,7 +21,7 @@ namespace Scenes.Event
 
             public int EventNum = 0;
 
-            private CommonMenu.EventGetRewardWindow _getWindow;
+            private Menu.CommonMenu.EventGetRewardWindow _getWindow;
 
             /// <summary>
             /// サイン専用の初期化.
@@ -74,9 +74,9 @@ namespace Scenes.Event
 
                 _allPos.SetActive(true);
 
-                Bg.CommonBg.load("EventBG", "MenuBg_5001", null);
+                Bg.CommonBg.load("EventBG", "MenuBg_5001");
                 main.menuCommon.anotherEventTrans = false;
-                _getWindow = main.menuCommon.gameObject.GetComponent<CommonMenu.EventGetRewardWindow>();
+                _getWindow = main.menuCommon.gameObject.GetComponent<Menu.CommonMenu.EventGetRewardWindow>();
             }
 
             /// <summary>

@@ -83,6 +83,7 @@ namespace Common.Data.Server
 		public EventJackConfingData																event_jack_config;
 		public System.Collections.Generic.Dictionary<string, ShopSelectiveGiftInfo>				m_go_ticket_exchange;
 		public System.Collections.Generic.Dictionary<string, System.Collections.Generic.Dictionary<string, ShopSelectiveGiftExchangeInfo>>		m_go_ticket_exchange_detail;
+		public System.Collections.Generic.Dictionary<string, EventSignUseItemList>				m_event_sign_useitem_list;
 	}
 	
 	/// <summary>
@@ -151,6 +152,16 @@ namespace Common.Data.Server
 		public System.Nullable<ushort> reward_card_id;
 		public byte reward_icon_id;
 		public byte reward_icon_v_id;
+		public bool self_reward_flg;
+		public ushort reward_group_id;
+	}
+	
+	/// <summary>
+	/// The items of one sign reward group, keyed from "0".
+	/// </summary>
+	public class EventSignUseItemList
+	{
+		public System.Collections.Generic.Dictionary<string, ItemList> useitem_list;
 	}
 	
 	public class SpecialLoginDaysData 

@@ -310,5 +310,10 @@ namespace Scenes.Menu.CommonMenu
 				this._closedAction();
 			}
 		}
+
+		/// <summary>
+		/// Set by the sign event's VIP move when its own reward window is used.
+		/// </summary>
+		public bool isPop { get; set; }
 	}
 }

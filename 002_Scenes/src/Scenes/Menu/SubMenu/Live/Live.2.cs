@@ -594,5 +594,13 @@ namespace Scenes.Menu.SubMenu.Live
 				});
 			}
 		}
+
+		/// <summary>
+		/// Makes the screen start on support selection with the event song (イベントからの遷移).
+		/// </summary>
+		public void SetSupportSelect()
+		{
+			_support = true;
+		}
 	}
 }
