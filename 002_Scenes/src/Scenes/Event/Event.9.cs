@@ -661,6 +661,7 @@ StringIchuManager.getString(LSE.enStr.Event_Event_Sign_18),
                     _sdata.forward_count = data.u_event_sign[_sdata.event_sign_id.ToString()].forward_count;
                     _sdata.randomItem = data.reward_random_event_info.get_item_list;
                     _sdata.gridItem = data.reward_grid_event_info;
+                    DataManager.dataUpdate(data.item_save_info, data.u_event_sign[_sdata.event_sign_id.ToString()]);
                     // Arriving at the goal advances event_sign_sheet_id here. SignData also
                     // advances it when grid equals the sheet size, so this counter alone does not
                     // decide the next sheet.
