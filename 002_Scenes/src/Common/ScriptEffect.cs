@@ -1010,8 +1010,7 @@ namespace Common
 					break;
 				}
 				
-				return new scriptTask(for_scen_name, for_scen_command, updateAction:updateTaskAction, firstAction:firstTaskAction, lastAction:lastTaskAction, 
-				                      isCatchSkip:telopCatchSkip, isLineSkip:telopLineSkip);
+				return new scriptTask(for_scen_name, for_scen_command, null, firstTaskAction, updateTaskAction, lastTaskAction, telopCatchSkip, telopLineSkip);
 			}
 			
 			//============================================================
@@ -1062,7 +1061,7 @@ namespace Common
 				if(col.a >= 1 || widget.color.a <= 0)
 				{
 					// 生成したオブジェは削除
-					bgo = false;
+					_fadeFlag = false;
 					
 					_beforTime = -1;
 					flag = true;

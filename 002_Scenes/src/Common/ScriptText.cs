@@ -979,9 +979,9 @@ namespace Common {
 							switch (command) {
 								case "wait": {
 										// The wait time is in milliseconds: "wait,500" sets
-										// _second to 0.5.
+										// _waitTime to 0.5.
 										int time = int.Parse(two);
-										_second = (time / 1000.0f);
+										_waitTime = (time / 1000.0f);
 										_commandCheck = false;
 										break;
 									}

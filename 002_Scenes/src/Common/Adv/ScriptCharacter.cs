@@ -597,7 +597,7 @@ namespace Common.Adv
 
         public void setWait(float wait_)
         {
-            bgp = wait_;
+            _waitTime = wait_;
         }
 
         /// <summary>

@@ -161,6 +161,45 @@ namespace Common.Adv
 			kBack
 		}
 
+		//char配置のコマンド番号（ScriptEngin.readDataの0x0101～0x011f）
+		public static class ChrFlags
+		{
+			public const short NONE = 0;
+			public const short DISPLAY = 0x0101;
+			public const short VIEW = 0x0102;
+			public const short ACTIVE = 0x0103;
+			public const short SCALING = 0x0104;
+			public const short FUKI = 0x0105;
+			public const short FUKI_CLEAR = 0x0106;
+			public const short VIEW_CTRL = 0x0107;
+			public const short VIEW_CTRL_SHAKE = 0x0108;
+			public const short VIEW_OFF = 0x0109;
+			public const short FADE_IN = 0x010a;
+			public const short FADE_OUT = 0x010b;
+			public const short MOVE = 0x010c;
+			public const short MOVE_IN = 0x010d;
+			public const short MOVE_OUT = 0x010e;
+			public const short DEPTH = 0x010f;
+			public const short VIEW_FACE = 0x0110;
+			public const short WAIT = 0x0111;
+			public const short MEPATI = 0x0114;
+			public const short MEPATI_OFF = 0x0115;
+			public const short EFFECT = 0x0116;
+			public const short EFFECT_STOP = 0x0117;
+			public const short EFFECT_VIEW = 0x0118;
+			public const short EFFECT_VIEW_STOP = 0x0119;
+			public const short UP = 0x011a;
+			public const short LOWER = 0x011b;
+			public const short BACK = 0x011c;
+			public const short VIEW_CTRL_PERMANENT = 0x011d;
+			public const short STOP_VIEW_CTRL_PERMANENT = 0x011e;
+			public const short STOP_EFFECT_VIEW = 0x011f;
+			public const short ACTION = 0x0120;
+			public const short ACTION_STOP = 0x0121;
+		}
+
+		private bool _stopAnimeFlag;
+
 		private List<ChrCommand> _commandList;
 		private int _commandCount;
 		private int _commandEndCount;
@@ -226,7 +265,7 @@ namespace Common.Adv
 
 			// Commands advance only while no wait timer is running. deltaTime is subtracted only
 			// when it changed since the last frame.
-			if (_waitTimer < 0)
+			if (_waitTime < 0)
 			{
 				updateCommand();
 			}
@@ -234,11 +273,11 @@ namespace Common.Adv
 			{
 				if (_beforTime != Scenes.Common.TimeManager.deltaTime())
 				{
-					_waitTimer -= Scenes.Common.TimeManager.deltaTime();
+					_waitTime -= Scenes.Common.TimeManager.deltaTime();
 					_beforTime = Scenes.Common.TimeManager.deltaTime();
 				}
 				
-				if (_waitTimer < 0 && _commandCheck)
+				if (_waitTime < 0 && _commandCheck)
 				{
 					CommandEndCheck();
 					_beforTime = -1;

@@ -39,6 +39,7 @@ namespace Common.Adv
         /// picture shown last.
         /// </summary>
         private int _cutInSize;                     // 画像のサイズ
+        private int fadeWait;                       // フェード待ちフレーム
 
         private bool _animatorFlag;                 // アニメーター再生中
         private Animator _anime;

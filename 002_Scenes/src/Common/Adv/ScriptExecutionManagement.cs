@@ -135,18 +135,18 @@ namespace Common.Adv
 					_commandFlag = false;
 				}
 			}
-			// While bgp is non-negative it counts down by frame time and task updates are held
+			// While _waitTime is non-negative it counts down by frame time and task updates are held
 			// until it goes below zero.
-			if (bgp >= 0f)
+			if (_waitTime >= 0f)
 			{
 				// Subtracting only when delta time changes avoids counting the same frame twice if
 				// update runs more than once per frame.
 				if (_beforTime != Scenes.Common.TimeManager.deltaTime())
 				{
-					bgp -= Scenes.Common.TimeManager.deltaTime();
+					_waitTime -= Scenes.Common.TimeManager.deltaTime();
 					_beforTime = Scenes.Common.TimeManager.deltaTime();
 				}
-				if (bgp < 0f && _commandCheck)
+				if (_waitTime < 0f && _commandCheck)
 				{
 					CommandEndCheck();
 					_beforTime = -1f;

@@ -308,8 +308,8 @@ namespace Common.Adv
 					setAlpha(1f);
 					float num2 = (int)obj1_ / 1000f;
 					alpha = -1f / num2;
-					// The fade-out can be cut short by a quick skip.
-					bQuickSkip = true;
+					// Marks the fade as running, as the producer fade-out does.
+					_fadeFlag = true;
 				};
 				act2 = delegate
 				{

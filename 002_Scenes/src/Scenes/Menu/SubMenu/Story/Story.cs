@@ -14,27 +14,6 @@ namespace Scenes.Menu.SubMenu.Story
 
 	public partial class Story: SubMenuBase
 	{
-		private UIButton _main {get; set;}
-		private UIButton _love {get; set;}
-		private UIButton _event {get; set;}
-		private GameObject _titleObject {get; set;}
-		private List<GameObject> _loveChara {get; set;}
-		private List<GameObject> _loveCharaKids {get; set;}
-		private List<GameObject> _eventStory {get; set;}
-		private GameObject _loveCharaLink {get; set;}
-		private GameObject _loveCharaKidsLink {get; set;}
-		private GameObject _loveCharaObj {get; set;}
-		private GameObject _loveCharaKidsObj {get; set;}
-		private GameObject _eventStoryLink {get; set;}
-		private GameObject _eventStoryObj {get; set;}
-		private GameObject _moveMainPanel {get; set;}
-		private GameObject _moveLovePanel {get; set;}
-		private GameObject _moveEventPanel {get; set;}
-		private GameObject _moveMainPanel2nd {get; set;}
-		private StoryState _state {get; set;}
-		private bool _comFlag {get; set;}
-		private bool _advMoveFlag {get; set;}
-
 		private const int PART_1_COUNT = 38;
 
 		private List<String> _lovechapter;
