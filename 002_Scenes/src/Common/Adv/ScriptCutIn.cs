@@ -705,4 +705,53 @@ namespace Common.Adv
 
         #endregion
     }
+
+    /// <summary>
+    /// Special cut-in declared by script command 0x09 (stalker): registered under the object name
+    /// that the 0x1001 to 0x1006 commands address, with its picture loaded from the file name.
+    /// </summary>
+    public class ScriptSpecialCutIn : ScriptObject
+    {
+        public enum CutInType
+        {
+            kSTALKER
+        }
+
+        private CutInType _type;
+        private string _fileName;
+        private Texture _image;
+
+        public ScriptSpecialCutIn(CutInType type_) : base()
+        {
+            _type = type_;
+        }
+
+        public void setSpecialCutInClass(string objectName_, string fileName_, System.Action act_)
+        {
+            setObjectName(objectName_);
+            _fileName = fileName_;
+            // act_ reports a picture that could not be loaded, as for the other script objects.
+            try
+            {
+                Scenes.Common.ResourceManager.loadAsync(_fileName, (AssetBundle ab) =>
+                {
+                    _image = (ab == null) ? null : ab.LoadAsset(_fileName, typeof(Texture2D)) as Texture2D;
+                    if (_image == null)
+                    {
+                        act_();
+                    }
+                });
+            }
+            catch
+            {
+                act_();
+            }
+        }
+
+        public override scriptTask setCommandTask(string name_, short command_, object obj1_ = null, object obj2_ = null, object obj3_ = null, object obj4_ = null, object obj5_ = null, object obj6_ = null, object obj7_ = null)
+        {
+            // No scene object carries the cut-in, so each command finishes on its first update.
+            return new scriptTask(name_, command_, null, () => { }, (falg) => { return true; }, () => { }, false, false);
+        }
+    }
 }

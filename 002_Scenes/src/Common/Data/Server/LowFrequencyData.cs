@@ -39,5 +39,9 @@ namespace Common.Data.Server
         /// The values are untyped objects and must be cast after parsing.
         /// </summary>
         public Dictionary<string, object> m_tutorial_card_id;
+        /// <summary>
+        /// Events keyed by event_name.
+        /// </summary>
+        public Dictionary<string, EventData> _event_info = new Dictionary<string, EventData>();
     }
 }

@@ -332,5 +332,65 @@ namespace Scenes.Menu.SubMenu.Story
 				});
 			}
 		}
+
+		/// <summary>
+		/// Puts the tapped chapter row's new mark and card icons on the moving love panel, whose
+		/// title and crown the caller has already set.
+		/// </summary>
+		private void SetLovePanel(GameObject obje_, bool newFlag_)
+		{
+			GameObject obj = this._moveLovePanel.transform.FindChild("Ctrl_Panel_Pos/Ctrl_Panel").gameObject;
+			// As on the main panel, the New icon is only switched on here.
+			if (newFlag_)
+			{
+				obj.transform.FindChild("Ctrl_New").GetComponent<Animator>().Play("NewIcon_On");
+			}
+			Util.getChild(obj, "CardIcon").SetActive(Util.getChild(obje_, "CardIcon").activeSelf);
+			// Icons left from an earlier tap are removed before the row's icons are copied in.
+			foreach (string link in new string[] { "Link_CardIcon1", "Link_CardIcon2", "Link_CardIcon3" })
+			{
+				GameObject panelLink = Util.getChild(obj, link);
+				GameObject rowLink = Util.getChild(obje_, link);
+				panelLink.SetActive(rowLink.activeSelf);
+				foreach (Transform child in panelLink.transform)
+				{
+					UnityEngine.Object.Destroy(child.gameObject);
+				}
+				foreach (Transform child in rowLink.transform)
+				{
+					NGUITools.AddChild(panelLink, child.gameObject);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Works out _newFlag and _compFlag of the selected chapter again, by the rule the chapter
+		/// rows use: an uncleared episode makes it new, three cleared episodes give the crown.
+		/// </summary>
+		private void checkLoveChapterNewFlag()
+		{
+			this._newFlag = false;
+			this._compFlag = false;
+			int clearCount = 0;
+			if (this._userLoveStoryEpisode.ContainsKey(this._selectChara.ToString()) && this._userLoveStoryEpisode[this._selectChara.ToString()].ContainsKey(this._selectGroupeID.ToString()))
+			{
+				foreach (var episode in this._userLoveStoryEpisode[this._selectChara.ToString()][this._selectGroupeID.ToString()].Values)
+				{
+					if (episode.clear_flag == 0)
+					{
+						this._newFlag = true;
+					}
+					else
+					{
+						clearCount++;
+					}
+				}
+			}
+			if (clearCount == 3)
+			{
+				this._compFlag = true;
+				this._newFlag = false;
+			}
+		}
 	}
 }

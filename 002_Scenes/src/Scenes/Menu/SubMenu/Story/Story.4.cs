@@ -211,11 +211,11 @@ namespace Scenes.Menu.SubMenu.Story
                                                      WindowManager.boxOpenId12("NotHaveLove",
                                                                               StringIchuManager.getString(enStr.Story_Story_LoveStory_WindowTitle),
                                                                               resObj,
-                                                                              WindowManager.scrollType.kNone,
+                                                                              default(WindowManager.scrollType),
                                                                               new Dictionary<int, System.Action>
                                                                               {
                                                                                   {
-                                                                                      (int)BoxButton.kBack,
+                                                                                      WindowManager.kBtnCenterOk,
                                                                                       () =>
                                                                                       {
                                                                                           // Boxを閉じる
@@ -528,6 +528,28 @@ namespace Scenes.Menu.SubMenu.Story
             makeLoveKidsChapter();
             yield return 0;
             StartCoroutine(StorySelectManager());
+        }
+
+        /// <summary>
+        /// True when the character holds a love episode not yet cleared; the caller then shows the
+        /// New icon on obj_.
+        /// </summary>
+        private bool setLoveStoryCharaNewFlag(GameObject obj_, ushort charaId_)
+        {
+            if (_userLoveStoryEpisode.ContainsKey(charaId_.ToString()))
+            {
+                foreach (var chapter in _userLoveStoryEpisode[charaId_.ToString()].Values)
+                {
+                    foreach (var episode in chapter.Values)
+                    {
+                        if (episode.clear_flag == 0)
+                        {
+                            return true;
+                        }
+                    }
+                }
+            }
+            return false;
         }
     }
 }

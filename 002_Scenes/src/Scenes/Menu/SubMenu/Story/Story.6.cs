@@ -150,7 +150,7 @@ namespace Scenes.Menu.SubMenu.Story {
                                     GameObject body = linkWin;
                                     // The map is keyed by a button id. Pressing id 4 only closes
                                     // the window.
-                                    Scenes.Common.WindowManager.scrollType scroll = Scenes.Common.WindowManager.scrollType.luckyCard;
+                                    Scenes.Common.WindowManager.scrollType scroll = default(Scenes.Common.WindowManager.scrollType);
                                     Dictionary<int, System.Action> dicButton = new Dictionary<int, System.Action> {
                         {
                             4,
@@ -242,7 +242,7 @@ namespace Scenes.Menu.SubMenu.Story {
                             string windowName = "NotHaveLove";
                             string title = Scenes.Common.StringIchuManager.getString(LSE.enStr.Story_Story_LoveStory_WindowTitle);
                             GameObject body = linkWin;
-                            Scenes.Common.WindowManager.scrollType scroll = Scenes.Common.WindowManager.scrollType.luckyCard;
+                            Scenes.Common.WindowManager.scrollType scroll = default(Scenes.Common.WindowManager.scrollType);
                             Dictionary<int, System.Action> dicButton = new Dictionary<int, System.Action> {
                         {
                             4,
@@ -370,7 +370,7 @@ namespace Scenes.Menu.SubMenu.Story {
                                 string windowName = "NotVoiceLove";
                                 string title = Scenes.Common.StringIchuManager.getString(LSE.enStr.Story_Story_VoiceDownload_WindowTitle);
                                 string message = Scenes.Common.StringIchuManager.getString(LSE.enStr.Story_Story_VoiceDownload_Window);
-                                Scenes.Common.WindowManager.scrollType scroll = Scenes.Common.WindowManager.scrollType.luckyCard;
+                                Scenes.Common.WindowManager.scrollType scroll = default(Scenes.Common.WindowManager.scrollType);
                                 Dictionary<int, System.Action> dicButton = new Dictionary<int, System.Action> {
                         {
                             8,
@@ -446,7 +446,7 @@ namespace Scenes.Menu.SubMenu.Story {
                                 // the player to finish episode 4. Unlike the other dialogs, this
                                 // one passes text instead of a body prefab.
                                 string message = Scenes.Common.StringIchuManager.getString(LSE.enStr.Adv_Adv_NextStory_Next).Replace("{0}", Scenes.Common.StringIchuManager.getString(Scenes.Common.DataManager.cardInfoM(this._loveStoryCardGroup[this._selectChara.ToString()][this._selectGroupeID.ToString()].card_id_1).card_name_id)).Replace("{1}", (loveNum - 1).ToString());
-                                Scenes.Common.WindowManager.scrollType scroll = Scenes.Common.WindowManager.scrollType.luckyCard;
+                                Scenes.Common.WindowManager.scrollType scroll = default(Scenes.Common.WindowManager.scrollType);
                                 Dictionary<int, System.Action> dicButton = new Dictionary<int, System.Action> {
                         {
                             4,
@@ -494,7 +494,7 @@ namespace Scenes.Menu.SubMenu.Story {
                     string windowName = "NotHaveLove";
                     string title = Scenes.Common.StringIchuManager.getString(LSE.enStr.Story_Story_LoveStory_WindowTitle);
                     GameObject body = linkWin;
-                    Scenes.Common.WindowManager.scrollType scroll = Scenes.Common.WindowManager.scrollType.luckyCard;
+                    Scenes.Common.WindowManager.scrollType scroll = default(Scenes.Common.WindowManager.scrollType);
                     Dictionary<int, System.Action> dicButton = new Dictionary<int, System.Action> {
                 {
                     4,
@@ -550,6 +550,15 @@ namespace Scenes.Menu.SubMenu.Story {
                     }
                 });
             }
+        }
+
+        /// <summary>
+        /// Starts the love episode chosen in the voice download window: true downloads the
+        /// episode's voices with it, false plays it without them.
+        /// </summary>
+        private void voiceDL(bool download_) {
+            AdvRapData.setVoiceDLFlag(download_);
+            this._comFlag = true;
         }
     }
 }

@@ -818,5 +818,152 @@ namespace Scenes.Menu.SubMenu.Story
             // still be the placeholder.
             obj.transform.FindChild("Img_Banner").GetComponent<UITexture>().mainTexture = obje_.transform.FindChild("Ctrl_Banner/Img_Banner").GetComponent<UITexture>().mainTexture;
         }
+
+        /// <summary>メインストーリーの章数をセットする.</summary>
+        private void setMainStoryNum()
+        {
+            // Every chapter the user holds episode data for is listed, so the newest reachable
+            // chapter is number _chapterNum.
+            _chapterNum = _userMainStoryEpisode.Count;
+        }
+
+        /// <summary>メインストーリーのNEW判定.</summary>
+        /// <param name="obj_">NEWアイコン(Ctrl_New)を持つオブジェクト.</param>
+        private bool checkMainStoryNewFlag(GameObject obj_ = null)
+        {
+            // Any main episode the user holds but has not cleared is new.
+            bool newFlag = false;
+            foreach (var chapter in _userMainStoryEpisode.Values)
+            {
+                foreach (var episode in chapter.Values)
+                {
+                    if (episode.clear_flag == 0)
+                    {
+                        newFlag = true;
+                    }
+                }
+            }
+            if (obj_ != null)
+            {
+                obj_.transform.FindChild("Ctrl_New").GetComponent<Animator>().Play(newFlag ? "NewIcon_On" : "NewIcon_Off");
+            }
+            return newFlag;
+        }
+
+        /// <summary>メインストーリーの章リストの作成.</summary>
+        /// <param name="obj_">オブジェ.</param>
+        /// <param name="index_">ナンバー.</param>
+        private void CallCreateMain1(GameObject obj_, int index_)
+        {
+            // Rows run from the newest chapter of the part down to its first, as the other lists
+            // of this menu do. Part 2 continues the chapter numbers after PART_1_COUNT.
+            int chapter = _main1ScrollView.max - index_;
+            if (_mainPartCount == 2)
+            {
+                chapter += PART_1_COUNT;
+            }
+            int addChapter = chapter;
+            if (addChapter > PART_1_COUNT)
+            {
+                addChapter -= PART_1_COUNT;
+            }
+            Util.getChildComp<UILabel>(obj_, "Ctrl_LabelS/LabelS_ChapterNum").text = addChapter.ToString();
+            Util.getChildComp<UILabel>(obj_, "Ctrl_LabelS/LabelS_Title").text = StringIchuManager.getString(_mainStoryChapter[chapter.ToString()].story_chapter_name_id);
+            // As in makeMainStory, only the newest reachable chapter is new.
+            bool newFlag = (_chapterNum == chapter);
+            Util.getChildComp<Animator>(obj_, "Ctrl_New").Play(newFlag ? "NewIcon_On" : "NewIcon_Off");
+
+            MenuButtonClickEventDelegate bt = Util.getComponentToObject<MenuButtonClickEventDelegate>(obj_.transform.parent.gameObject);
+            bt.onClick.Clear();
+            EventDelegate.Add(bt.onClick, () =>
+            {
+                NoTouchManager.noTouchEnable(true);
+                ResidentCueManager.clickPlay();
+                _selectChapterNum = chapter;
+                _newFlag = newFlag;
+                GameObject panel = _moveMainPanel;
+                if (_mainPartCount == 2)
+                {
+                    panel = _moveMainPanel2nd;
+                    _scrollVectorPart2 = _main1ScrollView.position;
+                }
+                else
+                {
+                    _scrollVector = _main1ScrollView.position;
+                }
+                // The moving panel starts at the tapped row's height and carries a copy of the row
+                // while the row itself is hidden.
+                panel.transform.FindChild("Ctrl_Panel_Pos/Ctrl_Panel").localPosition = new Vector3(0f, bt.transform.localPosition.y + Story_Main1.gameObj.transform.FindChild("GameObject/ScrollView").localPosition.y, 0f);
+                panel.SetActive(true);
+                SetMainPanel(obj_, newFlag);
+                obj_.SetActive(false);
+                play(Story_Main1, "Out", () =>
+                {
+                    _main1ScrollView.destruct(true);
+                    StartCoroutine(MovePanel(panel.transform.FindChild("Ctrl_Panel_Pos/Ctrl_Panel").gameObject, () =>
+                    {
+                        makeMainStory();
+                        _state = StoryState.kMAIN_EPISODE;
+                        StartCoroutine(StorySelectManager());
+                    }));
+                });
+            });
+        }
+
+        /// <summary>メインストーリーのエピソード選択ボタンの作成.</summary>
+        private void mainStoryEffect()
+        {
+            // One row per episode of _selectChapterNum in the slots Link_Episode1..5 that backFunc
+            // clears, the newest episode in slot 1. Episodes the user holds start the story;
+            // the others are shown locked.
+            GameObject target = Story_Main2.gameObj;
+            if (_mainPartCount == 2)
+            {
+                target = Story_Main2_2nd.gameObj;
+            }
+            string chapter = _selectChapterNum.ToString();
+            int num = 1;
+            for (int i = _mainStoryEpisode[chapter].Count; i > 0; i--, num++)
+            {
+                GameObject link = target.transform.FindChild("Link_Episode" + num.ToString()).gameObject;
+                GameObject row = NGUITools.AddChild(link, ResourceManager.load("Data/UI/Story/Story_LoveEpisode") as GameObject);
+                row.transform.FindChild("Ctrl_LabelS/LabelS_EpisodeNum").GetComponent<UILabel>().text = i.ToString();
+                row.transform.FindChild("Ctrl_Sprite/IconMike").gameObject.SetActive(false);
+
+                UIButton bt = link.GetComponent<UIButton>();
+                if (bt == null)
+                {
+                    bt = link.AddComponent<UIButton>();
+                }
+                bt.enabled = true;
+                bt.hover = new Color(1f, 1f, 1f);
+                bt.disabledColor = new Color(1f, 1f, 1f);
+                bt.pressed = new Color(1f, 1f, 1f);
+                bt.onClick.Clear();
+
+                if (_userMainStoryEpisode.ContainsKey(chapter) && _userMainStoryEpisode[chapter].ContainsKey(i.ToString()))
+                {
+                    row.transform.FindChild("Ctrl_New").GetComponent<Animator>().Play(_userMainStoryEpisode[chapter][i.ToString()].clear_flag == 0 ? "NewIcon_On" : "NewIcon_Off");
+                    int episode = i;
+                    EventDelegate.Add(bt.onClick, () =>
+                    {
+                        NoTouchManager.noTouchEnable(true);
+                        ResidentCueManager.commonSePlay(7);
+                        StoryRapData._selectDistinctionData = 1;
+                        StoryRapData._selectClassificationData = 0;
+                        StoryRapData._selectChapterData = _selectChapterNum;
+                        StoryRapData._selectStoryData = episode;
+                        AdvRapData.setEpisodNum(episode);
+                        menuCommon.buttonActive(false);
+                        _comFlag = true;
+                    });
+                }
+                else
+                {
+                    row.transform.FindChild("Ctrl_New").GetComponent<Animator>().Play("NewIcon_Off");
+                    row.transform.FindChild("Ctrl_Sprite").GetComponent<PrideRia.WidgetColorContainerMaster>().ApplyColorIndex = 1;
+                }
+            }
+        }
     }
 }

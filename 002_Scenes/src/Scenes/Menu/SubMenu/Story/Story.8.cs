@@ -366,6 +366,30 @@ namespace Scenes.Menu.SubMenu.Story
             checkMainStoryNewFlag(_main.gameObject);
             checkLoveStoryNewFlag(_love.gameObject);
         }
+
+        /// <summary>
+        /// Shows the New icon (Ctrl_New) of obj_ when the user holds a love episode not yet
+        /// cleared.
+        /// </summary>
+        private bool checkLoveStoryNewFlag(GameObject obj_)
+        {
+            bool newFlag = false;
+            foreach (var chara in _userLoveStoryEpisode.Values)
+            {
+                foreach (var chapter in chara.Values)
+                {
+                    foreach (var episode in chapter.Values)
+                    {
+                        if (episode.clear_flag == 0)
+                        {
+                            newFlag = true;
+                        }
+                    }
+                }
+            }
+            obj_.transform.FindChild("Ctrl_New").GetComponent<Animator>().Play(newFlag ? "NewIcon_On" : "NewIcon_Off");
+            return newFlag;
+        }
         #endregion
 
         #region clearScroolView
@@ -489,7 +513,7 @@ namespace Scenes.Menu.SubMenu.Story
                         Common.StringIchuManager.getString(LSE.enStr.Story_Story_EventBuy_WindowTitle),
                         string.Format(Common.StringIchuManager.getString(LSE.enStr.Story_Story_EventBuy_Window), Common.StringIchuManager.getString(LSE.enStr.Story_StoryTitle_000101 + (_selectEventStoryID - 1)), _selectEventStoryEpisodeID),
                         default(WindowManager.scrollType),
-                        new Dictionary<int, Action> { { (int)WindowManager.buttonType.Ok, delegate() { WindowManager.close("EventOpenSucces"); } } },
+                        new Dictionary<int, Action> { { WindowManager.kBtnCenterOk, delegate() { WindowManager.close("EventOpenSucces"); } } },
                         delegate() { StartCoroutine(openEpisode()); },
                         null, null);
                 },
@@ -650,9 +674,9 @@ namespace Scenes.Menu.SubMenu.Story
         private IEnumerator<bool> EnumratorLoadingEventBanner()
         {
             _isBannerLoading = true;
-            foreach (EventData data in DataManager.lowFrequencyData._event_info)
+            foreach (EventData data in DataManager.lowFrequencyData._event_info.Values)
             {
-                if (DataManager.updateLowFrequencyData._event_info.ContainsKey(data.event_name))
+                if (DataManager.lowFrequencyData._event_info.ContainsKey(data.event_name))
                 {
                     // A banner ID of zero means the event has no banner to load.
                     if (data.event_banner_id != 0)
@@ -680,10 +704,10 @@ namespace Scenes.Menu.SubMenu.Story
                 {
                     // The small loading indicator is drawn for exactly one step before it is
                     // hidden.
-                    LoadingCtlManager.smallLoadingDraw();
+                    LoadingCtlManager.nowLoadingLightDraw(true);
                     yield return false;
                     breakFlag = true;
-                    LoadingCtlManager.smallLoadingDraw(false);
+                    LoadingCtlManager.nowLoadingLightDraw(false);
                     break;
                 }
                 yield return false;
@@ -694,6 +718,28 @@ namespace Scenes.Menu.SubMenu.Story
                 yield return true;
             }
             yield break;
+        }
+
+        /// <summary>
+        /// Banner bundles loaded by banner id, counting the loads still running.
+        /// </summary>
+        static class ResourceLoad
+        {
+            static int _loadingCount;
+
+            /// <summary>
+            /// Starts loading the banner bundle; id 0 is the placeholder Banner01_00_000.
+            /// </summary>
+            public static void bannerLoadAsync(ushort bannerId_)
+            {
+                _loadingCount++;
+                ResourceManager.loadAsync(string.Format("Banner01_00_{0:000}", bannerId_), delegate(AssetBundle ab) { _loadingCount--; });
+            }
+
+            public static bool isAllLoad()
+            {
+                return _loadingCount <= 0;
+            }
         }
 
         /// <summary>
@@ -726,8 +772,8 @@ namespace Scenes.Menu.SubMenu.Story
                     string.Format(Common.StringIchuManager.getString(LSE.enStr.Story_Story_EventOpen_Window_New), DataManager.eventStoryConsumptionDisc, storyName_, episodeCount_, haveDiscCount),
                     default(WindowManager.scrollType),
                     new Dictionary<int, Action> {
-                            { (int)WindowManager.buttonType.Yes, delegate() { WindowManager.close("EventOpen"); yesPush = true; } },
-                            { (int)WindowManager.buttonType.No, delegate() { WindowManager.close("EventOpen"); } }
+                            { WindowManager.kBtnYes, delegate() { WindowManager.close("EventOpen"); yesPush = true; } },
+                            { WindowManager.kBtnNo, delegate() { WindowManager.close("EventOpen"); } }
                     },
                     delegate()
                     {
@@ -751,8 +797,8 @@ namespace Scenes.Menu.SubMenu.Story
                     string.Format(Common.StringIchuManager.getString(LSE.enStr.Story_Story_EventNoDisc_Window), storyName_, episodeCount_, DataManager.eventStoryConsumptionDisc, haveDiscCount),
                     default(WindowManager.scrollType),
                     new Dictionary<int, Action> {
-                            { (int)WindowManager.buttonType.Yes, delegate() { yesPush = true; WindowManager.close("EventOpenError"); } },
-                            { (int)WindowManager.buttonType.No, delegate() { WindowManager.close("EventOpenError"); } }
+                            { WindowManager.kBtnYes, delegate() { yesPush = true; WindowManager.close("EventOpenError"); } },
+                            { WindowManager.kBtnNo, delegate() { WindowManager.close("EventOpenError"); } }
                     },
                     delegate()
                     {
