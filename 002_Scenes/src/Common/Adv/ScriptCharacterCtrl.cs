@@ -194,6 +194,7 @@ namespace Common.Adv
 			public const short VIEW_CTRL_PERMANENT = 0x011d;
 			public const short STOP_VIEW_CTRL_PERMANENT = 0x011e;
 			public const short STOP_EFFECT_VIEW = 0x011f;
+			// readDataが送らないコマンド
 			public const short ACTION = 0x0120;
 			public const short ACTION_STOP = 0x0121;
 		}
