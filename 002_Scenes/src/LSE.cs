@@ -54,16 +54,17 @@ public partial class LSE
 	}
 
 	/// <summary>
-	/// Error ids of the title's entry and registration checks, compared with ErrorObject.errorType.
-	/// They start at 1: 0 is the errorType of an ErrorObject that names no error.
+	/// Errors of the title's entry and registration checks, compared with ErrorObject.errorType:
+	/// the server status codes (451 account stopped, 551 the web view error, 461 forced update,
+	/// 456 ID not registered or in use, 471 card not registered).
 	/// </summary>
 	public enum enError
 	{
-		LS_Common_Error_Column0_1 = 1,
-		LS_Common_Error_Column0_2,
-		LS_Common_Error_Column5_2,
-		LS_Registration_Error_Type2,
-		LS_Registration_Error_Column0,
+		LS_Common_Error_Column0_1 = 451,
+		LS_Common_Error_Column0_2 = 551,
+		LS_Common_Error_Column5_2 = 461,
+		LS_Registration_Error_Type2 = 456,
+		LS_Registration_Error_Column0 = 471,
 		LS_Registration_Error_Column4,
 		LanternError350,
 	}

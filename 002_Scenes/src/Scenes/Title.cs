@@ -463,7 +463,7 @@ namespace Scenes
 							break;
 						case (int)GotoScreenType.kResourceRecovery:
 							TitleTouchOffCallback();
-							yield return StartCoroutine(RecoveryProcess(() => loopFlag = true));
+							yield return StartCoroutine(ResourceRecoveryProcess(() => loopFlag = true));
 							TitleTouchOpenCallback();
 							break;
 						case (int)GotoScreenType.kGoto:
@@ -565,7 +565,7 @@ namespace Scenes
 								global::Common.Data.Server.CharaInfoListData selectChara = charaList[randomValue];
 								if (selectChara.chara_id == (ushort)ConstManager.Enum.custom_Voice_Call.Chara_id)
 								{
-									ResidentCueManager.kumaVoicePlay((uint)ConstManager.Voice_Id.Call_Title);
+									ResidentCueManager.kumaVoicePlay((int)ConstManager.Voice_Id.Call_Title);
 								}
 								else
 								{
@@ -609,6 +609,42 @@ namespace Scenes
 				}
 
 				yield break;
+			}
+
+			/// <summary>
+			/// タイトルの種類。値はサーバーの title_no (TitleInfoCheck)。
+			/// </summary>
+			private enum ModeType
+			{
+				kNormalTitle = 0,
+				kAprilFool = 1,
+				kSengokuEvent = 2,
+				kOneYear = 3,
+				kYumeCas = 4,
+				kAl = 5,
+				kAprilFool2017 = 6,
+				kTwoYears = 7,
+			}
+
+			/// <summary>
+			/// タップ後の行き先。値はタップ処理が _gotoSts に書く値。
+			/// </summary>
+			private enum GotoScreenType
+			{
+				kTap = _kTapStsGoToHome,
+				kResourceRecovery = _kTapStsGoToResourceRecovery,
+				kCacheDelete = _kTapStsGoToCacheDelete,
+				kGoto = _kTapStsVoicePlay,
+			}
+
+			/// <summary>
+			/// アルケミスト版タイトルでボイスを鳴らすキャラ。
+			/// </summary>
+			private enum CharaList
+			{
+				HAKU3,
+				RYUJO3,
+				AIEST3,
 			}
 		}
 

@@ -906,6 +906,21 @@ public sealed class ConstManager: MonoBehaviour {
 	public const string kMagicCodeLow									= "2017/02/15_16:30";		//!< バージョンとテスト回数を入れるフィールドがあるのでそこについている接尾文字列（区切りRES.kSplit）
 	public const string kMagicCodeResourcesList							= "2017/02/15_16:30";		//!< アプリケーションと配信バージョンを入れるフィールドがあるのでそこにについている接尾文字列（区切りRES.kSplit）
 
+	/// <summary>
+	/// タイトルのボイス抽選でくまのボイスを表すキャラID
+	/// </summary>
+	public static class Enum {
+		public enum custom_Voice_Call {
+			Chara_id,
+		}
+	}
+
+	/// <summary>
+	/// くまボイスのキューID
+	/// </summary>
+	public enum Voice_Id {
+		Call_Title,
+	}
 
 }
 }

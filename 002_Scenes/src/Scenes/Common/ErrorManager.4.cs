@@ -504,5 +504,26 @@ namespace Scenes.Common
 
             return( action );
         }
+
+        /// <summary>
+        /// errorAction の戻り値（ConstManager.kErrorAction*）
+        /// </summary>
+        public static class eErrorAction
+        {
+            public const int kAbort = ConstManager.kErrorActionTitleReturn;
+            public const int kRetry = ConstManager.kErrorActionReconnection;
+            public const int kContinue = ConstManager.kErrorActionEtc;
+        }
+
+        /// <summary>
+        /// ErrorObject.errorType と比べるエラー。NoError はエラーを持たない ErrorObject の 0、ほかはサーバーの
+        /// ステータスコード。
+        /// </summary>
+        public static class errorList
+        {
+            public const int NoError = 0;
+            public const int UserTakeOverError_04 = ConstManager.kNetworkStatusCode551;
+            public const int ApiErrorVersion = ConstManager.kNetworkStatusCode461;
+        }
     }
 }

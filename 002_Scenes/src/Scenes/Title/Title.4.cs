@@ -39,7 +39,7 @@ namespace Scenes.Title{
 					const string WINDOW_ID = "idError";
 					var title = StringIchuManager.getString(LSE.enStr.First_First_TakeoverOKWindowTitle);
 					var body = StringIchuManager.getString(LSE.enStr.First_First_TakeoverOKWindow);
-					var scroll = WindowManager.scrollType.NOT;
+					var scroll = WindowManager.scrollType.kScroll01;
 
 					var functions = new Dictionary<int, Action>();
 
@@ -105,7 +105,7 @@ namespace Scenes.Title{
 						const string WINDOW_ID = "saveInit";
 						var title = StringIchuManager.getString(LSE.enStr.First_First_InitializationWindowTitle);
 						var body = StringIchuManager.getString(LSE.enStr.First_First_InitializationWindow);
-						var scroll = WindowManager.scrollType.NOT;
+						var scroll = WindowManager.scrollType.kScroll01;
 
 						var functions = new Dictionary<int, Action>();
 
@@ -231,7 +231,7 @@ namespace Scenes.Title{
 					const string WINDOW_ID = "accountBan";
 					var title = StringIchuManager.getString(LSE.enStr.Api_code_Error_WindowTite_016);
 					var body = StringIchuManager.getString(LSE.enStr.Api_code_API_Error_451_1);
-					var scroll = WindowManager.scrollType.NOT;
+					var scroll = WindowManager.scrollType.kScroll01;
 
 					var functions = new Dictionary<int, Action>();
 
@@ -325,7 +325,7 @@ namespace Scenes.Title{
 					const string WINDOW_ID = "first";
 					var title = StringIchuManager.getString(LSE.enStr.First_First_SelectWindowTitle);
 					var body = StringIchuManager.getString(LSE.enStr.First_First_NewSuccessionWindow);
-					var scroll = WindowManager.scrollType.NOT;
+					var scroll = WindowManager.scrollType.kScroll01;
 
 					var functions = new Dictionary<int, Action>();
 
@@ -372,7 +372,7 @@ namespace Scenes.Title{
 						{
 							const string WINDOW_ID = "newEntry";
 							var title = StringIchuManager.getString(LSE.enStr.First_First_PolicyOKWindowTitle);
-							var scroll = WindowManager.scrollType.RULE;
+							var scroll = WindowManager.scrollType.kScroll01;
 
 							var functions = new Dictionary<int, Action>();
 
@@ -416,7 +416,7 @@ namespace Scenes.Title{
 								const string WINDOW_ID = "ok";
 								var title = StringIchuManager.getString(LSE.enStr.First_First_PolicyDisagreeWindowTitle);
 								var body = StringIchuManager.getString(LSE.enStr.First_First_PolicyDisagreeWindow);
-								var scroll = WindowManager.scrollType.NOT;
+								var scroll = WindowManager.scrollType.kScroll01;
 
 								var functions = new Dictionary<int, Action>();
 
@@ -950,6 +950,41 @@ namespace Scenes.Title{
 
 			yield break;
 		}
+		#endregion
+
+		#region 定義
+
+		/// <summary>boxOpenId02のボタン</summary>
+		private static class BoxId02{
+			public const int OkCheck = WindowManager.kBtnCenterOk;
+		}
+		/// <summary>boxOpenId11のボタン（問い合わせ・初期化・OK・戻る）</summary>
+		private static class BoxId11{
+			public const int AttentionCheck = WindowManager.kBtnFAQ;
+			public const int CenterCallBack = WindowManager.kBtnInit;
+			public const int CenterCheck = WindowManager.kBtnCenterOk;
+			public const int CenterBack = WindowManager.kBtnShut;
+		}
+		/// <summary>boxOpenId12のボタン（はい・いいえ）</summary>
+		private static class BoxId12{
+			public const int RightOkCheck = WindowManager.kBtnYes;
+			public const int RightBack = WindowManager.kBtnNo;
+		}
+		/// <summary>boxOpenId22のボタン（引き継ぎ・新規、規約の同意・不同意）</summary>
+		private static class BoxId22{
+			public const int LeftLeftCheck = WindowManager.kBtnTakeOver;
+			public const int LeftRightCheck = WindowManager.kBtnNew;
+			public const int LeftBack = WindowManager.kBtnAgree;
+			public const int RightCheck = WindowManager.kBtnDisagree;
+		}
+		/// <summary>ErrorManager.errorActionの戻り値</summary>
+		private static class ErrorType{
+			public const int Interruption = ConstManager.kErrorActionTitleReturn;
+			public const int Retry = ConstManager.kErrorActionReconnection;
+			public const int Ignore = ConstManager.kErrorActionEtc;
+			public const int Reboot = ConstManager.kErrorActionAppEnd;
+		}
+
 		#endregion
 	}
 }

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using PrideRia;
-using Common.Define;
 using Common.Data.Server;
 using LitJson;
 using Scenes.Common;
@@ -451,10 +450,9 @@ namespace Scenes.Title
                 }
             }
             PrideRia.Sys.Log("高更新頻度情報取得");
-            // The flags are cleared again because the high-frequency callback reuses them to
-            // report the same conditions.
+            // _idError is cleared again because the high-frequency callback reuses it. _entry
+            // keeps the basic-info result: ProcessMain reads it to open the new-user entry.
             _idError = false;
-            _entry = false;
             NetworkManager.highInfoAccess(
                 (data) =>
                 {
@@ -670,7 +668,7 @@ namespace Scenes.Title
                 "recovery000",
                 StringIchuManager.getString(LSE.enStr.MenuCommon_Common_Resource_WindowTitle01),
                 StringIchuManager.getString(LSE.enStr.MenuCommon_Common_Resource_Window01),
-                WindowManager.scrollType.kNone,
+                WindowManager.scrollType.kScroll01,
                 new Dictionary<int, System.Action>()
                 {
                     { 8, () => { WindowManager.close("recovery000"); } },
@@ -746,7 +744,7 @@ namespace Scenes.Title
                             "recovery002",
                             StringIchuManager.getString(LSE.enStr.MenuCommon_Common_Resource_WindowTitle03),
                             StringIchuManager.getString(LSE.enStr.MenuCommon_Common_Resource_Window03),
-                            WindowManager.scrollType.kNone,
+                            WindowManager.scrollType.kScroll01,
                             new Dictionary<int, System.Action>()
                             {
                                 { 8, () => { WindowManager.close("recovery002"); } },
@@ -780,7 +778,7 @@ namespace Scenes.Title
                             "recovery003",
                             StringIchuManager.getString(LSE.enStr.MenuCommon_Common_Resource_WindowTitle02),
                             StringIchuManager.getString(LSE.enStr.MenuCommon_Common_Resource_Window02),
-                            WindowManager.scrollType.kNone,
+                            WindowManager.scrollType.kScroll01,
                             new Dictionary<int, System.Action>()
                             {
                                 { 8, () => { WindowManager.close("recovery003"); } },
@@ -820,7 +818,7 @@ namespace Scenes.Title
                                 "recovery004",
                                 StringIchuManager.getString(LSE.enStr.MenuCommon_Common_Resource_WindowTitle04),
                                 StringIchuManager.getString(LSE.enStr.MenuCommon_Common_Resource_Window04),
-                                WindowManager.scrollType.kNone,
+                                WindowManager.scrollType.kScroll01,
                                 new Dictionary<int, System.Action>()
                                 {
                                     { 4, () =>
@@ -850,6 +848,53 @@ namespace Scenes.Title
             } while(back_);
 
             yield return null;
+        }
+
+        /// <summary>
+        /// 通信エラーをログに残す
+        /// </summary>
+        private void logError(ErrorObject error_, string message_)
+        {
+            Sys.Log("通信エラー apiType:" + error_.apiType + " errorType:" + error_.errorType + (message_ != null ? " " + message_ : ""));
+        }
+
+        /// <summary>
+        /// 高更新頻度情報取得のエラー処理。リトライはエラー表示から再接続し、それ以外はエラー表示を閉じると
+        /// 通信を終える。
+        /// </summary>
+        private void handleError(ErrorObject error_)
+        {
+            LoadingCtlManager.connectingDraw(false);
+            switch(ErrorManager.errorAction(error_))
+            {
+                case ErrorManager.eErrorAction.kRetry:
+                    ErrorManager.openErrorWindow(error_, () =>
+                    {
+                        LoadingCtlManager.connectingDraw(true);
+                        NetworkManager.retryIdentity();
+                    });
+                    break;
+                default:
+                    System.Action end_ = () => { NetworkManager.end(); };
+                    ErrorManager.openErrorWindow(error_, end_, null, null, end_);
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// IdErrorProcess・accountErrorProcessの結果。kInitialはNoErrorと同じ0で、再起動を求める。
+        /// </summary>
+        private enum enErrorType
+        {
+            kInitial,
+        }
+
+        /// <summary>
+        /// チュートリアルの進行。kInitは最初のステップ。
+        /// </summary>
+        private enum enTutorialProcessType
+        {
+            kInit,
         }
 	}
 }

@@ -116,8 +116,7 @@ namespace Scenes.Title
             _idError = false;
             _accountBan = false;
             _entry = false;
-            // Recovery starts out enabled. The side buttons appear only when _titleMode also
-            // reaches 1 or 2.
+            // Recovery starts out enabled; MaintenanceCheck turns it off after an error.
             _resourceRecoveryActive = true;
             _titleMode = 0;
 
@@ -253,7 +252,7 @@ namespace Scenes.Title
 
                 yield return StartCoroutine(TitleProcess());
 
-                yield return StartCoroutine(NetworkProcess(() => {
+                yield return StartCoroutine(StartCommon(() => {
                     ObjectAnimReset();
                     processLoop = true;
                 }));

@@ -11,7 +11,6 @@ using Scenes.Menu;
 
 using Zalraria.lormedex;
 using LitJson;
-using Common.Define;
 using Common.Data.Server;
 using Common.Data.Client;
 using FadeManager = Scenes.Common.FadeManager;
@@ -89,15 +88,15 @@ namespace Scenes.Title {
 				FadeManager.whiteFillDraw();
 				yield return 0;
 
-				LoadingCtlManager.startUpDraw();
+				LoadingCtlManager.startUpDraw(true);
 				readyDraw = true;
 
 				// リストダウンロード (なぜかここでリトライだとAPI通信エラーになる謎)
 				yield return StartCoroutine(RequiredStaticCom((Action clickAction_) => {
-					LoadingCtlManager.errorDraw();
+					LoadingCtlManager.errorDraw(true);
 					LoadingCtlManager.buttonRetryAction(clickAction_);
 				}));
-				LoadingCtlManager.buttonRetryAction();
+				LoadingCtlManager.buttonRetryAction(null);
 
 				// 前提ファイルリストのDLリトライを抜けるためのwhileフラグ
 				bool loop = false;
@@ -110,7 +109,7 @@ namespace Scenes.Title {
 					reqErr = null;
 					loop = false;
 
-					LoadingCtlManager.connectingDraw();
+					LoadingCtlManager.connectingDraw(true);
 					NetworkManager.resourceDownLoad(ConstManager.kRequiredList,
 					(byte[] bin_) => {
 
@@ -133,10 +132,10 @@ namespace Scenes.Title {
 						yield return 0;
 						bool errWait = true;
 						LoadingCtlManager.connectingDraw(false);
-						LoadingCtlManager.errorDraw();
+						LoadingCtlManager.errorDraw(true);
 						
 						LoadingCtlManager.buttonRetryAction(() => {
-							LoadingCtlManager.startUpDraw();
+							LoadingCtlManager.startUpDraw(true);
 
 							NetworkManager.end();
 
@@ -172,14 +171,14 @@ namespace Scenes.Title {
             }
 			// 現在のダウンロードサイズを取得
 			if (ResourceManager.downloadSize > 0) {
-				LoadingCtlManager.connectingDraw();
+				LoadingCtlManager.connectingDraw(true);
 
 				// 起動描画出てなかったら出す
 				if (!readyDraw) {
 					FadeManager.whiteFillDraw();
 					yield return 0;
 
-					LoadingCtlManager.startUpDraw();
+					LoadingCtlManager.startUpDraw(true);
 					readyDraw = true;
 					yield return 0;
 				}
@@ -187,10 +186,10 @@ namespace Scenes.Title {
 				// static_configが通信してなかったら通信しに行く
 				if (DataManager.staticInfoData == null) {
 					yield return StartCoroutine(RequiredStaticCom((Action clickAction_) => {
-						LoadingCtlManager.errorDraw();
+						LoadingCtlManager.errorDraw(true);
 						LoadingCtlManager.buttonRetryAction(clickAction_);
 					}));
-					LoadingCtlManager.buttonRetryAction();
+					LoadingCtlManager.buttonRetryAction(null);
 				}
 
 				// Keeps the screen awake during the download. The completion callback restores the
@@ -235,7 +234,7 @@ namespace Scenes.Title {
 				},
 				true, (Action clickAction_) => {
 					LoadingCtlManager.connectingDraw(false);
-					LoadingCtlManager.errorDraw();
+					LoadingCtlManager.errorDraw(true);
 
 					// After an error, the bar is set back to finished files only, so the partial
 					// progress of the failed file is dropped.
@@ -298,7 +297,7 @@ namespace Scenes.Title {
 
 			ErrorObject err = null;
 			do {
-				LoadingCtlManager.connectingDraw();
+				LoadingCtlManager.connectingDraw(true);
 					
 				staticWait = false;
 				err = null;
@@ -341,7 +340,7 @@ namespace Scenes.Title {
 					LoadingCtlManager.connectingDraw(false);
 					errorDelegate_(() => {
 						// リトライしたらコネクティングに戻しwhileを続行させる
-						LoadingCtlManager.startUpDraw();
+						LoadingCtlManager.startUpDraw(true);
 						NetworkManager.end();
 						staticWait = true;
 						errWait = false;
@@ -428,7 +427,7 @@ namespace Scenes.Title {
 
                         case eErrorActionState.Retry: 
                             retryAction = () => {
-                                LoadingCtlManager.connectingDraw();
+                                LoadingCtlManager.connectingDraw(true);
                                 NetworkManager.retryIdentity();
                             };
                             break;
@@ -833,5 +832,14 @@ namespace Scenes.Title {
         }
 
         #endregion
+
+        /// <summary>
+        /// ErrorManager.errorActionの戻り値（静的情報取得のエラー処理）
+        /// </summary>
+        private static class eErrorActionState {
+            public const int TitleTop = ConstManager.kErrorActionTitleReturn;
+            public const int Retry = ConstManager.kErrorActionReconnection;
+            public const int Close = ConstManager.kErrorActionAppEnd;
+        }
     }
 }
