@@ -31,6 +31,35 @@ public partial class NameCheck
 	int count;
 	int err;
 
+	/// <summary>
+	/// 使える文字の範囲（UTF-8をまとめた値）を作る。acceptChara_の文字も使えるようにする
+	/// </summary>
+	public NameCheck(List<string> acceptChara_ = null)
+	{
+		ckdata = new List<MCHDATA>
+		{
+			new MCHDATA(0x20, 0x7E, 0),             // 半角英数・記号
+			new MCHDATA(0xE38080, 0xE380BF, 0),     // 全角スペース・句読点
+			new MCHDATA(0xE38181, 0xE38296, 0),     // ひらがな
+			new MCHDATA(0xE382A0, 0xE383BF, 0),     // カタカナ
+			new MCHDATA(0xE4B880, 0xE9BFBF, 0),     // 漢字
+			new MCHDATA(0xEFBC81, 0xEFBD9E, 0),     // 全角英数・記号
+		};
+		if (acceptChara_ != null)
+		{
+			foreach (string chara in acceptChara_)
+			{
+				int value = 0;
+				foreach (byte b in Encoding.UTF8.GetBytes(chara))
+				{
+					value = value * 256 + b;
+				}
+				ckdata.Add(new MCHDATA(value, value, 0));
+			}
+		}
+		Init();
+	}
+
 	public void Init()
 	{
 		sno = SNO.INIT;

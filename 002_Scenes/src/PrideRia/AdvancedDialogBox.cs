@@ -588,9 +588,9 @@ namespace PrideRia
          */
 		/* virtual */ public override void Close()
 		{
-			// Only steps up to OpenAnimFinish can switch to closing, so repeated Close calls
+			// Only steps up to Display can switch to closing, so repeated Close calls
 			// during or after the close animation do not restart it.
-			if(m_step <= enStep.OpenAnimFinish)
+			if(m_step <= enStep.Display)
 			{
 				m_step = enStep.StartCloseDialogAnim;
 			}

@@ -281,8 +281,8 @@ namespace PrideRia
 		public override void Close()
 		{
 			// Close only starts the close animation while the dialog is at or before
-			// StartWaitClickButton. Calls made once closing has begun change nothing.
-			if (m_step <= DialogBase.enStep.StartWaitClickButton)
+			// Display. Calls made once closing has begun change nothing.
+			if (m_step <= DialogBase.enStep.Display)
 			{
 				// クローズアニメーション開始
 				m_step = DialogBase.enStep.StartCloseDialogAnim;

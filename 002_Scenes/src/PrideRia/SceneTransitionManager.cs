@@ -173,6 +173,11 @@ namespace PrideRia
 					case enRequestType.Inactivate:
 					m_proc = enProc.Inactivate;
 					break;
+					// 別シーンへ
+					case enRequestType.ChangeOtherScene:
+					Application.LoadLevel(m_currentRequest.SceneNameList[0]);
+					m_proc = enProc.Fin;
+					break;
 					default:
 					break;
 				}
@@ -399,6 +404,26 @@ namespace PrideRia
 			/// 非アクティブ
 			/// </summary>
 			Inactivate,
+			/// <summary>
+			/// 管理しているシーンを全て捨てて、指定シーン１つだけを読み込む
+			/// </summary>
+			ChangeOtherScene,
+			/// <summary>
+			/// フェードアウト済みの現シーンを外す（ロードを待たずに削除するので同じシーンを読み直せる）
+			/// </summary>
+			kCrossFade = Remove,
+			/// <summary>
+			/// メニューとサブシーンを非アクティブにして残し、次のシーンをロードする
+			/// </summary>
+			kLoadWithMenu = Inactivate,
+			kOnlyLoad = Load,
+			Add = Load,
+			/// <summary>
+			/// ロード済みのシーンに切り替える（アクティブにする、フェードインは各シーンが行う）
+			/// </summary>
+			kOnlyChange = Activate,
+			Change = Activate,
+			Active = Activate,
 		}
 
 		/// <summary>
@@ -644,7 +669,7 @@ namespace PrideRia
 		///　リストにリクエストを登録する
 		///　指定シーン、すなわち複数シーンのロードの登録、ロード後の遷移などはこれを使う
 		/// </summary>
-		public bool SetRequest(enRequestType reqType, List<string> sceneList, DelegateMethodType.DelegateCallback_NoReturnArg0 reqFinEvent = null)
+		public bool SetRequest(enRequestType type, List<string> sceneNames, DelegateMethodType.DelegateCallback_NoReturnArg0 takeOverDelegate = null)
 		{
 			// リクエストを受け付けてよいかをチェック
 			if(IsAllowRequest == false) {
@@ -657,19 +682,19 @@ namespace PrideRia
 
 			// 遷移リクエストの作成
 			List<string> scenes = new List<string>();
-			foreach (string sceneName in sceneList) {
+			foreach (string sceneName in sceneNames) {
 				// Copied so the caller can reuse or clear its list after the call.
 				scenes.Add(string.Copy(sceneName));
 			}
-			Request reqObj = new Request(reqType, scenes, reqFinEvent);
+			Request reqObj = new Request(type, scenes, takeOverDelegate);
 
 			// リクエストに登録
 			m_requestQueue.Enqueue(reqObj);
 	 
-			foreach (string sceneName in sceneList) {
+			foreach (string sceneName in sceneNames) {
 				debug_sceneList = debug_sceneList + sceneName + ", ";
 			}
-			Sys.Log("シーン遷移リクエストがセットされました。[reqType]:" + reqType + ", [sceneList]:" + debug_sceneList);
+			Sys.Log("シーン遷移リクエストがセットされました。[reqType]:" + type + ", [sceneList]:" + debug_sceneList);
 
 			return true;
 		}

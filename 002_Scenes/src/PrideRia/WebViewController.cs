@@ -133,7 +133,7 @@ namespace PrideRia
 			
 			Sys.Log("-------------------------------------------------------------");
 			// The headers are set before LoadURL so they are in place when the page is requested.
-			m_webView.RequestHeader( PrideRia.Common.Network.Request.RequestBase.createRequestHeader() );
+			m_webView.RequestHeader( global::Common.Network.Request.RequestBase.createRequestHeader() );
 			Sys.Log("-------------------------------------------------------------");
 			
 			m_webView.LoadURL(Url);

@@ -55,6 +55,13 @@ namespace Common.Scroll
 		}
 
 		/// <summary>
+		/// 横スクロール
+		/// </summary>
+		public enum typeHorizonal
+		{
+		}
+
+		/// <summary>
 		/// Picks the row strategy and must run before any other call. Every other public method
 		/// forwards to _interface without a null check.
 		/// </summary>
@@ -624,7 +631,7 @@ namespace Common.Scroll
 				}
 				// Only rows 1.._max stay active. The scroll checks in update rely on inactive rows
 				// to stop building.
-				for (int i = 1,max = this._grid.transform.childCount; i < max; i++) {
+				for (int i = 1, count = this._grid.transform.childCount; i < count; i++) {
 					GameObject child = this._grid.transform.GetChild(i).gameObject;
 					child.SetActive(i <= this._max);
 				}

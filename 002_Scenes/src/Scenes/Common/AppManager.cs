@@ -13,6 +13,11 @@ namespace Scenes.Common {
 		#region Variable
 
 		/// <summary>
+		/// 共通シーンとメニューシーンを追加するシーンの名前
+		/// </summary>
+		public const string kSceneAdd = "SceneAdd";
+
+		/// <summary>
 		/// The single live instance. Every static accessor below dereferences it, so any call made
 		/// before Awake throws a null reference.
 		/// </summary>

@@ -82,7 +82,7 @@ namespace Scenes.Common
 				                    StringIchuManager.getString( enStr.MenuCommon_Common_CacheDelete_Not_Window ),
 				                    WindowManager.scrollType.kScroll03,
 				                    new Dictionary<int, Action>() {
-					{ WindowManager.kButtonX, () => { WindowManager.close("NonFileWindow"); } },
+					{ WindowManager.kBtnCenterOk, () => { WindowManager.close("NonFileWindow"); } },
 				},
 				                    () => { 
 					GC.Collect();
@@ -394,8 +394,8 @@ namespace Scenes.Common
 			                    bodyText,
 			                    WindowManager.scrollType.kScroll01,
 			                    new Dictionary<int, Action>() {
-				{ WindowManager.kButtonC, () => { cancell = true; WindowManager.close( "cacheClearCheck" ); } },
-				{ WindowManager.kButtonB, () => { cancell = false; WindowManager.close( "cacheClearCheck" ); } },
+				{ WindowManager.kBtnNo, () => { cancell = true; WindowManager.close( "cacheClearCheck" ); } },
+				{ WindowManager.kBtnYes, () => { cancell = false; WindowManager.close( "cacheClearCheck" ); } },
 			},
 			                    () => { wait = false; } );
 
@@ -485,7 +485,7 @@ namespace Scenes.Common
 			                    StringIchuManager.getString( enStr.MenuCommon_Common_CacheDeleteCompletion_Window ),
 			                    WindowManager.scrollType.kScroll01,
 			                    new Dictionary<int, Action>() {
-				{ WindowManager.kButtonX, () => { WindowManager.close("cacheClearAfter"); } },
+				{ WindowManager.kBtnCenterOk, () => { WindowManager.close("cacheClearAfter"); } },
 			},
 			                    () => { wait = false; } );
 

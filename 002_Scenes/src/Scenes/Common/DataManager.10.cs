@@ -191,13 +191,6 @@ namespace Scenes.Common
 
 		// NEWALBUM FAIR開催中かどうか: 1.ユーザーアカウント内容で確認。2.起動時に確認。
 		// sts 0:期間外、1:未確認、2:開催予定、3:終了、4:開催中、5:確認済み
-		public struct StructFairData
-		{
-			public int sts;
-			public System.DateTime fairOpDate;
-			public System.DateTime fairEdDate;
-			public System.Action<bool> callback;
-		};
 
 		/// <summary>
 		/// Rebuilds fair state from the product list. Only products with a bonus_reward_object take
@@ -575,11 +568,11 @@ namespace Scenes.Common
 		}
 		
 		
-		public static int[] growthTbl(ushort cardId_)
+		public static int[] growthTbl(int cardId_)
 		{
-			// Growth group ids 1 to 201 each map to one level table. Any other id asserts and
-			// returns null.
-			int index = cardInfoM(cardId_).card_growth_group_id;
+			// Growth group ids 1 to 7 each map to one level table (the tables of ids 8 to 201 are
+			// not in the tree). Any other id asserts and returns null.
+			int index = cardInfoM((ushort)cardId_).card_growth_group_id;
 			switch(index)
 			{
 			case 1:		return A001.cardLevelTbl;
@@ -589,200 +582,6 @@ namespace Scenes.Common
 			case 5:		return A005.cardLevelTbl;
 			case 6:		return A006.cardLevelTbl;
 			case 7:		return A007.cardLevelTbl;
-			case 8:		return A008.cardLevelTbl;
-			case 9:		return A009.cardLevelTbl;
-			case 10:	return A010.cardLevelTbl;
-			case 11:	return A011.cardLevelTbl;
-			case 12:	return A012.cardLevelTbl;
-			case 13:	return A013.cardLevelTbl;
-			case 14:	return A014.cardLevelTbl;
-			case 15:	return A015.cardLevelTbl;
-			case 16:	return A016.cardLevelTbl;
-			case 17:	return B017.cardLevelTbl;
-			case 18:	return B018.cardLevelTbl;
-			case 19:	return B019.cardLevelTbl;
-			case 20:	return B020.cardLevelTbl;
-			case 21:	return B021.cardLevelTbl;
-			case 22:	return B022.cardLevelTbl;
-			case 23:	return B023.cardLevelTbl;
-			case 24:	return B024.cardLevelTbl;
-			case 25:	return B025.cardLevelTbl;
-			case 26:	return B026.cardLevelTbl;
-			case 27:	return B027.cardLevelTbl;
-			case 28:	return B028.cardLevelTbl;
-			case 29:	return B029.cardLevelTbl;
-			case 30:	return B030.cardLevelTbl;
-			case 31:	return B031.cardLevelTbl;
-			case 32:	return B032.cardLevelTbl;
-			case 33:	return C033.cardLevelTbl;
-			case 34:	return C034.cardLevelTbl;
-			case 35:	return C035.cardLevelTbl;
-			case 36:	return C036.cardLevelTbl;
-			case 37:	return C037.cardLevelTbl;
-			case 38:	return C038.cardLevelTbl;
-			case 39:	return C039.cardLevelTbl;
-			case 40:	return C040.cardLevelTbl;
-			case 41:	return C041.cardLevelTbl;
-			case 42:	return C042.cardLevelTbl;
-			case 43:	return C043.cardLevelTbl;
-			case 44:	return C044.cardLevelTbl;
-			case 45:	return C045.cardLevelTbl;
-			case 46:	return C046.cardLevelTbl;
-			case 47:	return C047.cardLevelTbl;
-			case 48:	return C048.cardLevelTbl;
-			case 49:	return D049.cardLevelTbl;
-			case 50:	return D050.cardLevelTbl;
-			case 51:	return D051.cardLevelTbl;
-			case 52:	return D052.cardLevelTbl;
-			case 53:	return D053.cardLevelTbl;
-			case 54:	return D054.cardLevelTbl;
-			case 55:	return D055.cardLevelTbl;
-			case 56:	return D056.cardLevelTbl;
-			case 57:	return D057.cardLevelTbl;
-			case 58:	return D058.cardLevelTbl;
-			case 59:	return D059.cardLevelTbl;
-			case 60:	return D060.cardLevelTbl;
-			case 61:	return D061.cardLevelTbl;
-			case 62:	return D062.cardLevelTbl;
-			case 63:	return D063.cardLevelTbl;
-			case 64:	return D064.cardLevelTbl;
-			case 65:	return E065.cardLevelTbl;
-			case 66:	return E066.cardLevelTbl;
-			case 67:	return E067.cardLevelTbl;
-			case 68:	return E068.cardLevelTbl;
-			case 69:	return E069.cardLevelTbl;
-			case 70:	return E070.cardLevelTbl;
-			case 71:	return E071.cardLevelTbl;
-			case 72:	return E072.cardLevelTbl;
-			case 73:	return E073.cardLevelTbl;
-			case 74:	return E074.cardLevelTbl;
-			case 75:	return E075.cardLevelTbl;
-			case 76:	return E076.cardLevelTbl;
-			case 77:	return E077.cardLevelTbl;
-			case 78:	return E078.cardLevelTbl;
-			case 79:	return E079.cardLevelTbl;
-			case 80:	return E080.cardLevelTbl;
-			case 81:	return F081.cardLevelTbl;
-			case 82:	return F082.cardLevelTbl;
-			case 83:	return F083.cardLevelTbl;
-			case 84:	return F084.cardLevelTbl;
-			case 85:	return F085.cardLevelTbl;
-			case 86:	return F086.cardLevelTbl;
-			case 87:	return F087.cardLevelTbl;
-			case 88:	return F088.cardLevelTbl;
-			case 89:	return F089.cardLevelTbl;
-			case 90:	return F090.cardLevelTbl;
-			case 91:	return F091.cardLevelTbl;
-			case 92:	return F092.cardLevelTbl;
-			case 93:	return F093.cardLevelTbl;
-			case 94:	return F094.cardLevelTbl;
-			case 95:	return F095.cardLevelTbl;
-			case 96:	return F096.cardLevelTbl;
-			case 97:	return G097.cardLevelTbl;
-			case 98:	return G098.cardLevelTbl;
-			case 99:	return G099.cardLevelTbl;
-			case 100:	return G100.cardLevelTbl;
-			case 101:	return G101.cardLevelTbl;
-			case 102:	return G102.cardLevelTbl;
-			case 103:	return G103.cardLevelTbl;
-			case 104:	return G104.cardLevelTbl;
-			case 105:	return G105.cardLevelTbl;
-			case 106:	return G106.cardLevelTbl;
-			case 107:	return G107.cardLevelTbl;
-			case 108:	return G108.cardLevelTbl;
-			case 109:	return G109.cardLevelTbl;
-			case 110:	return G110.cardLevelTbl;
-			case 111:	return G111.cardLevelTbl;
-			case 112:	return G112.cardLevelTbl;
-			case 113:	return H113.cardLevelTbl;
-			case 114:	return H114.cardLevelTbl;
-			case 115:	return H115.cardLevelTbl;
-			case 116:	return H116.cardLevelTbl;
-			case 117:	return H117.cardLevelTbl;
-			case 118:	return H118.cardLevelTbl;
-			case 119:	return H119.cardLevelTbl;
-			case 120:	return H120.cardLevelTbl;
-			case 121:	return H121.cardLevelTbl;
-			case 122:	return H122.cardLevelTbl;
-			case 123:	return H123.cardLevelTbl;
-			case 124:	return H124.cardLevelTbl;
-			case 125:	return H125.cardLevelTbl;
-			case 126:	return H126.cardLevelTbl;
-			case 127:	return H127.cardLevelTbl;
-			case 128:	return H128.cardLevelTbl;
-			case 129:	return I129.cardLevelTbl;
-			case 130:	return I130.cardLevelTbl;
-			case 131:	return I131.cardLevelTbl;
-			case 132:	return I132.cardLevelTbl;
-			case 133:	return I133.cardLevelTbl;
-			case 134:	return I134.cardLevelTbl;
-			case 135:	return I135.cardLevelTbl;
-			case 136:	return I136.cardLevelTbl;
-			case 137:	return I137.cardLevelTbl;
-			case 138:	return I138.cardLevelTbl;
-			case 139:	return I139.cardLevelTbl;
-			case 140:	return I140.cardLevelTbl;
-			case 141:	return I141.cardLevelTbl;
-			case 142:	return I142.cardLevelTbl;
-			case 143:	return I143.cardLevelTbl;
-			case 144:	return I144.cardLevelTbl;
-			case 145:	return J145.cardLevelTbl;
-			case 146:	return J146.cardLevelTbl;
-			case 147:	return J147.cardLevelTbl;
-			case 148:	return J148.cardLevelTbl;
-			case 149:	return J149.cardLevelTbl;
-			case 150:	return J150.cardLevelTbl;
-			case 151:	return J151.cardLevelTbl;
-			case 152:	return J152.cardLevelTbl;
-			case 153:	return J153.cardLevelTbl;
-			case 154:	return J154.cardLevelTbl;
-			case 155:	return J155.cardLevelTbl;
-			case 156:	return J156.cardLevelTbl;
-			case 157:	return J157.cardLevelTbl;
-			case 158:	return J158.cardLevelTbl;
-			case 159:	return J159.cardLevelTbl;
-			case 160:	return J160.cardLevelTbl;
-			case 161:	return K161.cardLevelTbl;
-			case 162:	return K162.cardLevelTbl;
-			case 163:	return K163.cardLevelTbl;
-			case 164:	return K164.cardLevelTbl;
-			case 165:	return K165.cardLevelTbl;
-			case 166:	return K166.cardLevelTbl;
-			case 167:	return K167.cardLevelTbl;
-			case 168:	return K168.cardLevelTbl;
-			case 169:	return K169.cardLevelTbl;
-			case 170:	return K170.cardLevelTbl;
-			case 171:	return K171.cardLevelTbl;
-			case 172:	return K172.cardLevelTbl;
-			case 173:	return K173.cardLevelTbl;
-			case 174:	return K174.cardLevelTbl;
-			case 175:	return K175.cardLevelTbl;
-			case 176:	return K176.cardLevelTbl;
-			case 177:	return L177.cardLevelTbl;
-			case 178:	return L178.cardLevelTbl;
-			case 179:	return L179.cardLevelTbl;
-			case 180:	return L180.cardLevelTbl;
-			case 181:	return L181.cardLevelTbl;
-			case 182:	return L182.cardLevelTbl;
-			case 183:	return L183.cardLevelTbl;
-			case 184:	return L184.cardLevelTbl;
-			case 185:	return L185.cardLevelTbl;
-			case 186:	return L186.cardLevelTbl;
-			case 187:	return L187.cardLevelTbl;
-			case 188:	return L188.cardLevelTbl;
-			case 189:	return L189.cardLevelTbl;
-			case 190:	return L190.cardLevelTbl;
-			case 191:	return L191.cardLevelTbl;
-			case 192:	return L192.cardLevelTbl;
-			case 193:	return M193.cardLevelTbl;
-			case 194:	return M194.cardLevelTbl;
-			case 195:	return M195.cardLevelTbl;
-			case 196:	return M196.cardLevelTbl;
-			case 197:	return N197.cardLevelTbl;
-			case 198:	return N198.cardLevelTbl;
-			case 199:	return N199.cardLevelTbl;
-			case 200:	return N200.cardLevelTbl;
-			case 201:	return O201.cardLevelTbl;
 			}
 			
 			PrideRia.Sys.Assert(false, "index over");
@@ -895,7 +694,7 @@ namespace Scenes.Common
 			bool wait = true;
 			var wkey = "shopInfoWindow";
 			var wtitle = StringIchuManager.getString(LSE.enStr.Home_Home_EventInfo_WindowTitle);
-			var wType = WindowManager.scrollType.VERTICAL;
+			var wType = WindowManager.scrollType.kScroll02;
 			Dictionary<int, System.Action> sbuttonList = new Dictionary<int, System.Action>(){
 				{1, ()=>{WindowManager.close("shopInfoWindow");}},
 			};

@@ -385,25 +385,16 @@ namespace Scenes.Common{
 
 
 		/// <summary>
-		/// Builds jacket lists keyed by song type, then by score type. Type 1 holds normal songs.
-		/// Type 2 holds both special and guerrilla songs marked as maniac. Each song id appears at
-		/// most once per score type, and the first one added wins.
+		/// Builds jacket lists keyed by song type, then by difficulty, with SongListBuilder. Type 1
+		/// holds normal songs. Type 2 holds both special and guerrilla songs. Each list is sorted
+		/// by sort_no.
 		/// </summary>
 		public static Dictionary<int,Dictionary<int,List<JacketData>>> jacketListDic(){
 			Dictionary<int,Dictionary<int,List<JacketData>>> ret = new Dictionary<int,Dictionary<int, List<JacketData>>>();//主軸ディクショナリー
 			// Only songs and difficulties whose dates are active right now are added.
-			Action<int,Dictionary<string,SpecialSongListData>,Dictionary<string,Dictionary<string,SpecialSongDifficultyData>>,bool> lastDarf = (type_,songData_,songDiffData_,maniac_) => {
-				if(songData_ != null && songDiffData_!= null){
-					songData_.Values.ToList().Where(val_ => TimeManager.dayActive(val_.op_date,val_.ed_date)).ToList().ForEach(val_ => {
-
-						songDiffData_[val_.song_id.ToString()].Values.ToList().Where(val2_ => TimeManager.dayActive(val2_.op_date,val2_.ed_date)).ToList().ForEach(val2_ => {
-							if(ret[type_][val2_.score_type].Where(evJ => evJ.song_id == val_.song_id).Count() == 0){//既にあるよ！
-								ret[type_][val2_.score_type].Add(new JacketData(val2_,val_.jk_image,maniac_));
-							}
-						});
-					});
-				}
-			};
+			SongListBuilder builder = new SongListBuilder();
+			builder.ret = ret;
+			Action<int,Dictionary<string,SpecialSongListData>,Dictionary<string,Dictionary<string,SpecialSongDifficultyData>>,bool> lastDarf = builder.addSongs;
 
 			ret[1] = new Dictionary<int,List<JacketData>>();
 				ret[1][1] = null;
@@ -417,15 +408,10 @@ namespace Scenes.Common{
 				ret[2][4] = null;
 
 			lastDarf(1,_instance._lowFrequencyData.m_song_normal,_instance._lowFrequencyData.m_song_difficulty_normal,false);
-			Action<int> lastFilter = (av_type) => {
-				ret[av_type][1] = ret[av_type][1].Where(val_ => TimeManager.dayActive(val_.opDate,val_.edDate)).ToList();
-				ret[av_type][2] = ret[av_type][2].Where(val_ => TimeManager.dayActive(val_.opDate,val_.edDate)).ToList();
-				ret[av_type][3] = ret[av_type][3].Where(val_ => TimeManager.dayActive(val_.opDate,val_.edDate)).ToList();
-				ret[av_type][4] = ret[av_type][4].Where(val_ => TimeManager.dayActive(val_.opDate,val_.edDate)).ToList();
-			};
+			Action<int> lastFilter = builder.sortSongs;
 			lastFilter(1);
 
-			// Guerrilla songs are written under type 4 but filtered under type 2 only.
+			// Guerrilla songs are added under type 4 into the type 2 lists, so only type 2 is sorted.
 			lastDarf(2,_instance._basicInfoData.master.m_song_special,_instance._basicInfoData.master.m_song_difficulty_special,true);
 			lastDarf(4,_instance._basicInfoData.master.m_song_guerrilla,_instance._basicInfoData.master.m_song_difficulty_guerrilla,true);
 			lastFilter(2);

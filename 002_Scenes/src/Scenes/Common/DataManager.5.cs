@@ -565,7 +565,7 @@ namespace Scenes.Common{
                         // For step-up entries scout_distribution_id holds the step-up id, not a
                         // distribution id. First-draw tracking below and scoutFirstAdd therefore
                         // key these draws by the step-up id.
-                        workData.scout_distribution_id = (ushort)(stepData.scout_stepup_id);
+                        workData.scout_distribution_id = (byte)(stepData.scout_stepup_id);
                         workData.consume = distributionData.consume;
                         workData.ticket_consume = distributionData.ticket_consume;
                         workData.continue_consume = distributionData.continue_consume;
@@ -609,7 +609,7 @@ namespace Scenes.Common{
 
                         workData.url = distributionData.url;
                         workData.scout_explanation_id = distributionData.scout_explanation_id;
-                        workData.scout_distribution_id = (ushort)(stepData.scout_stepup_id );
+                        workData.scout_distribution_id = (byte)(stepData.scout_stepup_id );
                         workData.consume = distributionData.consume;
                         workData.ticket_consume = distributionData.ticket_consume;
                         workData.continue_consume = distributionData.continue_consume;

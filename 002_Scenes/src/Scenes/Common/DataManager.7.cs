@@ -16,6 +16,11 @@ namespace Scenes.Common
     public partial class DataManager : MonoBehaviour
     {
         /// <summary>
+        /// 新規生成処理のキャッシュ（初回に作って使い回す）
+        /// </summary>
+        private static Action<string> bqy, bqz, bra, brb, brc;
+
+        /// <summary>
         /// 低更新頻度情報をロードする
         /// </summary>
         /// <param name="result_">リザルト</param>

@@ -15,12 +15,12 @@ namespace Scenes.Common
 			// text_ is appended after the fixed message; a null text_ concatenates as empty, so
 			// the body still reads correctly.
 			string body = "エラーが発生しました。\nアプリを終了します。\n" + text_;
-			int type = (int)WindowManager.scrollType.no;
+			int type = (int)WindowManager.scrollType.kScroll01;
 			var action = new System.Collections.Generic.Dictionary<int, System.Action>
 			{
-				{(int)WindowManager.buttonType.door, () =>
+				{(int)WindowManager.kBtnCenterOk, () =>
 					{
-						// btn01_ is accepted but never used here; only btn00_ is tied to the door
+						// btn01_ is accepted but never used here; only btn00_ is tied to the OK
 						// button.
 						if (btn00_ != null)
 						{
@@ -67,10 +67,10 @@ namespace Scenes.Common
 			// A null title id gives a null title, and the body is always null because the web page
 			// fills the window.
 			string title = titleStringId_.HasValue ? StringIchuManager.getString(titleStringId_.Value) : null;
-			int type = (int)WindowManager.scrollType.yes;
+			int type = (int)WindowManager.scrollType.kScroll02;
 			System.Collections.Generic.Dictionary<int, System.Action> action = new System.Collections.Generic.Dictionary<int, System.Action>
 			{
-				{(int)WindowManager.buttonType.enemyExit, () =>
+				{(int)WindowManager.kBtnShut, () =>
 					{
 						WindowManager.close(key_);
 					}
@@ -103,12 +103,12 @@ namespace Scenes.Common
 			string key = key_;
 			string title = titleStringId_.HasValue ? StringIchuManager.getString(titleStringId_.Value) : null;
 			string body = bodyStringId_.HasValue ? StringIchuManager.getString(bodyStringId_.Value) : null;
-			int imgType = (int)WindowManager.scrollType.no;
-			// Only the door button is mapped; the window type decides which buttons are drawn, so
+			int imgType = (int)WindowManager.scrollType.kScroll01;
+			// Only the OK button is mapped; the window type decides which buttons are drawn, so
 			// this layout uses boxOpenId02.
 			System.Collections.Generic.Dictionary<int, System.Action> action = new System.Collections.Generic.Dictionary<int, System.Action>
 			{
-				{(int)WindowManager.buttonType.door, () =>
+				{(int)WindowManager.kBtnCenterOk, () =>
 					{
 						index = 1;
 						WindowManager.close(key_);
@@ -127,7 +127,7 @@ namespace Scenes.Common
 				}
 				else
 				{
-					// index stays 0 if the window closes without the door button, and then no
+					// index stays 0 if the window closes without the OK button, and then no
 					// callback runs.
 					switch (index)
 					{
@@ -154,10 +154,10 @@ namespace Scenes.Common
             string key = key_;
             string title = titleStringId_.HasValue ? StringIchuManager.getString(titleStringId_.Value) : null;
             string body = bodyStringId_.HasValue ? StringIchuManager.getString(bodyStringId_.Value) : null;
-            int imgType = (int)WindowManager.scrollType.no;
+            int imgType = (int)WindowManager.scrollType.kScroll01;
             System.Collections.Generic.Dictionary<int, System.Action> action = new System.Collections.Generic.Dictionary<int, System.Action>
             {
-                {(int)WindowManager.buttonType.door, () =>
+                {(int)WindowManager.kBtnCenterOk, () =>
                     {
                         index = 1;
                         WindowManager.close(key_);
@@ -199,12 +199,12 @@ namespace Scenes.Common
 			string key = key_;
 			string title = titleStringId_.HasValue ? StringIchuManager.getString(titleStringId_.Value) : null;
 			string body = bodyStringId_.HasValue ? StringIchuManager.getString(bodyStringId_.Value) : null;
-			int imgType = (int)WindowManager.scrollType.no;
-			// Only the door button is mapped, so btn01_ is never called here despite the
+			int imgType = (int)WindowManager.scrollType.kScroll01;
+			// Only the OK button is mapped, so btn01_ is never called here despite the
 			// two-button layout.
 			System.Collections.Generic.Dictionary<int, System.Action> action = new System.Collections.Generic.Dictionary<int, System.Action>
 			{
-				{(int)WindowManager.buttonType.door, () =>
+				{(int)WindowManager.kBtnCenterOk, () =>
 					{
 						index = 1;
 						WindowManager.close(key_);
@@ -247,16 +247,16 @@ namespace Scenes.Common
 			string key = key_;
 			string title = titleStringId_.HasValue ? StringIchuManager.getString(titleStringId_.Value) : null;
 			string body = bodyStringId_.HasValue ? StringIchuManager.getString(bodyStringId_.Value) : null;
-			int imgType = (int)WindowManager.scrollType.no;
+			int imgType = (int)WindowManager.scrollType.kScroll01;
 			System.Collections.Generic.Dictionary<int, System.Action> action = new System.Collections.Generic.Dictionary<int, System.Action>
 			{
-				{(int)WindowManager.buttonType.death00, () =>
+				{(int)WindowManager.kBtnOk, () =>
 					{
 						index = 1;
 						WindowManager.close(key_);
 					}
 				},
-				{(int)WindowManager.buttonType.death01, () =>
+				{(int)WindowManager.kBtnFAQ, () =>
 					{
 						index = 2;
 						WindowManager.close(key_);
@@ -306,16 +306,16 @@ namespace Scenes.Common
 			string key = key_;
 			string title = titleStringId_.HasValue ? StringIchuManager.getString(titleStringId_.Value) : null;
 			string body = bodyStringId_.HasValue ? StringIchuManager.getString(bodyStringId_.Value) : null;
-			int imgType = (int)WindowManager.scrollType.no;
+			int imgType = (int)WindowManager.scrollType.kScroll01;
 			System.Collections.Generic.Dictionary<int, System.Action> action = new System.Collections.Generic.Dictionary<int, System.Action>
 			{
-				{(int)WindowManager.buttonType.death00, () =>
+				{(int)WindowManager.kBtnOk, () =>
 					{
 						index = 1;
 						WindowManager.close(key_);
 					}
 				},
-				{(int)WindowManager.buttonType.death02, () =>
+				{(int)WindowManager.kBtnInit, () =>
 					{
 						index = 2;
 						WindowManager.close(key_);

@@ -145,7 +145,7 @@ namespace Scenes.Common
 				//テキスト設定
 				LoadingCtlManager.tipsFontSet();
 				yield return 0;
-				LoadingCtlManager.tipsStart();
+				LoadingCtlManager.tipsStart(0);
 				yield return 0;
 				LoadingCtlManager.nowLoadingDraw(true);
 				yield return 0;

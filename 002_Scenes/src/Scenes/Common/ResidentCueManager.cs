@@ -85,7 +85,7 @@ namespace Scenes.Common
 					{
 						// 本来ならここを通らない
 						Sys.Log("欠損チェックを行う必要あり6");
-						DataManager.requiredInfoData.lostFileCheck = LostFileCheck.Check;
+						DataManager.requiredInfoData.lostFileCheck = 1;
 						DataManager.requiredInfoUpdate();
 					}
 				}
@@ -107,7 +107,7 @@ namespace Scenes.Common
 					{
 						// 本来ならここを通らない
 						Sys.Log("欠損チェックを行う必要あり7");
-						DataManager.requiredInfoData.lostFileCheck = LostFileCheck.Check;
+						DataManager.requiredInfoData.lostFileCheck = 1;
 						DataManager.requiredInfoUpdate();
 					}
 				}
@@ -239,7 +239,7 @@ namespace Scenes.Common
 				{
 					// 本来ならここを通らない
 					Sys.Log("欠損チェックを行う必要あり7");
-					DataManager.requiredInfoData.lostFileCheck = LostFileCheck.Check;
+					DataManager.requiredInfoData.lostFileCheck = 1;
 					DataManager.requiredInfoUpdate();
 				}
 			}

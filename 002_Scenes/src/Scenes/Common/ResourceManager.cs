@@ -3155,7 +3155,7 @@ namespace Scenes.Common
 			string url = "musicDownloadCheck";
 			string _title = StringIchuManager.getString(windowTitle);
 			string _window = window;
-			WindowManager.scrollType type = WindowManager.scrollType.kNon;
+			WindowManager.scrollType type = WindowManager.scrollType.kScroll01;
 			Dictionary<int, Action> _button = new Dictionary<int, Action>();
 			_button.Add(16, () => {
 				cancell = true;
@@ -3300,7 +3300,7 @@ namespace Scenes.Common
 			string url = "musicDownloadAfter";
 			string _title = StringIchuManager.getString(LSE.enStr.MenuCommon_Common_MusicDLEnd_WindowTitle);
 			string _window = StringIchuManager.getString(LSE.enStr.MenuCommon_Common_MusicDLEndNew_Window);
-			WindowManager.scrollType type = WindowManager.scrollType.kNon;
+			WindowManager.scrollType type = WindowManager.scrollType.kScroll01;
 			Dictionary<int, Action> _button = new Dictionary<int, Action>();
 			_button.Add(4, () => {
 				WindowManager.close(url);

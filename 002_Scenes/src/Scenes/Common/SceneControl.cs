@@ -439,9 +439,9 @@ namespace Scenes.Common
 							// 画面モードの変更処理
 							AppManager.multiTouchEnable(true);
 							LoadingCtlManager.nowLoadingDraw(true);
-							// Only kNormal and kTimingAdjust are handled; any other class type
+							// Only kDefault and kTimingAdjust are handled; any other class type
 							// leaves loading shown with no transition requested.
-							if(global::Common.RapData.InGameRapData.classType == Scenes.InGame.InGameMain.ClassType.kNormal)
+							if(global::Common.RapData.InGameRapData.classType == Scenes.InGame.InGameMain.ClassType.kDefault)
 							{
 								LoadingCtlManager.tipsStart(1);
 								AtlasManager.AllAtlasUnLoad();

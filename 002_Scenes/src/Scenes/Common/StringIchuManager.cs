@@ -138,7 +138,7 @@ namespace Scenes.Common
 			_instance._stringManager.ClearCategoryAll();
 		}
 
-		public static string getString(uint id_)
+		public static string getString(long id_)
 		{
 			return _instance._stringManager.getString((uint)id_);
 		}

@@ -216,6 +216,112 @@ namespace Scenes.Common
         }
 
         /// <summary>
+        /// ダウンロード・削除の流れ（対象作成→種類選択→確認→実行→ポリシー保存）
+        /// </summary>
+        /// <param name="type_">ウィンドウ種別</param>
+        /// <param name="charaId_">キャラID（一括は0）</param>
+        /// <param name="endDelegate_">終了Delegate（キャンセルしたか）</param>
+        /// <param name="loveVoiceFiles_">ラブボイスのファイル名</param>
+        private IEnumerator MainProcess(int type_, ushort charaId_, Action<bool> endDelegate_, Dictionary<ushort, List<string>> loveVoiceFiles_ = null)
+        {
+            EachTimeDownLoadCtl eachTime = new EachTimeDownLoadCtl();
+            eachTime.categoryCreate(6);
+            eachTime.categoryCreate(7);
+            eachTime.categoryCreate(1);
+
+            //対象データ作成（一括は全キャラ分）
+            LoadingCtlManager.nowLoadingLightDraw(true);
+            List<ushort> charaIds = (type_ == _kWindowTypeBulk || type_ == _kWindowTypeDeleteBulk) ? new List<ushort>(ResourceManager.charaAnyVoiceList.Keys) : new List<ushort> { charaId_ };
+            foreach (ushort id in charaIds)
+            {
+                bool eachWait = true;
+                Action done = () => { eachWait = false; };
+                switch (type_)
+                {
+                    case _kWindowTypeBulk:
+                    case _kWindowTypeChara:
+                        ResourceManager.charaAnyVoiceDataCreate(id, eachTime, done, loveVoiceFiles_);
+                        break;
+                    case _kWindowTypeCharaHomeVoiceOnly:
+                        ResourceManager.charaHomeVoiceDataCreate(id, eachTime, done);
+                        break;
+                    case _kWindowTypeCharaIngameVoiceOnly:
+                        ResourceManager.charaIngameVoiceDataCreate(id, eachTime, done);
+                        break;
+                    case _kWindowTypeDeleteBulk:
+                    case _kWindowTypeDeleteChara:
+                        ResourceManager.charaAnyVoiceDeleteDataCreate(id, eachTime, done);
+                        break;
+                    case _kWindowTypeDeleteCharaHomeVoiceOnly:
+                        ResourceManager.charaHomeVoiceDeleteDataCreate(id, eachTime, done);
+                        break;
+                    case _kWindowTypeDeleteCharaIngameVoiceOnly:
+                        ResourceManager.charaIngameVoiceDeleteDataCreate(id, eachTime, done);
+                        break;
+                }
+                while (eachWait)
+                {
+                    yield return 0;
+                }
+            }
+            LoadingCtlManager.nowLoadingLightDraw(false);
+
+            //種類選択（ホームだけ・ゲームだけは選択窓なし）
+            bool cancell = true;
+            byte buttonSts = 0;
+            switch (type_)
+            {
+                case _kWindowTypeCharaHomeVoiceOnly:
+                case _kWindowTypeDeleteCharaHomeVoiceOnly:
+                    buttonSts = _kHomeButtonBit;
+                    cancell = false;
+                    break;
+                case _kWindowTypeCharaIngameVoiceOnly:
+                case _kWindowTypeDeleteCharaIngameVoiceOnly:
+                    buttonSts = _kLiveButtonBit;
+                    cancell = false;
+                    break;
+                default:
+                    yield return StartCoroutine(VoiceSelect(eachTime, type_, charaId_, (isExec_, buttonSts_) => { cancell = !isExec_; buttonSts = buttonSts_; }));
+                    break;
+            }
+
+            //確認
+            if (!cancell)
+            {
+                yield return StartCoroutine(VoiceCheck(type_, charaId_, buttonSts, (cancell_) => { cancell = cancell_; }));
+            }
+
+            //実行
+            if (!cancell)
+            {
+                if (type_ >= _kWindowTypeDeleteBulk)
+                {
+                    // Home, live and card bits select categories 6, 7 and 1, as in VoiceDownload.
+                    int[] categories = { 6, 7, 1 };
+                    byte[] bits = { _kHomeButtonBit, _kLiveButtonBit, _kCardButtonBit };
+                    for (int i = 0; i < categories.Length; i++)
+                    {
+                        eachTime.category(categories[i]).deleteTarget = (buttonSts & bits[i]) != 0;
+                        if (eachTime.category(categories[i]).deleteTarget)
+                        {
+                            eachTime.totalFileCount += eachTime.categoryFileCount(categories[i]);
+                        }
+                    }
+                    yield return StartCoroutine(VoiceDelete(eachTime));
+                }
+                else
+                {
+                    yield return StartCoroutine(VoiceDownload(eachTime, buttonSts));
+                }
+                polisySaveDataUpdate(type_, buttonSts, charaId_);
+            }
+
+            eachTime.release();
+            endDelegate_(cancell);
+        }
+
+        /// <summary>
         /// ダウンロードポリシーのセーブデータ更新
         /// </summary>
         /// <param name="type_">ウィンドウ種別</param>
@@ -808,7 +914,7 @@ namespace Scenes.Common
                 "voiceCheck",
                 title,
                 bodyText,
-                WindowManager.scrollType.kScroll00,
+                WindowManager.scrollType.kScroll01,
                 new Dictionary<int, Action>
                 {
                     { 

@@ -25,7 +25,7 @@ namespace Common.Data.Server
 		public ushort basic_revision;
 		public System.Collections.Generic.Dictionary<string, BadgeListData>					m_badge;
 		public System.Collections.Generic.Dictionary<string, BannerListData>					m_banner;
-		public System.Collections.Generic.Dictionary<string, ProductListData>					m_product;
+		public System.Collections.Generic.Dictionary<string, Common.ProductListData>					m_product;
 		/// <summary>
 		/// Scout distributions grouped under an outer string key and then a distribution key.
 		/// </summary>

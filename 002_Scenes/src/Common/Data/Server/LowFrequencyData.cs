@@ -14,7 +14,7 @@ namespace Common.Data.Server
         public int low_revision;
         public Dictionary<string, ResourceListData> m_resource_scene;
         public Dictionary<string, PlayerRankListData> m_player_rank;
-        public Dictionary<string, ProductListData> m_product;
+        public Dictionary<string, Common.ProductListData> m_product;
         public Dictionary<string, LoginJustItemListData> m_loginbonus_just;
         public Dictionary<string, GroupListData> m_group;
         public Dictionary<string, CharaInfoListData> m_chara;

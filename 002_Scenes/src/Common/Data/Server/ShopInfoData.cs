@@ -10,6 +10,6 @@ namespace Common.Data.Server
 
     public class ShopInfoMasterData
     {
-        public Dictionary<string, ProductListData> m_product;
+        public Dictionary<string, Common.ProductListData> m_product;
     }
 }
