@@ -57,7 +57,6 @@ public partial class NameCheck
 				ckdata.Add(new MCHDATA(value, value, 0));
 			}
 		}
-		Init();
 	}
 
 	public void Init()

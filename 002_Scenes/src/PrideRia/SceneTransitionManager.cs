@@ -409,19 +409,25 @@ namespace PrideRia
 			/// </summary>
 			ChangeOtherScene,
 			/// <summary>
-			/// フェードアウト済みの現シーンを外す（ロードを待たずに削除するので同じシーンを読み直せる）
+			/// フェードアウト済みの現シーンを削除（次のロードの前に消すので同じシーンを読み直せる）
 			/// </summary>
 			kCrossFade = Remove,
 			/// <summary>
-			/// メニューとサブシーンを非アクティブにして残し、次のシーンをロードする
+			/// メニューとそのサブシーンを非アクティブにして残す
 			/// </summary>
 			kLoadWithMenu = Inactivate,
-			kOnlyLoad = Load,
-			Add = Load,
 			/// <summary>
-			/// ロード済みのシーンに切り替える（アクティブにする、フェードインは各シーンが行う）
+			/// ロードのみ（ルートは非アクティブのまま）
+			/// </summary>
+			kOnlyLoad = Load,
+			/// <summary>
+			/// ロード済みのシーンをアクティブにして切り替える（フェードインは各シーンが行う）
 			/// </summary>
 			kOnlyChange = Activate,
+			/// <summary>
+			/// サンプルシーンの呼び名
+			/// </summary>
+			Add = Load,
 			Change = Activate,
 			Active = Activate,
 		}

@@ -47,9 +47,10 @@ namespace Scenes.Common
 			AppManager.isGoToEvent = false;
 
 			SceneTransitionManager sceneManager = SceneTransitionManager.GetInstance();
-			// Each case chains up to three requests: kCrossFade or kLoadWithMenu fades the current
-			// scene, kOnlyLoad loads the next one, and kOnlyChange switches to it; frame rate is
-			// set between the load and the change.
+			// Each case chains up to three requests: kCrossFade removes the current scene, which has
+			// already faded out (kLoadWithMenu keeps the menu and its sub scene, inactive), kOnlyLoad
+			// loads the next one, and kOnlyChange activates it; frame rate is set between the load
+			// and the change.
 			switch(currentSceneName)
 			{
 				case "Entry":
@@ -375,8 +376,8 @@ namespace Scenes.Common
 						takeOverDelegate: null
 					);
 					// This load request is queued right after the cross fade rather than from its
-					// takeOverDelegate, so Logo loads while MainMenu fades; every other case
-					// chains the load inside the fade's delegate.
+					// takeOverDelegate; requests run one at a time, so Logo still loads after
+					// MainMenu is removed. Every other case chains the load inside the fade's delegate.
 					sceneManager.SetRequest( 
 						type:   SceneTransitionManager.enRequestType.kOnlyLoad, 
 						sceneNames:  new List< string >{ "Logo" },
