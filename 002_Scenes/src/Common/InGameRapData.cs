@@ -360,6 +360,16 @@ namespace Common
             {
                 _instance._outside = null;   //生存時間を1フレームに。
             }
+
+            // マニアックチャレンジの種類（プレート順 1～8、maniac_N_clear_flag の N）
+            public const byte maniacTypeEasy          = 1;
+            public const byte maniacType32Notes       = 2;
+            public const byte maniacTypeCombo05       = 3;
+            public const byte maniacTypeCombo10       = 4;
+            public const byte maniacTypeCombo15       = 5;
+            public const byte maniacTypePerfect       = 6;
+            public const byte maniacTypeNoArcadeColor = 7;
+            public const byte maniacTypeOldType       = 8;
         }
     }
 }

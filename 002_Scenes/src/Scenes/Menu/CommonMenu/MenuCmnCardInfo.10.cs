@@ -12,10 +12,9 @@ namespace Scenes.Menu.CommonMenu {
 
 			/// <summary>
 			/// Sends name_ as the new producer name. On success it updates the stored user data and
-			/// the label, and on a banned word it reopens a prompt that reruns this coroutine.
-			/// waitTime is not read.
+			/// the label, and on a banned word it reopens the name window.
 			/// </summary>
-			private IEnumerator ProducerNameChange(float waitTime) {
+			private IEnumerator ChangeProducerNameNetworkRequest(string name_) {
 
 				Scenes.Common.NoTouchManager.noTouchEnable( true );
 				Scenes.Common.LoadingCtlManager.connectingDraw( true );
@@ -128,9 +127,9 @@ namespace Scenes.Menu.CommonMenu {
 
 			/// <summary>
 			/// Same flow as ProducerNameChange, but for the player name: on success it updates
-			/// player_name and uiName. waitTime is not read.
+			/// player_name and uiName.
 			/// </summary>
-			private IEnumerator NameChange(float waitTime) {
+			private IEnumerator ChangeNameNetworkRequest(string name_) {
 				Scenes.Common.NoTouchManager.noTouchEnable( true );
 				Scenes.Common.LoadingCtlManager.connectingDraw( true );
 				Scenes.Common.ErrorObject failedIn = null;
@@ -224,7 +223,7 @@ namespace Scenes.Menu.CommonMenu {
 			/// Same flow as the name changes, but for profile_ as the self-introduction; on a
 			/// banned word it closes the "Etc_Introduction" window instead.
 			/// </summary>
-			private IEnumerator MyProfileWindow(float waitTime) {
+			private IEnumerator ChangeProfileNetworkRequest(string profile_) {
 				Scenes.Common.NoTouchManager.noTouchEnable( true );
 				Scenes.Common.LoadingCtlManager.connectingDraw( true );
 				Scenes.Common.ErrorObject failedIn = null;

@@ -22,12 +22,6 @@ namespace Scenes.Menu.CommonMenu
         {
             public MenuCmnCardInfo main { get; set;}
 
-            private UnityEngine.GameObject _maxIcon;
-
-            private List<FriendCardStatus> cardStatusList;
-            private List<ushort> cardidList;
-            private Dictionary<ushort,Texture> cardImage;
-
             /// <summary>
             /// Fills one scroll page for the card at scrollNum_. ScrollSetStart runs first and
             /// ScrollSetEnd runs last, so all per-page setup has to stay between those two calls.
@@ -175,10 +169,10 @@ namespace Scenes.Menu.CommonMenu
                 }
 
                 //スキル
-                cardStatus.transform.FindChild("14_Skill_Panel/LabelS_SkillSpec").GetComponent<UILabel>().text = StringIchuManager.getString(8000000+(cardrow.chara_id*1000)+cardrow.card_variation_id);
-                cardStatus.transform.FindChild("14_Skill_Panel/LabelS_SkillName").GetComponent<UILabel>().text = StringIchuManager.getString(3000000+(cardrow.chara_id*1000)+cardrow.card_variation_id);
-                cardStatus.transform.FindChild("15_GroupSkill_Panel/LabelS_GroupSkillName").GetComponent<UILabel>().text = StringIchuManager.getString(5000000+(cardrow.chara_id*1000)+cardrow.card_variation_id);
-                cardStatus.transform.FindChild("15_GroupSkill_Panel/LabelS_GroupSkillSpec").GetComponent<UILabel>().text = StringIchuManager.getString(9000000+(cardrow.chara_id*1000)+cardrow.card_variation_id);
+                cardStatus.transform.FindChild("14_Skill_Panel/LabelS_SkillSpec").GetComponent<UILabel>().text = StringIchuManager.getString((uint)(8000000+(cardrow.chara_id*1000)+cardrow.card_variation_id));
+                cardStatus.transform.FindChild("14_Skill_Panel/LabelS_SkillName").GetComponent<UILabel>().text = StringIchuManager.getString((uint)(3000000+(cardrow.chara_id*1000)+cardrow.card_variation_id));
+                cardStatus.transform.FindChild("15_GroupSkill_Panel/LabelS_GroupSkillName").GetComponent<UILabel>().text = StringIchuManager.getString((uint)(5000000+(cardrow.chara_id*1000)+cardrow.card_variation_id));
+                cardStatus.transform.FindChild("15_GroupSkill_Panel/LabelS_GroupSkillSpec").GetComponent<UILabel>().text = StringIchuManager.getString((uint)(9000000+(cardrow.chara_id*1000)+cardrow.card_variation_id));
                 
                 // The skill type, level and button appear only for a card that has a skill_id and
                 // whose character is neither a material nor a mob character.
@@ -305,9 +299,9 @@ namespace Scenes.Menu.CommonMenu
                     // the character name, the profile text (profile_text_id + 1), and the string
                     // at 5000000 + card_name_id.
                     ShareManager.scoutShare(string.Format(StringIchuManager.getString(12811),
-                                StringIchuManager.getString(10100+DataManager.cardInfoM(cardidList.ElementAt(scrollNow_)).rarity),
-                                StringIchuManager.getString(2000000+DataManager.cardIdToCharaInfo(cardidList.ElementAt(scrollNow_)).chara_id*1000+DataManager.cardInfoM(cardidList.ElementAt(scrollNow_)).card_variation_id),
-                                StringIchuManager.getString(1000001+DataManager.cardIdToCharaInfo(cardidList.ElementAt(scrollNow_)).chara_id*1000),
+                                StringIchuManager.getString((uint)(10100+DataManager.cardInfoM(cardidList.ElementAt(scrollNow_)).rarity)),
+                                StringIchuManager.getString((uint)(2000000+DataManager.cardIdToCharaInfo(cardidList.ElementAt(scrollNow_)).chara_id*1000+DataManager.cardInfoM(cardidList.ElementAt(scrollNow_)).card_variation_id)),
+                                StringIchuManager.getString((uint)(1000001+DataManager.cardIdToCharaInfo(cardidList.ElementAt(scrollNow_)).chara_id*1000)),
                                 StringIchuManager.getString(DataManager.cardIdToCharaInfo(cardidList.ElementAt(scrollNow_)).profile_text_id+1),
                                 StringIchuManager.getString(5000000+DataManager.cardInfoM(cardidList.ElementAt(scrollNow_)).card_name_id)),()=>{});
                 } ,false,false));

@@ -115,7 +115,7 @@ namespace Scenes.Menu.CommonMenu
 					// false, so the wait loop below keeps going.
 					switch(ErrorManager.errorAction(e_))
 					{
-					case ErrorManager.ErrorAction.release:
+					case ConstManager.kErrorActionTitleReturn:
 						errorEnd = ()=>
 							{
 								GC.Collect();
@@ -123,7 +123,7 @@ namespace Scenes.Menu.CommonMenu
 								NetworkManager.end();
 							}; break;
 					
-					case ErrorManager.ErrorAction.retirement:
+					case ConstManager.kErrorActionReconnection:
 						errorEnd = ()=>
 							{
 								NetworkManager.retryIdentity();

@@ -323,7 +323,7 @@ namespace Scenes.Menu.CommonMenu
 						body = (GameObject)Resources.Load("Data/UI/MenuCmn/MenuCmn_LinkWinW_GroupSkillInfo");
                 }
                 
-                WindowManager.boxOpenId41("CardSkillInfo", Title, body, WindowManager.scrollType.NO_OVERFLOW, new Dictionary<int, Action>()
+                WindowManager.boxOpenId41("CardSkillInfo", Title, body, WindowManager.scrollType.kScroll01, new Dictionary<int, Action>()
                                                                                                 {
                                                                                                     {1, () =>
                                                                                                         {

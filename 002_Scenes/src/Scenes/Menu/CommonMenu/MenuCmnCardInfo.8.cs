@@ -200,8 +200,8 @@ namespace Scenes.Menu.CommonMenu
 				        }
                         
                         // スキル/強化
-                        tabManager[scrollNow_].skillBtn.UniClick(() => { main.SkillWindow(true, DataManager.cardInfo(cardNoList.ElementAt(scrollNow_)).card_id, DataManager.hardCardInfo(cardNoList.ElementAt(scrollNow_)).skill_level); }, string.Empty);
-                        tabManager[scrollNow_].groupSkillBtn.UniClick(() => { main.SkillWindow(false, DataManager.cardInfo(cardNoList.ElementAt(scrollNow_)).card_id, DataManager.hardCardInfo(cardNoList.ElementAt(scrollNow_)).skill_level); }, string.Empty);
+                        tabManager[scrollNow_].skillBtn.UniClick(() => { SkillWindow(true, DataManager.cardInfo(cardNoList.ElementAt(scrollNow_)).card_id, DataManager.hardCardInfo(cardNoList.ElementAt(scrollNow_)).skill_level); }, string.Empty);
+                        tabManager[scrollNow_].groupSkillBtn.UniClick(() => { SkillWindow(false, DataManager.cardInfo(cardNoList.ElementAt(scrollNow_)).card_id, DataManager.hardCardInfo(cardNoList.ElementAt(scrollNow_)).skill_level); }, string.Empty);
 
                         // カード画像
                         if (!main._imgCard)

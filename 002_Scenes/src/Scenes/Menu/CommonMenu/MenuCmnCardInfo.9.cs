@@ -208,7 +208,7 @@ namespace Scenes.Menu.CommonMenu
 				// This copies through the Android plugin call. The confirmation window opens
 				// whether or not the copy happened.
 				AndroidPlugin.CallClipboardCopy(DataManager.userData.public_id.ToString());
-				WindowManager.boxOpenId04(  "Etc_IDCopy_Window" , "" , "ユーザーIDをクリップボードに\nコピーしました。" , WindowManager.scrollType.NO_SCROLL , new Dictionary<int,System.Action>(){{4,()=>WindowManager.close("Etc_IDCopy_Window")}} , ()=>{Sys.Log("終了処理");} , null , null );
+				WindowManager.boxOpenId04(  "Etc_IDCopy_Window" , "" , "ユーザーIDをクリップボードに\nコピーしました。" , WindowManager.scrollType.kScroll01 , new Dictionary<int,System.Action>(){{4,()=>WindowManager.close("Etc_IDCopy_Window")}} , ()=>{Sys.Log("終了処理");} , null , null );
 			}
 
 
@@ -223,7 +223,7 @@ namespace Scenes.Menu.CommonMenu
 				// This activates the loaded prefab asset itself before WindowManager opens it as
 				// the window body.
 				IntroductionWindow.SetActive(true);
-				WindowManager.boxOpenId11(  "Etc_Introduction" , Scenes.Common.StringIchuManager.getString(  30216 ) , IntroductionWindow , WindowManager.scrollType.NO_SCROLL , new Dictionary<int,System.Action>(){{1,()=>{LoadingCtlManager.connectingDraw(false);NoTouchManager.noTouchEnable(false);WindowManager.close("Etc_Introduction");}},{4,()=>Etc(IntroductionWindow)}} , ()=>{Sys.Log("終了処理");NoTouchManager.touchPermit = true;} , null 	);
+				WindowManager.boxOpenId11(  "Etc_Introduction" , Scenes.Common.StringIchuManager.getString(  30216 ) , IntroductionWindow , WindowManager.scrollType.kScroll01 , new Dictionary<int,System.Action>(){{1,()=>{LoadingCtlManager.connectingDraw(false);NoTouchManager.noTouchEnable(false);WindowManager.close("Etc_Introduction");}},{4,()=>Etc(IntroductionWindow)}} , ()=>{Sys.Log("終了処理");NoTouchManager.touchPermit = true;} , null 	);
 
 
 				// The button-4 lambda captures this variable, so Etc is passed the live window
@@ -272,7 +272,7 @@ namespace Scenes.Menu.CommonMenu
 				// Both name-edit windows are opened under the same id "Etc_NameEnter_WindowTitle".
 				// Nme and Nme2 therefore read the same label path, and this id has to stay in step
 				// with the lookups there.
-				WindowManager.boxOpenId11(  "Etc_NameEnter_WindowTitle" , Scenes.Common.StringIchuManager.getString(  30219 ) , NameWindow , WindowManager.scrollType.NO_SCROLL , new Dictionary<int,System.Action>(){{1,()=>{LoadingCtlManager.connectingDraw(false);NoTouchManager.noTouchEnable(false);WindowManager.close("Etc_NameEnter_WindowTitle");}},{4,()=>Nme(NameWindow)}} , ()=>{Sys.Log("終了処理");NoTouchManager.touchPermit = true;} , null );
+				WindowManager.boxOpenId11(  "Etc_NameEnter_WindowTitle" , Scenes.Common.StringIchuManager.getString(  30219 ) , NameWindow , WindowManager.scrollType.kScroll01 , new Dictionary<int,System.Action>(){{1,()=>{LoadingCtlManager.connectingDraw(false);NoTouchManager.noTouchEnable(false);WindowManager.close("Etc_NameEnter_WindowTitle");}},{4,()=>Nme(NameWindow)}} , ()=>{Sys.Log("終了処理");NoTouchManager.touchPermit = true;} , null );
 
 				// The button-4 lambda above captures this variable rather than its value. After
 				// this reassignment, Nme receives the opened window body instead of the loaded
@@ -292,113 +292,10 @@ namespace Scenes.Menu.CommonMenu
 				ProducerNameWindow.SetActive(true);
 				// This reuses the user-name window id, so only one of the two name windows can be
 				// open at a time. Nme2 finds its label through this id.
-				WindowManager.boxOpenId11(  "Etc_NameEnter_WindowTitle" , Scenes.Common.StringIchuManager.getString(  30220 ) , ProducerNameWindow , WindowManager.scrollType.NO_SCROLL , new Dictionary<int,System.Action>(){{1,()=>{LoadingCtlManager.connectingDraw(false);NoTouchManager.noTouchEnable(false);WindowManager.close("Etc_NameEnter_WindowTitle");}},{4,()=>Nme2(ProducerNameWindow)}} , ()=>{Sys.Log("終了処理");NoTouchManager.touchPermit = true;} , null );
+				WindowManager.boxOpenId11(  "Etc_NameEnter_WindowTitle" , Scenes.Common.StringIchuManager.getString(  30220 ) , ProducerNameWindow , WindowManager.scrollType.kScroll01 , new Dictionary<int,System.Action>(){{1,()=>{LoadingCtlManager.connectingDraw(false);NoTouchManager.noTouchEnable(false);WindowManager.close("Etc_NameEnter_WindowTitle");}},{4,()=>Nme2(ProducerNameWindow)}} , ()=>{Sys.Log("終了処理");NoTouchManager.touchPermit = true;} , null );
 
 				ProducerNameWindow = WindowManager.bodyObject("Etc_NameEnter_WindowTitle");
 
-
-			}
-
-
-			//***********************************************************************************
-			//プロデューサー名変更通信処理
-			IEnumerator ChangeProducerNameNetworkRequest(string name_){
-
-				// This is assigned only in the failure branches that show an error.
-				ErrorObject errorObject;
-
-				ProducerNameRequest nameRequest = new ProducerNameRequest();
-				nameRequest.ProducerName = name_;
-
-				// The result is read only after the request coroutine finishes.
-				yield return nameRequest.RequestProducerNameChangeUsingWWW();
-
-				switch(nameRequest.ProcessResult){
-				case ProducerNameChangeResult.SUCCESS:
-					LoadingCtlManager.connectingDraw(false);
-					LoadingCtlManager.settingLodingAnimation( gameObject , 150 ,  new Vector3(0,-35,0) , 1 );
-					NoTouchManager.noTouchEnable(false);
-					// The labels on this card are not updated with the new value. It shows up only
-					// after My Page is loaded again.
-					LoadingCtlManager.startLoading(()=>{SceneManager.loadScene("Scene/UserMyPage");},10000);
-					break;
-				case ProducerNameChangeResult.FAILED_ALREADY_CHANGED:
-					// The server's error message is passed along with the client error code.
-					errorObject = new ErrorObject(11504, nameRequest.Response.ErrorMessage);
-					ErrorManager.openErrorWindow(errorObject, ()=>{}, null, null,null);
-					break;
-				case ProducerNameChangeResult.FAILED_OUT_OF_TERM:
-					errorObject = new ErrorObject(11505, nameRequest.Response.ErrorMessage);
-					ErrorManager.openErrorWindow(errorObject, ()=>{}, null, null,null);
-					break;
-				case ProducerNameChangeResult.FAILED_ILLEGAL_NAME:
-					errorObject = new ErrorObject(11506, nameRequest.Response.ErrorMessage);
-					ErrorManager.openErrorWindow(errorObject, ()=>{}, null, null,null);
-					break;
-				}
-			}
-
-			//***********************************************************************************
-			//ユーザー名変更通信処理
-			IEnumerator ChangeNameNetworkRequest(string name_){
-
-				ErrorObject errorObject;
-
-				NameRequest nameRequest = new NameRequest();
-				nameRequest.Name = name_ ;
-
-				yield return nameRequest.RequestNameChangeUsingWWW();
-
-				switch(nameRequest.ProcessResult){
-				case NameChangeResult.SUCCESS:
-					LoadingCtlManager.connectingDraw(false);
-					LoadingCtlManager.settingLodingAnimation( gameObject , 150 ,  new Vector3(0,-35,0) , 1 );
-					NoTouchManager.noTouchEnable(false);
-					// On success, the scene reloads instead of this label being edited in place.
-					LoadingCtlManager.startLoading(()=>{SceneManager.loadScene("Scene/UserMyPage");},10000);
-					break;
-				case NameChangeResult.FAILED_ALREADY_CHANGED:
-					// Each failure result has its own error code (657–659). The server message
-					// goes with it.
-					errorObject = new ErrorObject(657, nameRequest.Response.ErrorMessage);
-					ErrorManager.openErrorWindow(errorObject, ()=>{}, null, null,null);						
-					break;
-				case NameChangeResult.FAILED_OUT_OF_TERM:
-					errorObject = new ErrorObject(658, nameRequest.Response.ErrorMessage);
-					ErrorManager.openErrorWindow(errorObject, ()=>{}, null, null,null);						
-					break;
-				case NameChangeResult.FAILED_ILLEGAL_NAME:
-					errorObject = new ErrorObject(659, nameRequest.Response.ErrorMessage);
-					ErrorManager.openErrorWindow(errorObject, ()=>{}, null, null,null);						
-					break;
-				}
-
-			}
-
-			//***********************************************************************************
-			//自己紹介の変更
-			IEnumerator ChangeProfileNetworkRequest(string profile_){
-
-				//送信
-				SelfIntroductionRequest profileRequest = new SelfIntroductionRequest();
-				profileRequest.SelfIntroduction = profile_;
-
-				yield return profileRequest.RequestChangeProfileUsingWWW();
-
-				switch(profileRequest.ProcessResult){
-				case SelfIntroductionChangeResult.SUCCESS:
-					LoadingCtlManager.connectingDraw(false);
-					LoadingCtlManager.settingLodingAnimation( gameObject , 150 ,  new Vector3(0,-35,0) , 1 );
-					NoTouchManager.noTouchEnable(false);
-					// The new introduction appears only after the scene reload.
-					LoadingCtlManager.startLoading(()=>{SceneManager.loadScene("Scene/UserMyPage");},10000);
-					break;
-				case SelfIntroductionChangeResult.FAILED_NO_SPACE:
-					// Only the no-space failure opens a window. This error carries no server
-					// message.
-					ErrorManager.openErrorWindow(new ErrorObject(11507), ()=>{}, null, null,null);						
-					break;
-				}
 
 			}
 

@@ -231,10 +231,10 @@ namespace Scenes.Menu.CommonMenu
 				}
 				//スキル
 				//パラメータ,スキル
-				tab2.transform.FindChild("14_Skill_Panel/LabelS_SkillSpec").GetComponent<UILabel>().text =StringIchuManager.getString( 8000000+fca.chara_id*1000+cal.card_variation_id );
-				tab2.transform.FindChild("14_Skill_Panel/LabelS_SkillName").GetComponent<UILabel>().text =StringIchuManager.getString( 3000000+fca.chara_id*1000+cal.card_variation_id );
-				tab2.transform.FindChild("15_GroupSkill_Panel/LabelS_GroupSkillName").GetComponent<UILabel>().text =StringIchuManager.getString( 5000000+fca.chara_id*1000+cal.card_variation_id );
-				tab2.transform.FindChild("15_GroupSkill_Panel/LabelS_GroupSkillSpec").GetComponent<UILabel>().text =StringIchuManager.getString( 9000000+fca.chara_id*1000+cal.card_variation_id );
+				tab2.transform.FindChild("14_Skill_Panel/LabelS_SkillSpec").GetComponent<UILabel>().text =StringIchuManager.getString( (uint)(8000000+fca.chara_id*1000+cal.card_variation_id) );
+				tab2.transform.FindChild("14_Skill_Panel/LabelS_SkillName").GetComponent<UILabel>().text =StringIchuManager.getString( (uint)(3000000+fca.chara_id*1000+cal.card_variation_id) );
+				tab2.transform.FindChild("15_GroupSkill_Panel/LabelS_GroupSkillName").GetComponent<UILabel>().text =StringIchuManager.getString( (uint)(5000000+fca.chara_id*1000+cal.card_variation_id) );
+				tab2.transform.FindChild("15_GroupSkill_Panel/LabelS_GroupSkillSpec").GetComponent<UILabel>().text =StringIchuManager.getString( (uint)(9000000+fca.chara_id*1000+cal.card_variation_id) );
 
 				// The skill type icon, level and button are hidden when there is no skill or the
 				// character is a material or mob character, so skill_id is only cast to int in the

@@ -201,7 +201,7 @@ namespace Scenes.Menu.CommonMenu {
 			tmp += string.Format("{0}", charaString.Invoke(32, "[バベル]　"));
 
             bool windowWait = true;
-			WindowManager.boxOpenId31("userInfoWindow", "ユーザーボイスポリシー確認", tmp, WindowManager.scrollType.scroll, new Dictionary<int, System.Action>{ { 1, () => WindowManager.close("userInfoWindow") } }, () => windowWait = false);
+			WindowManager.boxOpenId31("userInfoWindow", "ユーザーボイスポリシー確認", tmp, WindowManager.scrollType.kScroll01, new Dictionary<int, System.Action>{ { 1, () => WindowManager.close("userInfoWindow") } }, () => windowWait = false);
 			GameObject tmpObj = WindowManager.bodyObject ("userInfoWindow");
 
 			// Waits one frame after opening before waiting for the close.
@@ -228,7 +228,7 @@ namespace Scenes.Menu.CommonMenu {
 			isClickPanel = true;
 
 			bool windowWait = true;
-			WindowManager.boxOpenId31("userInfoWindow", StringIchuManager.getString(enStr.MenuCommon_Common_UesrStatus_WindowTitle), (GameObject)Resources.Load("Data/UI/MenuCmn/MenuCmn_LinkWinM_UesrStatus"), WindowManager.scrollType.none, new Dictionary<int, System.Action>{ { 1, () => WindowManager.close("userInfoWindow") } }, () => windowWait = false);
+			WindowManager.boxOpenId31("userInfoWindow", StringIchuManager.getString(enStr.MenuCommon_Common_UesrStatus_WindowTitle), (GameObject)Resources.Load("Data/UI/MenuCmn/MenuCmn_LinkWinM_UesrStatus"), WindowManager.scrollType.kScroll01, new Dictionary<int, System.Action>{ { 1, () => WindowManager.close("userInfoWindow") } }, () => windowWait = false);
 			GameObject tmpObj = WindowManager.bodyObject ("userInfoWindow");
 
 			// The labels are filled after a one-frame wait.
@@ -332,7 +332,7 @@ namespace Scenes.Menu.CommonMenu {
 				// last request returned 0.
 				recoverySts = 1;
 				bool windowWait = true;
-				WindowManager.boxOpenId41("lpWindow", StringIchuManager.getString(enStr.MenuCommon_Common_LPRecovery_WindowTitle), (GameObject)Resources.Load("Data/UI/MenuCmn/MenuCmn_LinkWinW_Lp"), WindowManager.scrollType.scroll, new Dictionary<int, System.Action>{ { 1, () => WindowManager.close("lpWindow") } }, () => windowWait = false);
+				WindowManager.boxOpenId41("lpWindow", StringIchuManager.getString(enStr.MenuCommon_Common_LPRecovery_WindowTitle), (GameObject)Resources.Load("Data/UI/MenuCmn/MenuCmn_LinkWinW_Lp"), WindowManager.scrollType.kScroll01, new Dictionary<int, System.Action>{ { 1, () => WindowManager.close("lpWindow") } }, () => windowWait = false);
 				yield return 0;
 
 				GameObject obj = WindowManager.bodyObject("lpWindow");
@@ -554,7 +554,7 @@ namespace Scenes.Menu.CommonMenu {
 			bool windowWait = true;
 			// returnSts starts at 0. Only the cancel button (64) sets it to 1, so any other way of
 			// closing goes on to send the request.
-			WindowManager.boxOpenId12("lpWin000", titleText, bodyText, WindowManager.scrollType.bullet, new Dictionary<int, System.Action>{ 
+			WindowManager.boxOpenId12("lpWin000", titleText, bodyText, WindowManager.scrollType.kScroll01, new Dictionary<int, System.Action>{ 
 				{ 2048, () => { Sys.Log ("exe"); WindowManager.close("lpWin000"); } }, 
 				{ 64, () => { Sys.Log ("cancell"); returnSts = 1; WindowManager.close("lpWin000"); } } 
 			}, () => windowWait = false);
@@ -613,7 +613,7 @@ namespace Scenes.Menu.CommonMenu {
 							// On reconnect, the loading indicator is hidden while the error window
 							// shows. Retrying turns it back on, and the network stays active, so
 							// the wait below continues through the retry.
-							case Scenes.Common.ErrorManager.enErrorActionType.ReConnect:
+							case Scenes.Common.ConstManager.kErrorActionReconnection:
 							{
 								Scenes.Common.LoadingCtlManager.connectingDraw (false);
 								button01 = () => {
@@ -643,12 +643,12 @@ namespace Scenes.Menu.CommonMenu {
 
 					// 手持ちがない可能性が大なので詳しく調べてエラーをだす
 					switch (Scenes.Common.ErrorManager.errorAction (err)) {
-						case Scenes.Common.ErrorManager.enErrorActionType.ShowTitle:
+						case Scenes.Common.ConstManager.kErrorActionTitleReturn:
 							button01 = () => { returnSts = 4; err = null; errorWait = false; };
 							button02 = null;
 							Scenes.Common.ErrorManager.openErrorWindow (err, button01, button02);
 							break;
-						case Scenes.Common.ErrorManager.enErrorActionType.ShowMessage:
+						case Scenes.Common.ConstManager.kErrorActionEtc:
 							button01 = () => { returnSts = 2; err = null; errorWait = false; };
 							Scenes.Common.ErrorManager.openErrorWindow (err, button01, button02);
 							break;
@@ -676,7 +676,7 @@ namespace Scenes.Menu.CommonMenu {
 			// The use button is enabled only when the player holds the item and LP is not full.
 			// Otherwise it is greyed out and its collider is turned off.
 			if (count_ > 0 && !Common.LpManager.isLpFull()) {
-				child.transform.FindChild ("Ctrl_BtnUse").GetComponent<WidgetColorContainerMaster>().ApplyColorIndex = (int)Common.ColorPattern.enDecision;
+				child.transform.FindChild ("Ctrl_BtnUse").GetComponent<WidgetColorContainerMaster>().ApplyColorIndex = 0;
 				child.transform.FindChild ("Ctrl_BtnUse").GetComponent<BoxCollider>().enabled = true;
 				child.transform.FindChild ("Ctrl_BtnUse").gameObject.AddComponent<MenuButtonClickAction> ().clickAction (() => {
 					if (use_ != null) {
@@ -685,7 +685,7 @@ namespace Scenes.Menu.CommonMenu {
 					}
 				});
 			} else {
-				child.transform.FindChild ("Ctrl_BtnUse").GetComponent<WidgetColorContainerMaster> ().ApplyColorIndex = (int)Common.ColorPattern.enNext;
+				child.transform.FindChild ("Ctrl_BtnUse").GetComponent<WidgetColorContainerMaster> ().ApplyColorIndex = 1;
 				child.transform.FindChild ("Ctrl_BtnUse").GetComponent<BoxCollider>().enabled = false;
 			}
 
@@ -700,7 +700,7 @@ namespace Scenes.Menu.CommonMenu {
 			if(count_ > 0) {
 				if (Common.LpManager.isLpFull ()) {
 					child.transform.FindChild ("Ctrl_BtnUse").gameObject.SetActive(true);
-					child.transform.FindChild ("Ctrl_BtnUse").GetComponent<WidgetColorContainerMaster>().ApplyColorIndex = (int)Common.ColorPattern.enNext;
+					child.transform.FindChild ("Ctrl_BtnUse").GetComponent<WidgetColorContainerMaster>().ApplyColorIndex = 1;
 					child.transform.FindChild ("Ctrl_BtnUse").GetComponent<BoxCollider>().enabled = false;
 					child.transform.FindChild ("Ctrl_BtnBuy").gameObject.SetActive(false);
 				} else {

@@ -588,7 +588,7 @@ namespace Scenes.Menu.TutorialMenu
 			string winName = "tuto00Window";
 			string title = StringIchuManager.getString(LSE.enStr.Tutorial_Tutorial_WindowTitle_08);
 			GameObject scrollObject = Resources.Load("Data/UI/Tutorial/Tutorial_LinkWinX_Lesson") as GameObject;
-			WindowManager.scrollType boxScrollType = WindowManager.scrollType.None;
+			WindowManager.scrollType boxScrollType = WindowManager.scrollType.kScroll01;
 			Dictionary<int, Action> objButtons = new Dictionary<int, Action>
 			{
 				{
@@ -1125,7 +1125,7 @@ namespace Scenes.Menu.TutorialMenu
 			string winName = "tuto00Window";
 			string title = StringIchuManager.getString(LSE.enStr.Tutorial_Tutorial_WindowTitle_09);
 			GameObject scrollObject = Resources.Load("Data/UI/Tutorial/Tutorial_LinkWinX_Change") as GameObject;
-			WindowManager.scrollType boxScrollType = WindowManager.scrollType.None;
+			WindowManager.scrollType boxScrollType = WindowManager.scrollType.kScroll01;
 			Dictionary<int, Action> objButtons = new Dictionary<int, Action>
 			{
 				{
@@ -1574,7 +1574,7 @@ namespace Scenes.Menu.TutorialMenu
 			string winName = "tuto00Window";
 			string title = StringIchuManager.getString(LSE.enStr.Tutorial_Tutorial_WindowTitle_12);
 			GameObject scrollObject = Resources.Load("Data/UI/Tutorial/Tutorial_LinkWinX_Scout") as GameObject;
-			WindowManager.scrollType boxScrollType = WindowManager.scrollType.None;
+			WindowManager.scrollType boxScrollType = WindowManager.scrollType.kScroll01;
 			Dictionary<int, Action> objButtons = new Dictionary<int, Action>
 			{
 				{
@@ -1776,7 +1776,7 @@ namespace Scenes.Menu.TutorialMenu
 			string winName = "tuto21Window";
 			string title = StringIchuManager.getString(LSE.enStr.Tutorial_Tutorial_WindowTitle_10);
 			GameObject scrollObject = Resources.Load("Data/UI/Tutorial/Tutorial_LinkWinX_Team") as GameObject;
-			WindowManager.scrollType boxScrollType = WindowManager.scrollType.None;
+			WindowManager.scrollType boxScrollType = WindowManager.scrollType.kScroll01;
 			Dictionary<int, Action> objButtons = new Dictionary<int, Action>
 			{
 				{
@@ -1908,7 +1908,7 @@ namespace Scenes.Menu.TutorialMenu
 			string winName = "tuto23Window";
 			string title = StringIchuManager.getString(LSE.enStr.Tutorial_Tutorial_WindowTitle_11);
 			GameObject scrollObject = Resources.Load("Data/UI/Tutorial/Tutorial_LinkWinX_Leader") as GameObject;
-			WindowManager.scrollType boxScrollType = WindowManager.scrollType.None;
+			WindowManager.scrollType boxScrollType = WindowManager.scrollType.kScroll01;
 			Dictionary<int, Action> objButtons = new Dictionary<int, Action>
 			{
 				{

@@ -253,7 +253,7 @@ namespace Scenes.Menu.SubMenu.Home
 				menuCommon.buttonActive (false);
 				var windowTitle = StringIchuManager.getString (enStr.Home_Home_Lobi_WindowTitle);
 				var msg = StringIchuManager.getString (enStr.Home_Home_Lobi_Window);
-				var wType = WindowManager.scrollType.eConstScroll;
+				var wType = WindowManager.scrollType.kScroll01;
 				// Window callback keys: 8 closes the window and then opens the community, 16 only
 				// closes it.
 				var wActFunc = new Dictionary<int, Action> (){
@@ -802,7 +802,7 @@ namespace Scenes.Menu.SubMenu.Home
 				switch (DataManager.tutorialId) {
 				case 3:// 初ホーム
 					yield return StartCoroutine (menuCommon.tutorial.menuTutorial00 ((er) => {
-						if (er != null && ErrorManager.errorAction (er) == ActionStat.ERROR_STAT_ALERT) {
+						if (er != null && ErrorManager.errorAction (er) == ConstManager.kErrorActionTitleReturn) {
 							menuCommon.subSceneEndNextSceneIs ("Title");
 						}
 					}));
@@ -811,7 +811,7 @@ namespace Scenes.Menu.SubMenu.Home
 					break;
 				case 4:// 人探しチュートリアル開始イベント
 					yield return StartCoroutine (menuCommon.tutorial.menuTutorial09 ((er) => {
-						if (er != null && ErrorManager.errorAction (er) == ActionStat.ERROR_STAT_ALERT) {
+						if (er != null && ErrorManager.errorAction (er) == ConstManager.kErrorActionTitleReturn) {
 							menuCommon.subSceneEndNextSceneIs ("Title");
 						}
 					}));
@@ -820,7 +820,7 @@ namespace Scenes.Menu.SubMenu.Home
 					break;
 				case 5:// キャラ交換チュートリアル
 					yield return StartCoroutine (menuCommon.tutorial.menuTutorial17 ((er) => {
-						if (er != null && ErrorManager.errorAction (er) == ActionStat.ERROR_STAT_ALERT) {
+						if (er != null && ErrorManager.errorAction (er) == ConstManager.kErrorActionTitleReturn) {
 							menuCommon.subSceneEndNextSceneIs ("Title");
 						}
 					}));
@@ -830,7 +830,7 @@ namespace Scenes.Menu.SubMenu.Home
 
 				case 7:// パラメータ上昇アイテムチュートリアル
 					yield return StartCoroutine (menuCommon.tutorial.menuTutorial21 ((er) => {
-						if (er != null && ErrorManager.errorAction (er) == ActionStat.ERROR_STAT_ALERT) {
+						if (er != null && ErrorManager.errorAction (er) == ConstManager.kErrorActionTitleReturn) {
 							menuCommon.subSceneEndNextSceneIs ("Title");
 						}
 					}));
@@ -1078,7 +1078,7 @@ namespace Scenes.Menu.SubMenu.Home
 					"loginWindow",
 					StringIchuManager.getString (enStr.Home_Home_LoginGet_WindowTitle),
 					getString,
-					WindowManager.scrollType.eConstScroll,
+					WindowManager.scrollType.kScroll01,
 					new Dictionary<int, Action> (){
 					{4, () => {
 							WindowManager.close("loginWindow");
@@ -1224,7 +1224,7 @@ namespace Scenes.Menu.SubMenu.Home
 			var yesNo = true;
 			string windowTitle = StringIchuManager.getString (enStr.Home_Home_NewInfo_WindowTitle);
 			GameObject infoObj = ResourceManager.load ("Data/UI/Home/Home_LinkWinL_NewInfo") as GameObject;
-			var wType = WindowManager.scrollType.eScroll;
+			var wType = WindowManager.scrollType.kScroll01;
 			var wActFunc = new Dictionary<int, Action> (){
 				{ 1, () => {
 					WindowManager.close ("NewInfo");
@@ -1315,7 +1315,7 @@ namespace Scenes.Menu.SubMenu.Home
 			yield return new WaitForSeconds (delay_);
 
 			WindowManager.boxOpenId21 ("webViewInfo", title,
-				null, WindowManager.scrollType.eScroll, new Dictionary<int, Action>() {
+				null, WindowManager.scrollType.kScroll01, new Dictionary<int, Action>() {
 				{1, () => {
 					WindowManager.close("webViewInfo");
 				}
@@ -1374,7 +1374,7 @@ namespace Scenes.Menu.SubMenu.Home
 										}
 										switch (ErrorManager.errorAction(e))
 										{
-											case ActionStat.ERROR_STAT_ALERT:
+											case ConstManager.kErrorActionTitleReturn:
 												OkActFunc = () =>
 												{
 													NetworkManager.end();
@@ -1388,7 +1388,7 @@ namespace Scenes.Menu.SubMenu.Home
 
 											// A retry keeps wait set, so the loop waits for the
 											// retried request to call back.
-											case ActionStat.ERROR_STAT_RETRY:
+											case ConstManager.kErrorActionReconnection:
 												OkActFunc = () =>
 												{
 													NetworkManager.retryIdentity();
@@ -1461,7 +1461,7 @@ namespace Scenes.Menu.SubMenu.Home
 				break;
 			}
 			if (!err) {
-				WindowManager.boxOpenId12 ("NewInfo", title, body, WindowManager.scrollType.eConstScroll, new Dictionary<int, Action>() {
+				WindowManager.boxOpenId12 ("NewInfo", title, body, WindowManager.scrollType.kScroll01, new Dictionary<int, Action>() {
 					{4, () => {
 							WindowManager.close("NewInfo");
 						}
@@ -1485,7 +1485,7 @@ namespace Scenes.Menu.SubMenu.Home
 		{
 			const string dailyMissionWindow = "DailyMission";
 			WindowManager.boxOpenId31 (dailyMissionWindow, StringIchuManager.getString (enStr.Home_Home_DailyMission_WindowTitle)
-				, ResourceManager.load ("Data/UI/Home/Home_LinkWinEx_Quest") as GameObject, WindowManager.scrollType.eScroll, new Dictionary<int, Action> {
+				, ResourceManager.load ("Data/UI/Home/Home_LinkWinEx_Quest") as GameObject, WindowManager.scrollType.kScroll01, new Dictionary<int, Action> {
 				{ 1, () => {
 						WindowManager.close (dailyMissionWindow);
 						menuCommon.buttonActive (true);
@@ -1551,7 +1551,7 @@ namespace Scenes.Menu.SubMenu.Home
 			menuCommon.buttonActive (false);
 			TimeManager.calcDiffDate (TimeManager.kEpochTime.AddMilliseconds (DataManager.requiredInfoData.unixNowTime), (dd, hh, mm) => {
 				if (dd >= 20 || DataManager.requiredInfoData.unixNowTime == 0) {
-					WindowManager.boxOpenId12 ("Assumption", StringIchuManager.getString (enStr.MenuCommon_Common_Inheriting_WindowTitle), StringIchuManager.getString (enStr.MenuCommon_Common_Inheriting_Window), WindowManager.scrollType.eScroll, new Dictionary<int, Action>() {
+					WindowManager.boxOpenId12 ("Assumption", StringIchuManager.getString (enStr.MenuCommon_Common_Inheriting_WindowTitle), StringIchuManager.getString (enStr.MenuCommon_Common_Inheriting_Window), WindowManager.scrollType.kScroll01, new Dictionary<int, Action>() {
 						{8, () => {
 								WindowManager.close("Assumption");
 								DataManager.requiredInfoData.unixNowTime = TimeManager.virtualNowTime();
@@ -1807,7 +1807,7 @@ namespace Scenes.Menu.SubMenu.Home
 					Action OkActFunc = null;
 					Action CancelActFunc = null;
 					switch (ErrorManager.errorAction (e)) {
-					case ActionStat.ERROR_STAT_ALERT:
+					case ConstManager.kErrorActionTitleReturn:
 						OkActFunc = () => {
 							NetworkManager.end ();
 							NoTouchManager.noTouchEnable (false);
@@ -1816,7 +1816,7 @@ namespace Scenes.Menu.SubMenu.Home
 						ErrorManager.openErrorWindow (e, OkActFunc, CancelActFunc);
 						break;
 
-					case ActionStat.ERROR_STAT_RETRY:
+					case ConstManager.kErrorActionReconnection:
 						OkActFunc = () => {
 							NetworkManager.retryIdentity ();
 						};
@@ -1883,7 +1883,7 @@ namespace Scenes.Menu.SubMenu.Home
 					Action OkActFunc = null;
 					Action CancelActFunc = null;
 					switch (ErrorManager.errorAction (e)) {
-					case ActionStat.ERROR_STAT_ALERT:
+					case ConstManager.kErrorActionTitleReturn:
 						OkActFunc = () => {
 							NetworkManager.end ();
 							NoTouchManager.noTouchEnable (false);
@@ -1892,7 +1892,7 @@ namespace Scenes.Menu.SubMenu.Home
 						ErrorManager.openErrorWindow (e, OkActFunc, CancelActFunc);
 						break;
 
-					case ActionStat.ERROR_STAT_RETRY:
+					case ConstManager.kErrorActionReconnection:
 						OkActFunc = () => {
 							NetworkManager.retryIdentity ();
 						};
@@ -1970,7 +1970,7 @@ namespace Scenes.Menu.SubMenu.Home
 				serialEventMsg = string.Format (StringIchuManager.getString (enStr.Api_code_CustomUrl_004), StringIchuManager.getString ((uint)serialEventNameId));
 				break;
 			}
-			WindowManager.boxOpenId12 ("get_list", StringIchuManager.getString (enStr.Api_code_CustomUrl_Tite_000), serialEventMsg, WindowManager.scrollType.eScroll, new Dictionary<int, Action>() {
+			WindowManager.boxOpenId12 ("get_list", StringIchuManager.getString (enStr.Api_code_CustomUrl_Tite_000), serialEventMsg, WindowManager.scrollType.kScroll01, new Dictionary<int, Action>() {
 				{4, () => {
 						WindowManager.close ("get_list");
 					}
@@ -2271,7 +2271,7 @@ namespace Scenes.Menu.SubMenu.Home
 					"sploginWindow",
 					StringIchuManager.getString(enStr.Home_Home_SPLoginGet_WindowTitle),
 					getString,
-					WindowManager.scrollType.eConstScroll,
+					WindowManager.scrollType.kScroll01,
 					new Dictionary<int, Action> (){
 						{4, () => {
 							WindowManager.close("sploginWindow");

@@ -1680,7 +1680,7 @@ namespace Scenes.Menu.SubMenu.Result
 				_panelManager.isPanelActive = true;
 				_panelManager.isSettingActive = false;
 				_panelManager.bingoCardData = global::Common.RapData.ResultRapData.data.bingo.bingoData;
-				_panelManager.setBingoPanelData(_mgoLeft.gameObj.getChild("Link_BingoPanel").getChild(nameObject));
+				_panelManager.setBingoPanelData(_mgoLeft.gameObj.getChild("Link_BingoPanel").getChild(nameObject), null);
 				
 				_panelManager.stepUpFukidashiObject = _mgoLeft.gameObj.getChild("Ctrl_Huki");
 				_panelManager.stepupAnimation(global::Common.RapData.ResultRapData.data.bingo.bingoData.stepUp);

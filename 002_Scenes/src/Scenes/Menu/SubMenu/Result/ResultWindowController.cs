@@ -509,7 +509,7 @@ namespace Scenes.Menu.SubMenu.Result {
             _prefFriend = ResourceManager.load<GameObject>("Data/UI/Result/Result_LinkWinL");
 
             // 友人申請完了後は実行しない
-            isFriend = ResultRapData.data.friendData.friend_status == Result.kFriendStatusFriend;
+            isFriend = ResultRapData.data.friendData.friend_status == (byte)global::Common.Define.FriendStatusType.FRIEND;
             if (isFriend) { return; }
 
             _dicOpenFriend = new Dictionary<int, System.Action>();
@@ -722,7 +722,7 @@ namespace Scenes.Menu.SubMenu.Result {
         /// </summary>
         /// <param name="e_">Error object.</param>
         protected void RequestErrorHandleAction(ErrorObject e_) {
-            if (e_.errorType == (int) ErrorManager.errorType.kSignatureAuth) {
+            if (e_.errorType == ConstManager.kNetworkStatusCode551) {
                 ErrorManager.openErrorWindow(e_, null, null, null, 
                                       ()=> { 
                     isAbort = true;
@@ -732,12 +732,12 @@ namespace Scenes.Menu.SubMenu.Result {
             }
             System.Action action;
             switch (ErrorManager.errorAction(e_)) {
-            case (int) ErrorManager.errorDetail.kConfirm: {
+            case ConstManager.kErrorActionTitleReturn: {
                 action = ()=> { 
                     isAbort = true;
                     NetworkManager.end(); }; 
                 break;}
-            case (int) ErrorManager.errorDetail.kRetry:   {
+            case ConstManager.kErrorActionReconnection:   {
                 action = ()=> { NetworkManager.retryIdentity(); };
                 break;}
             default: {
