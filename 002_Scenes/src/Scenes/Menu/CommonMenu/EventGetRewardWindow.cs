@@ -310,5 +310,7 @@ namespace Scenes.Menu.CommonMenu
 				this._closedAction();
 			}
 		}
+
+		public bool isPop { get; set; }
 	}
 }

@@ -30,7 +30,7 @@ namespace Scenes.Menu.SubMenu.Live
 			int maniacType = 0;
 			
 			// ウィンドウを開く
-			Scenes.Common.WindowManager.boxOpenId33("maniac", null, window, Scenes.Common.WindowManager.scrollType.kNon,new Dictionary<int, System.Action> {
+			Scenes.Common.WindowManager.boxOpenId33("maniac", null, window, Scenes.Common.WindowManager.scrollType.kScroll01,new Dictionary<int, System.Action> {
 				{1,() => { Scenes.Common.WindowManager.close("maniac"); }},
 			}, () => {
 				// moveSupport is set only by the Play button or a plate's play button; closing by
@@ -158,7 +158,7 @@ namespace Scenes.Menu.SubMenu.Live
 			
 			int scrollContensCnt = 7;
 
-			if(_diff == (byte)global::Common.DataConvert.EnumConvert.DifficultyType.SP){
+			if(_diff == Scenes.Common.ConstManager.kMusicDifficultyExpert){
 				scrollContensCnt = 8;
 			}
 			
@@ -205,16 +205,16 @@ namespace Scenes.Menu.SubMenu.Live
 			//	報酬変換前ステートメント
 				if(maniacClearCheck(typeCnt,Common.DataManager.basicInfoData.user.u_song[ musicInfo_.songId.ToString()][_diff.ToString()]) == false){
 					//	報酬値
-					int speed = (_spFlag)? (int)global::Common.DataConvert.EnumConvert.EventMusicBackStage.kGuerrilla :(int)global::Common.DataConvert.EnumConvert.EventMusicBackStage.kNormal;
+					int speed = (_spFlag)? Scenes.Common.ConstManager.kMusicTypeSpecial :Scenes.Common.ConstManager.kMusicTypeNormal;
 					
 					if (musicInfo_.guerrillaFlg) {
-						speed = (int)global::Common.DataConvert.EnumConvert.EventMusicBackStage.kEvent;
+						speed = Scenes.Common.ConstManager.kMusicTypeEvent;
 					}
 					
 					global::Common.Data.Client.ManiacRewardData maniacReward = Common.DataManager.getManiacReward(musicInfo_.songId,(byte)_diff,typeCnt,speed);
 					
 					if(maniacReward != null){
-						if(maniacReward.type == (int)global::Common.DataConvert.EnumConvert.ManiacItemType.kCard){
+						if(maniacReward.type == Scenes.Common.ConstManager.kItemEventInfoCard){
 							ushort cardId = (ushort)maniacReward.card_id;
 							
 							contentObj.transform.FindChild("Ctrl_Icon/Link_ItemIcon").transform.gameObject.SetActive(false);
@@ -342,31 +342,31 @@ namespace Scenes.Menu.SubMenu.Live
 			switch (maniacScrollCnt_)
 			{
 			case 0:	//　選択しない場合
-				maniacType = (int)global::Common.DataConvert.EnumConvert.ManiacTypeGetChange.eNotChange;
+				maniacType = Scenes.Common.ConstManager.kManiacTypeSpeed;
 				break;
 			case 1:
-				maniacType = (int)global::Common.DataConvert.EnumConvert.eManiacType.e1;
+				maniacType = Scenes.Common.ConstManager.kManiacTypeMirror;
 				break;
 			case 2:
-				maniacType = (int)global::Common.DataConvert.EnumConvert.eManiacType.e2;
+				maniacType = Scenes.Common.ConstManager.kManiacTypeCrossMirror;
 				break;
 			case 3:
-				maniacType = (int)global::Common.DataConvert.EnumConvert.eManiacType.e3;
+				maniacType = Scenes.Common.ConstManager.kManiacTypeDangerous;
 				break;
 			case 4:
-				maniacType = (int)global::Common.DataConvert.EnumConvert.eManiacType.e4;
+				maniacType = Scenes.Common.ConstManager.kManiacTypePerfect;
 				break;
 			case 5:
-				maniacType = (int)global::Common.DataConvert.EnumConvert.eManiacType.e5;
+				maniacType = Scenes.Common.ConstManager.kManiacTypeBlindHigh;
 				break;
 			case 6:
-				maniacType = (int)global::Common.DataConvert.EnumConvert.eManiacType.e6;
+				maniacType = Scenes.Common.ConstManager.kManiacTypeBlindLow;
 				break;
 			case 7:
-				maniacType = (int)global::Common.DataConvert.EnumConvert.eManiacType.e7;
+				maniacType = Scenes.Common.ConstManager.kManiacTypeBlindMove;
 				break;
 			case 8:
-				maniacType = (int)global::Common.DataConvert.EnumConvert.eManiacType.e8;
+				maniacType = Scenes.Common.ConstManager.kManiacTypeNightMare;
 				break;
 			default:
 				PrideRia.Sys.Assert (false, "maniacSelect Count Errer");
@@ -426,7 +426,7 @@ namespace Scenes.Menu.SubMenu.Live
 			// True only when an event is running and its type is PL_regist.
 			bool bingo = false;
 			if(global::Common.LiveRapData.LiveRapData.eventFlag){
-				if(global::Common.LiveRapData.LiveRapData.eventType == (int)global::Common.DataConvert.EnumConvert.EVENTTYPE.PL_regist){
+				if(global::Common.LiveRapData.LiveRapData.eventType == Scenes.Common.ConstManager.kEventBingo){
 					bingo = true;
 				}
 			}

@@ -3,6 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Common.Data.Client;
+using Common.Data.Server;
+using Common.Data.Server.Common;
 using Scenes.Common;
 using Scenes.Menu.CommonMenu;
 using Common.LiveRapData;
@@ -14,6 +16,65 @@ namespace Scenes.Menu.SubMenu.Live
 {
     public partial class Live : SubMenuCommon
     {
+		/// <summary>
+		/// ライブ画面の状態。liveStateUpdate はこの順に進める
+		/// </summary>
+		private enum LiveStateType
+		{
+			kBackHome,
+			kSelectMusic,
+			kSelectSupport,
+			kSelectTeam,
+			kMoveInGame,
+		}
+
+		// -----------------------------------------------
+		// ■getter
+		//------------------------------------------------------
+		public MenuGameObject JacketCtrl		{ get; private set; }		// ジャケット(Link_01～09)
+		public MenuGameObject Live_SelBase		{ get; private set; }		// 楽曲選択の台
+		public MenuGameObject Live_SelLvMark	{ get; private set; }		// 難易度マーク・タップ
+		public MenuGameObject Live_SelBtnL		{ get; private set; }		// 左ボタン
+		public MenuGameObject Live_SelBtnR		{ get; private set; }		// 右ボタン
+		public MenuGameObject Live_SelBtnLv		{ get; private set; }		// 難易度ボタン
+		public MenuGameObject Live_SelBtnMode	{ get; private set; }		// 通常／スペシャル切替
+		public MenuGameObject Live_SupPanelList	{ get; private set; }		// サポート一覧
+		public MenuGameObject Live_SupOrder		{ get; private set; }		// サポート並び
+		public MenuGameObject Live_PreUnit		{ get; private set; }		// チーム
+		public MenuGameObject Live_PreStart		{ get; private set; }		// スタートボタン
+
+		private LiveStateType	_liveState;
+		private GameObject		_titleObject;				// タイトル表示オブジェクト
+		private bool			_isTap;						// タップ処理中
+		private bool			_support;					// イベント画面から来たライブ
+		private bool			_suportSaveFlag;			// サポート一覧を作り直さない
+		private bool			_spFlag;					// スペシャル(ゲリラ)楽曲の一覧
+		private bool			_musicFlag;					// 試聴待ち中
+		private float			_waitingTime;				// 試聴までの待ち時間
+		private bool			_songSelectFlag;
+		private bool			_isFirstCall;
+		private bool			_inGameSelect;
+		private bool			_isMainte;
+		private bool			_resorceCrash;
+		private bool			_comFlag;					// サポート一覧の通信を1回行う
+		private bool			_boolLpTarinai;				// LP不足
+		private bool			_lbPush;					// 左へ送る
+		private bool			_rbPush;					// 右へ送る
+		private int				_jacketMoveCnt;				// 残りのジャケット送り回数
+		private int[]			_jacketViewList;			// Link_01～09 に並べた楽曲の番号。[4] が中央
+		private Dictionary<int, Dictionary<int, List<JacketData>>> _sList;	// [1:通常 2:スペシャル][難易度]
+		private List<FriendListInfoData> _supportList;		// サポート候補
+		private ScrollWrapCtrl	_teamWrap;					// チーム選択
+		private int				_diff = ConstManager.kMusicDifficultyEasy;
+		private int				_musicID;
+		private int				_needLp;
+		private bool			_selectManiac;
+		private int				_maniacType;
+		private int				_maniacSpeed;
+		private int				_lastManiacDiffculty;
+		private int				_lastManiacMusicID;
+		private int				_lastManiacSpeed;
+
         /// <summary>
         /// Moves the screen to the page held in _liveState and returns once that page's animations
         /// have ended. act_ is called only on the support page, after its animations finish.
@@ -432,8 +493,21 @@ namespace Scenes.Menu.SubMenu.Live
                     NoTouchManager.noTouchEnable(false);
                     NoTouchManager.touchPermit = true;
                     break;
+                // インゲームへ：選んだ楽曲・難易度・チームとマニアック設定を渡し、ステージを読み始める
+                case LiveStateType.kMoveInGame:
+                    menuCommon.buttonActive(false);
+                    cueClear();
+                    InGameRapData.outside.musicData = DataManager.songInfo((ushort)_musicID);
+                    InGameRapData.outside.musicDifficultyData = DataManager.songInData((ushort)_musicID, _diff);
+                    InGameRapData.outside.unitData = DataManager.unitList[Util.padInt2Str(_teamWrap.getScrollPos())];
+                    InGameRapData.maniacType = (byte)_maniacType;
+                    InGameRapData.maniacSpeedRevision = _maniacSpeed;
+                    GameObject.Find("Common/Util").GetComponent<InGame.InGameFirstRead>().loadInGameStage();
+                    status = kStatus._kThisMenuEnd;
+                    menuCommon.subSceneEndNextSceneIs("InGame");
+                    break;
                 default:
-                    // Any state outside the three pages and kBackHome asserts.
+                    // Any state outside the three pages, kBackHome and kMoveInGame asserts.
                     PrideRia.Sys.Assert(false, "ページ範囲外");
                     break;
             }
@@ -489,7 +563,7 @@ namespace Scenes.Menu.SubMenu.Live
 				}));
 				// An error that leads to the title screen ends this coroutine before the main loop
 				// starts.
-				if (e != null && ErrorManager.errorAction(e) == ErrorManager.enAction.kToTitle)
+				if (e != null && ErrorManager.errorAction(e) == ConstManager.kErrorActionTitleReturn)
 				{
 					menuCommon.subSceneEndNextSceneIs("Title");
 
@@ -540,7 +614,7 @@ namespace Scenes.Menu.SubMenu.Live
                     {
                         e = e_;
                     }));
-                    if (e != null && ErrorManager.errorAction(e) == ErrorManager.enAction.kToTitle)
+                    if (e != null && ErrorManager.errorAction(e) == ConstManager.kErrorActionTitleReturn)
                     {
                         menuCommon.subSceneEndNextSceneIs("Title");
                     }
@@ -607,6 +681,388 @@ namespace Scenes.Menu.SubMenu.Live
             }
             // Touch is blocked again once the loop exits.
             NoTouchManager.noTouchEnable(true);
+		}
+
+		//------------------------------------------------------------
+		// サブメニュー開始時処理
+		//------------------------------------------------------------
+		public override void subStart()
+		{
+			PrideRia.Sys.Log("Live:Start");
+			EventRapData.liveObject = this;
+
+			// ==================================
+			// ■ライブ用のオブジェクト情報の入力
+			// ==================================
+			JacketCtrl			= new MenuGameObject("Live/" + MenuCmnConst.kAnchorCenter + "/JacketCtrl", createCurrentNames());
+			Live_SelBase		= new MenuGameObject("Live/" + MenuCmnConst.kAnchorCenter + "/Live_SelBase", createCurrentNames());
+			Live_SelLvMark		= new MenuGameObject("Live/" + MenuCmnConst.kAnchorCenter + "/Live_SelLvMark", createCurrentNames());
+			Live_SelBtnL		= new MenuGameObject("Live/" + MenuCmnConst.kAnchorLeft + "/Live_SelBtnL", createCurrentNames());
+			Live_SelBtnR		= new MenuGameObject("Live/" + MenuCmnConst.kAnchorRight + "/Live_SelBtnR", createCurrentNames());
+			Live_SelBtnLv		= new MenuGameObject("Live/" + MenuCmnConst.kAnchorRightBottom + "/Live_SelBtnLv", createCurrentNames());
+			Live_SelBtnMode		= new MenuGameObject("Live/" + MenuCmnConst.kAnchorRightTop + "/Live_SelBtnMode", createCurrentNames());
+			Live_SupPanelList	= new MenuGameObject("Live/" + MenuCmnConst.kAnchorTop + "/Live_SupPanelList", createCurrentNames());
+			Live_SupOrder		= new MenuGameObject("Live/" + MenuCmnConst.kAnchorTop + "/Live_SupOrder", createCurrentNames());
+			Live_PreUnit		= new MenuGameObject("Live/" + MenuCmnConst.kAnchorTop + "/Live_PreUnit", createCurrentNames());
+			Live_PreStart		= new MenuGameObject("Live/" + MenuCmnConst.kAnchorBottom + "/Live_PreStart", createCurrentNames());
+
+			// ジャケット送り（左右ボタンの長押しとスワイプ）
+			Action moveL = () => { _lbPush = true; _rbPush = false; _jacketMoveCnt++; };
+			Action moveR = () => { _rbPush = true; _lbPush = false; _jacketMoveCnt++; };
+			LiveButtonCtr btnL = Live_SelBtnL.gameObj.getComponentToObject<LiveButtonCtr>();
+			btnL._StartAct = moveL;
+			btnL._Act = moveL;
+			LiveButtonCtr btnR = Live_SelBtnR.gameObj.getComponentToObject<LiveButtonCtr>();
+			btnR._StartAct = moveR;
+			btnR._Act = moveR;
+
+			// 中央のジャケットをタップで楽曲決定
+			LiveCtr tap = Live_SelLvMark.gameObj.getChild("Ctrl_Tap").getComponentToObject<LiveCtr>();
+			tap.setSwipeAction(moveR, moveL);
+			tap.setTapAction(() => {
+				if(_isTap || _liveState != LiveStateType.kSelectMusic || _jacketViewList == null){
+					return;
+				}
+				_isTap = true;
+				JacketData music = _sList[_spFlag ? 2 : 1][_diff][_jacketViewList[4]];
+				if(DataManager.userStatus.lp < music.needLp){
+					_boolLpTarinai = true;
+					_isTap = false;
+					return;
+				}
+				ResidentCueManager.clickPlay();
+				ResourceManager.openMusicDownloadWindow(music, (bool end_) => {
+					music.alreadyDownloaded = end_;
+					if(!end_){
+						_isTap = false;
+					}else if(music.clearFlg){
+						makeManiacWindow(music);
+					}else{
+						SupportSelectMove(music);
+					}
+				});
+			});
+
+			// 難易度と通常／スペシャルの切り替え
+			Live_SelBtnLv.gameObj.getComponentToObject<MenuButtonClickAction>().clickAction(() => {
+				if(_isTap || _liveState != LiveStateType.kSelectMusic){
+					return;
+				}
+				_diff = (_diff % ConstManager.kMusicDifficultyExpert) + 1;
+				cueClear();
+				StartCoroutine(makeMusicSelect());
+				_musicFlag = true;
+			});
+			Live_SelBtnMode.gameObj.getComponentToObject<MenuButtonClickAction>().clickAction(() => {
+				if(_isTap || _liveState != LiveStateType.kSelectMusic){
+					return;
+				}
+				_spFlag = !_spFlag;
+				StartCoroutine(LiveCtrl());
+			});
+
+			// スタートボタンでインゲームへ
+			Live_PreStart.gameObj.getChild("Btn_Start").getComponentToObject<MenuButtonClickAction>().clickAction(() => {
+				if(_isTap || _liveState != LiveStateType.kSelectTeam){
+					return;
+				}
+				_isTap = true;
+				liveStateUpdate();
+				StartCoroutine(LiveCtrl());
+			});
+
+			// タイトル表示の生成
+			_titleObject = NGUITools.AddChild(GameObject.Find("MenuCmn/" + MenuCmnConst.kTitlePanelLinkPath), Resources.Load<GameObject>("Data/UI/Live/Live_TitleName"));
+			_titleObject.SetActive(false);
+		}
+
+		/// <summary>
+		/// 画面フラグのリストを作成
+		/// </summary>
+		private List<string> createCurrentNames()
+		{
+			return new List<string>{ "Live_Off", "Live_In", "Live_Out" };
+		}
+
+		//------------------------------------------------------------
+		// サブシーン開始時処理（ホームのゲリラバナーからはスペシャル一覧で始める）
+		//------------------------------------------------------------
+		public override void subSceneStartFunc()
+		{
+			PrideRia.Sys.Log("サブシーン[ライブ]スタート");
+			_spFlag = LiveRapData.jampGuerrilla;
+			LiveRapData.jampGuerrilla = false;
+			StartCoroutine(ProcessMain());
+		}
+
+		public override void subSceneEndFunc()
+		{
+			cueClear();
+			_titleObject.SetActive(false);
+			_support = false;
+		}
+
+		//------------------------------------------------------------
+		// バックボタン時処理：1つ前の状態へ
+		//------------------------------------------------------------
+		public override void backButtonAcitonFunc()
+		{
+			if(_isTap){
+				return;
+			}
+			cueClear();
+			liveStateUpdate(false);
+			StartCoroutine(LiveCtrl());
+		}
+
+		/// <summary>
+		/// イベント画面から：イベント楽曲のサポート選択から始め、イベントの種類とIDをインゲームへ渡す
+		/// </summary>
+		public void SetSupportSelect()
+		{
+			_support = true;
+			_liveState = LiveStateType.kSelectSupport;
+			InGameRapData.eventType = Event.EventTimeManager.getInstance().type;
+			InGameRapData.eventId = EventRapData.eventId;
+		}
+
+		/// <summary>
+		/// 楽曲を決めてサポート選択へ（サポート一覧の通信はメインループで行う）
+		/// </summary>
+		private void SupportSelectMove(JacketData musicInfo_)
+		{
+			_musicID = musicInfo_.songId;
+			_needLp = musicInfo_.needLp;
+			if(_selectManiac){
+				_lastManiacDiffculty = _diff;
+				_lastManiacMusicID = _musicID;
+				_lastManiacSpeed = _maniacSpeed;
+			}
+			cueClear();
+			_suportSaveFlag = false;
+			liveStateUpdate();
+			_comFlag = true;
+		}
+
+		/// <summary>
+		/// 楽曲一覧を作り、_musicID を中央にしてジャケット9枚を並べる
+		/// </summary>
+		private IEnumerator makeMusicSelect()
+		{
+			_sList = DataManager.jacketListDic();
+			List<JacketData> list = _sList[_spFlag ? 2 : 1][_diff];
+			if(list == null || list.Count == 0){
+				_jacketViewList = null;
+				yield break;
+			}
+			int center = Math.Max(list.FindIndex(music_ => music_.songId == _musicID), 0);
+			_jacketViewList = new int[9];
+			for(int i = 0; i < _jacketViewList.Length; i++){
+				_jacketViewList[i] = ((center + i - 4) % list.Count + list.Count) % list.Count;
+				JacketData jacket = list[_jacketViewList[i]];
+				JacketCtrl.gameObj.transform.FindChild("Link_0" + (i + 1) + "/3D_Jacket").GetComponent<Renderer>().material.mainTexture
+					= ResourceManager.load2(jacket.jacketName).LoadAsset(jacket.jacketName, typeof(Texture)) as Texture;
+			}
+			_musicID = list[center].songId;
+			_needLp = list[center].needLp;
+			Live_SelLvMark.gameObj.transform.FindChild("IconDL").gameObject.SetActive(!list[center].alreadyDownloaded);
+			yield return 0;
+		}
+
+		/// <summary>
+		/// ジャケットを1つ送る（_lbPush なら左、それ以外は右）
+		/// </summary>
+		private void moveJacketCntrol()
+		{
+			_jacketMoveCnt--;
+			if(_jacketViewList == null){
+				return;
+			}
+			List<JacketData> list = _sList[_spFlag ? 2 : 1][_diff];
+			_musicID = list[(_jacketViewList[4] + (_lbPush ? list.Count - 1 : 1)) % list.Count].songId;
+			cueClear();
+			StartCoroutine(makeMusicSelect());
+			_musicFlag = true;
+		}
+
+		/// <summary>
+		/// 選択中の楽曲を試聴する
+		/// </summary>
+		private void playMusic()
+		{
+			SpecialSongListData song = DataManager.songInfo((ushort)_musicID);
+			if(song == null){
+				return;
+			}
+			string name = song.song_name_id.ToString();
+			int songNum = int.Parse(name.Substring(name.Length - 5, 3));
+			menuCommon.bgm.addCueList(string.Format(ConstManager.kSelectSongDataList, songNum), false, DataManager.songSelect(songNum));
+			menuCommon.bgm.play("1");
+		}
+
+		/// <summary>
+		/// 試聴を止め、待ち時間を戻す
+		/// </summary>
+		private void cueClear()
+		{
+			menuCommon.bgm.stop();
+			_waitingTime = 0.0f;
+		}
+
+		/// <summary>
+		/// サポート一覧を取得する。成功ならサポート選択を表示し、失敗は end_ に渡して楽曲選択へ戻す
+		/// </summary>
+		private IEnumerator networkConnect(Action<ErrorObject> end_)
+		{
+			ErrorObject err = null;
+			LoadingCtlManager.connectingDraw(true);
+			NetworkManager.inGameSupportAccess((InGameSupportData data_) => {
+				err = null;
+				_supportList = new List<FriendListInfoData>();
+				foreach(Dictionary<string, FriendListInfoData> list in data_.support_list.Values){
+					_supportList.AddRange(list.Values);
+				}
+				NetworkManager.end();
+			}, (ErrorObject e_) => {
+				err = e_;
+				RequestErrorHandleAction(e_);
+			});
+			while(NetworkManager.isNetworkActive()){
+				yield return 0;
+			}
+			end_(err);
+			if(err == null){
+				StartCoroutine(LiveCtrl());
+			}else{
+				liveStateUpdate(false);
+				_isTap = false;
+			}
+		}
+
+		/// <summary>
+		/// サポート一覧を並べる。タップでサポートを決めてチーム選択へ
+		/// </summary>
+		private IEnumerator makeFriendSelect()
+		{
+			GameObject link = Live_SupPanelList.gameObj.transform.FindChild(_kScrollViewPath).gameObject;
+			GameObject linkObj = link.transform.FindChild(_kScrollViewLinkObj).gameObject;
+			GameObject parts = Live_SupPanelList.gameObj.transform.FindChild(_kScrollViewPartsPath).gameObject;
+			linkObj.SetActive(true);
+			foreach(FriendListInfoData data in _supportList){
+				GameObject contentObj = NGUITools.AddChild(NGUITools.AddChild(link, linkObj), parts);
+				contentObj.setUILabelTextFromString("Label_Name", data.player_name);
+				contentObj.setUILabelTextFromString("Label_RankNum", Util.padUShort2Str(data.player_rank, 1));
+				FriendListInfoData support = data;
+				contentObj.getComponentToObject<MenuButtonClickAction>().clickAction(() => {
+					if(_isTap || _liveState != LiveStateType.kSelectSupport){
+						return;
+					}
+					_isTap = true;
+					ResidentCueManager.clickPlay();
+					InGameRapData.outside.friendData = support;
+					InGameRapData.outside.cardStatusFriend = DataManager.supportStatus(support);
+					_suportSaveFlag = true;
+					liveStateUpdate();
+					StartCoroutine(LiveCtrl());
+				});
+				yield return 0;
+			}
+			linkObj.SetActive(false);
+			parts.SetActive(false);
+		}
+
+		/// <summary>
+		/// チーム選択（メインのチームから）とライブのステージ（固定ステージが無ければランダム）を決める
+		/// </summary>
+		private void makeStageSelect()
+		{
+			_teamWrap = Live_PreUnit.gameObj.GetComponent<ScrollWrapCtrl>();
+			_teamWrap.scrollMax = 6;
+			_teamWrap.init(DataManager.mainUnit.unit_no);
+			InGameRapData.stageId = (EventRapData.fixStage >= 0) ? EventRapData.fixStage : makeRandomStage().stageNo * 10;
+		}
+
+		/// <summary>
+		/// ランダムステージ：開放済みのステージから1つ
+		/// </summary>
+		private StageStatus makeRandomStage()
+		{
+			List<StageStatus> list = DataManager.stageList(false);
+			return list[UnityEngine.Random.Range(0, list.Count)];
+		}
+
+		/// <summary>
+		/// ビンゴのお題（7:人数 それ以外:レアリティ）にチームが合うかをスタートボタンの色で示す
+		/// </summary>
+		private void startColorCheck(int unitNo_)
+		{
+			Event.Event.EventBingoPanelManager.EventBingoUnitConditions unit = EventRapData.bingoUnitData[unitNo_ - 1];
+			byte value = (EventRapData.bingoTaskType == 7) ? unit.memberCount : unit.rarity;
+			Live_PreStart.gameObj.getChildComp<PrideRia.WidgetColorContainerMaster>("Btn_Start").ApplyColorIndex = (value == EventRapData.bingoTaskValue) ? 0 : 1;
+		}
+
+		/// <summary>
+		/// 応援(GFブースト)の残り時間（分）を表示する。off_ なら隠す
+		/// </summary>
+		private void updateCheerTime(bool init_, bool off_)
+		{
+			GameObject cheer = Live_PreUnit.gameObj.getChild("Ctrl_Cheer");
+			if(init_ || off_){
+				cheer.SetActive(!off_ && isCheerEvent());
+			}
+			if(cheer.activeSelf){
+				cheer.setUILabelTextFromString("LabelS_Time", DataManager.eventGfBoostTime().ToString());
+			}
+		}
+
+		/// <summary>
+		/// 周年記念ライブ開催中は通常のライブもイベントのライブとして数える（イベント画面からのライブはそのまま）
+		/// </summary>
+		private void getGroupFesInfo()
+		{
+			if(_support){
+				return;
+			}
+			bool groupFes = LiveRapData.eventFlag && LiveRapData.eventType == ConstManager.kEventGroupFestival;
+			InGameRapData.eventType = groupFes ? LiveRapData.eventType : (byte)0;
+			InGameRapData.eventId = groupFes ? LiveRapData.eventId : null;
+		}
+
+		private bool isJackEvent()
+		{
+			return LiveRapData.eventFlag && LiveRapData.eventType == ConstManager.kEventJack;
+		}
+
+		/// <summary>
+		/// ジャック開催中で封印がレベル1を越えていれば強敵が出る
+		/// </summary>
+		private bool isFormidableEnemy()
+		{
+			return isJackEvent() && !Event.Event.EventJackSealManager.getInstance().isLevel1;
+		}
+
+		private bool isCheerEvent()
+		{
+			return DataManager.isEventGfBoost();
+		}
+
+		/// <summary>
+		/// UIButton類
+		/// </summary>
+		private UIButton makeUIButton(GameObject object_, Action act_)
+		{
+			if(object_.GetComponent<UIButton>() == null){
+				object_.AddComponent<UIButton>();
+			}
+			UIButton button = object_.GetComponent<UIButton>();
+			button.onClick.Clear();
+			button.hover = new Color(1f, 1f, 1f);
+			button.disabledColor = new Color(1f, 1f, 1f);
+			button.pressed = new Color(1f, 1f, 1f);
+			button.pressedSprite = string.Empty;
+			button.normalSprite = string.Empty;
+			EventDelegate.Add(button.onClick, () => { act_(); });
+			return button;
 		}
     }
 }
