@@ -343,21 +343,6 @@ namespace Scenes.Menu.SubMenu.Member
             #endregion
         }
 
-        private interface IMember
-        {
-            void awake();
-            void init();
-            void update();
-            void terminate();
-            IEnumerator<bool> terminatePrepare();
-            void viewChangeProcess(int type_);
-            void backAction();
-            void deActive();
-            void uiOut();
-            void viewFromWindow();
-            void newFlgBreak();
-        }
-
         private class MemberSC : IMember
         {
             /// <summary>

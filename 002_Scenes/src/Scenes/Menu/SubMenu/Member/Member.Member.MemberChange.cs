@@ -314,19 +314,6 @@ namespace Scenes.Menu.SubMenu.Member
 				}
 			}
 
-			public const string kAnnounceKeyView = "MemberChangeView";
-			public const string kAnnounceKeyDecide = "MemberChangeDecide";
-			const string _kTitle = "Title_03Chang01";
-
-			MenuGameObject _mgoLeft;
-			MenuGameObject _mgoRight;
-
-			protected ValueClass _valClass;
-			UITexture _myselfTex;
-			UnityEngine.Texture _blankTex;
-			protected MemberChangeActionClass[] _actionList;
-			MemberChangeWindow _window;
-
 			virtual protected System.Collections.Generic.IEnumerator<bool> RatorChangeView(int type_)
 			{
 				_valClass.step = type_;

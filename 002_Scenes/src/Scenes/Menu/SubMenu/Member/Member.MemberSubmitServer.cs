@@ -89,21 +89,6 @@ namespace Scenes.Menu.SubMenu.Member
 				public long cardNo { get; set; }
 			}
 
-			/// <summary>
-			/// Values are explicit; keep existing numbers stable if entries are added.
-			/// </summary>
-			public enum submitType
-			{
-				kTeamNameReg = 0,
-				kTeam = 1,
-				kLesson = 2,
-				kGraduate = 3,
-				kChange = 4,
-				kAlbum = 5,
-				kSupport = 6,
-				kTutorialEnd = 7,
-			}
-
 		}
 	}
 }

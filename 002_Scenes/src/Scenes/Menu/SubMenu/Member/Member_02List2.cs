@@ -6,8 +6,6 @@ namespace Scenes.Menu.SubMenu.Member
 		{
 			private partial class MemberScrollViewListAlbum : MemberScrollViewListSC, IMemberScrollViewList
 			{
-				private Member.MemberAlbum _use;
-				private UnityEngine.Animator _albumAnim;
 
 				/// <summary>
 				/// Orders the album rows by the current sort key and direction. An order of 1 is

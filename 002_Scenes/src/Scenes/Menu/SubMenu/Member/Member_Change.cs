@@ -17,7 +17,7 @@ namespace Scenes.Menu.SubMenu.Member
             /// 限界突破結果
             /// </summary>
             /// <returns></returns>
-            private IEnumerator<bool> RatorResultChange()
+            private IEnumerator<bool> RatorChangeResult()
             {
                 // 画面フェードアウト（フェードが完全に終わるまで待つ）
                 bool fadeIn = false;
