@@ -103,61 +103,6 @@ namespace Scenes
 								_omitRe.destruct(true);
 							}
 						}
-						
-						public IEnumerator mainProcess()
-						{
-							// The confirm list and its properties slide out, and the card info
-							// panel closes if it is open.
-							Action<MenuGameObject> actiona = delegate(MenuGameObject menu_) {root.PlayAnimation(menu_, "Out", new string[]{"Out", "Off", "MoveOut"});};
-							actiona(_confirmScroll);
-							actiona(_confirmProperty);
-
-							if(root._mcCradInfo.IsActive())
-							{
-								root._mcCradInfo.InfoOut("Out");
-							}
-
-							yield return null;
-						}
-
-						private IEnumerator ScoutConfirmConnect(ushort cardId_, ushort consume_)
-						{
-							// Stop background texture downloads first so they don't compete with
-							// the scout request for the network.
-							root._dlTexManager.stopProcess = true;
-							
-							yield return null;
-							// Force-disconnect until no network session is active, so the nominate
-							// request below never overlaps an earlier connection still in flight.
-							while(NetworkManager.isNetworkActive())
-							{
-								NetworkManager.forceDisConnect();
-								yield return null;
-							}
-							
-							// Input is blocked and the connecting indicator is shown for the whole
-							// request.
-							NoTouchManager.noTouchEnable(true);
-							LoadingCtlManager.connectingDraw(true);
-							NetworkManager.nominateScoutResultAccess(
-								new global::Common.Network.Request.nominateScoutResultRequest (cardId_, consume_),
-								delegate{ 
-									// The card is recorded as selected only after the server
-									// accepts it, then the menu moves on to the CONFIRM transit.
-									ServerDataUtil.selectedCardIDAdd(cardId_);
-									root.transitAction (Transit.CONFIRM); 
-								},
-								e_ =>root.ErrorAct(e_)
-							);
-							
-							// Keep this coroutine alive until the request finishes; the success
-							// callback or ErrorAct does the transition, not the code after this
-							// loop.
-							while(NetworkManager.isNetworkActive())
-							{
-								yield return null;
-							}
-						}
 					}
 
 					private sealed partial class Effect: IScout
