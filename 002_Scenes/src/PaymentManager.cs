@@ -152,7 +152,7 @@ public class PaymentManager : MonoBehaviour
 		};
 
 		// リトライ可能ならウィンドウを表示する
-		if( ErrorManager.errorAction( error_ ) == ErrorManager.PLAY )
+		if( ErrorManager.errorAction( error_ ) == 2 )
 		{
 			ErrorManager.openErrorWindow( error_, retryCallback );
 			// Retryable errors are cleared locally, but the caller still holds its own reference
@@ -213,10 +213,10 @@ public class PaymentManager : MonoBehaviour
 				}else{
 					switch( ErrorManager.errorAction( error_ ) )
 					{
-					case ErrorManager.OPEN_DIALOG:
+					case 1:
 						ErrorManager.openErrorWindow( error_, button );
 						break;
-					case ErrorManager.DISCONNECT:
+					case 4:
 						ErrorManager.openErrorWindow( error_, button );
 						break;
 					default:

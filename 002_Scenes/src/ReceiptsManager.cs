@@ -192,7 +192,7 @@ public class ReceiptsManager: MonoBehaviour
 													};
 													
 													// リトライ可能ならウィンドウを表示する
-													if( ErrorManager.errorAction( err ) == ErrorManager.PLAY )
+													if( ErrorManager.errorAction( err ) == 2 )
 													{
 														ErrorManager.openErrorWindow( err, retryCallback );
 														err = null;
@@ -238,11 +238,11 @@ public class ReceiptsManager: MonoBehaviour
 				
 				switch( ErrorManager.errorAction( err ) )
 				{
-				case ErrorManager.OPEN_DIALOG:
+				case 1:
 
 					NetworkManager.end();
 					break;
-				case ErrorManager.DISCONNECT:
+				case 4:
 					break;
 				default:
 					break;

@@ -1378,7 +1378,7 @@ namespace Scenes.Menu.CommonMenu {
                 StartCoroutine(announce.mainProcess());
             }
         }
-        public void oneLineInfoPlay(string key_, Action endAction_, AnnounceObject delegate_ = null)
+        public void oneLineInfoPlay(string key_, Action endAction_ = null, AnnounceObject delegate_ = null)
         {
 			Sys.Assert(_announceObject != null, "_announceObject is null");
 

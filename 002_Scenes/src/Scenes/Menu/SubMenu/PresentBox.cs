@@ -239,6 +239,83 @@ namespace Scenes.Menu.SubMenu
 			#endregion
 
 			#region 関数
+			/// <summary>
+			/// メインループ。ボタンが立てたフラグを1つずつ処理する
+			/// </summary>
+			IEnumerator ProcessMain() {
+				NoTouchManager.noTouchEnable(true);
+
+				// タイトル表示
+				this._titleObject.SetActive(true);
+
+				// 一覧作成
+				yield return this.StartCoroutine(this.ViewUpdate(this._nowSort, this._nowSortOrder));
+
+				NoTouchManager.noTouchEnable(true);
+				this.play(this._scrollView, _kAnimationIn);
+				this.play(this._menu, _kAnimationIn);
+
+				// アニメーション終了まで待機
+				yield return new WaitWhile(() => { return !this.isAllAnmEnd(); });
+
+				this.menuCommon.buttonActive(true);
+				NoTouchManager.noTouchEnable(false);
+
+				status = kStatus._kMainLoop;
+
+				while(status == kStatus._kMainLoop) {
+					// 表示中のプレゼントの受取期限
+					for(int i = 0;i < this._listDisplayObjectKey.Count;i ++) {
+						if(this._obj.ContainsKey(this._listDisplayObjectKey[i])) this._obj[this._listDisplayObjectKey[i]].timeUpdate();
+					}
+
+					// 表示切替（全て→アイチュウ→アイテム）
+					if(this._windowOpen) {
+						yield return this.StartCoroutine(this.ViewUpdate((this._nowSort + 1) % 3, this._nowSortOrder));
+						this._windowOpen = false;
+					}
+
+					// 受け取るプレゼントを集める
+					this._endGTData.Clear();
+					if(this._getItem) {
+						if(this._pbList.ContainsKey(this._getItemKey)) this._endGTData.Add(this._pbList[this._getItemKey]);
+					}
+					else if(this._itemOnlyAllGet) {
+						// 所持上限を超えないものだけ
+						this._endGTData.AddRange(this._pbList.Values.Where(p_ => Util.itemLimitCheck(p_.type, p_.num, p_.id)));
+					}
+					else if(this._itemAllGet) {
+						this._endGTData.AddRange(this._pbList.Values);
+					}
+
+					if(this._getItem || this._itemOnlyAllGet || this._itemAllGet) {
+						if(this._endGTData.Count > 0) {
+							NoTouchManager.noTouchEnable(true);
+							this._itemRes = null;
+
+							yield return this.StartCoroutine(this.PresentGetConect(this._endGTData.Select(p_ => p_.box_no).ToList()));
+
+							// 受け取ったものを一覧から外して作り直す
+							if(this._itemRes != null) {
+								if(this._itemRes.get_box_no_list != null) {
+									foreach(object no_ in this._itemRes.get_box_no_list.Values) {
+										DataManager.userData.u_box.list.Remove(no_.ToString());
+									}
+								}
+								yield return this.StartCoroutine(this.ViewUpdate(this._nowSort, this._nowSortOrder));
+							}
+						}
+
+						this._getItemKey = null;
+						this._getItem = false;
+						this._itemOnlyAllGet = false;
+						this._itemAllGet = false;
+					}
+
+					yield return null;
+				}
+			}
+
 			public IEnumerator ScrollViewCreate(List<string> keys_,Action delegate_) {
 				// With no gifts the scroll view, drag and collider are disabled and the empty-box
 				// part is shown instead of the scroll bar.

@@ -39,7 +39,7 @@ namespace Scenes.Menu.SubMenu.Member
                 GameObject icon = NGUITools.AddChild(linkData, main_.GetIconBase());
                 icon.name = "CardIcon_Base";
 
-                LoadingCtlManager.connectingLightDraw(icon);
+                LoadingCtlManager.connectingLightDraw(icon, false);
 
                 GameObject aryuiTex = Util.getChild(icon, "Img_Chr");
                 // A copy of the character texture one depth below the original shows the default

@@ -85,7 +85,7 @@ namespace Scenes.Menu.SubMenu.Member
                     _supportIcon.obj = _support;
                     _supportIcon.pbase = NGUITools.AddChild(_support, root.GetIconBase());
                     _supportIcon.pinfo = NGUITools.AddChild(_support, root.GetIconInfo());
-                    _supportIcon.longType = MemberScrollViewList.ActionType.kLongpressSupportIcon;
+                    _supportIcon.longType = _kLongPressTypeNormal;
                     // Only a long press is wired to the support icon. A plain click on it does
                     // nothing here.
                     _supportIconDelegate = Common.Util.attachClickEventToObject(_supportIcon.obj, _supportIcon.longPress);
@@ -297,8 +297,8 @@ namespace Scenes.Menu.SubMenu.Member
                     // Slot 0 is the cancel button and slot 1 is the remove button. init enables or
                     // disables slot 1 by that index.
                     _buttonActionList = new MemberScrollViewLisInnerButtonActionClass[2];
-                    SetRightButtonAction("Ctrl_Btn02", 0, MemberScrollViewListWindow.MemberScrollViewListWindowActionType.kTeamCancell);
-                    SetRightButtonAction("Ctrl_Btn01", 1, MemberScrollViewListWindow.MemberScrollViewListWindowActionType.kTeamDelete);
+                    SetRightButtonAction("Ctrl_Btn02", 0, (Int32)MemberScrollViewListWindow.MemberScrollViewListWindowActionType.kTeamCancell);
+                    SetRightButtonAction("Ctrl_Btn01", 1, (Int32)MemberScrollViewListWindow.MemberScrollViewListWindowActionType.kTeamDelete);
                 }
 
                 //---------------------------------------------------------------

@@ -18,6 +18,13 @@ namespace Scenes.Menu.SubMenu.Member {
           kAlbum,                   // アルバム
         }
 
+        // 編成一覧の結果（MemberTeam.viewChangeProcessへ渡す値）
+        public enum MemberScrollViewListWindowActionType {
+          kTeamFromData = 0,        // カードを選んだ
+          kTeamCancell = 1,         // キャンセル
+          kTeamDelete = 2,          // 取り外し
+        }
+
         private enum ActionTypeExt {
           kDefault,                 // デフォルト
           kElement,                 // 属性

@@ -166,7 +166,7 @@ namespace Scenes.Menu.SubMenu.Member
 								}
 								else
 								{
-									main.root.SetBaseIconFrameTexture(goBaseInfo);
+									main.root.SetBaseIconFrameTexture(goBaseInfo, null);
 								}
 							}
 

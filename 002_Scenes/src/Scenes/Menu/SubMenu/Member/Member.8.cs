@@ -379,6 +379,14 @@ namespace Scenes.Menu.SubMenu.Member
                 public int type { get; set; }
                 #endregion
 
+                /// <summary>
+                /// ClickActionのtype
+                /// </summary>
+                public enum Type
+                {
+                    TopBack = 6,                        // 戻る
+                }
+
                 #region メンバー変数
                 private MemberSC _main;
                 /// <summary>
@@ -429,7 +437,7 @@ namespace Scenes.Menu.SubMenu.Member
                     _isActive = val_;
                     // Colour and click state are switched together, so a greyed button never
                     // answers a tap.
-                    _widget.ApplyColorIndex = ((val_) == true) ? PrideRia.WidgetColorContainerMaster.ColorIndex.Default : PrideRia.WidgetColorContainerMaster.ColorIndex.Disable;
+                    _widget.ApplyColorIndex = ((val_) == true) ? 0 : 1;
                 }
 
 

@@ -63,8 +63,8 @@ namespace Scenes.Menu.SubMenu.Member
 					// Only LE and GR rarities get a unique-SD mark; other rarities get none.
 					switch(rarity_)
 					{
-						case (byte)UseSkillManager.Rarity.LE:Active(_kCardInfoUniqueSdLE);break;
-						case (byte)UseSkillManager.Rarity.GR:Active(_kCardInfoUniqueSdGR);break;
+						case (byte)ConstManager.rare.kLR:Active(_kCardInfoUniqueSdLE);break;
+						case (byte)ConstManager.rare.kGR:Active(_kCardInfoUniqueSdGR);break;
 					}
 				}
 			}

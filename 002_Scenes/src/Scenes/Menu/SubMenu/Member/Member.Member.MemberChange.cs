@@ -177,12 +177,12 @@ namespace Scenes.Menu.SubMenu.Member
 					                                             global::LSE.enStr.Member_Member_MaxChange_Window);
 
 					_dicWarningOkCancel = new System.Collections.Generic.Dictionary<int, System.Action>();
-					_dicWarningOkCancel.Add((int)global::Scenes.Common.WindowManager.button.kOK, ClickActionOKWarning);
-					_dicWarningOkCancel.Add((int)global::Scenes.Common.WindowManager.button.kCancel, ClickActionShut);
+					_dicWarningOkCancel.Add(global::Scenes.Common.WindowManager.kBtnOk, ClickActionOKWarning);
+					_dicWarningOkCancel.Add(global::Scenes.Common.WindowManager.kBtnCancel, ClickActionShut);
 
 					_dicNormalChangeYesNo = new System.Collections.Generic.Dictionary<int, System.Action>();
-					_dicNormalChangeYesNo.Add((int)global::Scenes.Common.WindowManager.button.kYes, ClickActionNormalChange);
-					_dicNormalChangeYesNo.Add((int)global::Scenes.Common.WindowManager.button.kNo, ClickActionShut);
+					_dicNormalChangeYesNo.Add(global::Scenes.Common.WindowManager.kBtnYes, ClickActionNormalChange);
+					_dicNormalChangeYesNo.Add(global::Scenes.Common.WindowManager.kBtnNo, ClickActionShut);
 				}
 
 				public void init(openType type_)
@@ -235,11 +235,11 @@ namespace Scenes.Menu.SubMenu.Member
 						                                                _dicNormalChangeYesNo,
 						                                                CloseAction);
 
-						// During the card-intimacy tutorial the window stays in a wait step and
+						// During the change tutorial the window stays in a wait step and
 						// reports unfinished. On the next call the No button is disabled, so the
 						// tutorial can only go forward.
 						if (global::Scenes.Common.DataManager.tutorialId ==
-						    (int)global::Scenes.Common.TutorialManager.id.kTutorialCardIntimacy)
+						    _kTutorialIdChange)
 						{
 							_step = step.kTutorialWait;
 							return false;
@@ -359,7 +359,7 @@ namespace Scenes.Menu.SubMenu.Member
 				                                         global::Scenes.Common.Util.AnimationKey.kMaxOn);
 
 				//変化用ボタン
-				_scButtonActionList[0].active((tcno == null) ? false : root.IsCoinOverNeedCoin(need: need));
+				_scButtonActionList[0].active((tcno == null) ? false : root.IsCoinOverNeedCoin(need));
 
 				//パートナー情報
 				_actionList[1].active = (tcno == null);

@@ -247,7 +247,7 @@ namespace Scenes.Menu.SubMenu.Member
 							return false;
 						case step.kViewCreate:
 							var target = WindowManager.bodyObject(_kWindowKey);
-							_rebuilding = target.setWindowScrollViewBase();
+							_rebuilding = target.getComponentToObject<ScrollViewCustomRebuilding>();
 							_rebuilding.initialize(ScrollViewCustomRebuilding.typeVertical.kLight);
 							var parts = new Dictionary<byte, GameObject>();
 							parts.Add(ScrollViewCustomOmitVertical.kDefaultPartsKey, target.getChild("Parts/Obj01"));

@@ -322,7 +322,7 @@ namespace Scenes.Menu.SubMenu.Member
 
 				// unitNo is cast to byte for AutoSelect, so team numbers above 255 would wrap.
 				var unitNo = this._warpUnit.getScrollPos();
-				SortManager.instance.AutoSelect((byte)unitNo, this._window.entElement);
+				SortManager.instance.AutoSelect((byte)unitNo, (uint)this._window.entElement);
 				var data = DataManager.unitList[Util.padInt2Str(unitNo)];
 				for(int i = 1; i <= 6; i++){
 					root.SetCharacterTextureAndSdFromNo((long?)this.root._unitDataType.GetField(getUnitIdDataFieldName(i)).GetValue(data));

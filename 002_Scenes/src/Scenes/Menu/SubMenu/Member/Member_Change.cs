@@ -148,32 +148,32 @@ namespace Scenes.Menu.SubMenu.Member
 
                 string path2 = "Data/SS/Change/Change_Message/Change/Prefab/";
 
-                // Only R, SR, SSR and GR are handled; any other rarity leaves sutd and
+                // Only HN, RR, UR and GR (the rarities of a changed card) are handled; any other rarity leaves sutd and
                 // nextCardFlashEf null, and they are used without a check further down.
                 switch (DataManager.cardInfoM(root._server.change.awakeCardId).rarity)
                 {
-                    case (byte)MstCardCommonData.RARITY_TYPE.kR:
+                    case (byte)ConstManager.rare.kHN:
                         nextCardFlashEf = NGUITools.AddChild(path, ResourceManager.load(ePath + "Change_EF_HiNormal") as GameObject);
                         sutd = new SpriteStduioManager(NGUITools.AddChild(camera3D, ResourceManager.load<GameObject>(path2 + "Change_HiNormal")));
                         next_sep = "11";
 
                         NGUITools.AddChild(skipPrefab, ResourceManager.load(ePath + "Change_EF_HiNormal_Skip") as GameObject);
                         break;
-                    case (byte)MstCardCommonData.RARITY_TYPE.kSR:
+                    case (byte)ConstManager.rare.kRR:
                         nextCardFlashEf = NGUITools.AddChild(path, ResourceManager.load(ePath + "Change_EF_DoubleRare") as GameObject);
                         sutd = new SpriteStduioManager(NGUITools.AddChild(camera3D, ResourceManager.load<GameObject>(path2 + "Change_DoubleRare")));
                         next_sep = "12";
 
                         NGUITools.AddChild(skipPrefab, ResourceManager.load(ePath + "Change_EF_DoubleRare_Skip") as GameObject);
                         break;
-                    case (byte)MstCardCommonData.RARITY_TYPE.kSSR:
+                    case (byte)ConstManager.rare.kUR:
                         nextCardFlashEf = NGUITools.AddChild(path, ResourceManager.load(ePath + "Change_EF_UltraRare") as GameObject);
                         sutd = new SpriteStduioManager(NGUITools.AddChild(camera3D, ResourceManager.load<GameObject>(path2 + "Change_UltraRare")));
                         next_sep = "13";
 
                         NGUITools.AddChild(skipPrefab, ResourceManager.load(ePath + "Change_EF_UltraRare_Skip") as GameObject);
                         break;
-                    case (byte)MstCardCommonData.RARITY_TYPE.kGR:
+                    case (byte)ConstManager.rare.kGR:
                         nextCardFlashEf = NGUITools.AddChild(path, ResourceManager.load(ePath + "Change_EF_God") as GameObject);
                         sutd = new SpriteStduioManager(NGUITools.AddChild(camera3D, ResourceManager.load<GameObject>(path2 + "Cange_GodRare")));
                         // GR reuses the same sound cue as SSR.
@@ -322,7 +322,7 @@ namespace Scenes.Menu.SubMenu.Member
                 fadeIn = false;
                 // This callback marks the end of the window's entrance animation, not the player
                 // closing it; closing is signalled through func.
-                root._menuCardInfo.InfoIn((int)TutorialTipsData.TIPS_ID.GRADUATION_TO_THE_EXCEED, (root._server.change.afterCard ?? 0), (int)TutorialTipsData.TIPS_PHASE.KEEP_THE_PHASE, func, null, null, null, delegate { fadeIn = true; });
+                root._menuCardInfo.InfoIn(5030, (root._server.change.afterCard ?? 0), 1, func, null, null, null, delegate { fadeIn = true; });
                 while (!fadeIn)
                 {
                     yield return false;

@@ -158,7 +158,7 @@ namespace Scenes.Menu.SubMenu.Member
                 };
 
                 // コイン
-                act((byte)ItemListData.REWARD_TYPE.kGold, _valClass.totalCoin);
+                act(ConstManager.kItemEventInfoCoin, _valClass.totalCoin);
 
                 CommonMenu.EventGetRewardWindow rwin = root.menuCommon.GetComponent<CommonMenu.EventGetRewardWindow>();
 
@@ -185,7 +185,7 @@ namespace Scenes.Menu.SubMenu.Member
                     // The same list and string object are reused for the badge window. Only
                     // replaceBadge is set, so replaceCoins from the first window stays as it was.
                     list.Clear();
-                    act((byte)ItemListData.REWARD_TYPE.kBadge, _valClass.totalBadge);
+                    act(ConstManager.kItemEventInfoBadge, _valClass.totalBadge);
                 
                     title = StringIchuManager.getString(LSE.enStr.Member_Member_GraduationBadge_WindowTitle);
                     sc.replaceBadge = StringIchuManager.getString(LSE.enStr.Member_Member_GraduationBadge_Window);
@@ -217,7 +217,7 @@ namespace Scenes.Menu.SubMenu.Member
                 // SD表示用
                 Dictionary<string, HaveCardListData> cardList = new Dictionary<string, HaveCardListData>(DataManager.haveCardList);
 
-                root._scrollViewList.init((int)CommonMenu.MenuCmnSDBase.SD_POSITION_TYPE.kGraduation, this, cardList);
+                root._scrollViewList.init(3, this, cardList);
                 _process = Process.kList;
             }
 

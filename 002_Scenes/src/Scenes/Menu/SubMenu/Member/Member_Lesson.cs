@@ -41,7 +41,7 @@ namespace Scenes.Menu.SubMenu.Member
                 for (int i = 1; i <= kLessonTargetMax; i++)
                 {
                     cardLink = Util.getChild(target, _kLinkNameCardIcon + Util.padInt2Str(i));
-                    memberLessonActionClass = new MemberLessonActionClass(this);
+                    memberLessonActionClass = new MemberLessonActionClass(this, 0);
                     // Each slot gets its own instantiated base and info objects; terminate
                     // destroys them, so they are owned by this screen.
                     memberLessonActionClass.pbase = NGUITools.AddChild (cardLink, cardBase);

@@ -81,7 +81,7 @@ namespace Scenes.Menu.SubMenu.Shop
 
 			ErrorObject err = null;
 			
-			var androidRequest = new RQ.shopBuyCheckForAndroidRequest(id: prodcutId_, present: false);
+			var androidRequest = new RQ.shopBuyCheckForAndroidRequest(prodcutId_, false);
 			NetworkManager.shopBuyCheckForAndroidAccess(androidRequest, success_ =>
 			{
 				Sys.Log("Android購入前チェック　成功");
@@ -457,10 +457,10 @@ namespace Scenes.Menu.SubMenu.Shop
 				string bodyAgree = StringIchuManager.getString(ICM.MenuCommon_Common_GuardianConsent_Window);
 				string titleAgree = StringIchuManager.getString(ICM.MenuCommon_Common_GuardianConsent_WindowTitle);
 				bool btnNoFlag = false;
-				WindowManager.boxOpenId12(_kWindowKey, titleAgree, bodyAgree, scType.NONE, new Dictionary<int, Action>()
+				WindowManager.boxOpenId12(_kWindowKey, titleAgree, bodyAgree, scType.kScroll01, new Dictionary<int, Action>()
 				{
-					{ (int)WindowManager.effectParam.PushBtn02, () => { _boolBuyDisc = true;WindowManager.close(_kWindowKey);} },
-					{ (int)WindowManager.effectParam.PushBtn03, () => { btnNoFlag = true; WindowManager.close(_kWindowKey); } }
+					{ WindowManager.kBtnYes, () => { _boolBuyDisc = true;WindowManager.close(_kWindowKey);} },
+					{ WindowManager.kBtnNo, () => { btnNoFlag = true; WindowManager.close(_kWindowKey); } }
 				},
 				() =>
 				{
@@ -491,10 +491,10 @@ namespace Scenes.Menu.SubMenu.Shop
 		{
 			string body = StringIchuManager.getString(ICM.MenuCommon_Common_GetConsent_Window);
 			string title = StringIchuManager.getString(ICM.MenuCommon_Common_GuardianConsent_WindowTitle);
-			WindowManager.boxOpenId02("agree", title,  body, scType.VERTICAL, new Dictionary<int, Action>() 
+			WindowManager.boxOpenId02("agree", title,  body, scType.kScroll01, new Dictionary<int, Action>() 
 			{ 
 				{
-					(int)WindowManager.effectParam.PushBtn01,
+					WindowManager.kBtnCenterOk,
 					() => { WindowManager.close("agree"); }
 				}
 			},
@@ -535,10 +535,10 @@ namespace Scenes.Menu.SubMenu.Shop
 
 			string body = StringIchuManager.getString(ICM.Shop_Shop_LimitOver_Window);
 			string title = StringIchuManager.getString(ICM.Shop_Shop_IchuMember_LimitNG_WindowTitle);
-			WindowManager.boxOpenId12(_kWindowKey, title, body, scType.NONE, new Dictionary<int, Action>() 
+			WindowManager.boxOpenId12(_kWindowKey, title, body, scType.kScroll01, new Dictionary<int, Action>() 
 			{ 
 				{
-					(int)WindowManager.effectParam.PushBtn01,
+					WindowManager.kBtnCenterOk,
 					() => { WindowManager.close(_kWindowKey); }
 				}
 			},()=> 
@@ -561,10 +561,10 @@ namespace Scenes.Menu.SubMenu.Shop
 
 			string body = StringIchuManager.getString(ICM.MenuCommon_Common_PurchaseCancel_Window);
 			string title = StringIchuManager.getString(ICM.Api_code_Error_WindowTite_010);
-			WindowManager.boxOpenId02(_kWindowKey, title, body, scType.NONE, new Dictionary<int, Action>()
+			WindowManager.boxOpenId02(_kWindowKey, title, body, scType.kScroll01, new Dictionary<int, Action>()
 			{
 				{ 
-					(int)WindowManager.effectParam.PushBtn01,
+					WindowManager.kBtnCenterOk,
 					() => { WindowManager.close(_kWindowKey);}
 				}
 			}, () => 
@@ -607,10 +607,10 @@ namespace Scenes.Menu.SubMenu.Shop
 					: StringIchuManager.getString(ICM.MenuCommon_Common_PurchaseBonus_Window).replaceMulti(shopWord);
 			string title = StringIchuManager.getString(ICM.MenuCommon_Common_PurchaseCheck_WindowTitle);
 
-			WindowManager.boxOpenId02(_kWindowKey, title, body, scType.NONE, new Dictionary<int, Action>() 
+			WindowManager.boxOpenId02(_kWindowKey, title, body, scType.kScroll01, new Dictionary<int, Action>() 
 			{ 
 				{
-					(int)WindowManager.effectParam.PushBtn01,
+					WindowManager.kBtnCenterOk,
 					() => { WindowManager.close(_kWindowKey); }
 				}
 			},
@@ -705,10 +705,10 @@ namespace Scenes.Menu.SubMenu.Shop
 			string title = StringIchuManager.getString(ICM.Shop_Shop_IchuMember_LimitUp_WindowTitle).replaceMulti(new string[] { _disc_total.ToString() });
 			bool yesFlag = false;
 
-			WindowManager.boxOpenId12(_kWindowKey, title, body, scType.NONE, new Dictionary<int, Action>() 
+			WindowManager.boxOpenId12(_kWindowKey, title, body, scType.kScroll01, new Dictionary<int, Action>() 
 			{
-				{ (int)WindowManager.effectParam.PushBtn02, () => { yesFlag = true; WindowManager.close(_kWindowKey); } },
-				{ (int)WindowManager.effectParam.PushBtn03, () => { WindowManager.close(_kWindowKey);} }
+				{ WindowManager.kBtnYes, () => { yesFlag = true; WindowManager.close(_kWindowKey); } },
+				{ WindowManager.kBtnNo, () => { WindowManager.close(_kWindowKey);} }
 			},
 			() =>
 			{
@@ -763,10 +763,10 @@ namespace Scenes.Menu.SubMenu.Shop
 				extendWord[1] = addROMmemberMinus.ToString();
 				string body = StringIchuManager.getString(ICM.Shop_Shop_IchuMember_LimitUpOK_Window).replaceMulti(extendWord);
 				string title = StringIchuManager.getString(ICM.Shop_Shop_IchuMember_LimitUpOK_WindowTitle).replaceMulti(extendWord);
-				WindowManager.boxOpenId02(_kWindowKey, title, body, scType.VERTICAL, new Dictionary<int, Action>()
+				WindowManager.boxOpenId02(_kWindowKey, title, body, scType.kScroll01, new Dictionary<int, Action>()
 				{
 					{
-						(int)WindowManager.effectParam.PushBtn01,
+						WindowManager.kBtnCenterOk,
 						() => { WindowManager.close(_kWindowKey); }
 					}
 				},
@@ -851,10 +851,10 @@ namespace Scenes.Menu.SubMenu.Shop
 					string title = StringIchuManager.getString(ICM.Shop_Shop_IchuMember_LimitNG_WindowTitle);
 					// The error for the raised limit shows its own window, and button03 runs when
 					// it closes so the wait loop below can end.
-					WindowManager.boxOpenId02("ExtendError", title, body, scType.NONE, new Dictionary<int, Action>() 
+					WindowManager.boxOpenId02("ExtendError", title, body, scType.kScroll01, new Dictionary<int, Action>() 
 					{ 
 						{
-							(int)WindowManager.effectParam.PushBtn01,
+							WindowManager.kBtnCenterOk,
 							() => { WindowManager.close("ExtendError"); }
 						}
 					},

@@ -30,7 +30,7 @@ namespace Scenes.Menu.SubMenu.Shop
 				new global::Common.Network.Request.eventBingoGetDataRequest(this._eventId),
 
 				// 成功コールバック
-				(Common.Data.Server.EventBingoData bin) =>
+				(global::Common.Data.Server.EventBingoData bin) =>
 				{
 					this._userMacaroon._Blue = bin.u_event_bingo.kumacaron_blue;
 					this._userMacaroon._Red = bin.u_event_bingo.kumacaron_red;

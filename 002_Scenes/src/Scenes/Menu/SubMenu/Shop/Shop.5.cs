@@ -218,7 +218,7 @@ namespace Scenes.Menu.SubMenu.Shop
                 DataManager.dataUpdate(bin_.item_save_info, null);
                 this._getItemList_SelectiveGift = bin_.item_event_info.get_item_list;
             };
-            Action<ErrorObject> onErrorResponse = error_ => base.NetworkError(error_);
+            Action<ErrorObject> onErrorResponse = error_ => this.NetworkError(error_);
             NetworkManager.shopSelectiveGitfExchangeAccess(new shopSelectiveGiftExchangeRequest(ticketId_, cardId_, needNum_), onSuccessResponse, onErrorResponse, null);
             // The response handlers run during this wait. _getItemList_SelectiveGift is only
             // current after the loop exits.
@@ -344,7 +344,7 @@ namespace Scenes.Menu.SubMenu.Shop
             string windowKeyStr = "sortwidnow";
             Dictionary<int, Action> dictionary = new Dictionary<int, Action>();
             dictionary.Add(1, () => WindowManager.close(windowKeyStr));
-            WindowManager.boxOpenId33(windowKeyStr, string.Empty, (GameObject) ResourceManager.load("Data/UI/Member/Member_LinkWinX_08Sort"), WindowManager.scrollType.kNone, dictionary, delegate {
+            WindowManager.boxOpenId33(windowKeyStr, string.Empty, (GameObject) ResourceManager.load("Data/UI/Member/Member_LinkWinX_08Sort"), WindowManager.scrollType.kScroll03, dictionary, delegate {
                 windowOpen = false;
                 Sys.Log("終了処理");
             });

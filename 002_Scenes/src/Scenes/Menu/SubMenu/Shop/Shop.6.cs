@@ -31,6 +31,19 @@ namespace Scenes.Menu.SubMenu.Shop
         }
 
         /// <summary>
+        /// ショップ通信のエラーコード（ErrorObject.errorType）
+        /// </summary>
+        private enum ERROR
+        {
+            NONEXISTENT = 459,                  // 準備中
+            IRREGULAR_TIMING_ERROR = 461,
+            LIMIT_OVER_ERROR = 465,             // 枠拡張の上限
+            PARAMETER_ERROR = 468,              // 無効な署名
+            DISK_SHORT = 471,                   // ディスク不足
+            TIME_IS_OVER_ERROR = 551,
+        }
+
+        /// <summary>
         /// 景品ガシャ用情報
         /// </summary>
         private partial class ExchangeSelectiveGiftCardInfo
@@ -107,7 +120,7 @@ namespace Scenes.Menu.SubMenu.Shop
                 }
                 else
                 {
-                    view = SortManager.instance.Sort(Extraction(master), _kSortDic[sortsprite], sortOrder);
+                    view = SortManager.instance.Sort(Extraction(master), _kSortDic[sortsprite], sortOrder, 0);
                 }
 
                 // isReverse is applied after every re-sort, so the reversed state survives a

@@ -43,11 +43,11 @@ namespace Scenes.Menu.SubMenu.Shop
 			bool yesFlag = false;
 		    WindowManager.boxOpenId12(_kWindowKey, title, message, WindowManager.scrollType.kScroll01
 		         , new Dictionary<int, System.Action>() {
-		             { (int)WindowManager.boxButton.kButton12Yes, () => {
+		             { WindowManager.kBtnYes, () => {
 						yesFlag = true;
 		                WindowManager.close(_kWindowKey);
 		            } }
-		            , { (int)WindowManager.boxButton.kButton12No, () => {
+		            , { WindowManager.kBtnNo, () => {
 		                WindowManager.close(_kWindowKey);
 		            } }
 		        }, () => {
@@ -312,11 +312,11 @@ namespace Scenes.Menu.SubMenu.Shop
 								, nmacaroonR_.ToString(), nmacaroonY_.ToString(), nmacaroonB_.ToString()
 								, _userMacaroon._Red.ToString(), _userMacaroon._Yellow.ToString(), _userMacaroon._Blue.ToString()), WindowManager.scrollType.kScroll01
 						, new Dictionary<int, System.Action>() {
-							{ (int)WindowManager.boxButton.kButton12Yes, () => {
+							{ WindowManager.kBtnYes, () => {
 								WindowManager.close(_macaroonWindowKey);
 								checkYes = true;
 							} }
-							, { (int)WindowManager.boxButton.kButton12No, () => {
+							, { WindowManager.kBtnNo, () => {
 								WindowManager.close(_macaroonWindowKey);
 								checkYes = false;
 							} }
@@ -338,7 +338,7 @@ namespace Scenes.Menu.SubMenu.Shop
 							.replaceMulti(nmacaroonR_.ToString(), nmacaroonY_.ToString(), nmacaroonB_.ToString()
 								, _userMacaroon._Red.ToString(), _userMacaroon._Yellow.ToString(), _userMacaroon._Blue.ToString()), WindowManager.scrollType.kScroll01
 					, new Dictionary<int, System.Action>() {
-						{ (int)WindowManager.boxButton.kButton12OK, () => {
+						{ WindowManager.kBtnCenterOk, () => {
 							WindowManager.close(_macaroonWindowKey);
 
 						} }
@@ -365,11 +365,11 @@ namespace Scenes.Menu.SubMenu.Shop
 				bool checkYes = false;
 				WindowManager.boxOpenId12(_macaroonWindowKey, title, message, WindowManager.scrollType.kScroll01
 					, new Dictionary<int, System.Action>() {
-						{ (int)WindowManager.boxButton.kButton12Yes, () => {
+						{ WindowManager.kBtnYes, () => {
 							WindowManager.close(_macaroonWindowKey);
 							checkYes = true;
 						} }
-						, { (int)WindowManager.boxButton.kButton12No, () => {
+						, { WindowManager.kBtnNo, () => {
 							WindowManager.close(_macaroonWindowKey);
 							checkYes = false;
 						} }
@@ -479,7 +479,7 @@ namespace Scenes.Menu.SubMenu.Shop
 				_kumaObject.SetActive(true);
 
 				GameObject kumaItemObject;
-				if(_getItemList[i.ToString()].type == (byte)DataManager._kPRESENT_CATEGORY_CARD)
+				if(_getItemList[i.ToString()].type == ConstManager.kItemEventInfoCard)
 				{
 					//	カード
 					kumaItemObject = NGUITools.AddChild(
@@ -490,13 +490,13 @@ namespace Scenes.Menu.SubMenu.Shop
 
 					switch(DataManager.cardInfoM(_getItemList[i.ToString()].id.Value).card_type)
 					{
-						case DataManager._kCARD_TYPE_FEVERU:
+						case ConstManager.kElementWild:
 							kumaItemObject.getChildComp<MeshRenderer>("Card_Icon01/IconWaku01").sharedMaterial = ResourceManager.load("Data/Effect/Lesson/Sources/Materials/Lesson_Icon_WakuR") as Material;
 							break;
-						case DataManager._kCARD_TYPE_KURI:
+						case ConstManager.kElementPop:
 							kumaItemObject.getChildComp<MeshRenderer>("Card_Icon01/IconWaku01").sharedMaterial = ResourceManager.load("Data/Effect/Lesson/Sources/Materials/Lesson_Icon_WakuY") as Material;
 							break;
-						case DataManager._kCARD_TYPE_SHITAI:
+						case ConstManager.kElementCool:
 							kumaItemObject.getChildComp<MeshRenderer>("Card_Icon01/IconWaku01").sharedMaterial = ResourceManager.load("Data/Effect/Lesson/Sources/Materials/Lesson_Icon_WakuB") as Material;
 							break;
 					};
@@ -549,7 +549,7 @@ namespace Scenes.Menu.SubMenu.Shop
 			// Selects the item animator state prefix: "Bingo_Card01" or "Bingo_Item01", and the
 			// same for 02 and 03.
 			string itemString = string.Empty;
-			if(itemType_ == (byte)DataManager._kPRESENT_CATEGORY_CARD)
+			if(itemType_ == ConstManager.kItemEventInfoCard)
 			{
 				itemString = "Card";
 			}
@@ -651,7 +651,7 @@ namespace Scenes.Menu.SubMenu.Shop
 				switch(data.type)
 				{
 					//	カード
-					case DataManager._kPRESENT_CATEGORY_CARD:
+					case ConstManager.kItemEventInfoCard:
 						bodyMessage = StringIchuManager.getString(LSE.enStr.Shop_Shop_Macaroon_GetItem01_Window);
 						global::Common.Data.Client.CardStatus status = DataManager.cardIdToInfo(data.id.GetValueOrDefault());
 						bodyMessage = bodyMessage.replaceMulti(Util.rarityName(status.rarity)
@@ -661,7 +661,7 @@ namespace Scenes.Menu.SubMenu.Shop
 					break;
 
 					//	チケット、ジュエル
-					case DataManager._kPRESENT_CATEGORY_TICKET:
+					case ConstManager.kItemEventInfoScout:
 						bodyMessage = StringIchuManager.getString(LSE.enStr.Shop_Shop_Macaroon_GetItem02_Window);
 						bodyMessage = bodyMessage.replaceMulti(data.num.padUint2Str(1));
 					break;
@@ -714,14 +714,14 @@ namespace Scenes.Menu.SubMenu.Shop
 			// a time.
 			_macaroonWindowKey = "MacaroonGetItemOver";
 			Dictionary<int, System.Action> ok = new Dictionary<int, System.Action>() {
-				{ (int)WindowManager.boxButton.kButton12OK, () => {
+				{ WindowManager.kBtnCenterOk, () => {
 					WindowManager.close(_macaroonWindowKey);
 				} }
 			};
 
 			string macaroonWindowTitle = string.Empty;
 			string macaroonWindowBody = string.Empty;
-			if(itemType_ == DataManager._kPRESENT_CATEGORY_CARD)
+			if(itemType_ == ConstManager.kItemEventInfoCard)
 			{
 				macaroonWindowTitle = StringIchuManager.getString(LSE.enStr.MenuCommon_Common_IchuOver_WindowTitle);
 				macaroonWindowBody = StringIchuManager.getString(LSE.enStr.MenuCommon_Common_IchuOver01_Window);
