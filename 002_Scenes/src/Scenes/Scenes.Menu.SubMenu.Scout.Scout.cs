@@ -119,16 +119,16 @@ namespace Scenes
 						private bool _isSkip;
 						
 						private static string _kSSEffectPath = "Data/SS/Scout/Scout_RareLevel/SS_Scout_RareLevel/Prefab/";
-						private static string _kEffectPath = string.Concat("Data/Effect/", Scene.Scout.ToString(), "/");
+						private static string _kEffectPath = "Data/Effect/Scout/";
 						public Scout root{get; set;}
 
 						public void awake()
 						{
-							_kumaNormal = GameObject.Find(Scene.Scout.ToString()+"/"+MenuCmnConst.kAnchorLeftBottom+"/Scout_Kuma").GetComponent<Animator>();
-							_kumaGetLE = GameObject.Find(Scene.Scout.ToString() + "/" + MenuCmnConst.kAnchorCenter + "/Scout_Kuma_Plus/Ctrl_Move").GetComponent<Animator>();
-							_fuki = GameObject.Find(Scene.Scout.ToString() + "/" + MenuCmnConst.kAnchorLeftBottom + "/Scout_Kuma/Ctrl_Fuki1");
+							_kumaNormal = GameObject.Find("Scout/"+MenuCmnConst.kAnchorLeftBottom+"/Scout_Kuma").GetComponent<Animator>();
+							_kumaGetLE = GameObject.Find("Scout/" + MenuCmnConst.kAnchorCenter + "/Scout_Kuma_Plus/Ctrl_Move").GetComponent<Animator>();
+							_fuki = GameObject.Find("Scout/" + MenuCmnConst.kAnchorLeftBottom + "/Scout_Kuma/Ctrl_Fuki1");
 							
-							_skip = new MenuGameObject(Scene.Scout.ToString() + "/" + MenuCmnConst.kAnchorRightTop + "/Scout_Skip", new List<string>(){ "Cmn_Slide03_Off", "Cmn_Slide03_On", "Cmn_Slide03_In", "Cmn_Slide03_Out" });
+							_skip = new MenuGameObject("Scout/" + MenuCmnConst.kAnchorRightTop + "/Scout_Skip", new List<string>(){ "Cmn_Slide03_Off", "Cmn_Slide03_On", "Cmn_Slide03_In", "Cmn_Slide03_Out" });
 							Util.getComponentToObject<MenuButtonClickAction>(_skip.gameObj.transform.FindChild("Ctrl_Panel/Btn_skip").gameObject).clickAction(skipStart);
 						}
 						
@@ -149,6 +149,43 @@ namespace Scenes
 						public void terminate()
 						{
 							
+						}
+
+						/// <summary>
+						/// 獲得リストへ進む。スキップボタンと演出の終わりの両方から呼ばれるので、進むのは一度だけ
+						/// </summary>
+						private void skipStart()
+						{
+							root._isSkip = true;
+							if (_isSkip)
+							{
+								return;
+							}
+							_isSkip = true;
+							root.StartCoroutine(root.SceneTrans(kScene.kGetList, false, true));
+						}
+
+						/// <summary>
+						/// 演出の進行。画面が出そろったら獲得リストへ進む（スキップされたらそこで終わる）
+						/// </summary>
+						private IEnumerator MakeEffect()
+						{
+							_isSkip = false;
+							root._isSkip = false;
+							// uiIn が読むので先に用意しておく（引いた枚数分）
+							_effectObje = new GameObject[root._getCardList.Count];
+							yield return null;
+
+							// 画面の切り替え（ルーレット演出）が終わるまで待つ
+							while (!NoTouchManager.touchPermit)
+							{
+								if (root._isSkip)
+								{
+									yield break;
+								}
+								yield return null;
+							}
+							skipStart();
 						}
 						
 						public IEnumerator actIn()
@@ -187,7 +224,7 @@ namespace Scenes
 						        }
 						    }
 						    
-							root.PlayAnimation(root._niIto, "MoveIn");
+							root.PlayAnimation(root.menuCommon.Charactor01, "MoveIn");
 							_effectWait = 0f;
 						    _effectCnt = 1;
 							// The cues share one timeline in seconds: the scout sound at 0.7, the
@@ -226,10 +263,10 @@ namespace Scenes
 							Action<MenuGameObject> actiona = (menu_)=>{root.PlayAnimation(menu_, "On", new string[]{"In", "On" });};
 							actiona(_skip);
 							// The skip button becomes clickable only once it has appeared at 1.7.
-							Util.getComponentToObject<MenuButtonClickAction>(_skip.gameObj.transform.FindChild("Ctrl_Panel/Btn_skip").gameObject).enableCollider = true;
+							Util.getComponentToObject<MenuButtonClickAction>(_skip.gameObj.transform.FindChild("Ctrl_Panel/Btn_skip").gameObject).GetComponent<BoxCollider>().enabled = true;
 
-							ResidentCueManager.connectPlay(ResidentCueManager.playPos.Umeki);
-							root.PlayAnimation(_kumaNormal, "Roulette_Umeki");
+							ResidentCueManager.menuSePlay("Umeki");
+							_kumaNormal.Play("Roulette_Umeki");
 						    const float eventStartTime = 3.1f;
 							for(float waitTime = skipBtnAppearanceTime; waitTime < eventStartTime;)
 							{
@@ -249,7 +286,7 @@ namespace Scenes
 
 						public IEnumerator actOut()
 						{
-							root.PlayAnimation(root._niIto, "MoveOut");
+							root.PlayAnimation(root.menuCommon.Charactor01, "MoveOut");
 							// Both times are frame counts at 30 per second; for example 45 becomes
 							// 1.5 seconds. The second wait runs from teiSt to teiMe, so it adds
 							// nothing when teiMe is not greater than teiSt.

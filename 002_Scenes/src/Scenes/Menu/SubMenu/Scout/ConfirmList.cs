@@ -35,13 +35,9 @@ namespace Scenes.Menu.SubMenu.Scout
                 menuButtonClickEventDelegate.onClick.Clear();
                 menuButtonClickEventDelegate.onClick.Add(new EventDelegate(delegate ()
                 {
-                    var button = DataManager.buttonStatusInitialize();
-                    ResidentDataManager.IsCardRankUpCallChecker = false;
-                    // The card id is set on both holders before the coroutine starts so the
-                    // personal-information sequence opens the tapped card.
-                    SequenceCardPersonalInformation.playCardId = card.card_id;
-					DataManager.playCardId = card.card_id;
-					Common.CoroutineManager.inistance.coroutineEntry(root.StartCoroutine(DataManager.SequenceCardButtonStatus(button, DataConst.HelpStatus.SequenceCardPersonalInformation)), "ClickCard");
+                    // タップしたカードの詳細を開く
+                    ResidentCueManager.clickPlay();
+                    root._mcCradInfo.InfoInID(5060, card.card_id);
                 }));
                 GameObject gameObject = Util.getChild(icon, "CardIcon_Base");
                 SetIcon(DataManager.cardIdToIconImgFileName(card.card_id), Util.getChildComp<UITexture>(gameObject, "Img_Chr"));
@@ -79,7 +75,7 @@ namespace Scenes.Menu.SubMenu.Scout
                     }
                 }
                 // The LE marker needs both a unique SD character and LE rarity.
-                if (DataManager.cardIdToIsUniqueSdChr(card.card_id) && card.rarity == (byte)ConstManager.rare.kLE)
+                if (DataManager.cardIdToIsUniqueSdChr(card.card_id) && card.rarity == (byte)ConstManager.rare.kLR)
                 {
                     Util.getChild(gameObject2, "Ctrl_SdChrLE").SetActive(true);
                 }
@@ -102,7 +98,7 @@ namespace Scenes.Menu.SubMenu.Scout
                 string windowKeyStrTitle = windowKeyStr;
                 string windowKeyStr2 = string.Empty;
                 GameObject gblResource_Data_UI_Member_Member_LinkWinX_08Sort = (GameObject)ResourceManager.load("Data/UI/Member/Member_LinkWinX_08Sort");
-                WindowManager.scrollType scroll = WindowManager.scrollType.kNone5;
+                WindowManager.scrollType scroll = WindowManager.scrollType.kScroll03;
                 Dictionary<int, Action> action = new Dictionary<int, Action>
                 {
                     {
@@ -242,7 +238,7 @@ namespace Scenes.Menu.SubMenu.Scout
                 string windowKeyStrTitle = sortwindowkey;
                 string stringString = StringIchuManager.getString(enStr.MenuCommon_Common_Sort_Exchange);
                 GameObject o = (GameObject)ResourceManager.load("Data/UI/Member/Member_LinkWinL_02");
-                WindowManager.scrollType scroll = WindowManager.scrollType.kNone5;
+                WindowManager.scrollType scroll = WindowManager.scrollType.kScroll03;
                 Dictionary<int, Action> action = new Dictionary<int, Action>
                 {
                     {

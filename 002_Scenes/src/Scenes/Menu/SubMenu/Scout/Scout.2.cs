@@ -268,7 +268,7 @@ namespace Scenes.Menu.SubMenu.Scout
 			if (e_.errorType == 551)
 			{
 				//カード数オーバー専用
-				ErrorManager.openErrorWindow(e_, actionClose: () =>
+				ErrorManager.openErrorWindow(e_, callback: () =>
 				{
 					NetworkManager.end();
 					this.menuCommon.subSceneEndNextSceneIs("Title");
@@ -282,7 +282,7 @@ namespace Scenes.Menu.SubMenu.Scout
 				{
 					// A stop error ends the connection and leaves for Title when the yes button is
 					// pressed.
-					case (int)NetworkManager.eErrorType.kStop:     /* エラー表示、未対応エラーはTitleシーンのみでこれが発生することはないので、なにかするならタイトルに直に飛ばす必要あり */
+					case 1:     /* エラー表示、未対応エラーはTitleシーンのみでこれが発生することはないので、なにかするならタイトルに直に飛ばす必要あり */
 						yes = () =>
 						{
 							NetworkManager.end();
@@ -292,7 +292,7 @@ namespace Scenes.Menu.SubMenu.Scout
 						};
 						ErrorManager.openErrorWindow(e_, yes, no);
 						break;
-					case (int)NetworkManager.eErrorType.kRetry:    /* リトライ */
+					case 2:    /* リトライ */
 						yes = () =>
 						{
 							// Retry sends the same request again without ending the connection.
@@ -300,11 +300,11 @@ namespace Scenes.Menu.SubMenu.Scout
 						};
 						ErrorManager.openErrorWindow(e_, yes, no);
 						break;
-					case (int)NetworkManager.eErrorType.kClose:    /* エラー表示、ウインドウのしまるボタン可動時 */
+					case 3:    /* エラー表示、ウインドウのしまるボタン可動時 */
 					default:
 						// Closing the window ends the connection and gives touch back, and the
 						// scene stays as it is.
-						ErrorManager.openErrorWindow(e_, yes, no, actionClose: () =>
+						ErrorManager.openErrorWindow(e_, button00_: () =>
 						{
 							NetworkManager.end();
 							NoTouchManager.noTouchEnable(false);
@@ -441,10 +441,10 @@ namespace Scenes.Menu.SubMenu.Scout
 			// button leaves that to yes_.
 			NoTouchManager.noTouchEnable(true);
 
-			WindowManager.boxOpenId12(windowName_, titleName_, windowBody_, WindowManager.scrollType.kYesNo, new Dictionary<int, Action>
+			WindowManager.boxOpenId12(windowName_, titleName_, windowBody_, WindowManager.scrollType.kScroll03, new Dictionary<int, Action>
 			{
 				{
-				(int)ButtonMessage.ID.L,() =>
+				WindowManager.kBtnYes,() =>
 				{
 					// The noTouch flag is shared by both buttons, so only the first press is acted
 					// on and later presses are ignored.
@@ -457,7 +457,7 @@ namespace Scenes.Menu.SubMenu.Scout
 				}
 				},
 				{
-				(int)ButtonMessage.ID.R,() =>
+				WindowManager.kBtnNo,() =>
 				{
 					if (!noTouch)
 					{
@@ -573,12 +573,12 @@ namespace Scenes.Menu.SubMenu.Scout
 
 				Util.getComponentToObject<MenuButtonClickAction>(Util.getChild(_confirmScroll.gameObj, "Ctrl_ScrollBar/Ctrl_UpBtn")).clickAction(() =>
 					{
-						_svControl.clickUpPaging();
+						_svControl.scroll(true);
 					});
 
 				Util.getComponentToObject<MenuButtonClickAction>(Util.getChild(_confirmScroll.gameObj, "Ctrl_ScrollBar/Ctrl_Down")).clickAction(() =>
 					{
-						_svControl.clickDownPaging();
+						_svControl.scroll(false);
 					});
 
 				Util.getComponentToObject<MenuButtonClickAction>(Util.getChild(_confirmScroll.gameObj, "Link_Panel/Scout_ListPanel01/Ctrl_Tab/Ctrl_Tab02")).clickAction(() =>
@@ -586,8 +586,9 @@ namespace Scenes.Menu.SubMenu.Scout
 						panel01.SetActive(false);
 						panel02.SetActive(true);
 						//スクロールを更新させる
-						_svControl._tame = true;
-						_svControl._tamcalc = false;
+						_confirmData.tab = ConstManager.rare.kSR;
+						_confirmData.viewUpdate();
+						_svControl.init(_confirmData.view.Count, callback, true);
 						_svControl.PosReset();
 					});
 								
@@ -596,8 +597,9 @@ namespace Scenes.Menu.SubMenu.Scout
 						panel01.SetActive(true);
 						panel02.SetActive(false);
 						//スクロールを更新させる
-						_svControl._tame = true;
-						_svControl._tamcalc = false;
+						_confirmData.tab = ConstManager.rare.kLR;
+						_confirmData.viewUpdate();
+						_svControl.init(_confirmData.view.Count, callback, true);
 						_svControl.PosReset();
 
 					});
@@ -619,18 +621,19 @@ namespace Scenes.Menu.SubMenu.Scout
 				Util.getComponentToObject<MenuButtonClickAction>(sortToggle).clickAction(() =>
 							 {
 								 //専用アクションを実行する
-								 _confirmData.toggleSortType();
-								 sortToggle.GetComponent<UISprite>().spriteName = (_confirmData.sortType == ConfirmData.SortType.kStringIdAsc) ? "Scout_BtnSort_1" : "Scout_BtnSort_2";
+								 _confirmData.sortOrder = (byte)(_confirmData.sortOrder == 1 ? 0 : 1);
+								 _confirmData.viewUpdate();
+								 _svControl.init(_confirmData.view.Count, callback, true);
+								 sortToggle.GetComponent<UISprite>().spriteName = (_confirmData.sortOrder == 1) ? "Scout_BtnSort_1" : "Scout_BtnSort_2";
 								 Util.getChildComp<LabelAttachString>(_confirmProperty.gameObj, "Ctrl_PanelSort/SortPanel/LabelS_Sort").StringId = _confirmData.GetSortStringId();
 							 });
 
+				// 絞り込みウィンドウ
 				Util.getComponentToObject<MenuButtonClickAction>(Util.getChild(_confirmProperty.gameObj, "Ctrl_Btn04")).clickAction(() =>
 				{
-					root.menuCommon.oneLineInfoPlay("ConfirmList", () =>
-					{
-						root.StartCoroutine(root.SceneTrans(kScene.kCheck, false, true));
-					});
-
+					NoTouchManager.noTouchEnable(true);
+					ResidentCueManager.clickPlay();
+					root.StartCoroutine(SortWindow());
 				});
 				
 				Util.getChildComp<LabelAttachString>(_confirmProperty.gameObj, "Ctrl_PanelSort/SortPanel/LabelS_Sort").StringId = _confirmData.GetSortStringId();
@@ -666,20 +669,8 @@ namespace Scenes.Menu.SubMenu.Scout
 			{
 				Action<MenuGameObject> setup = (MenuGameObject target_) =>
 				{
-					for (int i = 0; i < target_.getObjCount(); i++)
-					{
-						//画面外のレイヤーとして扱いたいので
-						GameObject tObject = target_.getObj(i);
-						// The clip region is pushed down by the off-layer offset so the panel is
-						// treated as lying outside the screen until it slides in.
-						Vector4 tClipValue = tObject.GetComponent<UIPanel>().finalClipRegion;
-						tClipValue.w += MenuCmnConst.kOffLayerOffsetY;
-						tObject.GetComponent<UIPanel>().baseClipRegion = tClipValue;
-
-						//閉じておき
-						target_.setAnchor(i, MenuCmnConst.kAnchorCloser);
-						target_.setEnabled(i, false);
-					}
+					//閉じておき
+					PlayOut(target_);
 				};
 
 				setup(_confirmScroll);
@@ -854,91 +845,8 @@ namespace Scenes.Menu.SubMenu.Scout
 			/// <returns></returns>
 			public IEnumerator uiIn()
 			{
-				//ダミーで作っておいて書き込む
-				var beForeName = "";
-				var beForeRarity = (ushort)0;
-				var beForeEvolution = (byte)0;
-				var processEnable = true;
-				//パフォーマンスを稼ぐためにある程度処理をまとめることで体感カクつきを減らす
-				for (int i = 0; i < _svControl._objects.Count; i++)
-				{
-					// A slot is skipped when the layout has not been calculated yet, when it has
-					// no data, or when its index falls outside the view data.
-					if(!_svControl._tamcalc || _svControl._objects[i].GetComponent<ConctrlElement>().objData == null
-					   || _svControl._realViewData.Count <= _svControl._realViewData[i] || _svControl._realViewData[i] < 0)
-					{
-						//何もしない
-					}
-					else
-					{
-						//オブジェクトのデータを取りたい（自分が保持しているオブジェクトが持つデータは配列なので自分の自分で方法が違う）
-						var data_ = (_svControl._objects[i].GetComponent<ConctrlElement>().objData as List<ConfirmData.ListItem>)[_svControl._realViewData[i]];
-						var tImageName = data_.cardListData == null ? "Data/Img/Card01/Card01_000_000" : DataManager.cardIdTo128ScoutImgFileName(data_.cardListData.card_id);
-
-                        // The card image is shown only for slots that have card data; empty slots
-                        // get the placeholder name but stay hidden.
-                        _svControl._objects[i].GetComponent<ConctrlElement>()._ctrlBase.transform.FindChild("img_Card/Img_TexMask/Img_Card").gameObject.GetComponent<UITexture>().enabled = data_.cardListData != null;
-
-						if(data_.cardListData != null)
-						{
-							var ctrlImgCard = _svControl._objects[i].GetComponent<ConctrlElement>()._ctrlImgCard;
-							//取得前はOFFにする
-							_svControl._objects[i].GetComponent<ConctrlElement>()._ctrlImgCardAnime.resetToBeginning();							
-							_svControl._objects[i].GetComponent<ConctrlElement>()._ctrlImgCardAnime.Play();
-							SetIcon(tImageName, ctrlImgCard.GetComponent<UITexture>());
-
-							//ステップアップスカウト名前チェック
-							if(1 < System.Text.RegularExpressions.Regex.Matches(DataManager.cardIdToCharaInfo(data_.cardListData.card_id).chara_name_id.ToString(), beForeName).Count &&
-							   beForeRarity == data_.rarity)
-							{
-								var stepupData_ = (_svControl._objects[i].GetComponent<ConctrlElement>()._ctrlStepupCard.GetComponent<SpajeIni>());
-
-								// The mark uses px1 when the card's state equals the first drawn
-								// card's state, or when storage did not overflow; otherwise it
-								// uses px2.
-								stepupData_.Element.Element001.DispStatus = (data_.friendCardStatus == root._cardState[0]) || !root._getCardDiff
-									  ? stepupData_.px1.DispStatus : stepupData_.px2.DispStatus;
-
-								stepupData_.Element.Element002.DispStatus = !(data_.evolution >= beForeEvolution)
-									  ? stepupData_.px1.DispStatus : stepupData_.px2.DispStatus;
-							}
-							else
-							{
-								(_svControl._objects[i].GetComponent<ConctrlElement>()._ctrlStepupCard.GetComponent<SpajeIni>()).Element.setElement(-1);	
-							}
-
-							(_svControl._objects[i].GetComponent<ConctrlElement>()._ctrlCrown).GetComponent<UITexture>().enabled = data_.scoutFileData.scoutRewardItem.itemType == ConfirmData.ScoutFileData.ScoutReward.ScoutRewardItem.kItemTypeCrown && 
-								  processEnable &&
-								  ((data_.friendCardStatus == root._cardState[0]) || !root._getCardDiff);
-
-							(_svControl._objects[i].GetComponent<ConctrlElement>()._ctrlFriend).GetComponent<UITexture>().enabled = data_.scoutFileData.scoutRewardItem.itemType == ConfirmData.ScoutFileData.ScoutReward.ScoutRewardItem.kItemTypeFriend &&
-								  processEnable &&
-								  ((data_.friendCardStatus == root._cardState[0]) || !root._getCardDiff);
-
-							(_svControl._objects[i].GetComponent<ConctrlElement>()._ctrlNewCard).GetComponent<UITexture>().enabled = processEnable &&
-								root._newFlag[0] &&
-								((data_.friendCardStatus == root._cardState[0]) || !root._getCardDiff);
-
-							//何枚目かを参照して新規表示を消す
-							root._newFlag.RemoveAt(0);
-							root._cardState.RemoveAt(0);
-
-							// Bracketed parts are stripped from the previous name before it is
-							// used as the match pattern for the next slot.
-							beForeName = System.Text.RegularExpressions.Regex.Replace(DataManager.cardIdToCharaInfo(data_.cardListData.card_id).chara_name_id.ToString(), "\\[.*?\\]", "");
-							beForeRarity = data_.rarity;
-							beForeEvolution = data_.evolution;
-						}
-						else
-						{
-							//無ければOFFにする
-							_svControl._objects[i].GetComponent<ConctrlElement>()._ctrlStepupCard.GetComponent<UITexture>().enabled = false;
-							_svControl._objects[i].GetComponent<ConctrlElement>()._ctrlCrown.GetComponent<UITexture>().enabled = false;
-							_svControl._objects[i].GetComponent<ConctrlElement>()._ctrlFriend.GetComponent<UITexture>().enabled = false;
-							_svControl._objects[i].GetComponent<ConctrlElement>()._ctrlNewCard.GetComponent<UITexture>().enabled = false;
-						}
-					}
-				} 
+				root.PlayAnimation(_confirmScroll, "In", "In");
+				root.PlayAnimation(_confirmProperty, "In", "In");
 
 				//スクロールさせるために有効化しておき
 				_svControl.scrollupdate = true;
@@ -972,11 +880,12 @@ namespace Scenes.Menu.SubMenu.Scout
 			/// <returns></returns>
 			public IEnumerator uiOut()
 			{
-				//ウィンドウ最前面を前提とした呼び出し
-				if (_confirmProperty.getLocalAnchorCloser())
+				// 一覧と情報を下げ、カード詳細が開いていれば閉じる
+				PlayOut(_confirmScroll);
+				PlayOut(_confirmProperty);
+				if (root._mcCradInfo.IsActive())
 				{
-					_confirmProperty.out_start();
-					yield return new WaitForSeconds(MenuCmnConst.kOutDeltaTime);
+					root._mcCradInfo.InfoOut("Out");
 				}
 				yield return null;
 			}

@@ -40,6 +40,17 @@ namespace Scenes.Menu.SubMenu.Scout
         }
 
 
+        // 演出の段階（Effect._nowEffect）
+        private enum kEffect
+        {
+        }
+
+        // アニメーターのパラメータ名
+        private static class kAnimationNameConstant
+        {
+            public const string kParamSelectCursor = "SelectCursor";   // 種類ボタンのカーソル
+        }
+
         // スカウト種類
         private enum ScoutType
         {

@@ -39,6 +39,13 @@ namespace Scenes.Menu.SubMenu.Scout
         //ウィンドウ表示管理
         private bool _warningWindowDisplayed = false;
 
+        //スカウト演出のスキップ要求
+        private bool _isSkip = false;
+
+        //くまの退場とその吹き出しまでの時間（30分の1秒単位）
+        private int _gachaKuma_outTime;
+        private int _gachaKuma_outMessageTime;
+
         //スカウト一覧データ
         private List<ScoutData> _scout;
 

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Common.Data.Client;
 using Common.Data.Server.Common;
+using Common.Scroll;
 using PrideRia;
 using Scenes.Common;
 using Scenes.Menu.CommonMenu;
@@ -15,7 +16,93 @@ namespace Scenes.Menu.SubMenu.Scout
 	{
 		private sealed partial class GetList : IScout
 		{
-			public IEnumerator TutorialCheck()
+			//獲得カード一覧
+			private MenuGameObject _scoutChrList;
+			//所持数とボタン
+			private MenuGameObject _scoutProperty;
+			private ScrollViewCustomOmitVertical _scrollView;
+			private bool _tutorialEnd;
+
+			public Scout root { get; set; }
+
+			public void awake()
+			{
+				_scoutChrList = new MenuGameObject("Scout/" + MenuCmnConst.kAnchorLeftTop + "/Scout_ChrList", new List<string> { "Cmn_Slide01_Off", "Cmn_Slide01_In", "Cmn_Slide01_Out" });
+				_scoutProperty = new MenuGameObject("Scout/" + MenuCmnConst.kAnchorRightTop + "/Scout_ScoutProperty", new List<string> { "Cmn_Slide02_Off", "Cmn_Slide02_In", "Cmn_Slide02_Out" });
+
+				// 獲得カードのスクロール
+				_scrollView = Util.getComponentToObject<ScrollViewCustomOmitVertical>(_scoutChrList.gameObj);
+				_scrollView.parts = new Dictionary<byte, GameObject> { { ScrollViewCustomOmitVertical.kDefaultPartsKey, Util.getChild(_scoutChrList.gameObj, "Parts/Obj_01") } };
+				_scrollView.ctrlPath = Util.getChild(_scoutChrList.gameObj, "Ctrl_ScrollView/ScrollView/Ctrl_Link");
+				_scrollView.panelPath = _scrollView.ctrlPath.transform.parent.gameObject;
+			}
+
+			public void init()
+			{
+				this.root.PlayAnimation(_scoutChrList, "Out", new string[] { "Out", "Off", "MoveOut" });
+				this.root.PlayAnimation(_scoutProperty, "Out", new string[] { "Out", "Off", "MoveOut" });
+			}
+
+			public void backAction()
+			{
+				// カード詳細が開いていれば閉じて一覧に戻し、そうでなければスカウト選択へ
+				if (this.root._mcCradInfo.IsActive())
+				{
+					this.root._mcCradInfo.InfoOut("Out", delegate
+					{
+						this.root.StartCoroutine(this.uiIn());
+					});
+				}
+				else
+				{
+					ResidentCueManager.cancellPlay();
+					this.root.StartCoroutine(this.root.SceneTrans(Scout.kScene.kSelect, false, true, 0.2f));
+				}
+			}
+
+			public void terminate()
+			{
+			}
+
+			public IEnumerator actOut()
+			{
+				yield return null;
+			}
+
+			/// <summary>
+			/// スカウトで一緒にもらった特典を1つずつ見せる。所持上限を超えてプレゼントボックスに送られたものは別のタイトル
+			/// </summary>
+			private IEnumerator ViewWindow()
+			{
+				if (this.root._getRewardList == null)
+				{
+					yield break;
+				}
+				EventGetRewardWindow window = this.root.menuCommon.GetComponent<EventGetRewardWindow>();
+				foreach (string key in this.root._getRewardList.Keys.ToList())
+				{
+					ItemList item = this.root._getRewardList[key];
+					string body;
+					if (item.type == ConstManager.kItemEventInfoCard)
+					{
+						body = string.Format(StringIchuManager.getString(LSE.enStr.PresentBox_Present_Reward_014),
+											 Util.rarityName(DataManager.cardInfoM(item.id ?? 0).rarity),
+											 StringIchuManager.getString(DataManager.cardInfoM(item.id ?? 0).card_name_id),
+											 StringIchuManager.getString(DataManager.cardIdToCharaInfo(item.id ?? 0).chara_name_id));
+					}
+					else
+					{
+						body = string.Format(StringIchuManager.getString(LSE.enStr.PresentBox_Present_Reward_015), Util.itemName(item.type), item.num, Util.itemNameUnit(item.type));
+					}
+					window.init(new EventGetRewardWindow.EventGetRewardClass(item), EventGetRewardWindow.titleType.kScoutReward, body, null, this.root._rewardMaxKeyList.Contains(key));
+					while (!window.open())
+					{
+						yield return null;
+					}
+				}
+			}
+
+			public IEnumerator mainProcess()
 			{
 				// _tutorialEnd stops the tutorial steps from running twice if this coroutine is
 				// entered again before the server marks the tutorial done.
@@ -51,7 +138,7 @@ namespace Scenes.Menu.SubMenu.Scout
 				yield return null;
 			}
 
-			public IEnumerator CreateList()
+			public IEnumerator actIn()
 			{
 				if (DataManager.basicInfoData.master.m_scout_stepup.ContainsKey(this.root._nowData.data.scout_id.ToString()) && this.root._nowData.data.stepcount > 0)
 				{
@@ -422,7 +509,7 @@ namespace Scenes.Menu.SubMenu.Scout
 				this.root.StartCoroutine(this.ViewWindow());
 			}
 
-			public IEnumerator ListIn()
+			public IEnumerator uiIn()
 			{
 				yield return null;
 				Action<MenuGameObject> playOut = delegate(MenuGameObject menu_)
@@ -461,7 +548,7 @@ namespace Scenes.Menu.SubMenu.Scout
 				this.root.menuCommon.bgm.play("1");
 			}
 
-			public IEnumerator ListOut()
+			public IEnumerator uiOut()
 			{
 				Action<MenuGameObject> playOut = delegate(MenuGameObject menu_)
 				{

@@ -76,6 +76,52 @@ namespace Scenes.Menu.SubMenu.Scout {
 					Scenes.Common.LoadingCtlManager.connectingLightDraw( tex_.gameObject, true );
 				}
 			}
+			/// <summary>
+			/// 登録された画像を1枚ずつダウンロードして貼る。stopProcess の間は止まり、endProcess で終わる
+			/// </summary>
+			public IEnumerator DownloadProcess() {
+				while( !endProcess ) {
+					// 止めている間と他の通信中は待つ
+					if( stopProcess || Scenes.Common.NetworkManager.isNetworkActive() ) {
+						yield return null;
+						continue;
+					}
+					string url_ = _texData.Where( d_ => d_.Value == null ).Select( d_ => d_.Key ).FirstOrDefault();
+					if( url_ == null ) {
+						yield return null;
+						continue;
+					}
+					Texture2D tex = null;
+					Scenes.Common.NetworkManager.textureUrlDownLoad( global::Common.Network.Request.RequestBase.urlHead() + "/" + url_,
+						success_ => {
+							tex = success_.texture;
+							Scenes.Common.NetworkManager.end();
+						},
+						failed_ => {
+							Scenes.Common.NetworkManager.end();
+						} );
+					while( Scenes.Common.NetworkManager.isNetworkActive() ) {
+						yield return null;
+					}
+					// Terminate が入れ物を片付けた後なら何もしない
+					if( endProcess ) {
+						yield break;
+					}
+					// 取れなかった画像は見本のまま、もう取りに行かない
+					if( tex == null ) {
+						_texData.Remove( url_ );
+					}
+					else {
+						_texData[url_] = tex;
+					}
+					foreach( var t in _target[url_].Where( tex_ => tex_ != null ) ) {
+						if( tex != null ) {
+							t.mainTexture = tex;
+						}
+						Scenes.Common.LoadingCtlManager.connectingLightDraw( t.gameObject, false );
+					}
+				}
+			}
 			private static string GetResourcePath( kTexType type_ ) {
 				switch( type_ ) {
 					case kTexType.kBanner01:	return _kResourcesPath + _kBanner01;
@@ -200,7 +246,7 @@ namespace Scenes.Menu.SubMenu.Scout {
 							if( 0 <= _typeBtnAnim[ (int)selectNum ].GetInteger( kAnimationNameConstant.kParamSelectCursor ) ) {
 								Scenes.Common.ResidentCueManager.clickPlay();
 							}
-							root._nowData.data		= Scenes.Common.DataManager.scoutData( (byte)selectNum );
+							root._nowData.data		= root._scout.Find( data_ => data_.group_id == (byte)selectNum );
 							root.StartCoroutine( MakeSelect( selectNum ) );
                         });
 					};
@@ -289,7 +335,7 @@ namespace Scenes.Menu.SubMenu.Scout {
 														 Scenes.Common.StringIchuManager.getString( enStr.Scout_Scout_List_WindowTitle ),
 														 Scenes.Common.ResourceManager.load( "Data/UI/Scout/Scout_LinkWinX_List" )
 														 as GameObject,
-														 Scenes.Common.WindowManager.scrollType.under, new Dictionary<int, Action>{ { 1, () => {
+														 Scenes.Common.WindowManager.scrollType.kScroll03, new Dictionary<int, Action>{ { 1, () => {
 														 		Scenes.Common.WindowManager.close( windowKeyStr );
 														 		Scenes.Common.NoTouchManager.noTouchEnable( false );
 														 } } }, () => {
@@ -410,7 +456,7 @@ namespace Scenes.Menu.SubMenu.Scout {
 					Scenes.Common.WindowManager.boxOpenId21( windowKey,
 								Scenes.Common.StringIchuManager.getString( windowTitle_ ),
 								"", // top_message
-								Scenes.Common.WindowManager.scrollType.none,
+								Scenes.Common.WindowManager.scrollType.kScroll02,
 								new Dictionary<int, Action>{ { 1, () => {	//Botton indexなので0オリジンなので1が消すボタン
 										if( !noTouch ) {
 											noTouch	= true;

@@ -127,7 +127,87 @@ namespace Scenes.Menu.SubMenu.Scout
 				}
 			}
 
-			private System.Collections.IEnumerator SelectTutorial()
+			/// <summary>
+			/// 種類ごとのスカウト一覧を出し、各スカウトの1回・10回ボタンを設定する。spring_ は一覧のスクロール位置
+			/// </summary>
+			private System.Collections.IEnumerator MakeSelect(SelectView view_, int spring_ = 0)
+			{
+				// 選んだ種類の一覧だけを出す
+				for (int i = 0; i < _kSelectViewMax; ++i)
+				{
+					if (i == (int)view_)
+					{
+						root.PlayAnimation(_selectVeiw[i], "In", new string[] { "In", "On" });
+					} else
+					{
+						root.PlayAnimation(_selectVeiw[i], "Out", new string[] { "Out", "Off", "MoveOut" });
+					}
+				}
+
+				GameObject view = _selectVeiw[(int)view_].gameObj;
+				GameObject link = Common.Util.getChild(view, "Ctrl_ScrollView/ScrollView/Ctrl_Link");
+				int slot = 0;
+				foreach (global::Common.Data.Client.ScoutData data_ in root._scout.Where(d_ => d_.group_id == (byte)view_).OrderBy(d_ => d_.sort_no))
+				{
+					global::Common.Data.Client.ScoutData data = data_;
+					// 枠は並び順に Link_Obj_01 から。部品は種類ごと（チュートリアルはノーマルの部品）
+					GameObject linkObj = Common.Util.getChild(link, "Link_Obj_" + (++slot).ToString("00"));
+					ScoutType type = (ScoutType)data.scout_type == ScoutType._kTutorial ? ScoutType._kNormal : (ScoutType)data.scout_type;
+					string partName = "Obj_" + type.ToString().Substring(2);
+					foreach (Transform t in linkObj.transform)
+					{
+						GameObject.Destroy(t.gameObject);
+					}
+					GameObject obj = NGUITools.AddChild(linkObj, Common.Util.getChild(view, "Parts/" + partName));
+					obj.name = partName;
+
+					// 消費するもの
+					ScoutConsumptionType consumptionType;
+					int unit = data.consume;
+					switch ((ScoutType)data.scout_type)
+					{
+						case ScoutType._kNormal:
+						case ScoutType._kTutorial:
+							consumptionType = ScoutConsumptionType.kPoint;
+							break;
+						case ScoutType._kBadge:
+							consumptionType = ScoutConsumptionType.kBadge;
+							break;
+						case ScoutType._kPremium:
+							consumptionType = data.ticket_consume != null ? ScoutConsumptionType.kTicket : ScoutConsumptionType.kDisc;
+							unit = data.ticket_consume ?? data.consume;
+							break;
+						default:
+							consumptionType = ScoutConsumptionType.kDisc;
+							break;
+					}
+
+					// 1回と10回
+					for (int n = 1; n <= 2; n++)
+					{
+						byte count = (byte)(n == 1 ? 1 : _kConsumptionMax);
+						ScoutBtn btn = new ScoutBtn(Common.Util.getChild(obj, "Ctrl_Btn" + n), n != 1, true);
+						btn.SettingView(count, unit * count);
+						btn.SetAct(() => root.ScoutAct(data, consumptionType, count, unit * count));
+					}
+				}
+
+				// スクロール位置
+				SpringPanel spring = Common.Util.getComponentToObject<SpringPanel>(link.transform.parent.gameObject);
+				spring.target = new Vector3(spring.transform.localPosition.x, spring_, spring.transform.localPosition.z);
+				spring.enabled = true;
+
+				yield return null;
+
+				// 画面遷移中でなければタッチを戻す
+				if (NoTouchManager.touchPermit)
+				{
+					NoTouchManager.noTouchEnable(false);
+				}
+			}
+
+			/// <summary>IScout.mainProcess()の実装（チュートリアル）</summary>
+			public System.Collections.IEnumerator mainProcess()
 			{
 				// _tutorialEnd keeps the forced click from running more than once while
 				// DataManager still reports the tutorial as unfinished.
@@ -144,8 +224,8 @@ namespace Scenes.Menu.SubMenu.Scout
 				yield return null;
 			}
 
-			/// <summary>IScout.Play()の実装</summary>
-			public System.Collections.IEnumerator Play()
+			/// <summary>IScout.uiIn()の実装</summary>
+			public System.Collections.IEnumerator uiIn()
 			{
 				System.Action<MenuGameObject> playOut = (MenuGameObject menu_) => root.PlayAnimation(menu_, "Out", new string[] { "Out", "Off", "MoveOut" });
 				System.Action<MenuGameObject> playOff = (MenuGameObject menu_) => root.PlayAnimation(menu_, "Off", new string[] { "Off" });
@@ -178,8 +258,8 @@ namespace Scenes.Menu.SubMenu.Scout
 			}
 
 
-			/// <summary>IScout.EndPlay()の実装</summary>
-			public System.Collections.IEnumerator EndPlay()
+			/// <summary>IScout.uiOut()の実装</summary>
+			public System.Collections.IEnumerator uiOut()
 			{
 				System.Action<MenuGameObject> playOut = (MenuGameObject menu_) => root.PlayAnimation(menu_, "Out", new string[] { "Off", "Out" });
 
