@@ -343,21 +343,6 @@ namespace Scenes.Menu.SubMenu.Member
             #endregion
         }
 
-        private interface IMember
-        {
-            void awake();
-            void init();
-            void update();
-            void terminate();
-            IEnumerator<bool> terminatePrepare();
-            void viewChangeProcess(int type_);
-            void backAction();
-            void deActive();
-            void uiOut();
-            void viewFromWindow();
-            void newFlgBreak();
-        }
-
         private class MemberSC : IMember
         {
             /// <summary>
@@ -393,6 +378,14 @@ namespace Scenes.Menu.SubMenu.Member
                 #region プロパティ
                 public int type { get; set; }
                 #endregion
+
+                /// <summary>
+                /// ClickActionのtype
+                /// </summary>
+                public enum Type
+                {
+                    TopBack = 6,                        // 戻る
+                }
 
                 #region メンバー変数
                 private MemberSC _main;
@@ -444,7 +437,7 @@ namespace Scenes.Menu.SubMenu.Member
                     _isActive = val_;
                     // Colour and click state are switched together, so a greyed button never
                     // answers a tap.
-                    _widget.ApplyColorIndex = ((val_) == true) ? PrideRia.WidgetColorContainerMaster.ColorIndex.Default : PrideRia.WidgetColorContainerMaster.ColorIndex.Disable;
+                    _widget.ApplyColorIndex = ((val_) == true) ? 0 : 1;
                 }
 
 
