@@ -250,9 +250,10 @@ namespace UnityEngine
 			get { return false; }
 		}
 
+		/// <summary>The game runs as on an Android device, so the OS reads as Unity reports Android's.</summary>
 		public static string operatingSystem
 		{
-			get { return Environment.OSVersion.ToString(); }
+			get { return "Android OS 10 / API-29 (Player)"; }
 		}
 
 		public static string deviceModel
