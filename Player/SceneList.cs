@@ -95,6 +95,8 @@ public static class SceneList
 				child.transform.SetParent(root.transform, false);
 				child.AddComponent(type);
 			}
+			// The scene hands Info its app version text; that asset is not here, so a blank one.
+			root.transform.Find("Info").GetComponent<Scenes.Common.Info>().appVersionTextAsset = new TextAsset { text = "", bytes = new byte[0] };
 			GameObject util = new GameObject("Util");
 			util.transform.SetParent(root.transform, false);
 			util.AddComponent<Scenes.InGame.InGameFirstRead>();
