@@ -68,6 +68,24 @@ public static class Game
 		}
 		return done();
 	}
+
+	/// <summary>
+	/// Sends one request through a NetworkManager access method, given the success and failure
+	/// callbacks; runs frames until one has run, ends the request as the scenes do and waits until
+	/// the manager is idle again. Returns the reply (default on failure) and the error (null on success).
+	/// </summary>
+	public static T Reply<T>(Action<Action<T>, Action<Scenes.Common.ErrorObject>> send, out Scenes.Common.ErrorObject error)
+	{
+		T got = default(T);
+		Scenes.Common.ErrorObject failed = null;
+		bool done = false;
+		send(d => { got = d; done = true; }, e => { failed = e; done = true; });
+		Assert.True(RunUntil(() => done));
+		Scenes.Common.NetworkManager.end();
+		Assert.True(RunUntil(() => !Scenes.Common.NetworkManager.isNetworkActive()));
+		error = failed;
+		return got;
+	}
 }
 
 /// <summary>
