@@ -70,15 +70,16 @@ public static class Game
 	}
 
 	/// <summary>
-	/// Sends one request through a NetworkManager access method, given the success and failure
-	/// callbacks; runs frames until one has run, ends the request as the scenes do and waits until
-	/// the manager is idle again. Returns the reply (default on failure) and the error (null on success).
+	/// Once the NetworkManager is idle, sends one request through one of its access methods, given the
+	/// success and failure callbacks; runs frames until one has run, ends the request as the scenes do
+	/// and waits until the manager is idle again. Returns the reply (default on failure) and the error (null on success).
 	/// </summary>
 	public static T Reply<T>(Action<Action<T>, Action<Scenes.Common.ErrorObject>> send, out Scenes.Common.ErrorObject error)
 	{
 		T got = default(T);
 		Scenes.Common.ErrorObject failed = null;
 		bool done = false;
+		Assert.True(RunUntil(() => !Scenes.Common.NetworkManager.isNetworkActive()));
 		send(d => { got = d; done = true; }, e => { failed = e; done = true; });
 		Assert.True(RunUntil(() => done));
 		Scenes.Common.NetworkManager.end();
