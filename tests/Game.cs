@@ -86,6 +86,7 @@ public sealed class LocalServer : IDisposable
 
 	readonly HttpListener _listener = new HttpListener();
 	readonly Dictionary<string, Func<Request, (int status, string body)>> _routes = new Dictionary<string, Func<Request, (int, string)>>();
+	readonly Dictionary<string, byte[]> _files = new Dictionary<string, byte[]>();
 	readonly string _host;
 	public readonly List<Request> requests = new List<Request>();
 	public readonly string url;
@@ -119,6 +120,17 @@ public sealed class LocalServer : IDisposable
 		return this;
 	}
 
+	/// <summary>Answers path with status 200 and these bytes, as the resource host serves a file.</summary>
+	public LocalServer On(string path, byte[] file)
+	{
+		lock (_routes)
+		{
+			_routes.Remove(path);
+			_files[path] = file;
+		}
+		return this;
+	}
+
 	void Serve()
 	{
 		while (_listener.IsListening)
@@ -139,13 +151,15 @@ public sealed class LocalServer : IDisposable
 				headers = (WebHeaderCollection)ctx.Request.Headers,
 			};
 			Func<Request, (int, string)> reply;
+			byte[] file;
 			lock (_routes)
 			{
 				requests.Add(req);
 				_routes.TryGetValue(req.path, out reply);
+				_files.TryGetValue(req.path, out file);
 			}
-			(int status, string body) answer = reply == null ? (404, "") : reply(req);
-			byte[] bytes = Encoding.UTF8.GetBytes(answer.body);
+			(int status, string body) answer = reply != null ? reply(req) : (file != null ? 200 : 404, "");
+			byte[] bytes = reply == null && file != null ? file : Encoding.UTF8.GetBytes(answer.body);
 			ctx.Response.StatusCode = answer.status;
 			ctx.Response.ContentType = "application/json";
 			ctx.Response.Headers["X-DATE"] = DateTime.UtcNow.ToString("R");

@@ -3537,9 +3537,9 @@ namespace Scenes.Common
 		}
 
 		/// <summary>
-		/// Returns false when any required part is missing from the list or from disk. Unlike
-		/// musicDownLoadListAdd, the .awb is checked only when the name contains the select-song
-		/// prefix.
+		/// Returns false when any required part is missing from the list or from disk. The parts
+		/// are those musicDownLoadListAdd fetches: the .acb, and the .awb unless the name starts
+		/// with the select-song prefix.
 		/// </summary>
 		public static bool musicFileCheck(string fileName_)
 		{
@@ -3559,7 +3559,7 @@ namespace Scenes.Common
 					ret2 = false;
 				}
 
-				if (fileName_.IndexOf(string.Format(ConstManager.kSelectSongDataList, 0, 12)) != -1 && !up) {
+				if (fileName_.IndexOf(string.Format(ConstManager.kSelectSongDataList, 0, 12)) != 0 && !up) {
 					combineSheetName = fileName_ + ".awb";
 					up = true;
 				} else {
