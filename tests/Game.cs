@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using UnityEngine;
@@ -46,6 +47,26 @@ public static class Game
 		Scenes.Common.DataManager.optionLoad();
 	}
 
+	/// <summary>
+	/// The touch blocker and the connecting mark find their objects in the Common scene's UI, which is
+	/// not written: hands them a collider and an object of their own, so flows that show them while
+	/// they talk to the server run on.
+	/// </summary>
+	public static void CommonMarks()
+	{
+		GameObject common = GameObject.Find("Common");
+		if (common.GetComponent<BoxCollider>() != null)
+		{
+			return;
+		}
+		typeof(Scenes.Common.NoTouchManager).GetField("_boxCollider", BindingFlags.NonPublic | BindingFlags.Instance)
+			.SetValue(common.GetComponentInChildren<Scenes.Common.NoTouchManager>(), common.AddComponent<BoxCollider>());
+		GameObject connecting = new GameObject("Loading_Connecting");
+		connecting.transform.SetParent(common.transform, false);
+		typeof(Scenes.Common.LoadingCtlManager).GetField("_connecting", BindingFlags.NonPublic | BindingFlags.Instance)
+			.SetValue(common.GetComponentInChildren<Scenes.Common.LoadingCtlManager>(), connecting);
+	}
+
 	public static void Frames(int count)
 	{
 		for (int i = 0; i < count; i++)
@@ -67,6 +88,33 @@ public static class Game
 			Thread.Sleep(i < 10 ? 0 : 2);
 		}
 		return done();
+	}
+
+	/// <summary>Runs frames until the last request has let the network go (a frame after it ended).</summary>
+	public static void NetworkFree()
+	{
+		Assert.True(RunUntil(() => !Scenes.Common.NetworkManager.isNetworkActive()));
+	}
+
+	/// <summary>
+	/// Starts a request with the callbacks given (call done() from the success one) once the network is
+	/// free, runs frames until one is called, then ends the request as the scenes do and waits until the
+	/// network is free again. The error, or null on success.
+	/// </summary>
+	public static Scenes.Common.ErrorObject Request(Action<Action, Action<Scenes.Common.ErrorObject>> start)
+	{
+		NetworkFree();
+		bool called = false;
+		Scenes.Common.ErrorObject failed = null;
+		start(() => called = true, e =>
+		{
+			failed = e;
+			called = true;
+		});
+		Assert.True(RunUntil(() => called));
+		Scenes.Common.NetworkManager.end();
+		NetworkFree();
+		return failed;
 	}
 }
 
@@ -158,5 +206,45 @@ public sealed class LocalServer : IDisposable
 	{
 		WWW.hostMap.Remove(_host);
 		_listener.Close();
+	}
+}
+
+/// <summary>
+/// A signed-in player for the menu jobs, as the basic and low info replies and the title's new-mark
+/// load leave DataManager: the tutorial done, card 101 twice (levels 3 and 1) and card 201, one team
+/// of cards 1 and 2, 100 free discs, 10000 coins, 3 scout tickets, 10 card slots, LP 10 of 50, one
+/// gift ticket kind. Dispose puts the data back as it was.
+/// </summary>
+public sealed class SignedInPlayer : IDisposable
+{
+	readonly Common.Data.Server.BasicInfoData _basic = Scenes.Common.DataManager.basicInfoData;
+	readonly Common.Data.Server.LowFrequencyData _low = Scenes.Common.DataManager.lowFrequencyData;
+
+	public SignedInPlayer()
+	{
+		Scenes.Common.DataManager.lowFrequencyData = LitJson.JsonMapper.ToObject<Common.Data.Server.LowFrequencyData>(
+			"{\"m_card\":{" +
+			"\"101\":{\"card_id\":101,\"chara_id\":1,\"card_type\":1,\"rarity\":1,\"card_level_max\":30,\"awake_card_id\":102,\"card_growth_group_id\":1,\"wild_base\":100,\"pop_base\":100,\"cool_base\":100}," +
+			"\"102\":{\"card_id\":102,\"chara_id\":1,\"card_type\":2,\"rarity\":2,\"card_level_max\":40,\"card_growth_group_id\":2}," +
+			"\"201\":{\"card_id\":201,\"chara_id\":2,\"card_type\":3,\"rarity\":5,\"card_level_max\":60,\"card_growth_group_id\":7}," +
+			"\"301\":{\"card_id\":301,\"chara_id\":2,\"card_type\":1,\"rarity\":7,\"card_level_max\":70,\"card_growth_group_id\":8}}," +
+			"\"m_chara\":{\"1\":{\"chara_id\":1,\"group_id\":1},\"2\":{\"chara_id\":2,\"group_id\":2}}," +
+			"\"m_player_rank\":{\"1\":{\"player_rank\":1,\"lp_max\":50}},\"m_song_normal\":{}}");
+		Scenes.Common.DataManager.basicInfoData = LitJson.JsonMapper.ToObject<Common.Data.Server.BasicInfoData>(
+			"{\"master\":{\"m_song_special\":{},\"m_song_guerrilla\":{},\"m_go_ticket_exchange\":{\"1\":{\"go_ticket_exchange_id\":1}}}," +
+			"\"user\":{\"player_id\":1,\"public_id\":1,\"player_name\":\"P\",\"producer_name\":\"Q\",\"self_introduction\":\"\",\"birthday\":\"2000-01-01\",\"tutorial_id\":8," +
+			"\"u_status\":{\"player_rank\":1,\"disc_free\":100,\"coin\":10000,\"scout_ticket\":3,\"card_max\":10,\"lp\":10,\"lp_recovery_time\":300,\"lp_next_recovery_time\":30,\"support_card_no\":1}," +
+			"\"u_card\":{\"1\":{\"card_no\":1,\"card_id\":101,\"card_exp\":10,\"card_level\":3,\"skill_level\":1},\"2\":{\"card_no\":2,\"card_id\":201,\"card_level\":1,\"skill_level\":1},\"3\":{\"card_no\":3,\"card_id\":101,\"card_level\":1,\"skill_level\":1}}," +
+			"\"u_card_album\":{\"101\":{\"card_id\":101,\"card_level_max_flag\":1},\"201\":{\"card_id\":201,\"intimacy_max_flag\":1}}," +
+			"\"u_card_album_reward\":{\"1\":{\"card_album_reward_id\":1}},\"u_chara\":{},\"u_song\":{}," +
+			"\"u_card_unit\":{\"1\":{\"unit_no\":1,\"unit_name\":\"A\",\"leader_card_no\":1,\"card_no_4\":1,\"card_no_3\":2,\"main_unit_flag\":1}}," +
+			"\"u_box\":{\"list\":{}},\"u_go_ticket\":{\"1\":{\"go_ticket_exchange_id\":1,\"count_ticket\":3}}}}");
+		Scenes.Common.DataManager.NewDataLoad();
+	}
+
+	public void Dispose()
+	{
+		Scenes.Common.DataManager.basicInfoData = _basic;
+		Scenes.Common.DataManager.lowFrequencyData = _low;
 	}
 }

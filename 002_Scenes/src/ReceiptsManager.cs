@@ -45,6 +45,7 @@ public class ReceiptsManager: MonoBehaviour
 
 			AndroidPlugin androidPlugin = new AndroidPlugin();
 			bool Warning = false;
+			_errorObject = null;
 
 			// This flag picks between checking receipts here directly and running the full
 			// PaymentManager title-time flow.
@@ -73,8 +74,8 @@ public class ReceiptsManager: MonoBehaviour
 
 			PrideRia.Sys.Log(" RM buyDisc(string product_) 終了");
 
-			// _errorObject is only set by a failed verification in shopBuyAndroidAccess and is
-			// never reset here, so a later call still reports an earlier failure.
+			// _errorObject is only set by a failed verification in shopBuyAndroidAccess during this
+			// check.
 			endCallback_(_errorObject);
 		}
 		

@@ -93,9 +93,9 @@ namespace Scenes.Common {
 		/// <summary>
 		/// Catches up after a pause. If the wait has not run out, it shortens the remaining
 		/// interval. Otherwise it grants one LP for the pending tick plus one for each full
-		/// interval, and carries the leftover into the new countdown. For example, with a pending
+		/// interval, and counts the new countdown from the leftover. For example, with a pending
 		/// 30 s, a 300 s interval and 700 s elapsed: 670 s remain after the tick, giving 1 + 2 = 3
-		/// LP and 70 s carried over.
+		/// LP, and 70 s into the next interval the next LP is 230 s away.
 		/// </summary>
 		public static void recoveryReStart() {
 			ushort sec = (ushort)((TimeManager.virtualNowTime() - _instance._startTime)/1000);
@@ -119,7 +119,7 @@ namespace Scenes.Common {
 					sec -= (ushort)(DataManager.userStatus.lp_recovery_time * recoveryNum); /* 残り時間回避 */
 					_instance._active = true;
 
-					_instance._recoveryScond= sec;
+					_instance._recoveryScond= (ushort)(DataManager.userStatus.lp_recovery_time - sec);
 					_instance._startTime	= TimeManager.virtualNowTime();
 				}
 			}
