@@ -74,7 +74,7 @@ namespace Scenes.Menu
     
     ~MenuGameObject()
     {
-      _anmDic.Clear();
+      _anmDic?.Clear();
       _anmDic       = null;
       labelObj      = null;
       label         = null;
