@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Text;
 using System.Threading;
 using UnityEngine;
@@ -158,5 +160,87 @@ public sealed class LocalServer : IDisposable
 	{
 		WWW.hostMap.Remove(_host);
 		_listener.Close();
+	}
+}
+
+/// <summary>
+/// The scenes' rule classes that sit private in their scene class (the play's managers in
+/// InGameMain), reached as the scene reaches them: made with their own constructor, or bare where
+/// that constructor looks up screen content, with the fields the rule reads set.
+/// </summary>
+public static class Inner
+{
+	const BindingFlags kAll = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+
+	/// <summary>A nested type by its path under outer, e.g. "InGameInheritance+ManiacManager".</summary>
+	public static Type T(Type outer, string path)
+	{
+		return outer.Assembly.GetType(outer.FullName + "+" + path, true);
+	}
+
+	public static object New(Type type, params object[] args)
+	{
+		return Activator.CreateInstance(type, kAll, null, args, null);
+	}
+
+	/// <summary>An instance whose constructor did not run.</summary>
+	public static object Bare(Type type)
+	{
+		return RuntimeHelpers.GetUninitializedObject(type);
+	}
+
+	/// <summary>A member's value; o may be a Type for a static member.</summary>
+	public static object Get(object o, string name)
+	{
+		MemberInfo m = Member(o, name);
+		object target = o is Type ? null : o;
+		return m is FieldInfo f ? f.GetValue(target) : ((PropertyInfo)m).GetValue(target);
+	}
+
+	/// <summary>Sets members by name: Set(o, "a", 1, "b", 2); o may be a Type for static members.</summary>
+	public static void Set(object o, params object[] namesAndValues)
+	{
+		object target = o is Type ? null : o;
+		for (int i = 0; i < namesAndValues.Length; i += 2)
+		{
+			MemberInfo m = Member(o, (string)namesAndValues[i]);
+			if (m is FieldInfo f)
+			{
+				f.SetValue(target, namesAndValues[i + 1]);
+			}
+			else
+			{
+				((PropertyInfo)m).SetValue(target, namesAndValues[i + 1]);
+			}
+		}
+	}
+
+	static MemberInfo Member(object o, string name)
+	{
+		for (Type t = o as Type ?? o.GetType(); t != null; t = t.BaseType)
+		{
+			MemberInfo m = (MemberInfo)t.GetField(name, kAll) ?? t.GetProperty(name, kAll);
+			if (m != null)
+			{
+				return m;
+			}
+		}
+		throw new MissingMemberException((o as Type ?? o.GetType()).Name, name);
+	}
+
+	/// <summary>Calls the method of that name taking that many arguments; ref arguments come back in args.</summary>
+	public static object Call(object o, string name, params object[] args)
+	{
+		for (Type t = o.GetType(); t != null; t = t.BaseType)
+		{
+			foreach (MethodInfo m in t.GetMethods(kAll | BindingFlags.DeclaredOnly))
+			{
+				if (m.Name == name && m.GetParameters().Length == args.Length)
+				{
+					return m.Invoke(o, args);
+				}
+			}
+		}
+		throw new MissingMethodException(o.GetType().Name, name);
 	}
 }

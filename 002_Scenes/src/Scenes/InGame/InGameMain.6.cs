@@ -186,10 +186,10 @@ public partial class InGameMain {
 							var per = rand / _kRevisionLimit;
 							var per_calc = per * revision;
 							// At the full revision magnitude the scaled share is replaced by the
-							// whole rand offset, with its sign flipped against the sign of
-							// revision.
+							// whole rand offset, with the sign of revision, so the time lands on
+							// the bound.
 							if ( Math.Abs ( revision ) == _kRevisionLimit ) {
-								per_calc = rand * ( revision > 0f ? -1 : 1 );
+								per_calc = rand * ( revision > 0f ? 1 : -1 );
 							}
 							// Each term is truncated to hundredths before subtracting, so the
 							// result keeps two decimals; with ret 2.0 and per_calc 0.456 the

@@ -1,0 +1,76 @@
+using System;
+using Scenes.Common;
+using Scenes.InGame;
+using UnityEngine;
+using Xunit;
+
+public class TimingAdjustTests
+{
+	static readonly Type Adjust = Inner.T(typeof(InGameMain), "InGameTimingAdjust");
+	const string kCueSheet = "Sound001_01_999_999";
+
+	[Fact]
+	public void MetronomeTapsAverageIntoTheOffsetTheResultSliderShows()
+	{
+		Game.Start();
+		GameObject root = new GameObject("TimingAdjustTests");
+		try
+		{
+			// Each tap's lateness against its beat, as the metronome step records them.
+			object adjust = Measured(0.12f, 0.1f, 0.13f, 0.11f);
+			Assert.Equal(0.115f, Inner.Get(adjust, "_delayAveTime"));
+
+			// The result window puts it on a slider of -1..1 over 0..1; one press of + adds 0.001.
+			object window = Inner.New(Inner.T(Adjust, "InGameTimingAdjustWindow"), adjust);
+			Inner.Call(window, "init", 0.115f, false);
+			UISlider slider = root.AddComponent<UISlider>();
+			slider.value = (float)Inner.Get(window, "_delay");
+			Assert.Equal(0.5575f, slider.value, 5);
+			// The slider and its value label are the window body's, which the screen would open.
+			Inner.Set(window, "_slider", slider, "_lblValue", root.AddComponent<UILabel>());
+			Inner.Call(window, "clickSliderBtn", true);
+			Assert.Equal("0.116", ((UILabel)Inner.Get(window, "_lblValue")).text);
+			Assert.Equal(0.116f, Inner.Get(window, "_delay"));
+		}
+		finally
+		{
+			SoundManager.removeCueList(kCueSheet);
+			UnityEngine.Object.Destroy(root);
+			Game.Frames(1);
+		}
+	}
+
+	[Fact]
+	public void AverageLeavesOutMissedAndZeroTapsRoundsAndStaysWithinASecond()
+	{
+		Game.Start();
+		try
+		{
+			Assert.Equal(0.11f, Inner.Get(Measured(0.12f, null, 0.1f, 0f), "_delayAveTime"));
+			Assert.Equal(0.235f, Inner.Get(Measured(0.2347f, null, null, null), "_delayAveTime"));
+			Assert.Equal(-0.05f, Inner.Get(Measured(-0.05f, null, null, null), "_delayAveTime"));
+			Assert.Equal(1f, Inner.Get(Measured(1.5f, 1.7f, null, null), "_delayAveTime"));
+			Assert.Equal(-1f, Inner.Get(Measured(-1.4f, -1.6f, null, null), "_delayAveTime"));
+			Assert.Equal(0f, Inner.Get(Measured(null, null, null, null), "_delayAveTime"));
+		}
+		finally
+		{
+			SoundManager.removeCueList(kCueSheet);
+		}
+	}
+
+	/// <summary>
+	/// The timing-adjust play as InGame's scene makes it, at the end of its metronome step (the music
+	/// over) with these taps recorded; the step then averages them.
+	/// </summary>
+	static object Measured(params float?[] taps)
+	{
+		object adjust = Inner.Get(new InGameMain(null, 0, InGameMain.ClassType.kTimingAdjust), "_class");
+		SoundManager.removeCueList(kCueSheet);
+		Inner.Set(adjust, "_cuesheet", SoundManager.addCueList(kCueSheet), "_aryTouchTime", taps,
+			"_adjustStep", Enum.Parse(Inner.T(Adjust, "eAdjustStep"), "kPlayMetor"));
+		Inner.Call(adjust, "update");
+		Assert.Equal("kRator", Inner.Get(adjust, "_adjustStep").ToString());
+		return adjust;
+	}
+}
