@@ -76,10 +76,14 @@ public static class Game
 		}
 	}
 
-	/// <summary>Runs frames until done() holds; false if it still does not after maxFrames.</summary>
+	/// <summary>
+	/// Runs frames until done() holds; false if it still does not after maxFrames, or after ten
+	/// seconds where a reply from the local server is slower than those frames.
+	/// </summary>
 	public static bool RunUntil(Func<bool> done, int maxFrames = 600)
 	{
-		for (int i = 0; i < maxFrames; i++)
+		System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+		for (int i = 0; i < maxFrames || clock.Elapsed.TotalSeconds < 10; i++)
 		{
 			if (done())
 			{

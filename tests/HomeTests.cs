@@ -25,7 +25,7 @@ public class HomeTests
 		DataManager.basicInfoData = new BasicInfoData { user = new UserData() };
 		Assert.Equal(0, DataManager.presentBoxCount());
 		// An earlier test may have left its last request winding down.
-		Assert.True(Game.RunUntil(() => !NetworkManager.isNetworkActive()));
+		Game.NetworkFree();
 		using (LocalServer server = new LocalServer())
 		{
 			server.On("/api/serial/urlscheme.json", "{\"status_code\":200,\"get_list\":{\"1\":{\"serial_event_id\":12,\"serial\":\"ABCDEFGH12345678\",\"status\":1}}}");
@@ -36,7 +36,7 @@ public class HomeTests
 			NetworkManager.serialUrlSchemeAccess(new serialUrlSchemeRequest(DataManager.serialData.serialInfo), d => serial = d, e => failed = e);
 			Assert.True(Game.RunUntil(() => serial != null || failed != null));
 			NetworkManager.end();
-			Assert.True(Game.RunUntil(() => !NetworkManager.isNetworkActive()));
+			Game.NetworkFree();
 			Assert.Null(failed);
 			Assert.Equal("{\"serial_list\":[\"ABCDEFGH12345678\"]}", server.requests[0].body);
 			Assert.Equal(1, serial.get_list["1"].status);
@@ -46,7 +46,7 @@ public class HomeTests
 			NetworkManager.boxInfoAccess(d => box = d, e => failed = e);
 			Assert.True(Game.RunUntil(() => box != null || failed != null));
 			NetworkManager.end();
-			Assert.True(Game.RunUntil(() => !NetworkManager.isNetworkActive()));
+			Game.NetworkFree();
 			DataManager.basicInfoData.user.u_box = box.u_box;
 			Assert.Equal(2, DataManager.presentBoxCount());
 
@@ -55,7 +55,7 @@ public class HomeTests
 			NetworkManager.boxInfoAccess(d => box = d, e => failed = e);
 			Assert.True(Game.RunUntil(() => box != null || failed != null));
 			NetworkManager.end();
-			Assert.True(Game.RunUntil(() => !NetworkManager.isNetworkActive()));
+			Game.NetworkFree();
 			Assert.Null(box);
 			Assert.Equal(452, failed.errorType);
 		}

@@ -21,11 +21,8 @@ public class RhythmPlayTests
 	public void PlayStartSpendsLpForAHashThatTheResultSendsBack()
 	{
 		Game.Start();
-		// A request the test before ended may still be winding down.
-		Assert.True(Game.RunUntil(() => !NetworkManager.isNetworkActive()));
-		object loading = Inner.Get(typeof(LoadingCtlManager), "_instance");
-		// The connecting indicator is an object of the Common scene's screen, which is not written.
-		Inner.Set(loading, "_connecting", new GameObject("Loading_Connecting"));
+		Game.NetworkFree();
+		Game.CommonMarks();
 		BasicInfoData before = DataManager.basicInfoData;
 		DataManager.basicInfoData = new BasicInfoData { user = new UserData { u_status = new StatusInfoData { lp = 30 } } };
 		try
@@ -68,7 +65,6 @@ public class RhythmPlayTests
 		}
 		finally
 		{
-			Inner.Set(loading, "_connecting", null);
 			DataManager.basicInfoData = before;
 			InGameRapData.requestHash = null;
 			Game.Frames(2);
@@ -306,10 +302,8 @@ public class RhythmPlayTests
 	public void ContinueSendsThePlayHashAndTakesTheDiscsLeft()
 	{
 		Game.Start();
-		// A request the test before ended may still be winding down.
-		Assert.True(Game.RunUntil(() => !NetworkManager.isNetworkActive()));
-		object loading = Inner.Get(typeof(LoadingCtlManager), "_instance");
-		Inner.Set(loading, "_connecting", new GameObject("Loading_Connecting"));
+		Game.NetworkFree();
+		Game.CommonMarks();
 		BasicInfoData before = DataManager.basicInfoData;
 		object products = DataManager.nowValidProduct;
 		DataManager.basicInfoData = new BasicInfoData
@@ -347,7 +341,6 @@ public class RhythmPlayTests
 		}
 		finally
 		{
-			Inner.Set(loading, "_connecting", null);
 			Inner.Set(Inner.Get(typeof(DataManager), "_instance"), "_nowValidProduct", products);
 			DataManager.basicInfoData = before;
 			InGameRapData.requestHash = null;

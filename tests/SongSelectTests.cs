@@ -84,7 +84,7 @@ public class SongSelectTests
 	{
 		Game.Start();
 		// A request the test before ended may still be winding down.
-		Assert.True(Game.RunUntil(() => !NetworkManager.isNetworkActive()));
+		Game.NetworkFree();
 		LowFrequencyData low = DataManager.lowFrequencyData;
 		DataManager.lowFrequencyData = new LowFrequencyData { m_card = new Dictionary<string, CardListData> { { "55", new CardListData { card_id = 55, chara_id = 3 } } } };
 		try

@@ -118,7 +118,7 @@ public class StoryTests
 	{
 		Game.Start();
 		// An earlier test may have left its last request winding down.
-		Assert.True(Game.RunUntil(() => !NetworkManager.isNetworkActive()));
+		Game.NetworkFree();
 		using (LocalServer server = new LocalServer())
 		{
 			string reply = "{\"status_code\":200,\"item_event_info\":{\"get_item_list\":{\"1\":{\"seq\":1,\"num\":50,\"type\":2}}},\"item_save_info\":{}}";
@@ -131,11 +131,11 @@ public class StoryTests
 			NetworkManager.mainStoryResultAccess(new mainStoryResultRequest(2, 5), d => main = d, e => failed = e);
 			Assert.True(Game.RunUntil(() => main != null || failed != null));
 			NetworkManager.end();
-			Assert.True(Game.RunUntil(() => !NetworkManager.isNetworkActive()));
+			Game.NetworkFree();
 			NetworkManager.loveStoryResultAccess(new loveStoryResultRequest(7, 3, 2), d => love = d, e => failed = e);
 			Assert.True(Game.RunUntil(() => love != null || failed != null));
 			NetworkManager.end();
-			Assert.True(Game.RunUntil(() => !NetworkManager.isNetworkActive()));
+			Game.NetworkFree();
 			Assert.Null(failed);
 			Assert.Equal(50u, main.item_event_info.get_item_list["1"].num);
 			Assert.NotNull(love.item_save_info);
@@ -145,7 +145,7 @@ public class StoryTests
 			NetworkManager.eventStoryResultAccess(new eventStoryResultRequest(40, 1), d => ev = d, e => failed = e);
 			Assert.True(Game.RunUntil(() => ev != null || failed != null));
 			NetworkManager.end();
-			Assert.True(Game.RunUntil(() => !NetworkManager.isNetworkActive()));
+			Game.NetworkFree();
 			Assert.Null(ev);
 			Assert.Equal(452, failed.errorType);
 			Assert.Equal("/api/story/event.json", server.requests[2].path);
