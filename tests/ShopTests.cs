@@ -5,13 +5,14 @@ using Common.Data.Server;
 using Common.Network.Request;
 using LitJson;
 using Scenes.Common;
+using Scenes.Menu.SubMenu.Shop;
 using UnityEngine;
 using Xunit;
 
 public class ShopTests
 {
 	[Fact]
-	public void APurchaseWithTheUnpaidStoreVerifiesNothingAndGrantsNothing()
+	public void TheBuyButtonWithTheUnpaidStoreVerifiesNothingAndGrantsNothing()
 	{
 		Game.Start();
 		Game.CommonMarks();
@@ -21,8 +22,16 @@ public class ShopTests
 			server.On("/api/shop/androidcheck.json", "{\"status_code\":200,\"token\":\"T1\"}");
 			int before = AndroidJavaClass.calls.Count;
 			Game.NetworkFree();
-			PaymentManager.paymentStartForAndroid("disc_120", 3, false);
+			GameObject scene = new GameObject("Shop");
+			// The delegate the buy list gives a product's button: store id, discs, product id, bonus.
+			EventDelegate buy = new EventDelegate(scene.AddComponent<Shop>(), "Buy");
+			buy.parameters[0].value = "disc_120";
+			buy.parameters[1].value = (ushort)120;
+			buy.parameters[2].value = (ushort)3;
+			buy.parameters[3].value = false;
+			buy.Execute();
 			Assert.True(Game.RunUntil(PaymentManager.paymentFinish));
+			Game.NetworkFree();
 			List<AndroidJavaClass.Call> store = AndroidJavaClass.calls.Skip(before).ToList();
 			Assert.Equal(new object[] { "disc_120", "T1" }, store.Single(c => c.methodName == "SetBuy").args);
 			Assert.Equal(new[] { "/api/shop/androidcheck.json" }, server.requests.Select(r => r.path));
@@ -30,6 +39,7 @@ public class ShopTests
 			Assert.DoesNotContain(store, c => c.methodName == "ConsumePuarchase");
 			Assert.False(PaymentManager.paymentCompleteCheck());
 			Assert.Equal(100, DataManager.userStatus.disc_total());
+			UnityEngine.Object.Destroy(scene);
 		}
 	}
 
