@@ -558,6 +558,30 @@ namespace Scenes.Common
 					}
 					break;
 
+				case "DebugRoot":
+				case "DebugCheck":
+				case "AdvCheck":
+					// The debug scenes are loaded under the names IchuSetting gives them as start scenes.
+					sceneManager.SetRequest( 
+						type:   SceneTransitionManager.enRequestType.kCrossFade, 
+						sceneNames:  new List< string >{ this.currentSceneName == "DebugRoot" ? "99_DebugRoot" : this.currentSceneName == "DebugCheck" ? "98_DebugCheck" : this.currentSceneName },
+						takeOverDelegate: delegate{
+							sceneManager.SetRequest( 
+								type:   SceneTransitionManager.enRequestType.kOnlyLoad, 
+								sceneNames:  new List< string >{ MenuSceneInfo.nextScene },
+								takeOverDelegate: ()=>{
+									Application.targetFrameRate = MenuSceneInfo.nextScene == "InGame" ? Util.ingameFrameRate() : 30;
+									sceneManager.SetRequest( 
+										type:   SceneTransitionManager.enRequestType.kOnlyChange, 
+										sceneNames:  new List< string >{ MenuSceneInfo.nextScene },
+										takeOverDelegate: null
+									);
+								}
+							);
+						}
+					);
+					break;
+
 				default:
 					// Reached when currentSceneName is null, as it is right after construction, or
 					// holds any unlisted name.
