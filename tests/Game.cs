@@ -43,9 +43,11 @@ public static class Game
 		// managers start the frame after.
 		Assert.True(RunUntil(() => GameObject.Find("Common") != null));
 		Frames(10);
-		// The first scene's setting pass loads the saved device data and options before any request.
+		// The first scene's setting pass loads the saved device data and options before any request,
+		// and the resident sound sheet that buttons and windows play.
 		Scenes.Common.DataManager.requiredInfoLoad(false);
 		Scenes.Common.DataManager.optionLoad();
+		Scenes.Common.ResidentCueManager.cueload();
 	}
 
 	/// <summary>

@@ -1,14 +1,19 @@
-// Stand-in for Unity's asset loading: Resources, AssetBundle and its requests, TextAsset. No assets exist here, so loads give null.
+// Stand-in for Unity's asset loading: Resources, AssetBundle and its requests, TextAsset. No assets exist here, so loads give null (Load(path) gives what a test hands in).
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public static class Resources
 	{
-		/// <summary>No asset exists here: null.</summary>
+		/// <summary>Assets by path for Load(path); empty, a test may hand in its own and clears them.</summary>
+		public static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
+
+		/// <summary>No asset exists here: null, unless a test handed one in under this path.</summary>
 		public static Object Load(string path)
 		{
-			return null;
+			Object asset;
+			return assets.TryGetValue(path, out asset) ? asset : null;
 		}
 
 		public static Object Load(string path, Type systemTypeInstance)

@@ -545,7 +545,7 @@ StringIchuManager.getString(LSE.enStr.Event_Event_Sign_18),
                         }), WindowManager.scrollType.kScroll01,
                         new Dictionary<int, System.Action>{
 
-                            {(int)1, () =>
+                            {WindowManager.kBtnYes, () =>
                                             {
                                                 // The count is checked again when tapped, because
                                                 // the window text was built from vipCount when it
@@ -570,12 +570,12 @@ StringIchuManager.getString(LSE.enStr.Event_Event_Sign_18),
                                                 }
                                             }
                             }
-                            , {(int)2, () =>
+                            , {WindowManager.kBtnNo, () =>
                                             {
                                                 WindowManager.close("EventSignWindow");
                                             }
                             }
-                            , {3, () =>
+                            , {WindowManager.kBtnFAQ, () =>
                              {
                                  NoTouchManager.noTouchEnable(false);
 
@@ -620,6 +620,7 @@ StringIchuManager.getString(LSE.enStr.Event_Event_Sign_18),
                 _runningMainProcess = true;
                 bool request = false;
                 Util.getChildComp<Menu.MenuButtonClickAction>(_sBtn, "Ctrl_Btn01").clickAction(() => { request = _sdata.moveOk; });
+                Util.getChildComp<Menu.MenuButtonClickAction>(_sBtn, "Ctrl_Btn04").clickAction(() => { if (_sdata.vipCount > 0 && !_sdata.moveOk) main.StartCoroutine(showVIPMovingConfirmationWindow()); });
 
                 while (_runningMainProcess)
                 {
