@@ -4,6 +4,7 @@ using Common.Data.Server;
 using Common.Network.Request;
 using LitJson;
 using Scenes.Common;
+using UnityEngine;
 using Xunit;
 
 public class TitleTests
@@ -97,5 +98,68 @@ public class TitleTests
 			Assert.NotEqual(ErrorManager.eErrorAction.kRetry, ErrorManager.errorAction(failed));
 			Assert.Equal(2, server.requests.Count(r => r.path == "/api/info/maintecheck.json"));
 		}
+	}
+
+	[Fact]
+	public void TheFirstSettingPassOffersTheRetryOnceAfterAServerErrorOfTheStaticConfigAndThenStoresIt()
+	{
+		Game.Start();
+		Game.CommonMarks();
+		StaticInfoData keepStatic = DataManager.staticInfoData;
+		string keepScene = AppManager.startSceneName;
+		DataManager.staticInfoData = null;
+		// The white fill and the start-up panel with its retry button, where the Common scene's fade and loading managers find them.
+		GameObject common = GameObject.Find("Common");
+		Func<string, GameObject> mark = path =>
+		{
+			Transform at = common.transform;
+			foreach (string name in path.Split('/'))
+			{
+				Transform next = at.Find(name) ?? new GameObject(name).transform;
+				next.SetParent(at, false);
+				at = next;
+			}
+			return at.gameObject;
+		};
+		mark("UI Root/UICamera/FadeLayerSys00").AddComponent<GUITexture>().gameObject.AddComponent<Fade>();
+		FadeManager fader = common.GetComponentInChildren<FadeManager>();
+		object keepFade = Inner.Get(fader, "_fade");
+		Inner.Call(fader, "Start");
+		const string kPanel = "UI RootSystem/UICamera/AnchorCenter/Loading_Startup/";
+		GameObject retry = mark(kPanel + "Ctrl_Retry/Ctrl_Btn");
+		mark(kPanel + "Ctrl_Startup");
+		mark(kPanel + "Ctrl_Percent/Percent");
+		foreach (string sprite in new[] { "Ctrl_Base/Ctrl_Gage/Bar", "Ctrl_Percent/Value_1", "Ctrl_Percent/Value_10", "Ctrl_Percent/Value_100" })
+		{
+			mark(kPanel + sprite).AddComponent<UISprite>();
+		}
+		LoadingCtlManager loading = common.GetComponentInChildren<LoadingCtlManager>();
+		object keepStartUp = Inner.Get(loading, "_startUp");
+		Inner.Set(loading, "_startUp", Inner.New(keepStartUp.GetType()));
+		Inner.Call(Inner.Get(loading, "_startUp"), "setup");
+		using (LocalServer server = new LocalServer())
+		{
+			int asked = 0;
+			server.On("/api/info/static.json", r => ++asked == 1 ? (500, "") : (200, "{\"status_code\":200,\"base_url_resource\":\"https://res.example/\"}"));
+			GameObject setting = new GameObject("IchuSetting");
+			IchuSetting pass = setting.AddComponent<IchuSetting>();
+			pass.StartCoroutine(pass.iChuSettingFunc());
+			// The server error shows the panel's retry; its tap asks again and the reply is kept.
+			Assert.True(Game.RunUntil(() => retry.activeInHierarchy));
+			Assert.Null(DataManager.staticInfoData);
+			retry.SendMessage("OnClick");
+			Assert.True(Game.RunUntil(() => DataManager.staticInfoData != null));
+			UnityEngine.Object.DestroyImmediate(setting);
+			Assert.Equal("https://res.example/", DataManager.staticInfoData.base_url_resource);
+			Assert.False(retry.activeInHierarchy);
+			Assert.Equal(2, server.requests.Count(r => r.path == "/api/info/static.json"));
+			Game.NetworkFree();
+		}
+		UnityEngine.Object.DestroyImmediate(common.transform.Find("UI Root").gameObject);
+		UnityEngine.Object.DestroyImmediate(common.transform.Find("UI RootSystem").gameObject);
+		Inner.Set(fader, "_fade", keepFade);
+		Inner.Set(loading, "_startUp", keepStartUp);
+		DataManager.staticInfoData = keepStatic;
+		AppManager.startSceneName = keepScene;
 	}
 }

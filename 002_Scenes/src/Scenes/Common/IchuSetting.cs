@@ -417,6 +417,9 @@ namespace Scenes.Common
 							_reqErr = e_;
 						}, null);
 
+					while (_reqErr == null && NetworkManager.isNetworkActive()) {
+						yield return 0;
+					}
 					if (_reqErr != null) {
 						yield return 0;
 						_errWait = true;
@@ -575,6 +578,9 @@ namespace Scenes.Common
 						_err = e;
 					}, null);
 
+				while (_err == null && NetworkManager.isNetworkActive()) {
+					yield return 0;
+				}
 				if (_err != null) {
 					_errWait = true;
 					LoadingCtlManager.connectingDraw(false);
