@@ -70,14 +70,6 @@ public partial class LSE
 	}
 
 	/// <summary>
-	/// Growth messages the title asks the server for.
-	/// </summary>
-	public enum enGrowthMessage
-	{
-		Action,
-	}
-
-	/// <summary>
 	/// Kind of the live being played, kept in InGameRapData.liveKind for the result.
 	/// </summary>
 	public enum LiveKind

@@ -28,12 +28,6 @@ public class UIPanel : UIRect
 		get { return baseClipRegion.w; }
 	}
 
-	/// <summary>The clip region moved by the clip offset.</summary>
-	public Vector4 finalClipRegion
-	{
-		get { return new Vector4(baseClipRegion.x + clipOffset.x, baseClipRegion.y + clipOffset.y, baseClipRegion.z, baseClipRegion.w); }
-	}
-
 	public Vector2 GetViewSize()
 	{
 		return new Vector2(width, height);

@@ -57,7 +57,7 @@ namespace UnityEngine
 			return path;
 		}
 
-		/// <summary>Loads the scene at the end of this frame, after destroying the objects not kept by DontDestroyOnLoad.</summary>
+		/// <summary>Loads the scene at the end of this frame, after destroying every root object.</summary>
 		public static void LoadLevel(string name)
 		{
 			PlayerLoop.QueueLoad(name, false, null);
@@ -126,16 +126,6 @@ namespace UnityEngine
 			time += deltaTime;
 			realtimeSinceStartup += step;
 		}
-
-		internal static void Clear()
-		{
-			deltaTime = 0f;
-			unscaledDeltaTime = 0f;
-			time = 0f;
-			realtimeSinceStartup = 0f;
-			frameCount = 0;
-			timeScale = 1f;
-		}
 	}
 
 	public static class Debug
@@ -143,11 +133,6 @@ namespace UnityEngine
 		public static void Log(object message)
 		{
 			Console.WriteLine(message == null ? "Null" : message.ToString());
-		}
-
-		public static void LogWarning(object message)
-		{
-			Console.Error.WriteLine(message == null ? "Null" : message.ToString());
 		}
 
 		public static void LogError(object message)
@@ -192,11 +177,6 @@ namespace UnityEngine
 			Dictionary<string, string> values = Values();
 			Directory.CreateDirectory(Application.dataRoot);
 			File.WriteAllText(_path, JsonSerializer.Serialize(values));
-		}
-
-		public static bool HasKey(string key)
-		{
-			return Values().ContainsKey(key);
 		}
 
 		public static void SetInt(string key, int value)

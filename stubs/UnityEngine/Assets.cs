@@ -70,11 +70,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public Object Load(string name, Type type)
-		{
-			return null;
-		}
-
 		public AssetBundleRequest LoadAssetAsync(string name, Type type)
 		{
 			return new AssetBundleRequest { _doneFrame = Time.frameCount + 1 };

@@ -131,11 +131,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Transform root
-		{
-			get { return _parent == null ? this : _parent.root; }
-		}
-
 		public int childCount
 		{
 			get { return _children.Count; }

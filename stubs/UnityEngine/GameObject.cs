@@ -11,7 +11,6 @@ namespace UnityEngine
 
 		internal readonly List<Component> _components = new List<Component>();
 		internal bool _activeSelf = true;
-		internal bool _dontDestroyOnLoad;
 
 		public string tag = "Untagged";
 		public int layer;

@@ -329,12 +329,6 @@ namespace UnityEngine
 	{
 		static System.Random _random = new System.Random();
 
-		/// <summary>A float in [min, max].</summary>
-		public static float Range(float min, float max)
-		{
-			return min + (float)_random.NextDouble() * (max - min);
-		}
-
 		/// <summary>An int in [min, max); min when max is not above it.</summary>
 		public static int Range(int min, int max)
 		{

@@ -85,15 +85,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static void DontDestroyOnLoad(Object target)
-		{
-			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-			if (go != null)
-			{
-				go.transform.root.gameObject._dontDestroyOnLoad = true;
-			}
-		}
-
 		public static T[] FindObjectsOfType<T>() where T : Object
 		{
 			return (T[])FindObjectsOfType(typeof(T));
@@ -129,18 +120,6 @@ namespace UnityEngine
 		public static Object Instantiate(Object original)
 		{
 			return Clone(original, null);
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			Object copy = Clone(original, null);
-			Transform t = (copy as GameObject)?.transform ?? (copy as Component)?.transform;
-			if (t != null)
-			{
-				t.position = position;
-				t.rotation = rotation;
-			}
-			return copy;
 		}
 
 		public static T Instantiate<T>(T original) where T : Object

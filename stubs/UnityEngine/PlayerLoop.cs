@@ -46,31 +46,6 @@ namespace UnityEngine
 			RunLoads();
 		}
 
-		/// <summary>Destroys every object at once and clears the clock, coroutines, pending calls, scene loads and the loadLevel hook.</summary>
-		public static void Reset()
-		{
-			foreach (GameObject go in GameObject._all.ToArray())
-			{
-				if (go.transform._parent == null)
-				{
-					DestroyNow(go);
-				}
-			}
-			foreach (GameObject go in GameObject._all)
-			{
-				go._destroyed = true;
-			}
-			GameObject._all.Clear();
-			_behaviours.Clear();
-			_coroutines.Clear();
-			_destroys.Clear();
-			_loads.Clear();
-			Time.Clear();
-			Application.loadLevelHook = null;
-			Application.openedURLs.Clear();
-			Application.quitRequested = false;
-		}
-
 		static void RunMessage(int message)
 		{
 			foreach (MonoBehaviour mb in _behaviours.ToArray())
@@ -463,7 +438,7 @@ namespace UnityEngine
 				{
 					foreach (GameObject go in GameObject._all.ToArray())
 					{
-						if (go.transform._parent == null && !go._dontDestroyOnLoad)
+						if (go.transform._parent == null)
 						{
 							DestroyNow(go);
 						}

@@ -92,13 +92,5 @@ namespace Scenes.Menu
     private float _pressTime = 1.0f;
     private System.Action _callBack;
     private System.Action _pressCallBack;
-
-    /// <summary>
-    /// ボタンのコライダーの有効・無効
-    /// </summary>
-    public bool enableCollider
-    {
-      set { GetComponent<BoxCollider>().enabled = value; }
-    }
   }
 }

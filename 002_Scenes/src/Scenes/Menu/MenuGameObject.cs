@@ -163,52 +163,5 @@ namespace Scenes.Menu
     public UILabel     label     { get; set; }
   
     public string _animSts  { get; set; }
-
-    private string _anchor;
-
-    /// <summary>
-    /// 持っているオブジェクトの数（gameObj の1つ）
-    /// </summary>
-    public int getObjCount()
-    {
-      return 1;
-    }
-
-    public GameObject getObj(int index_)
-    {
-      return gameObj;
-    }
-
-    /// <summary>
-    /// オブジェクトの置き場所（MenuCmnConst.kAnchorCloser なら閉じた場所）を記録する
-    /// </summary>
-    public void setAnchor(int index_, string anchor_)
-    {
-      _anchor = anchor_;
-    }
-
-    /// <summary>
-    /// 閉じた場所に置かれていれば true
-    /// </summary>
-    public bool getLocalAnchorCloser()
-    {
-      return _anchor == CommonMenu.MenuCmnConst.kAnchorCloser;
-    }
-
-    /// <summary>
-    /// パネルの描画の有効・無効
-    /// </summary>
-    public void setEnabled(int index_, bool enabled_)
-    {
-      _uiPanel.enabled = enabled_;
-    }
-
-    /// <summary>
-    /// 退場アニメーションを始める
-    /// </summary>
-    public void out_start()
-    {
-      play("Out");
-    }
   }
 }

@@ -58,15 +58,6 @@ namespace Scenes.Menu.CommonMenu
 		/// <summary>エフェクト用Rightアンカー</summary>
 		public static readonly string kEffectAnchorRight = "MenuCmn/UI Root_EF/UICamera_NGUI/AnchorRight";
 
-		/// <summary>閉じた場所のアンカー（MenuGameObject.setAnchor）</summary>
-		public static readonly string kAnchorCloser = "AnchorCloser";
-
-		/// <summary>画面外のレイヤー扱いにするクリップ領域の高さの足し分（画面の高さ 640）</summary>
-		public static readonly float kOffLayerOffsetY = 640f;
-
-		/// <summary>退場アニメーションの待ち時間（秒）</summary>
-		public static readonly float kOutDeltaTime = 0.5f;
-
 		#endregion
 
 		#region -- FooterPanel
