@@ -1,10 +1,12 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Common.Data.Server;
-using Common.Network.Request;
 using LitJson;
+using PrideRia;
 using Scenes.Common;
+using Scenes.Menu.CommonMenu;
 using Scenes.Menu.SubMenu.Shop;
 using UnityEngine;
 using Xunit;
@@ -99,76 +101,218 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void LpIsBoughtAndComesBackOnTheVirtualClock()
+	public void TheLpWindowsDiscButtonBuysLpThatComesBackOnTheVirtualClock()
 	{
 		Game.Start();
+		Game.CommonMarks();
 		long clock = TimeManager.virtualNowTime();
-		using (new SignedInPlayer())
-		using (LocalServer server = new LocalServer())
+		GameObject status = new GameObject("StatusCmn");
+		StatusCmn lpWindow = status.AddComponent<StatusCmn>();
+		Windows(true);
+		try
 		{
-			server.On("/api/shop/lp.json", "{\"status_code\":471}");
-			Assert.Equal(ConstManager.kNetworkStatusCode471, Game.Request((done, failed) => NetworkManager.shopLpRecoveryAccess(new shopLpRecoveryRequest(1), d => done(), failed)).errorType);
-			Assert.Equal(10, DataManager.userStatus.lp);
-
-			// Half a recovery for 5 discs; 30 s to the next LP, then one every 300 s.
-			server.On("/api/shop/lp.json", "{\"status_code\":200,\"u_status\":{\"lp\":35,\"lp_next_recovery_time\":30,\"disc_free\":95}}");
-			Assert.Null(Game.Request((done, failed) => NetworkManager.shopLpRecoveryAccess(new shopLpRecoveryRequest(1), d =>
+			using (new SignedInPlayer())
+			using (LocalServer server = new LocalServer())
 			{
-				DataManager.lpRecoveryItemUse(d.u_status);
-				done();
-			}, failed)));
-			Assert.Equal((35, 95), (DataManager.userStatus.lp, DataManager.userStatus.disc_total()));
+				// The LP window's disc button (sts 3): the step asks in its own window, sends, and answers the
+				// LP window 0 (done) or 2 (an error shown, choose again).
+				Func<string[], int> useDiscs = buttons =>
+				{
+					int result = -1;
+					Game.NetworkFree();
+					lpWindow.StartCoroutine((IEnumerator)Inner.Call(lpWindow, "LpRecoveryItemUse", 3, (Action<int>)(s => result = s)));
+					foreach (string button in buttons)
+					{
+						Press(button);
+					}
+					Assert.True(Game.RunUntil(() => result != -1));
+					return result;
+				};
+				server.On("/api/shop/lp.json", "{\"status_code\":465}");
+				Assert.Equal(2, useDiscs(new[] { "10:Ok", "01:Ok" }));
+				Assert.Equal((10, 100), (DataManager.userStatus.lp, DataManager.userStatus.disc_total()));
 
-			long now = 1700000000000;
-			TimeManager.virtualNowTimeSet(now);
-			LpManager.recoveryStart();
-			// (seconds passed, LP then, seconds to the next LP)
-			foreach ((int passed, int lp, int next) in new[] { (20, 35, 10), (700, 38, 210) })
-			{
-				TimeManager.virtualNowTimeSet(now += passed * 1000L);
+				// Half a recovery for 5 discs; 30 s to the next LP, then one every 300 s.
+				server.On("/api/shop/lp.json", "{\"status_code\":200,\"u_status\":{\"lp\":35,\"lp_next_recovery_time\":30,\"disc_free\":95}}");
+				Assert.Equal(0, useDiscs(new[] { "10:Ok" }));
+				Assert.Equal(3, (int)JsonMapper.ToObject(server.requests.Last().body)["recovery_type"]);
+				Assert.Equal((35, 95), (DataManager.userStatus.lp, DataManager.userStatus.disc_total()));
+
+				long now = 1700000000000;
+				TimeManager.virtualNowTimeSet(now);
+				LpManager.recoveryStart();
+				// (seconds passed, LP then, seconds to the next LP)
+				foreach ((int passed, int lp, int next) in new[] { (20, 35, 10), (700, 38, 210) })
+				{
+					TimeManager.virtualNowTimeSet(now += passed * 1000L);
+					LpManager.recoveryReStart();
+					Game.Frames(1);
+					Assert.Equal((lp, next), (DataManager.userStatus.lp, LpManager.minutes * 60 + LpManager.second));
+				}
+				TimeManager.virtualNowTimeSet(now += 5000000L);
 				LpManager.recoveryReStart();
-				Game.Frames(1);
-				Assert.Equal((lp, next), (DataManager.userStatus.lp, LpManager.minutes * 60 + LpManager.second));
+				Assert.True(LpManager.isLpFull());
+				Assert.Equal(50, DataManager.userStatus.lp);
 			}
-			TimeManager.virtualNowTimeSet(now += 5000000L);
-			LpManager.recoveryReStart();
-			Assert.True(LpManager.isLpFull());
-			Assert.Equal(50, DataManager.userStatus.lp);
 		}
-		TimeManager.virtualNowTimeSet(clock);
+		finally
+		{
+			Windows(false);
+			UnityEngine.Object.Destroy(status);
+			TimeManager.virtualNowTimeSet(clock);
+		}
 	}
 
 	[Fact]
-	public void SlotsAndGiftTicketsAreExchangedOnTheServer()
+	public void TheSlotButtonAndTheGiftTicketExchangeStoreWhatTheServerGave()
 	{
 		Game.Start();
-		using (new SignedInPlayer())
-		using (LocalServer server = new LocalServer())
+		Game.CommonMarks();
+		// The shop's panels that its start finds under the scene root, and the title it loads.
+		GameObject scene = new GameObject("Shop");
+		foreach (string path in new[] { "AnchorRightTop/Shop_Top_New", "AnchorRightTop/Shop_Buy", "AnchorRightTop/Shop_TradeBingo",
+			"AnchorRightTop/Shop_PropertyBingo", "AnchorRightTop/Shop_GorgeousMenu", "AnchorLeftTop/Shop_Gorgeous_List" })
 		{
-			server.On("/api/shop/cardmax.json", "{\"status_code\":200,\"u_status\":{\"card_max\":15,\"disc_free\":50}}");
-			ShopMemberAddData slots = null;
-			Assert.Null(Game.Request((done, failed) => NetworkManager.shopMemberAddAccess(d =>
-			{
-				slots = d;
-				done();
-			}, failed)));
-			Assert.Equal((15, 50), (slots.u_status.card_max, slots.u_status.disc_total()));
-
-			// Two tickets for card 201; a ticket kind the master doesn't list is not kept.
-			server.On("/api/shop/goticketexchange.json", "{\"status_code\":200,\"item_event_info\":{\"get_item_list\":{\"1\":{\"type\":1,\"num\":1,\"id\":201}}}," +
-				"\"item_save_info\":{\"u_go_ticket\":{\"1\":{\"go_ticket_exchange_id\":1,\"count_ticket\":1},\"9\":{\"go_ticket_exchange_id\":9,\"count_ticket\":5}}," +
-				"\"u_card\":{\"4\":{\"card_no\":4,\"card_id\":201,\"card_level\":1,\"skill_level\":1}}}}");
-			Assert.Null(Game.Request((done, failed) => NetworkManager.shopSelectiveGitfExchangeAccess(new shopSelectiveGiftExchangeRequest(1, 201, 2), d =>
-			{
-				DataManager.dataUpdate(d.item_save_info, null);
-				done();
-			}, failed)));
-			JsonData body = JsonMapper.ToObject(server.requests.Last().body);
-			Assert.Equal((1, 201, 2), ((int)body["go_ticket_exchange_id"], (int)body["card_id"], (int)body["consume_go_ticket"]));
-			Assert.Equal(1, DataManager.userData.u_go_ticket["1"].count_ticket);
-			Assert.False(DataManager.userData.u_go_ticket.ContainsKey("9"));
-			Assert.Equal(201, DataManager.hardCardInfo(4).card_id);
+			Mark(scene, "UI Root/UICamera/" + path);
 		}
+		UILabel discs = Mark(scene, "UI Root/UICamera/AnchorRightTop/Shop_Property/LabelS_PropertyNum").AddComponent<UILabel>();
+		Resources.assets["Data/UI/Shop/Shop_TitleName"] = new GameObject("Shop_TitleName");
+		Shop shop = scene.AddComponent<Shop>();
+		BoxCollider blocker = GameObject.Find("Common").GetComponent<BoxCollider>();
+		bool blocked = blocker.enabled;
+		Windows(true);
+		try
+		{
+			using (new SignedInPlayer())
+			using (LocalServer server = new LocalServer())
+			{
+				// The sub scene's start as SubMenuBase.Start calls it (the menu is not written), and the init the
+				// menu runs; the init stops at the top list, which is not handed in.
+				shop.subStart();
+				shop.StartCoroutine(shop.subSceneInit());
+				Game.Frames(1);
+
+				// The slot row's button with discs in hand: No sends nothing, Yes buys 5 slots.
+				server.On("/api/shop/cardmax.json", "{\"status_code\":200,\"u_status\":{\"card_max\":15,\"disc_free\":50}}");
+				shop.extendMemberBuy();
+				Press("03:No");
+				shop.extendMemberBuy();
+				Press("02:Yes");
+				Press("01:Ok");
+				Game.NetworkFree();
+				Assert.Equal(new[] { "/api/shop/cardmax.json" }, server.requests.Select(r => r.path));
+				Assert.Equal((15, 50), (DataManager.userStatus.card_max, DataManager.userStatus.disc_total()));
+				Assert.Equal("50", discs.text);
+
+				// The card list's confirm: two tickets for card 201; a ticket kind the master doesn't list is not kept.
+				server.On("/api/shop/goticketexchange.json", "{\"status_code\":200,\"item_event_info\":{\"get_item_list\":{\"1\":{\"type\":1,\"num\":1,\"id\":201}}}," +
+					"\"item_save_info\":{\"u_go_ticket\":{\"1\":{\"go_ticket_exchange_id\":1,\"count_ticket\":1},\"9\":{\"go_ticket_exchange_id\":9,\"count_ticket\":5}}," +
+					"\"u_card\":{\"4\":{\"card_no\":4,\"card_id\":201,\"card_level\":1,\"skill_level\":1}}}}");
+				shop.StartCoroutine((IEnumerator)Inner.Call(shop, "SelectiveGiftResultConnect", (ushort)1, (ushort)201, (byte)2));
+				Assert.True(Game.RunUntil(() => Inner.Get(shop, "_getItemList_SelectiveGift") != null));
+				Game.NetworkFree();
+				JsonData body = JsonMapper.ToObject(server.requests.Last().body);
+				Assert.Equal((1, 201, 2), ((int)body["go_ticket_exchange_id"], (int)body["card_id"], (int)body["consume_go_ticket"]));
+				Assert.Equal(1, DataManager.userData.u_go_ticket["1"].count_ticket);
+				Assert.False(DataManager.userData.u_go_ticket.ContainsKey("9"));
+				Assert.Equal(201, DataManager.hardCardInfo(4).card_id);
+			}
+		}
+		finally
+		{
+			Windows(false);
+			// The exchange keeps touch blocked until after its reward window, which needs the menu.
+			blocker.enabled = blocked;
+			Resources.assets.Remove("Data/UI/Shop/Shop_TitleName");
+			UnityEngine.Object.Destroy((GameObject)Inner.Get(shop, "_goTitle"));
+			UnityEngine.Object.Destroy(scene);
+			Game.Frames(2);
+		}
+	}
+
+	/// <summary>The object at path under root, made with the ones on the way where they are missing.</summary>
+	static GameObject Mark(GameObject root, string path)
+	{
+		Transform at = root.transform;
+		foreach (string name in path.Split('/'))
+		{
+			Transform next = at.Find(name);
+			if (next == null)
+			{
+				next = new GameObject(name).transform;
+				next.SetParent(at, false);
+			}
+			at = next;
+		}
+		return at.gameObject;
+	}
+
+	/// <summary>
+	/// The Common scene's dialog box and text part that the window manager makes its windows from, not
+	/// written: a box whose every kind has the buttons the shop's windows use, kept inactive as a prefab,
+	/// and a label part for the texts. Windows(false) takes them away.
+	/// </summary>
+	static void Windows(bool on)
+	{
+		AdvancedDialogManager dialogs = AdvancedDialogManager.GetInstance();
+		if (!on)
+		{
+			UnityEngine.Object.Destroy(dialogs.DialogBoxPrefab.gameObject);
+			UnityEngine.Object.Destroy(dialogs.PartText.gameObject);
+			dialogs.DialogBoxPrefab = null;
+			dialogs.PartText = null;
+			return;
+		}
+		GameObject root = new GameObject("DialogBox");
+		root.SetActive(false);
+		AdvancedDialogBox box = root.AddComponent<AdvancedDialogBox>();
+		box.DialogAnimator = root.AddComponent<Animator>();
+		box.BaseSprite = root.AddComponent<UISprite>();
+		box.FilterObj = Mark(root, "Filter");
+		box.FilterObj.AddComponent<UIPanel>();
+		box.FilterAnimator = box.FilterObj.AddComponent<Animator>();
+		box.FilterColors = box.FilterObj.AddComponent<WidgetColorContainer>();
+		box.FilterColors.WidgetColor = new Color[0];
+		box.TitleParent = Mark(root, "Title").transform;
+		box.BodyParent = Mark(root, "Body").transform;
+		box.BtnParent = Mark(root, "Btn").transform;
+		UIAtlas atlas = root.AddComponent<UIAtlas>();
+		atlas.spriteList.Add(new UISpriteData { name = "Window_Btn" });
+		AdvancedDialogBox.DialogBoxType kind = new AdvancedDialogBox.DialogBoxType
+		{
+			ScrollViewParams = new AdvancedDialogBox.DialogBoxType.ScrollViewParam[0],
+			Buttons = new[] { "01:Ok", "02:Yes", "03:No", "05:Cancel", "10:Ok" }.Select(n => new AdvancedDialogBox.DialogBoxType.Button
+			{
+				Name = n,
+				Atlas = atlas,
+				SpriteName = "Window_Btn",
+				TagInfo = new AdvancedDialogBox.DialogBoxType.Button.Tag(),
+			}).ToArray(),
+		};
+		box.DialogBoxKindAry = Enumerable.Repeat(kind, (int)WindowManager.boxWindowType.kWide44 + 1).ToArray();
+		dialogs.DialogBoxPrefab = box;
+		GameObject text = new GameObject("DialogPartText");
+		dialogs.PartText = text.AddComponent<AdvancedDialogPartText>();
+		dialogs.PartText.LabelObj = Mark(text, "Label");
+		dialogs.PartText.LabelObj.AddComponent<UILabel>();
+		dialogs.PartText.LabelObj.SetActive(false);
+		dialogs.PartText.LabelParams = Enumerable.Range(0, (int)WindowManager.textType.kBoxTitle + 1).Select(i => new AdvancedDialogPartText.UILabelParams()).ToArray();
+	}
+
+	/// <summary>Waits until the newest window has opened with that button shown, taps it and waits until the window has gone.</summary>
+	static void Press(string button)
+	{
+		AdvancedDialogManager dialogs = AdvancedDialogManager.GetInstance();
+		int handle = 0;
+		Transform tap = null;
+		Assert.True(Game.RunUntil(() =>
+		{
+			AdvancedDialogBox box = dialogs.GetLatestDialogHandle(out handle) ? dialogs.GetDialogByHandle(handle) as AdvancedDialogBox : null;
+			tap = box != null && box.isEndOpen ? box.BtnParent.Find(button) : null;
+			return tap != null && tap.gameObject.activeSelf;
+		}));
+		tap.gameObject.SendMessage("OnClick");
+		Assert.True(Game.RunUntil(() => dialogs.GetDialogByHandle(handle) == null));
 	}
 
 	[Theory]

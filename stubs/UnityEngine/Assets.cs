@@ -1,4 +1,4 @@
-// Stand-in for Unity's asset loading: Resources, AssetBundle and its requests, TextAsset. No assets exist here, so loads give null (Load(path) gives what a test hands in).
+// Stand-in for Unity's asset loading: Resources, AssetBundle and its requests, TextAsset. No assets exist here, so loads give null (Load gives what a test hands in).
 using System;
 using System.Collections.Generic;
 
@@ -6,7 +6,7 @@ namespace UnityEngine
 {
 	public static class Resources
 	{
-		/// <summary>Assets by path for Load(path); empty, a test may hand in its own and clears them.</summary>
+		/// <summary>Assets by path for Load(path), typed or not; empty, a test may hand in its own and clears them.</summary>
 		public static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
 
 		/// <summary>No asset exists here: null, unless a test handed one in under this path.</summary>
@@ -23,7 +23,7 @@ namespace UnityEngine
 
 		public static T Load<T>(string path) where T : Object
 		{
-			return null;
+			return Load(path) as T;
 		}
 
 		public static AsyncOperation UnloadUnusedAssets()

@@ -782,7 +782,7 @@ namespace Scenes.Menu.SubMenu.Shop
             Sys.Log("Shop:Start");
 
             string[] anim = { _kAnimationOff, _kAnimationOn, _kAnimationIn, _kAnimationOut };
-            var anchor = name + _kAnchorRightTop;
+            var anchor = name + "/" + _kAnchorRightTop;
             _mgoShopTop = Util.getMenuGameObject(anchor + "/Shop_Top_New", anim);
             _mgoShopTop.gameObj.SetActive(true);
             _mgoShopBuy = Util.getMenuGameObject(anchor + "/Shop_Buy", anim);
@@ -790,7 +790,7 @@ namespace Scenes.Menu.SubMenu.Shop
             _mgoShopMacaroon = Util.getMenuGameObject(anchor + "/Shop_TradeBingo", anim);
             _mgoShopMacaroonProperty = Util.getMenuGameObject(anchor + "/Shop_PropertyBingo", anim);
             //アンカー
-            _mgoShopSelectiveGiftTop = Util.getMenuGameObject(name + _kShopSelectiveGiftTopPath, anim);
+            _mgoShopSelectiveGiftTop = Util.getMenuGameObject(name + "/" + _kShopSelectiveGiftTopPath, anim);
             _mgoShopSelectiveGiftMenu = Util.getMenuGameObject(name + "/UI Root/UICamera/AnchorRightTop/Shop_GorgeousMenu", anim);
 
             string MenuCmnName = "MenuCmn";
