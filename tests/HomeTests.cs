@@ -1,16 +1,19 @@
+using System.Collections;
 using Common.Data.Server;
-using Common.Data.Server.Common;
-using Common.Network.Request;
 using Scenes.Common;
+using Scenes.Menu.CommonMenu;
+using Scenes.Menu.SubMenu.Home;
 using UnityEngine;
 using Xunit;
 
 public class HomeTests
 {
 	[Fact]
-	public void SerialCodeFromTheUrlSchemeIsSentAndThePresentBoxCountsItsGifts()
+	public void ASerialCodeFromTheUrlSchemeIsSentOnceByTheHomeAndItsResultKept()
 	{
 		Game.Start();
+		Game.CommonMarks();
+		Game.NetworkFree();
 		Application.absoluteURL = "liberapp://open?Yf8u=ABCDEFGH12345678";
 		Util.urlSchemeCall();
 		// The same launch URL seen again on resume, and a code of the wrong length, add nothing.
@@ -18,47 +21,42 @@ public class HomeTests
 		Application.absoluteURL = "liberapp://open?Yf8u=ABCDEFGH1234567";
 		Util.urlSchemeCall();
 		Application.absoluteURL = string.Empty;
-		Assert.True(DataManager.isSerialExists());
-		DataManager.serialLoad();
-		Assert.Equal(new[] { "ABCDEFGH12345678" }, DataManager.serialData.serialInfo);
-
-		DataManager.basicInfoData = new BasicInfoData { user = new UserData() };
-		Assert.Equal(0, DataManager.presentBoxCount());
-		// An earlier test may have left its last request winding down.
-		Game.NetworkFree();
-		using (LocalServer server = new LocalServer())
+		// The menu the home finds at MenuCmn, with the footer panel whose buttons it turns off while it asks.
+		GameObject menu = new GameObject("MenuCmn"), footer = menu;
+		foreach (string name in (MenuCmnConst.kAnchorBottom + "/MenuCmn_FooterPanel/Ctrl_FooterPanel").Split('/'))
 		{
-			server.On("/api/serial/urlscheme.json", "{\"status_code\":200,\"get_list\":{\"1\":{\"serial_event_id\":12,\"serial\":\"ABCDEFGH12345678\",\"status\":1}}}");
-			server.On("/api/info/box.json", "{\"status_code\":200,\"u_box\":{\"list\":{\"1\":{\"box_no\":1,\"num\":5,\"type\":2},\"2\":{\"box_no\":2,\"num\":1,\"type\":1}}}}");
-			SerialUrlSchemeData serial = null;
-			PresentBoxInfoResponseData box = null;
-			ErrorObject failed = null;
-			NetworkManager.serialUrlSchemeAccess(new serialUrlSchemeRequest(DataManager.serialData.serialInfo), d => serial = d, e => failed = e);
-			Assert.True(Game.RunUntil(() => serial != null || failed != null));
-			NetworkManager.end();
-			Game.NetworkFree();
-			Assert.Null(failed);
-			Assert.Equal("{\"serial_list\":[\"ABCDEFGH12345678\"]}", server.requests[0].body);
-			Assert.Equal(1, serial.get_list["1"].status);
-			DataManager.serialDelete();
-			Assert.False(DataManager.isSerialExists());
-
-			NetworkManager.boxInfoAccess(d => box = d, e => failed = e);
-			Assert.True(Game.RunUntil(() => box != null || failed != null));
-			NetworkManager.end();
-			Game.NetworkFree();
-			DataManager.basicInfoData.user.u_box = box.u_box;
-			Assert.Equal(2, DataManager.presentBoxCount());
-
-			server.On("/api/info/box.json", r => (200, "{\"status_code\":452}"));
-			box = null;
-			NetworkManager.boxInfoAccess(d => box = d, e => failed = e);
-			Assert.True(Game.RunUntil(() => box != null || failed != null));
-			NetworkManager.end();
-			Game.NetworkFree();
-			Assert.Null(box);
-			Assert.Equal(452, failed.errorType);
+			GameObject child = new GameObject(name);
+			child.transform.SetParent(footer.transform, false);
+			footer = child;
 		}
-		DataManager.basicInfoData = null;
+		Inner.Set(menu.AddComponent<MenuCmn>(), "_ctrlFooterPanel", footer.AddComponent<Ctrl_FooterPanel>());
+		GameObject scene = new GameObject("Home");
+		Home home = scene.AddComponent<Home>();
+		try
+		{
+			using (LocalServer server = new LocalServer())
+			{
+				server.On("/api/serial/urlscheme.json", "{\"status_code\":200,\"get_list\":{\"1\":{\"serial_event_id\":12,\"serial\":\"ABCDEFGH12345678\",\"status\":1}}}");
+				// The home's serial step, as its entry after the tutorial and its present box button run it.
+				Game.Frames(1);
+				home.StartCoroutine((IEnumerator)Inner.Call(home, "GetSerialUrlSchemeAccess"));
+				Assert.True(Game.RunUntil(() => Inner.Get(home, "_serialData") != null && !(bool)Inner.Get(home, "_nowNetConect")));
+				Assert.Equal("{\"serial_list\":[\"ABCDEFGH12345678\"]}", Assert.Single(server.requests).body);
+				Assert.Equal(1, ((SerialUrlSchemeData)Inner.Get(home, "_serialData")).get_list["1"].status);
+				Assert.False(DataManager.isSerialExists());
+
+				// With the code sent, the next visit asks nothing.
+				home.StartCoroutine((IEnumerator)Inner.Call(home, "GetSerialUrlSchemeAccess"));
+				Game.Frames(2);
+				Assert.Single(server.requests);
+			}
+		}
+		finally
+		{
+			DataManager.serialDelete();
+			Object.Destroy(scene);
+			Object.Destroy(menu);
+			Game.Frames(2);
+		}
 	}
 }

@@ -159,9 +159,9 @@ namespace Common.Adv
 
 			
 			// ムービー関連の再生
-			GameObject advCut01Chara  = GameObject.Find(pass_+"UI Root/UICamera/AnchorCenter").transform.FindChild("Adv_Cut02/Ctrl_Cut").gameObject;
+			GameObject advCut01Chara  = GameObject.Find(pass_+"/UI Root/UICamera/AnchorCenter").transform.FindChild("Adv_Cut02/Ctrl_Cut").gameObject;
 			advCut01Chara.SetActive(false);
-			GameObject advCut02Chara  = GameObject.Find(pass_+"UI Root/UICamera/AnchorCenter").transform.FindChild("Adv_Cut01/Ctrl_Cut").gameObject;
+			GameObject advCut02Chara  = GameObject.Find(pass_+"/UI Root/UICamera/AnchorCenter").transform.FindChild("Adv_Cut01/Ctrl_Cut").gameObject;
 			advCut02Chara.SetActive(false);
 
 			// クリア
