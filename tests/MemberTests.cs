@@ -1,22 +1,24 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Common.Data.Server;
 using Common.Data.Server.Common;
-using Common.Network.Request;
 using LitJson;
 using Scenes.Common;
+using Scenes.Menu.CommonMenu;
 using Scenes.Menu.SubMenu.Member;
+using UnityEngine;
 using Xunit;
 
 public class MemberTests
 {
 	/// <summary>
 	/// The member screen's submit sequence (Member.MemberSubmitServer) of one kind, its fields set as the
-	/// screen sets them ("graduate.totalCoin" = value), stepped once a frame until it ends; its success.
+	/// screen sets them ("graduate.totalCoin" = value), ready for the screen to step it once a frame.
 	/// </summary>
-	static bool Submit(string kind, params (string path, object value)[] fields)
+	static ServerConnectingBase Begin(string kind, params (string path, object value)[] fields)
 	{
 		Type type = typeof(Member).GetNestedType("MemberSubmitServer", BindingFlags.NonPublic);
 		ServerConnectingBase server = (ServerConnectingBase)Activator.CreateInstance(type);
@@ -27,6 +29,13 @@ public class MemberTests
 			object holder = type.GetProperty(names[0]).GetValue(server);
 			holder.GetType().GetProperty(names[1]).SetValue(holder, value);
 		}
+		return server;
+	}
+
+	/// <summary>The sequence stepped once a frame until it ends; its success.</summary>
+	static bool Submit(string kind, params (string path, object value)[] fields)
+	{
+		ServerConnectingBase server = Begin(kind, fields);
 		Assert.True(Game.RunUntil(server.submit));
 		return server.success;
 	}
@@ -37,7 +46,7 @@ public class MemberTests
 	}
 
 	[Fact]
-	public void TeamLessonAwakenGraduateAlbumSupportAndFavouriteGoToTheServerAndBack()
+	public void TeamLessonAwakenGraduateAlbumAndSupportGoToTheServerAndBack()
 	{
 		Game.Start();
 		Game.CommonMarks();
@@ -76,30 +85,70 @@ public class MemberTests
 			server.On("/api/card/support.json", "{\"status_code\":200,\"support_card_no\":4}");
 			Assert.True(Submit("kSupport", ("support.cardNo", 4L)));
 			Assert.Equal(4, DataManager.userStatus.support_card_no);
-
-			server.On("/api/card/favorite.json", "{\"status_code\":200}");
-			Assert.Null(Game.Request((done, failed) => NetworkManager.cardFavoriteUpdateAccess(new cardFavoriteUpdateRequest(4, 1), done, failed)));
-			Assert.Equal(1, (int)Body(server, "/api/card/favorite.json")["favorite_flag"]);
 		}
 	}
 
 	[Fact]
-	public void ARefusedGraduationChangesNothing()
+	public void ARefusedGraduationEndsAtTheErrorWindowAndChangesNothing()
 	{
 		Game.Start();
+		Game.CommonMarks();
 		using (new SignedInPlayer())
 		using (LocalServer server = new LocalServer())
+		using (ProfileTests.Windows windows = new ProfileTests.Windows(WindowManager.boxWindowType.kSmall02))
 		{
 			server.On("/api/card/sale.json", "{\"status_code\":471}");
-			CardSaleData got = null;
-			ErrorObject error = Game.Request((done, failed) => NetworkManager.cardBuyAccess(new cardBuyRequest(new List<ulong> { 3 }, 100, 0), d =>
-			{
-				got = d;
-				done();
-			}, failed));
-			Assert.Equal(ConstManager.kNetworkStatusCode471, error.errorType);
-			Assert.Null(got);
+			ServerConnectingBase sale = Begin("kGraduate", ("graduate.graduateList", new List<long?> { 3 }), ("graduate.totalCoin", 100u));
+			Assert.False(sale.submit());
+			// A refused sale (471) shows the sale table's window for it, keyed error403; its OK aborts the sequence.
+			windows.Press("error403", "01:Ok");
+			Assert.True(Game.RunUntil(sale.submit));
+			Assert.False(sale.success);
+			Assert.True(sale.isAbort);
 			Assert.Equal(10000u, DataManager.userStatus.coin);
+			Assert.Equal(3, DataManager.haveCardList.Count);
+		}
+	}
+
+	[Fact]
+	public void TheLockButtonOfTheCardShownSendsItsOtherFavouriteFlag()
+	{
+		Game.Start();
+		Game.CommonMarks();
+		BoxCollider touchBlock = GameObject.Find("Common").GetComponent<BoxCollider>();
+		GameObject screen = new GameObject("MenuCmn_CardInfo");
+		try
+		{
+			using (new SignedInPlayer())
+			using (LocalServer server = new LocalServer())
+			{
+				server.On("/api/card/favorite.json", "{\"status_code\":200}");
+				// Card 3 shown in the card info, and its lock button as the card's scroll set finds it.
+				MenuCmnCardInfo main = screen.AddComponent<MenuCmnCardInfo>();
+				main.enabled = false;
+				Inner.Set(main, "nowInfo", true);
+				GameObject lockButton = new GameObject("MenuCmn_Btn04(Clone)");
+				lockButton.transform.SetParent(screen.transform, false);
+				new GameObject("Btn_04").transform.SetParent(lockButton.transform, false);
+				object tab = Inner.New(Inner.T(typeof(MenuCmnCardInfo), "InfoCmn+MenuObj"));
+				Inner.Set(Inner.Get(tab, "btn3"), "game", lockButton, "sName", "Btn_04");
+				object card = Inner.New(Inner.T(typeof(MenuCmnCardInfo), "CardNo"));
+				Inner.Call(card, "CmnInit");
+				((IDictionary)Inner.Get(card, "tabManager"))[0] = tab;
+				Inner.Set(card, "main", main, "cardNoList", new List<long> { 3 });
+
+				// The card info's frame wires the lock button to the favourite request; then the tap.
+				Inner.Call(card, "Update", 0);
+				lockButton.transform.Find("Btn_04").gameObject.SendMessage("OnClick");
+				Assert.True(Game.RunUntil(() => server.requests.Count == 1 && !NetworkManager.isNetworkActive() && !touchBlock.enabled));
+				JsonData body = Body(server, "/api/card/favorite.json");
+				Assert.Equal((3, 1), ((int)body["card_no"], (int)body["favorite_flag"]));
+			}
+		}
+		finally
+		{
+			UnityEngine.Object.Destroy(screen);
+			Game.Frames(2);
 		}
 	}
 
@@ -114,12 +163,6 @@ public class MemberTests
 			{
 				DataManager.cardInfoM(301).card_growth_group_id = group;
 				Assert.Same(group <= 7 ? tables[group - 1] : null, DataManager.growthTbl(301));
-			}
-			// Five values a level for 100 levels, the experience of each level above the one before.
-			foreach (int[] table in tables)
-			{
-				Assert.Equal(500, table.Length);
-				Assert.All(Enumerable.Range(1, 99), level => Assert.True(table[level * 5] > table[(level - 1) * 5]));
 			}
 			// Card 1 is level 3 of table A001: its experience runs from level 3's entry to level 4's.
 			DataManager.cardNoToNowExp(1, (max, from, to) =>

@@ -1,32 +1,145 @@
-using Common.Network.Request;
-using LitJson;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using PrideRia;
 using Scenes.Common;
+using Scenes.Menu.CommonMenu;
+using UnityEngine;
 using Xunit;
 
 public class ProfileTests
 {
 	[Fact]
-	public void NameProducerNameAndIntroductionGoToTheServerAndARefusedNameFails()
+	public void NameProducerNameAndIntroductionAreCheckedSentAndShown()
 	{
 		Game.Start();
-		using (new SignedInPlayer())
-		using (LocalServer server = new LocalServer())
+		Game.CommonMarks();
+		BoxCollider touchBlock = GameObject.Find("Common").GetComponent<BoxCollider>();
+		GameObject screen = new GameObject("MenuCmn_CardInfo");
+		string[] bodies = { "Etc_LinkWinM_NameEdit", "Etc_LinkWinM_ProducerEdit", "Etc_LinkWinM_Introduction" };
+		try
 		{
-			server.On("/api/player/name.json", "{\"status_code\":200}");
-			server.On("/api/player/producer.json", "{\"status_code\":200}");
-			server.On("/api/player/profile.json", "{\"status_code\":200}");
-			Assert.Null(Game.Request((done, failed) => NetworkManager.playerNameAccess(new playerNameRequest("Mika"), done, failed)));
-			Assert.Null(Game.Request((done, failed) => NetworkManager.producerNameAccess(new ProducerNameRequest("Ren"), done, failed)));
-			Assert.Null(Game.Request((done, failed) => NetworkManager.profileAccess(new profileRequest("Hello"), done, failed)));
-			Assert.Equal("Mika", (string)JsonMapper.ToObject(server.requests[0].body)["player_name"]);
-			Assert.Equal("Ren", (string)JsonMapper.ToObject(server.requests[1].body)["producer_name"]);
-			Assert.Equal("Hello", (string)JsonMapper.ToObject(server.requests[2].body)["self_introduction"]);
+			using (new SignedInPlayer())
+			using (LocalServer server = new LocalServer())
+			using (Windows windows = new Windows(WindowManager.boxWindowType.kSmall02, WindowManager.boxWindowType.kMedium11))
+			{
+				server.On("/api/player/name.json", r => (200, r.body.Contains("Bad") ? "{\"status_code\":457}" : "{\"status_code\":200}"));
+				server.On("/api/player/producer.json", "{\"status_code\":200}");
+				server.On("/api/player/profile.json", "{\"status_code\":200}");
+				// The edit windows' bodies, and the profile tab's labels as its scroll set finds them.
+				foreach (string body in bodies)
+				{
+					GameObject prefab = new GameObject(body);
+					prefab.SetActive(false);
+					GameObject field = new GameObject(body.EndsWith("Introduction") ? "Ctrl_Message" : "Ctrl_Name");
+					field.transform.SetParent(prefab.transform, false);
+					new GameObject(body.EndsWith("Introduction") ? "Label_Message" : "Label_Name", typeof(UILabel)).transform.SetParent(field.transform, false);
+					Resources.assets["Data/UI/Etc/" + body] = prefab;
+				}
+				MenuCmnCardInfo main = screen.AddComponent<MenuCmnCardInfo>();
+				main.enabled = false;
+				UILabel[] shown = Enumerable.Range(0, 3).Select(i => new GameObject("Label" + i, typeof(UILabel)).GetComponent<UILabel>()).ToArray();
+				Array.ForEach(shown, l => l.transform.SetParent(screen.transform, false));
+				object profile = Inner.New(Inner.T(typeof(MenuCmnCardInfo), "Profile"));
+				Inner.Set(profile, "main", main, "uiName", shown[0], "uiProducerName", shown[1], "uiIntroduction", shown[2]);
+				const string name = "Etc_NameEnter_WindowTitle";
+				Func<string, bool> idle = key => Game.RunUntil(() => !windows.IsOpen(key) && !NetworkManager.isNetworkActive() && !touchBlock.enabled);
 
-			// The screen's check stops a name that starts with a space; the server refuses an empty one.
-			Assert.Equal(2, InputCheck.Check(" Mika"));
-			server.On("/api/player/name.json", "{\"status_code\":457}");
-			ErrorObject error = Game.Request((done, failed) => NetworkManager.playerNameAccess(new playerNameRequest(""), done, failed));
-			Assert.Equal(ConstManager.kNetworkStatusCode457, error.errorType);
+				// A name starting with a space stops at the check: the 457 window over the name window, nothing sent.
+				Edit(windows, profile, "OpenNameEdit", name, "Ctrl_Name/Label_Name", " Mika");
+				windows.Press("error457", "01:Ok");
+				windows.Press(name, "00:Shut");
+				Assert.True(idle(name));
+				Assert.Empty(server.requests);
+				// A word the server refuses closes the name window; the 457 window's OK opens it again.
+				Edit(windows, profile, "OpenNameEdit", name, "Ctrl_Name/Label_Name", "Bad");
+				windows.Press("error457", "01:Ok");
+				windows.Press(name, "00:Shut");
+				Assert.True(idle(name));
+				Assert.Equal("P", DataManager.userData.player_name);
+
+				Edit(windows, profile, "OpenNameEdit", name, "Ctrl_Name/Label_Name", "Mika");
+				Assert.True(idle(name));
+				Edit(windows, profile, "OpenProducerNameEdit", name, "Ctrl_Name/Label_Name", "Ren");
+				Assert.True(idle(name));
+				Edit(windows, profile, "OpenIntroductionEdit", "Etc_Introduction", "Ctrl_Message/Label_Message", "Hello");
+				Assert.True(idle("Etc_Introduction"));
+				Assert.Equal(("Mika", "Ren", "Hello"), (DataManager.userData.player_name, DataManager.userData.producer_name, DataManager.userData.self_introduction));
+				Assert.Equal(new[] { "Mika", "Ren", "Hello" }, shown.Select(l => l.text));
+				Assert.Equal(4, server.requests.Count);
+				Assert.True(NoTouchManager.touchPermit);
+			}
+		}
+		finally
+		{
+			foreach (string body in bodies)
+			{
+				if (Resources.assets.Remove("Data/UI/Etc/" + body, out UnityEngine.Object prefab))
+				{
+					UnityEngine.Object.Destroy(prefab);
+				}
+			}
+			UnityEngine.Object.Destroy(screen);
+			Game.Frames(2);
+		}
+	}
+
+	/// <summary>Opens an edit window through the profile's button routine, types text into its label and presses OK.</summary>
+	static void Edit(Windows windows, object profile, string open, string key, string label, string text)
+	{
+		Inner.Call(profile, open);
+		windows.Opened(key);
+		WindowManager.bodyObject(key).transform.Find(label).GetComponent<UILabel>().text = text;
+		windows.Press(key, "01:Ok");
+	}
+
+	/// <summary>
+	/// The Common scene's dialog box and text part that the window manager makes its windows from, which
+	/// are not written: EventSignTests' box with the shut and OK buttons, its box kind standing also for the
+	/// kinds named here. Dispose takes them away.
+	/// </summary>
+	internal sealed class Windows : IDisposable
+	{
+		readonly AdvancedDialogManager _dialogs = AdvancedDialogManager.GetInstance();
+		readonly GameObject _box;
+		readonly Dictionary<string, int> _open = (Dictionary<string, int>)Inner.Get(Inner.Get(typeof(WindowManager), "_instance"), "_windowDic");
+
+		public Windows(params WindowManager.boxWindowType[] kinds)
+		{
+			_box = (GameObject)typeof(EventSignTests).GetMethod("DialogBox", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { _dialogs, new[] { "00:Shut", "01:Ok" } });
+			AdvancedDialogBox.DialogBoxType[] types = _dialogs.DialogBoxPrefab.DialogBoxKindAry;
+			foreach (WindowManager.boxWindowType kind in kinds)
+			{
+				types[(int)kind] = types[(int)WindowManager.boxWindowType.kMedium13];
+			}
+		}
+
+		public bool IsOpen(string key)
+		{
+			return _open.ContainsKey(key);
+		}
+
+		/// <summary>Runs frames until the window of that key has opened.</summary>
+		public void Opened(string key)
+		{
+			Assert.True(Game.RunUntil(() => IsOpen(key) && WindowManager.isOpenEnd(key)));
+		}
+
+		/// <summary>Presses a button of the window of that key once it has opened.</summary>
+		public void Press(string key, string button)
+		{
+			Opened(key);
+			((AdvancedDialogBox)_dialogs.GetDialogByHandle(_open[key])).BtnParent.Find(button).gameObject.SendMessage("OnClick");
+		}
+
+		public void Dispose()
+		{
+			Game.RunUntil(() => _dialogs.GetDialogCount() == 0);
+			_dialogs.DialogBoxPrefab = null;
+			UnityEngine.Object.Destroy(_dialogs.PartText.gameObject);
+			_dialogs.PartText = null;
+			UnityEngine.Object.Destroy(_box);
 		}
 	}
 }
