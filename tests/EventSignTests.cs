@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Linq;
 using Common.Data.Server;
-using Common.Network.Request;
 using PrideRia;
 using Scenes.Common;
 using UnityEngine;
@@ -11,38 +10,88 @@ using Xunit;
 public class EventSignTests
 {
 	[Fact]
-	public void TheNextMoveWaitsForTheNextWindowAndAVipMoveWithoutTheItemFails()
+	public void AMoveIsAllowedOnceInEachWindowOfTheDay()
 	{
 		Game.Start();
 		BasicInfoData saved = DataManager.basicInfoData;
 		long clock = TimeManager.virtualNowTime();
 		DataManager.basicInfoData = LitJson.JsonMapper.ToObject<BasicInfoData>("{\"user\":{\"public_id\":1,\"tutorial_id\":8,\"u_status\":{},\"u_song\":{},\"u_event_sign\":{\"1\":{\"event_sign_id\":1,\"event_sign_sheet_id\":1,\"grid\":3,\"up_date\":\"2020-01-01 10:00:00\"}}},\"master\":{}}");
-		using (LocalServer server = new LocalServer())
-		{
-			// Moves are allowed once in each window of the day (9:00-12:00 and 18:00-21:00 here); the last one was at 10:00.
-			const string kWindows = "[[9,3],[18,3]]";
-			TimeManager.virtualNowTimeSet(TimeManager.epochTimeGet(new DateTime(2020, 1, 1, 11, 59, 0)));
-			Assert.False(TimeManager.signAdvanceOk(kWindows));
-			TimeManager.virtualNowTimeSet(TimeManager.epochTimeGet(new DateTime(2020, 1, 1, 12, 0, 0)));
-			Assert.False(TimeManager.signAdvanceOk(kWindows));
-			TimeManager.nextSignAdvanceTime(kWindows, (hour, minute) => Assert.Equal((6, 0), (hour, minute)));
-			TimeManager.virtualNowTimeSet(TimeManager.epochTimeGet(new DateTime(2020, 1, 1, 18, 0, 0)));
-			Assert.True(TimeManager.signAdvanceOk(kWindows));
-
-			// A VIP move without the item: the server's 471 fails the move and nothing is stored.
-			server.On("/api/event/sign/forward.json", r => (200, "{\"status_code\":471}"));
-			ErrorObject error;
-			EventSignData move = Game.Reply<EventSignData>((ok, fail) => NetworkManager.signEventAccess(new signEventRequest(1, 1, 4, 1), ok, fail), out error);
-			Assert.Null(move);
-			Assert.Equal(471, error.errorType);
-			Assert.Equal(72, error.apiType);
-		}
+		// Moves are allowed once in each window of the day (9:00-12:00 and 18:00-21:00 here); the last one was at 10:00.
+		const string kWindows = "[[9,3],[18,3]]";
+		TimeManager.virtualNowTimeSet(TimeManager.epochTimeGet(new DateTime(2020, 1, 1, 11, 59, 0)));
+		Assert.False(TimeManager.signAdvanceOk(kWindows));
+		TimeManager.virtualNowTimeSet(TimeManager.epochTimeGet(new DateTime(2020, 1, 1, 12, 0, 0)));
+		Assert.False(TimeManager.signAdvanceOk(kWindows));
+		TimeManager.nextSignAdvanceTime(kWindows, (hour, minute) => Assert.Equal((6, 0), (hour, minute)));
+		TimeManager.virtualNowTimeSet(TimeManager.epochTimeGet(new DateTime(2020, 1, 1, 18, 0, 0)));
+		Assert.True(TimeManager.signAdvanceOk(kWindows));
 		TimeManager.virtualNowTimeSet(clock);
 		DataManager.basicInfoData = saved;
 	}
 
 	[Fact]
+	public void TheStartButtonSendsTheMoveOfTheWindowAgainAfterARefusalAndThenNoMore()
+	{
+		OnSignScreen(18, (sign, buttons, server) =>
+		{
+			BoxCollider noTouch = GameObject.Find("Common").GetComponent<BoxCollider>();
+			// The server refuses the first try (471): its error window, once closed, lets the screen go and the move stays open.
+			server.On("/api/event/sign/forward.json", r => (200, "{\"status_code\":471}"));
+			buttons.Find("Ctrl_Btn01").gameObject.SendMessage("OnClick");
+			Press("01:Ok");
+			Assert.True(Game.RunUntil(() => !noTouch.enabled));
+			Assert.Equal(2, DataManager.userData.u_event_sign["1"].grid);
+			Assert.True((bool)Inner.Get(Inner.Get(sign, "_sdata"), "moveOk"));
+
+			server.On("/api/event/sign/forward.json", "{\"status_code\":200,\"u_event_sign\":{\"1\":{\"event_sign_id\":1,\"event_sign_sheet_id\":1,\"grid\":3,\"vip_forward_count\":1,\"forward_count\":3,\"up_date\":\"2020-01-01 18:00:00\"}},\"reward_grid_event_info\":{\"get_item_list\":{}},\"reward_random_event_info\":{\"get_item_list\":{}},\"item_save_info\":{\"u_status\":{\"disc_free\":7}}}");
+			buttons.Find("Ctrl_Btn01").gameObject.SendMessage("OnClick");
+			Assert.True(Game.RunUntil(() => DataManager.userData.u_event_sign["1"].grid == 3 && !(bool)Inner.Get(Inner.Get(sign, "_sdata"), "moveOk")));
+			Game.NetworkFree();
+			Assert.Equal(2, server.requests.Count);
+			Assert.Equal("{\"event_sign_id\":1,\"event_sign_sheet_id\":1,\"grid\":3,\"vip_forward_flag\":0}", server.requests[1].body);
+			Assert.Equal(3, DataManager.userData.u_event_sign["1"].forward_count);
+			Assert.Equal(7, DataManager.userStatus.disc_free);
+			Assert.Equal((byte)3, Inner.Get(Inner.Get(sign, "_sdata"), "grid"));
+
+			// The walk to the square stops at the characters, which the board's build makes from the
+			// downloaded files; the window's move is spent, so the button sends no other.
+			buttons.Find("Ctrl_Btn01").gameObject.SendMessage("OnClick");
+			Game.Frames(5);
+			Game.NetworkFree();
+			Assert.Equal(2, server.requests.Count);
+		});
+	}
+
+	[Fact]
 	public void TheVipButtonsWindowSendsTheVipMoveAndStoresTheReplyUntilNoneIsLeft()
+	{
+		// 11:00: no normal move until 18:00, so the VIP button takes the move.
+		OnSignScreen(11, (sign, buttons, server) =>
+		{
+			server.On("/api/event/sign/forward.json", "{\"status_code\":200,\"u_event_sign\":{\"1\":{\"event_sign_id\":1,\"event_sign_sheet_id\":1,\"grid\":3,\"vip_forward_count\":2,\"forward_count\":3,\"up_date\":\"2020-01-01 11:00:00\"}},\"reward_grid_event_info\":{\"get_item_list\":{}},\"reward_random_event_info\":{\"get_item_list\":{}},\"item_save_info\":{\"u_status\":{\"disc_free\":5}}}");
+			buttons.Find("Ctrl_Btn04").gameObject.SendMessage("OnClick");
+			Press("02:Yes");
+			Assert.True(Game.RunUntil(() => DataManager.userData.u_event_sign["1"].grid == 3 && AdvancedDialogManager.GetInstance().GetDialogCount() == 0));
+			Game.NetworkFree();
+			Assert.Equal("{\"event_sign_id\":1,\"event_sign_sheet_id\":1,\"grid\":3,\"vip_forward_flag\":1}", Assert.Single(server.requests).body);
+			Assert.Equal(2, DataManager.userData.u_event_sign["1"].vip_forward_count);
+			Assert.Equal(5, DataManager.userStatus.disc_free);
+			Assert.Equal((byte)0, Inner.Get(Inner.Get(sign, "_sdata"), "vipCount"));
+
+			// With none left the button opens nothing.
+			buttons.Find("Ctrl_Btn04").gameObject.SendMessage("OnClick");
+			Assert.Equal(0, AdvancedDialogManager.GetInstance().GetDialogCount());
+		});
+	}
+
+	/// <summary>
+	/// The sign screen at this hour of 1 January 2020, on square 2 of a 10-square sheet, moved at 10:00
+	/// in the 9:00-12:00 window, one of two VIP moves used: its buttons with the click actions its start
+	/// gives them, its board as it reads it from DataManager and its main routine as its init starts
+	/// it, with the Common scene's windows. Runs test on the sign part, its buttons and a local
+	/// server, then puts everything back.
+	/// </summary>
+	static void OnSignScreen(int hour, Action<object, Transform, LocalServer> test)
 	{
 		Game.Start();
 		Game.NetworkFree();
@@ -50,16 +99,13 @@ public class EventSignTests
 		BasicInfoData saved = DataManager.basicInfoData;
 		LowFrequencyData savedLow = DataManager.lowFrequencyData;
 		long clock = TimeManager.virtualNowTime();
-		// Square 2 of a 10-square sheet, moved at 10:00 in the 9:00-12:00 window, one of two VIP moves used.
 		DataManager.basicInfoData = LitJson.JsonMapper.ToObject<BasicInfoData>("{\"master\":{" +
 			"\"m_event_sign\":{\"event_sign_id\":1,\"forward_period\":\"[[9,3],[18,3]]\",\"vip_forward_max_count\":2,\"op_date\":\"2020-01-01 00:00:00\",\"ed_date\":\"2020-01-31 00:00:00\"}," +
 			"\"m_event_sign_sheet\":{\"1\":{\"1\":{\"event_sign_id\":1,\"event_sign_sheet_id\":1,\"sheet_grid_count\":10}}},\"m_event_sign_reward_grid\":{\"1\":{\"1\":{}}}}," +
 			"\"user\":{\"public_id\":1,\"tutorial_id\":8,\"u_status\":{},\"u_song\":{},\"u_event_sign\":{\"1\":{\"event_sign_id\":1,\"event_sign_sheet_id\":1,\"grid\":2,\"vip_forward_count\":1,\"forward_count\":2,\"up_date\":\"2020-01-01 10:00:00\"}}}}");
 		DataManager.lowFrequencyData = new LowFrequencyData();
-		// 11:00: no normal move until 18:00, so the VIP button takes the move.
-		TimeManager.virtualNowTimeSet(TimeManager.epochTimeGet(new DateTime(2020, 1, 1, 11, 0, 0)));
-		AdvancedDialogManager dialogs = AdvancedDialogManager.GetInstance();
-		GameObject box = DialogBox(dialogs, "02:Yes", "03:No", "12:FAQ");
+		TimeManager.virtualNowTimeSet(TimeManager.epochTimeGet(new DateTime(2020, 1, 1, hour, 0, 0)));
+		GameObject box = DialogBox("01:Ok", "02:Yes", "03:No", "12:FAQ");
 		GameObject reward = new GameObject("Event_Sign_GetRewardWindow", typeof(Scenes.Menu.CommonMenu.EventGetRewardWindow));
 		Resources.assets["Data/UI/Event/Event_Sign_GetRewardWindow"] = reward;
 		GameObject scene = new GameObject("Event");
@@ -68,9 +114,6 @@ public class EventSignTests
 		{
 			using (LocalServer server = new LocalServer())
 			{
-				server.On("/api/event/sign/forward.json", "{\"status_code\":200,\"u_event_sign\":{\"1\":{\"event_sign_id\":1,\"event_sign_sheet_id\":1,\"grid\":3,\"vip_forward_count\":2,\"forward_count\":3,\"up_date\":\"2020-01-01 11:00:00\"}},\"reward_grid_event_info\":{\"get_item_list\":{}},\"reward_random_event_info\":{\"get_item_list\":{}},\"item_save_info\":{\"u_status\":{\"disc_free\":5}}}");
-				// The sign screen's buttons with the click actions its start gives them, its board as
-				// it reads it from DataManager, and its main routine as its init starts it.
 				GameObject buttons = new GameObject("Event_SignBtn");
 				buttons.transform.SetParent(scene.transform, false);
 				foreach (string name in new[] { "Ctrl_Btn01", "Ctrl_Btn04" })
@@ -82,31 +125,13 @@ public class EventSignTests
 				Scenes.Event.Event main = scene.AddComponent<Scenes.Event.Event>();
 				Inner.Set(sign, "main", main, "_sBtn", buttons, "_sdata", Inner.New(Inner.T(signType, "SignData")));
 				main.StartCoroutine((IEnumerator)Inner.Call(sign, "mainProcess"));
-
-				buttons.transform.Find("Ctrl_Btn04").gameObject.SendMessage("OnClick");
-				Assert.True(Game.RunUntil(() => dialogs.GetDialogCount() == 1 && WindowManager.isOpenEnd("EventSignWindow")));
-				int handle;
-				dialogs.GetLatestDialogHandle(out handle);
-				((AdvancedDialogBox)dialogs.GetDialogByHandle(handle)).BtnParent.Find("02:Yes").gameObject.SendMessage("OnClick");
-				Assert.True(Game.RunUntil(() => DataManager.userData.u_event_sign["1"].grid == 3 && dialogs.GetDialogCount() == 0));
-				Game.NetworkFree();
-				Assert.Equal("{\"event_sign_id\":1,\"event_sign_sheet_id\":1,\"grid\":3,\"vip_forward_flag\":1}", Assert.Single(server.requests).body);
-				Assert.Equal(2, DataManager.userData.u_event_sign["1"].vip_forward_count);
-				Assert.Equal(5, DataManager.userStatus.disc_free);
-				Assert.Equal((byte)0, Inner.Get(Inner.Get(sign, "_sdata"), "vipCount"));
-
-				// With none left the button opens nothing.
-				buttons.transform.Find("Ctrl_Btn04").gameObject.SendMessage("OnClick");
-				Assert.Equal(0, dialogs.GetDialogCount());
+				test(sign, buttons.transform, server);
 			}
 		}
 		finally
 		{
 			Resources.assets.Remove("Data/UI/Event/Event_Sign_GetRewardWindow");
-			dialogs.DialogBoxPrefab = null;
-			UnityEngine.Object.Destroy(dialogs.PartText.gameObject);
-			dialogs.PartText = null;
-			UnityEngine.Object.Destroy(box);
+			DropDialogBox(box);
 			UnityEngine.Object.Destroy(reward);
 			UnityEngine.Object.Destroy(scene);
 			Component window = sign == null ? null : (Component)Inner.Get(sign, "_getWindow");
@@ -114,6 +139,7 @@ public class EventSignTests
 			{
 				UnityEngine.Object.Destroy(window.gameObject);
 			}
+			NoTouchManager.noTouchEnable(false);
 			TimeManager.virtualNowTimeSet(clock);
 			DataManager.basicInfoData = saved;
 			DataManager.lowFrequencyData = savedLow;
@@ -121,13 +147,37 @@ public class EventSignTests
 		}
 	}
 
+	/// <summary>Presses a button of the newest window once it has opened.</summary>
+	internal static void Press(string button)
+	{
+		AdvancedDialogManager dialogs = AdvancedDialogManager.GetInstance();
+		int handle = 0;
+		Assert.True(Game.RunUntil(() => dialogs.GetLatestDialogHandle(out handle) && ((AdvancedDialogBox)dialogs.GetDialogByHandle(handle)).isEndOpen));
+		((AdvancedDialogBox)dialogs.GetDialogByHandle(handle)).BtnParent.Find(button).gameObject.SendMessage("OnClick");
+	}
+
+	/// <summary>
+	/// Polls a screen's server class once a frame, as the screen does, through a request the server
+	/// refuses: presses the error window's button, and returns whether the request ended aborted (the
+	/// screen then goes back to the title) rather than just ended.
+	/// </summary>
+	internal static bool Refused(object server, string submit = "submit")
+	{
+		Inner.Call(server, submit);
+		Press("01:Ok");
+		Assert.True(Game.RunUntil(() => (bool)Inner.Call(server, submit)));
+		Assert.False((bool)Inner.Get(server, "success"));
+		return (bool)Inner.Get(server, "isAbort");
+	}
+
 	/// <summary>
 	/// The Common scene's dialog box and text part that the window manager makes its windows from, which
-	/// are not written: a box whose medium type 13 has these buttons, with its frame, filter and title,
-	/// body and button parents, kept inactive as a prefab; and a label for the texts.
+	/// are not written: a box whose every type has these buttons, with its frame, filter and title, body
+	/// and button parents, kept inactive as a prefab; and a label for the texts.
 	/// </summary>
-	static GameObject DialogBox(AdvancedDialogManager dialogs, params string[] buttonNames)
+	internal static GameObject DialogBox(params string[] buttonNames)
 	{
+		AdvancedDialogManager dialogs = AdvancedDialogManager.GetInstance();
 		GameObject root = new GameObject("DialogBox");
 		root.SetActive(false);
 		Func<string, Transform> part = name =>
@@ -149,12 +199,11 @@ public class EventSignTests
 		box.BtnParent = part("Btn");
 		UIAtlas atlas = root.AddComponent<UIAtlas>();
 		atlas.spriteList.Add(new UISpriteData { name = "Window_Btn" });
-		box.DialogBoxKindAry = new AdvancedDialogBox.DialogBoxType[(int)WindowManager.boxWindowType.kMedium13 + 1];
-		box.DialogBoxKindAry[(int)WindowManager.boxWindowType.kMedium13] = new AdvancedDialogBox.DialogBoxType
+		box.DialogBoxKindAry = Enumerable.Range(0, (int)WindowManager.boxWindowType.kWide44 + 1).Select(i => new AdvancedDialogBox.DialogBoxType
 		{
 			ScrollViewParams = new AdvancedDialogBox.DialogBoxType.ScrollViewParam[0],
 			Buttons = buttonNames.Select(n => new AdvancedDialogBox.DialogBoxType.Button { Name = n, Atlas = atlas, SpriteName = "Window_Btn", TagInfo = new AdvancedDialogBox.DialogBoxType.Button.Tag() }).ToArray(),
-		};
+		}).ToArray();
 		dialogs.DialogBoxPrefab = box;
 		GameObject text = new GameObject("DialogPartText");
 		dialogs.PartText = text.AddComponent<AdvancedDialogPartText>();
@@ -163,5 +212,15 @@ public class EventSignTests
 		dialogs.PartText.LabelObj.SetActive(false);
 		dialogs.PartText.LabelParams = Enumerable.Range(0, (int)WindowManager.textType.kBoxTitle + 1).Select(i => new AdvancedDialogPartText.UILabelParams()).ToArray();
 		return root;
+	}
+
+	/// <summary>Takes the dialog box and text part of DialogBox away again.</summary>
+	internal static void DropDialogBox(GameObject box)
+	{
+		AdvancedDialogManager dialogs = AdvancedDialogManager.GetInstance();
+		dialogs.DialogBoxPrefab = null;
+		UnityEngine.Object.Destroy(dialogs.PartText.gameObject);
+		dialogs.PartText = null;
+		UnityEngine.Object.Destroy(box);
 	}
 }

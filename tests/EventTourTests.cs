@@ -1,55 +1,139 @@
-using Common.Data.Server;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Common.Data.Client;
 using Common.Data.Server.Common;
-using Common.Network.Request;
 using Scenes.Common;
+using Scenes.Event;
+using UnityEngine;
 using Xunit;
 
 public class EventTourTests
 {
 	[Fact]
-	public void InfoSaveHpAndDeleteAndTheCollaboQuizAndHpWithoutDiscs()
+	public void TheTourServerLoadsEntersRecoversAndGivesUpAndHpWithoutDiscsKeepsTheScreen()
 	{
 		Game.Start();
-		BasicInfoData saved = DataManager.basicInfoData;
-		DataManager.basicInfoData = LitJson.JsonMapper.ToObject<BasicInfoData>("{\"user\":{\"u_status\":{},\"u_card_unit_lock\":{\"event_id\":2,\"unit_no\":3,\"card_no_1\":10}}}");
-		using (LocalServer server = new LocalServer())
+		Game.NetworkFree();
+		Game.CommonMarks();
+		TourParamData tourSave = DataManager.tourSaveLoad();
+		GameObject box = EventSignTests.DialogBox("01:Ok");
+		try
 		{
-			server.On("/api/event/tour/info.json", "{\"status_code\":200,\"u_event_tour_start\":{\"event_id\":2,\"unit_hp\":100,\"unit_remaining_hp\":40,\"song_ids\":\"12,34,56\"},\"u_event_tour_song\":{\"1\":{\"event_tour_song_no\":1,\"song_id\":12,\"total_rank\":2}}}");
-			server.On("/api/event/tour/save.json", "{\"status_code\":200}");
-			server.On("/api/event/tour/hp.json", "{\"status_code\":200,\"u_status\":{\"disc_free\":9}}");
-			server.On("/api/event/tour/delete.json", "{\"status_code\":200,\"event_id\":0,\"unit_no\":0}");
-			ErrorObject error;
-			EventTourData tour = Game.Reply<EventTourData>((ok, fail) => NetworkManager.tourInfoAccess(new tourInfoRequest(2), ok, fail), out error);
-			Assert.Equal("{\"event_id\":2}", server.requests[0].body);
-			Assert.Equal(new[] { "12", "34", "56" }, tour.u_event_tour_start.song_ids.Split(','));
-			Assert.Equal(40u, tour.u_event_tour_start.unit_remaining_hp);
-			Assert.Equal((byte?)2, tour.u_event_tour_song["1"].total_rank);
+			using (new SignedInPlayer())
+			using (LocalServer server = new LocalServer())
+			{
+				server.On("/api/event/tour/info.json", "{\"status_code\":200,\"u_event_tour_start\":{\"event_id\":2,\"unit_hp\":100,\"unit_remaining_hp\":40,\"song_ids\":\"12,34,56\"},\"u_event_tour_song\":{\"1\":{\"event_tour_song_no\":1,\"song_id\":12,\"total_rank\":2}}}");
+				server.On("/api/event/tour/save.json", "{\"status_code\":200}");
+				server.On("/api/event/tour/hp.json", "{\"status_code\":200,\"u_status\":{\"disc_free\":9}}");
+				server.On("/api/event/tour/delete.json", "{\"status_code\":200,\"event_id\":0,\"unit_no\":0}");
+				// The tour screen's server as its start makes it, with the tour's save and the story banner.
+				Type serverType = Inner.T(typeof(Event), "EventTour+EventTourServer");
+				object tour = Inner.New(serverType);
+				object val = Inner.Get(tour, "val");
+				Inner.Set(Inner.Get(val, "set"), "eventId", (ushort)2, "save", Inner.New(Inner.T(typeof(Event), "EventTour+EventTourSaveDataClass"), (ushort)2));
+				Inner.Set(tour, "banner", Inner.New(Inner.T(typeof(Event), "EventStoryBannerReadManager"), "0"));
+				Action<string> submit = kind =>
+				{
+					Inner.Call(tour, "init", Enum.Parse(Inner.T(serverType, "eType"), kind));
+					Assert.True(Game.RunUntil(() => (bool)Inner.Call(tour, "submit")));
+				};
 
-			Game.Reply<bool>((ok, fail) => NetworkManager.tourStartAccess(new tourStartRequest(2, 1, 2, 3, 500), () => ok(true), fail), out error);
-			Assert.Equal("{\"event_id\":2,\"event_tour_difficulty\":1,\"event_tour_type\":2,\"unit_no\":3,\"unit_hp\":500}", server.requests[1].body);
+				submit("kGetData");
+				Assert.Equal("{\"event_id\":2}", server.requests[0].body);
+				object got = Inner.Get(val, "get");
+				Assert.Equal(new[] { "12", "34", "56" }, Inner.Get(got, "musicList"));
+				Assert.False((bool)Inner.Get(got, "isFirst"));
+				Assert.Equal(40u, ((Common.Data.Server.EventTourData)Inner.Get(tour, "data")).u_event_tour_start.unit_remaining_hp);
 
-			DataManager.discUpdate(Game.Reply<EventTourData.EventDiscData>((ok, fail) => NetworkManager.tourHpRecoveryAccess(new tourHpRecoveryRequest(2), ok, fail), out error).u_status);
-			Assert.Equal(9, DataManager.userStatus.disc_free);
-			// Giving the tour up frees the unit's cards.
-			DataManager.cardUnitLockUpdate(Game.Reply<CardUnitLockData>((ok, fail) => NetworkManager.tourDeleteAccess(new tourDeleteRequest(2), ok, fail), out error));
-			Assert.Null(DataManager.userData.u_card_unit_lock.card_no_1);
+				// Entering with team 1 locks its cards for the tour.
+				Inner.Set(Inner.Get(val, "set"), "difficulty", 1, "element", (byte)2, "unitNo", (byte)1);
+				submit("kEntry");
+				Assert.StartsWith("{\"event_id\":2,\"event_tour_difficulty\":1,\"event_tour_type\":2,\"unit_no\":1,\"unit_hp\":", server.requests[1].body);
+				CardUnitLockData locked = DataManager.userData.u_card_unit_lock;
+				Assert.Equal(((ushort)2, (byte)1, (long?)1, (long?)2), (locked.event_id, locked.unit_no, locked.card_no_4, locked.card_no_3));
 
-			// The collabo quiz of a tour.
-			server.On("/api/event/collaboquiz/question.json", "{\"status_code\":200,\"question_no\":0,\"question_list\":{\"1\":{\"question_id\":1,\"question_str_id\":100,\"answer_str_id_list\":{\"0\":101,\"1\":102,\"2\":103,\"3\":104}}}}");
-			server.On("/api/event/collaboquiz/answer.json", "{\"status_code\":200,\"correct_flag\":1,\"question_no\":1,\"next_question_id\":2,\"item_event_info\":{\"get_item_list\":{}},\"item_save_info\":{}}");
-			EventCollaboSengokuQestionData quiz = Game.Reply<EventCollaboSengokuQestionData>((ok, fail) => NetworkManager.eventCollaboSengokuQestionAccess(new eventCollaboSengokuQuestionRequest(), ok, fail), out error);
-			Assert.Equal(104u, quiz.question_list["1"].answer_str_id_list["3"]);
-			EventCollaboSengokuAnswerData answer = Game.Reply<EventCollaboSengokuAnswerData>((ok, fail) => NetworkManager.eventCollaboSengokuAnswerAccess(new eventCollaboSengokuAnswerRequest(1, 102), ok, fail), out error);
-			Assert.Equal("{\"question_id\":1,\"answer_str_id\":102}", server.requests[5].body);
-			Assert.Equal(1, answer.correct_flag);
-			Assert.Equal(2, answer.next_question_id);
+				submit("kRecover");
+				Assert.Equal(9, DataManager.userStatus.disc_free);
+				// Giving the tour up frees the cards and drops the tour.
+				submit("kReset");
+				Assert.Null(DataManager.userData.u_card_unit_lock.card_no_4);
+				Assert.False((bool)Inner.Get(tour, "isData"));
 
-			// HP recovery without enough discs: 465, on which the tour screen stays (action 3).
-			server.On("/api/event/tour/hp.json", r => (200, "{\"status_code\":465}"));
-			Assert.Null(Game.Reply<EventTourData.EventDiscData>((ok, fail) => NetworkManager.tourHpRecoveryAccess(new tourHpRecoveryRequest(2), ok, fail), out error));
-			Assert.Equal(59, error.apiType);
-			Assert.Equal(3, ErrorManager.errorAction(error));
+				// HP recovery without enough discs: 465, whose window ends the request and leaves the tour screen as it is.
+				server.On("/api/event/tour/hp.json", r => (200, "{\"status_code\":465}"));
+				Inner.Call(tour, "init", Enum.Parse(Inner.T(serverType, "eType"), "kRecover"));
+				Assert.False(EventSignTests.Refused(tour));
+				Assert.Equal(9, DataManager.userStatus.disc_free);
+			}
 		}
-		DataManager.basicInfoData = saved;
+		finally
+		{
+			EventSignTests.DropDialogBox(box);
+			if (tourSave == null)
+			{
+				DataManager.tourSaveDelete();
+			}
+			else
+			{
+				DataManager.tourSaveUpdate(tourSave);
+			}
+			Game.Frames(2);
+		}
+	}
+
+	[Fact]
+	public void TheCollaboQuizsAnswerButtonSendsTheAnswerShownOnItAndStoresTheRewards()
+	{
+		Game.Start();
+		Game.NetworkFree();
+		Game.CommonMarks();
+		ResourceListJsonData resources = ResourceManager.resourceListJsonData;
+		// The collabo's downloaded bundle, which its window and questions load from.
+		ResourceManager.resourceListJsonData = LitJson.JsonMapper.ToObject<ResourceListJsonData>("{\"j\":{\"Collabo_common.ab\":{\"a\":\"collabo\",\"b\":2,\"c\":6,\"d\":0,\"e\":1,\"f\":0,\"g\":1}}}");
+		string bundle = Application.persistentDataPath + "/" + Util.cnvMd5("collabo") + "/" + Util.cnvMd5("Collabo_common.ab");
+		Directory.CreateDirectory(Path.GetDirectoryName(bundle));
+		File.WriteAllBytes(bundle, new byte[] { 1, 2 });
+		try
+		{
+			using (new SignedInPlayer())
+			using (LocalServer server = new LocalServer())
+			{
+				server.On("/api/event/collaboquiz/question.json", "{\"status_code\":200,\"question_no\":0,\"question_list\":{\"1\":{\"question_id\":1,\"question_str_id\":100,\"answer_str_id_list\":{\"0\":101,\"1\":102,\"2\":103,\"3\":104}}}}");
+				server.On("/api/event/collaboquiz/answer.json", "{\"status_code\":200,\"correct_flag\":1,\"question_no\":1,\"next_question_id\":2,"
+					+ "\"item_event_info\":{\"get_item_list\":{\"1\":{\"seq\":2,\"type\":2,\"num\":10},\"2\":{\"seq\":1,\"type\":3,\"num\":500}}},\"item_save_info\":{\"u_status\":{\"coin\":10500}}}");
+				// The quiz window as the quiz sequence starts and steps it, once a frame, until it has its question.
+				object window = Inner.Get(Scenes.Collabo.Collabo.GetInstance(), "_window");
+				object quiz = Inner.Get(window, "server");
+				Func<bool> connected = () =>
+				{
+					Inner.Call(window, "exec");
+					return Inner.Get(window, "_step").ToString() != "kConnecting";
+				};
+				Inner.Call(window, "init");
+				Assert.True(Game.RunUntil(connected));
+				Assert.Equal("kOpen", Inner.Get(window, "_step").ToString());
+				uint[] shown = (uint[])Inner.Get(Inner.Get(quiz, "data"), "correctId");
+				Assert.Equal(new uint[] { 101, 102, 103, 104 }, shown.OrderBy(id => id));
+
+				// The second answer button.
+				Inner.Call(window, "ActionClickAnswerB");
+				Assert.True(Game.RunUntil(connected));
+				Assert.Equal("{\"question_id\":1,\"answer_str_id\":" + shown[1] + "}", server.requests[1].body);
+				Assert.True((bool)Inner.Get(quiz, "isCorrect"));
+				Assert.False((bool)Inner.Get(quiz, "isAllClear"));
+				Assert.Equal(new uint[] { 500, 10 }, ((List<ItemList>)Inner.Get(quiz, "getItemList")).Select(i => i.num));
+				Assert.Equal(10500u, DataManager.userStatus.coin);
+			}
+		}
+		finally
+		{
+			Scenes.Collabo.Collabo.GetInstance().Dispose();
+			ResourceManager.cacheClear();
+			ResourceManager.resourceListJsonData = resources;
+			File.Delete(bundle);
+			Game.Frames(2);
+		}
 	}
 }
