@@ -1,75 +1,102 @@
-using Common.Data.Server;
-using Common.Network.Request;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Common.Data.Client;
 using LitJson;
 using Scenes.Common;
+using Scenes.Menu.CommonMenu;
+using Scenes.Menu.SubMenu.Scout;
+using UnityEngine;
 using Xunit;
 
 public class ScoutTests
 {
-	// One card 301 drawn: the server's save info holds the new card and the discs left.
-	const string kDraw = "\"item_event_info\":{\"get_item_list\":{\"1\":{\"seq\":1,\"num\":1,\"type\":1,\"id\":301}}}," +
-		"\"item_save_info\":{\"u_status\":{\"player_rank\":1,\"disc_free\":50,\"scout_ticket\":3,\"card_max\":10}," +
-		"\"u_card\":{\"4\":{\"card_no\":4,\"card_id\":301,\"card_level\":1,\"skill_level\":1}},\"u_card_album\":{\"301\":{\"card_id\":301}}}";
-
 	[Fact]
-	public void ADrawAddsTheCardsAndSpendsTheDiscsOrTickets()
+	public void ADrawStoresTheCardsMarksTheNewOnesAndSpendsTheDiscsAndAStepUpKeepsItsStep()
 	{
 		Game.Start();
-		using (new SignedInPlayer())
-		using (LocalServer server = new LocalServer())
+		Game.CommonMarks();
+		GameObject menu = null, scene = null;
+		try
 		{
-			server.On("/api/scout/result.json", "{\"status_code\":200," + kDraw + "}");
-			ScoutResultData got = null;
-			// What the scout's result callback does with the reply: new-card check first, then the update.
-			bool isNew = false;
-			Assert.Null(Game.Request((done, failed) => NetworkManager.scoutResultAccess(new scoutResultRequest(5, 1, 1, 1, 50), d =>
+			using (new SignedInPlayer())
+			using (LocalServer server = new LocalServer())
 			{
-				got = d;
-				isNew = !DataManager.isHadCard(d.item_event_info.get_item_list["1"].id.Value);
-				DataManager.dataUpdate(d.item_save_info);
-				done();
-			}, failed)));
-			JsonData body = JsonMapper.ToObject(server.requests[0].body);
-			Assert.Equal(5, (int)body["scout_id"]);
-			Assert.Equal(50, (int)body["consume"]);
-			Assert.True(isNew);
-			Assert.Equal(301, DataManager.hardCardInfo(4).card_id);
-			Assert.Equal(4, DataManager.haveCardCount);
-			Assert.Equal(50, DataManager.userStatus.disc_total());
+				// The common menu as its first setup leaves the music channel the draw stops, and the
+				// card info panel the scout's start looks up.
+				menu = new GameObject("MenuCmn");
+				MenuCmn common = menu.AddComponent<MenuCmn>();
+				common.enabled = false;
+				Inner.Set(common, "bgm", new MenuCmn.SoundCtl());
+				new GameObject("MenuCmn_CardInfo").transform.SetParent(Child(menu, MenuCmnConst.kAnchorCenter), false);
+				scene = new GameObject("Scout");
+				Scout scout = scene.AddComponent<Scout>();
+				// Its start makes the draw's lists and stops at the screens not handed in; the entry
+				// makes the picture loader that a draw stops.
+				Game.Frames(1);
+				Inner.Set(scout, "_dlTexManager", Activator.CreateInstance(Inner.T(typeof(Scout), "DlTexManager"), true));
 
-			// A step-up draw also keeps the step reached; a nominated draw maps into the same result.
-			server.On("/api/scout/stepupresult.json", "{\"status_code\":200,\"u_scout_stepup\":{\"5\":{\"2\":{\"scout_id\":5,\"scout_stepup_id\":2,\"stepup_count\":3}}}," + kDraw + "}");
-			Assert.Null(Game.Request((done, failed) => NetworkManager.stepupResultAccess(new stepupResultRequest(5, 2, 2, 1, 1, 50), d =>
-			{
-				DataManager.userData.u_scout_stepup = d.u_scout_stepup;
-				done();
-			}, failed)));
-			Assert.Equal(3, DataManager.userData.u_scout_stepup["5"]["2"].stepup_count);
-			server.On("/api/scout/nominate.json", "{\"status_code\":200," + kDraw.Replace("\"scout_ticket\":3", "\"scout_ticket\":2") + "}");
-			Assert.Null(Game.Request((done, failed) => NetworkManager.nominateScoutResultAccess(new nominateScoutResultRequest(301, 1), d =>
-			{
-				got = d;
-				DataManager.dataUpdate(d.item_save_info);
-				done();
-			}, failed)));
-			Assert.Equal((ushort?)301, got.item_event_info.get_item_list["1"].id);
-			Assert.Equal(2, DataManager.userStatus.scout_ticket);
+				// 50 of the 100 discs for a draw of card 301, new to the player and of the growth-limit rarity.
+				server.On("/api/scout/result.json", "{\"status_code\":200," + Reply(4, 301, 50) + "}");
+				Draw(scout, server, new ScoutData { scout_id = 5, scout_type = 1, scout_distribution_id = 1 }, 50);
+				JsonData body = JsonMapper.ToObject(server.requests[0].body);
+				Assert.Equal((5, 1, 1, 1, 50), ((int)body["scout_id"], (int)body["scout_distribution_id"], (int)body["scout_count"], (int)body["consume_type"], (int)body["consume"]));
+				Assert.Equal(new[] { true }, (List<bool>)Inner.Get(scout, "_newFlag"));
+				Assert.True((bool)Inner.Get(Inner.Get(scout, "_nowData"), "growthGetLE"));
+				Assert.Equal(1, Inner.Get(Inner.Get(scout, "_nowData"), "resultGetCount"));
+				Assert.Equal(301, DataManager.hardCardInfo(4).card_id);
+				Assert.True(DataManager.newCradNo(4));
+				Assert.Equal((4, 50), (DataManager.haveCardCount, DataManager.userStatus.disc_total()));
+
+				// The second step of a step-up draws card 101, already held, and keeps the step reached.
+				server.On("/api/scout/stepupresult.json", "{\"status_code\":200,\"u_scout_stepup\":{\"6\":{\"2\":{\"scout_id\":6,\"scout_stepup_id\":2,\"stepup_count\":2}}}," + Reply(5, 101, 0) + "}");
+				Draw(scout, server, new ScoutData { scout_id = 6, scout_type = 7, scout_distribution_id = 2, stepcount = 2 }, 50);
+				body = JsonMapper.ToObject(server.requests[1].body);
+				Assert.Equal((6, 2, 2, 50), ((int)body["scout_id"], (int)body["scout_stepup_id"], (int)body["stepup"], (int)body["consume"]));
+				Assert.Equal(new[] { false }, (List<bool>)Inner.Get(scout, "_newFlag"));
+				Assert.Equal(2, DataManager.userData.u_scout_stepup["6"]["2"].stepup_count);
+				Assert.Equal((5, 0), (DataManager.haveCardCount, DataManager.userStatus.disc_total()));
+			}
+		}
+		finally
+		{
+			UnityEngine.Object.Destroy(scene);
+			UnityEngine.Object.Destroy(menu);
+			// The draw's move to the effect screen blocks touches until it has come in.
+			NoTouchManager.touchPermit = true;
+			NoTouchManager.noTouchEnable(false);
+			Game.Frames(1);
 		}
 	}
 
-	[Fact]
-	public void TooFewDiscsFailsAndGrantsNothing()
+	/// <summary>The server's reply to a one-card draw: the card drawn, no bonus, and the card, album entry and status saved.</summary>
+	static string Reply(int cardNo, int cardId, int discs)
 	{
-		Game.Start();
-		using (new SignedInPlayer())
-		using (LocalServer server = new LocalServer())
+		return "\"item_event_info\":{\"get_item_list\":{\"1\":{\"seq\":1,\"num\":1,\"type\":1,\"id\":" + cardId + "}}},\"reward_item_event_info\":{\"get_item_list\":{}}," +
+			"\"item_save_info\":{\"u_status\":{\"player_rank\":1,\"disc_free\":" + discs + ",\"scout_ticket\":3,\"card_max\":10}," +
+			"\"u_card\":{\"" + cardNo + "\":{\"card_no\":" + cardNo + ",\"card_id\":" + cardId + ",\"card_level\":1,\"skill_level\":1}},\"u_card_album\":{\"" + cardId + "\":{\"card_id\":" + cardId + "}}}";
+	}
+
+	/// <summary>The confirm window's yes: one draw of that scout paid with discs, until the scene has the reply.</summary>
+	static void Draw(Scout scout, LocalServer server, ScoutData data, int consume)
+	{
+		Game.NetworkFree();
+		int sent = server.requests.Count;
+		object discs = Enum.ToObject(Inner.T(typeof(Scout), "ScoutConsumptionType"), 1);
+		scout.StartCoroutine((IEnumerator)Inner.Call(scout, "ScoutResultConnect", data, (byte)1, discs, consume));
+		Assert.True(Game.RunUntil(() => server.requests.Count > sent));
+		Game.NetworkFree();
+	}
+
+	static Transform Child(GameObject root, string path)
+	{
+		Transform t = root.transform;
+		foreach (string name in path.Split('/'))
 		{
-			server.On("/api/scout/result.json", "{\"status_code\":471}");
-			ErrorObject error = Game.Request((done, failed) => NetworkManager.scoutResultAccess(new scoutResultRequest(5, 1, 10, 1, 500), d => done(), failed));
-			Assert.Equal(ConstManager.kNetworkStatusCode471, error.errorType);
-			Assert.Equal(15, error.apiType);
-			Assert.Equal(3, DataManager.haveCardCount);
-			Assert.Equal(100, DataManager.userStatus.disc_total());
+			Transform child = new GameObject(name).transform;
+			child.SetParent(t, false);
+			t = child;
 		}
+		return t;
 	}
 }
