@@ -1,10 +1,19 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Common.Data.Client;
 using Common.Data.Server;
 using Common.Data.Server.Common;
+using Common.RapData;
+using Common.Scroll;
+using PrideRia;
+using Scenes.Bg;
 using Scenes.Common;
+using Scenes.Menu;
+using Scenes.Menu.CommonMenu;
+using Scenes.Menu.SubMenu.Live;
+using UnityEngine;
 using Xunit;
 
 public class SongSelectTests
@@ -65,10 +74,6 @@ public class SongSelectTests
 			TimeManager.virtualNowTimeSet((long)(Now.AddDays(2) - TimeManager.kEpochTime).TotalMilliseconds);
 			Assert.Equal(new ushort[] { 102, 101, 103 }, DataManager.jacketListDic()[1][1].Select(j => j.songId));
 
-			// The move to play reads the chosen song and difficulty from the same tables.
-			Assert.Equal(1000101u, DataManager.songInfo(101).song_name_id);
-			Assert.Equal(15, DataManager.songInData(101, 3).need_lp);
-			Assert.Null(DataManager.songInData(102, 2));
 		}
 		finally
 		{
@@ -80,51 +85,337 @@ public class SongSelectTests
 	}
 
 	[Fact]
-	public void SupportListComesFromTheServerAndTheChosenOneBecomesThePlaysFriendCard()
+	public void TheJacketTapWantsTheLpThenAsksForTheSupportsAndTheStartButtonHandsThePickToInGame()
 	{
 		Game.Start();
-		// A request the test before ended may still be winding down.
 		Game.NetworkFree();
-		LowFrequencyData low = DataManager.lowFrequencyData;
-		DataManager.lowFrequencyData = new LowFrequencyData { m_card = new Dictionary<string, CardListData> { { "55", new CardListData { card_id = 55, chara_id = 3 } } } };
+		Game.CommonMarks();
+		long clock = TimeManager.virtualNowTime();
+		ResourceListJsonData resources = ResourceManager.resourceListJsonData;
+		StageData stages = DataManager.stageData;
+		string nextScene = MenuSceneInfo.nextScene;
+		Live keepLive = EventRapData.liveObject;
+		var keepPlay = (InGameRapData.stageId, InGameRapData.liveKind, InGameRapData.eventType, InGameRapData.eventId, InGameRapData.saManager, EventRapData.sceneType);
+		var keepMenu = (MenuCmn.subSceneChangeShop, MenuCmn.subSceneChangeShopMacaroon, MenuCmn.subSceneChangeLiveStart, MenuCmn.newfooterDataUpdate);
+		GameObject menu = new GameObject("MenuCmn"), scene = new GameObject("Live"), bg = new GameObject("CommonBg"), box = null;
+		AdvancedDialogManager dialogs = AdvancedDialogManager.GetInstance();
+		// The Common scene's fade layer, which the team page fades in with.
+		GameObject common = GameObject.Find("Common");
+		FadeManager fader = common.GetComponentInChildren<FadeManager>();
+		object keepFade = Inner.Get(fader, "_fade");
+		At(common, "UI Root/UICamera/FadeLayerSys00", typeof(GUITexture), typeof(Fade));
+		Inner.Call(fader, "Start");
 		try
 		{
+			using (new SignedInPlayer())
 			using (LocalServer server = new LocalServer())
 			{
+				// Song 101 needs 15 LP at Easy; 102 needs 5 at Easy, where it is cleared, and 10 at Normal. The player has 10 LP.
+				LowFrequencyData low = DataManager.lowFrequencyData;
+				low.m_group = new Dictionary<string, GroupListData>();
+				low.m_song_normal = Songs(Song(101, 1), Song(102, 2));
+				low.m_song_difficulty_normal = Difficulties((101, 1), (102, 2));
+				low.m_song_difficulty_normal["101"]["1"].need_lp = 15;
+				low.m_card["55"] = new CardListData { card_id = 55, chara_id = 3 };
+				low.m_story_episode = new Dictionary<string, Dictionary<string, MainStoryEpisodeListData>>();
+				BasicMaster master = DataManager.basicInfoData.master;
+				master.m_song_difficulty_special = master.m_song_difficulty_guerrilla = master.m_song_difficulty_event = Difficulties();
+				master.m_song_event = new Dictionary<string, SpecialSongListData>();
+				master.card_growth_campaign = new Dictionary<string, GrowthCampaign>();
+				master.m_event_jack = new Dictionary<string, EventJackInfoData>();
+				master.m_event_group_fes = new Dictionary<string, EventGroupFestivalInfoData>();
+				master.m_event_tour = new Dictionary<string, EventTourInfoData>();
+				master.m_event_bingo = new Dictionary<string, EventBingoInfoData>();
+				DataManager.userData.u_story_love_episode = new Dictionary<string, Dictionary<string, Dictionary<string, LoveEpisodeListData>>>();
+				DataManager.userData.u_song["102"] = new Dictionary<string, SongListData> { { "1", new SongListData { clear_flag = 1 } } };
+				DataManager.stageData = new StageData { stageList = new Dictionary<string, StageStatus> { { "3", new StageStatus { stageNo = 3 } } } };
+				TimeManager.virtualNowTimeSet((long)(Now - TimeManager.kEpochTime).TotalMilliseconds);
+				// The downloaded jackets, the leader's picture and the stage backgrounds, with the atlas and backgrounds the screen takes out of them.
+				ResourceManager.resourceListJsonData = new ResourceListJsonData { j = new Dictionary<string, ResourceListInfo>() };
+				Bundle("Jacket_00101.ab");
+				Bundle("Jacket_00102.ab");
+				Bundle("Chr02x_001_000.ab", "Chr021_001_000", new GameObject("Atlas", typeof(UIAtlas)));
+				Bundle("MenuBg_1030.ab", "MenuBg_1030", new GameObject("MenuBg"));
+				Bundle("MenuBg_1999.ab", "MenuBg_1999", new GameObject("MenuBg"));
 				server.On("/api/game/support.json", "{\"status_code\":200,\"support_list\":{\"1\":{\"77\":{\"player_id\":77,\"player_name\":\"Rin\",\"friend_status\":1,\"card\":{\"card_id\":55,\"card_level\":30,\"skill_level\":2}}},"
 					+ "\"2\":{\"91\":{\"player_id\":91,\"player_name\":\"Sou\",\"friend_status\":0,\"card\":{\"card_id\":55,\"card_level\":10,\"skill_level\":1}}}}}");
-				List<FriendListInfoData> supports = null;
-				ErrorObject failed = null;
-				// As the song screen asks: the supports of every group in one list.
-				Action ask = () => NetworkManager.inGameSupportAccess(d =>
-				{
-					supports = d.support_list.Values.SelectMany(g => g.Values).ToList();
-					NetworkManager.end();
-				}, e => failed = e);
-				ask();
-				Assert.True(Game.RunUntil(() => supports != null || failed != null));
-				Assert.Null(failed);
-				Assert.Equal(new[] { "Rin", "Sou" }, supports.Select(f => f.player_name));
-				FriendCardStatus friend = DataManager.supportStatus(supports[0]);
-				Assert.Equal(3, friend.chara_id);
-				Assert.Equal(2, friend.skill_level());
-				Assert.Equal(1, friend.uniqueValue());
 
-				// An error status gives no list.
+				MenuMarks(menu);
+				LiveMarks(scene, bg);
+				box = LpWindow(dialogs);
+				Live live = scene.AddComponent<Live>();
+				Game.Frames(1);
+				// As the menu starts it: its own setup, the screen's delegate and the screen's start.
+				Inner.Call(menu.GetComponent<MenuCmn>(), "app1stSetup");
+				live.getDelegateObject();
+				live.subSceneStartFunc();
+				Assert.True(Game.RunUntil(() => live.status == SubMenuBase.kStatus._kMainLoop));
+				GameObject tap = scene.transform.Find(kCenter + "Live_SelLvMark/Ctrl_Tap").gameObject;
+
+				// 101 in the middle wants 15 LP: the LP window, and no request; its shut button closes it.
+				tap.SendMessage("OnClick");
+				Assert.True(Game.RunUntil(() => dialogs.GetDialogCount() == 1 && WindowManager.isOpenEnd("lpWindow")));
+				Assert.Empty(server.requests);
+				int handle;
+				dialogs.GetLatestDialogHandle(out handle);
+				((AdvancedDialogBox)dialogs.GetDialogByHandle(handle)).BtnParent.Find("00:Shut").gameObject.SendMessage("OnClick");
+				Assert.True(Game.RunUntil(() => dialogs.GetDialogCount() == 0 && !menu.GetComponent<MenuCmn>().interruptFlg));
+
+				// At Normal only 102 is open; its 10 LP are there, so the supports are asked for and listed.
+				scene.transform.Find("UI Root/UICamera/AnchorRightBottom/Live_SelBtnLv").gameObject.SendMessage("OnClick");
 				Game.Frames(2);
-				server.On("/api/game/support.json", r => (200, "{\"status_code\":500}"));
-				supports = null;
-				ask();
-				Assert.True(Game.RunUntil(() => supports != null || failed != null));
-				NetworkManager.end();
-				Assert.Equal(500, failed.errorType);
-				Assert.Null(supports);
+				tap.SendMessage("OnClick");
+				Transform rows = scene.transform.Find(kTop + "Live_SupPanelList/Ctrl_ScrollView/ScrollView/Ctrl_Link");
+				Assert.True(Game.RunUntil(() => rows.GetComponentsInChildren<UILabel>().Length == 4 && live.isAllAnmEnd()));
+				Assert.Equal("/api/game/support.json", Assert.Single(server.requests).path);
+				Assert.Equal(0, dialogs.GetDialogCount());
+				GameObject sou = rows.GetComponentsInChildren<UILabel>().First(l => l.text == "Sou").transform.parent.gameObject;
+
+				// The second row, then the start button with the main team.
+				sou.SendMessage("OnClick");
+				Assert.True(Game.RunUntil(() => MenuCmn.subSceneChangeLiveStart && live.isAllAnmEnd() && FadeManager.isFadeActive));
+				Assert.True(Game.RunUntil(() => !FadeManager.isFadeActive));
+				scene.transform.Find("UI Root/UICamera/AnchorBottom/Live_PreStart/Btn_Start").gameObject.SendMessage("OnClick");
+				Assert.True(Game.RunUntil(() => MenuSceneInfo.nextScene == "InGame" && live.isSceneEnd));
+				Assert.Equal(102, InGameRapData.outside.musicData.song_id);
+				Assert.Equal(2, InGameRapData.outside.musicDifficultyData.difficulty);
+				Assert.Equal(1, InGameRapData.outside.unitData.unit_no);
+				Assert.Equal("Sou", InGameRapData.outside.friendData.player_name);
+				Assert.Equal(3, InGameRapData.outside.cardStatusFriend.chara_id);
+				Assert.Equal((byte)LSE.LiveKind.LIVE_KIND_NORMAL, InGameRapData.liveKind);
+				Assert.Equal(30, InGameRapData.stageId);
+				Assert.Single(server.requests);
+				// The stage the play will show starts loading.
+				Game.Frames(2);
 			}
 		}
 		finally
 		{
-			DataManager.lowFrequencyData = low;
+			UnityEngine.Object.Destroy(scene);
+			UnityEngine.Object.Destroy(menu);
+			UnityEngine.Object.DestroyImmediate(bg);
+			Inner.Set(typeof(CommonBg), "_instance", null);
+			UnityEngine.Object.DestroyImmediate(common.transform.Find("UI Root").gameObject);
+			Inner.Set(fader, "_fade", keepFade);
+			foreach (UnityEngine.Object asset in AssetBundle.assets.Values)
+			{
+				UnityEngine.Object.Destroy(asset);
+			}
+			AssetBundle.assets.Clear();
+			foreach (string path in new[] { "Data/UI/Live/Live_TitleName", "Data/UI/MenuCmn/MenuCmn_LinkWinW_Lp", "Data/Effect/MenuCmn/EF_LP_Recovery" })
+			{
+				UnityEngine.Object asset;
+				if (Resources.assets.Remove(path, out asset))
+				{
+					UnityEngine.Object.Destroy(asset);
+				}
+			}
+			dialogs.DialogBoxPrefab = null;
+			if (box != null)
+			{
+				UnityEngine.Object.Destroy(dialogs.PartText.gameObject);
+				dialogs.PartText = null;
+				UnityEngine.Object.Destroy(box);
+			}
+			ResourceManager.cacheClear();
+			if (Directory.Exists(Application.persistentDataPath + "/" + Util.cnvMd5("live")))
+			{
+				Directory.Delete(Application.persistentDataPath + "/" + Util.cnvMd5("live"), true);
+			}
+			ResourceManager.resourceListJsonData = resources;
+			DataManager.stageData = stages;
+			TimeManager.virtualNowTimeSet(clock);
+			MenuSceneInfo.nextScene = nextScene;
+			EventRapData.liveObject = keepLive;
+			(InGameRapData.stageId, InGameRapData.liveKind, InGameRapData.eventType, InGameRapData.eventId, InGameRapData.saManager, EventRapData.sceneType) = keepPlay;
+			(MenuCmn.subSceneChangeShop, MenuCmn.subSceneChangeShopMacaroon, MenuCmn.subSceneChangeLiveStart, MenuCmn.newfooterDataUpdate) = keepMenu;
+			InGameRapData.releaseOutSide();
 			Game.Frames(2);
+		}
+	}
+
+	const string kCenter = "UI Root/UICamera/AnchorCenter/", kTop = "UI Root/UICamera/AnchorTop/";
+
+	/// <summary>The object at this path under root (made where missing), with these components added.</summary>
+	static GameObject At(GameObject root, string path, params Type[] components)
+	{
+		Transform at = root.transform;
+		foreach (string name in path.Split('/'))
+		{
+			Transform next = at.Find(name);
+			if (next == null)
+			{
+				next = new GameObject(name).transform;
+				next.SetParent(at, false);
+			}
+			at = next;
+		}
+		foreach (Type type in components)
+		{
+			at.gameObject.AddComponent(type);
+		}
+		return at.gameObject;
+	}
+
+	/// <summary>
+	/// The menu scene's root with its character and status parts, and what its setup finds: footer
+	/// buttons, title and announce panels, the leader picture and speech frame, the status panel.
+	/// </summary>
+	static void MenuMarks(GameObject menu)
+	{
+		menu.AddComponent<MenuCmn>();
+		menu.AddComponent<CharacterCmn>();
+		menu.AddComponent<StatusCmn>();
+		const string kFooter = "UI Root/UICamera/AnchorBottom/MenuCmn_FooterPanel", kTitle = "UI Root/UICamera/AnchorLeftTop/MenuCmn_TitlePanel";
+		const string kAnnounce = "UI Root/UICamera/AnchorLeftTop/MenuCmn_AnnouncePanel", kChr = kTop + "MenuCmn_Chr01";
+		const string kStatus = "UI Root/UICamera/AnchorRightTop/MenuCmn_StatusPanel", kPanel = kStatus + "/Ctrl_StatusPanel/StatusPanel";
+		At(menu, kFooter, typeof(Animator));
+		At(menu, kFooter + "/Ctrl_FooterPanel", typeof(Animator), typeof(Ctrl_FooterPanel));
+		string[] buttons = { "01Home", "02Story", "03Live", "04Ichu", "05Scout", "06Shop", "07Friend", "08Etc", "09CloseOpen" };
+		foreach (string button in buttons)
+		{
+			At(menu, kFooter + "/Ctrl_FooterPanel/Btn_" + button, typeof(MenuButtonClickAction), typeof(BoxCollider), typeof(UISprite));
+			At(menu, kFooter + "/Ctrl_FooterPanel/Btn_" + button + "/NewIcon" + button.Substring(0, 2), typeof(Animator));
+		}
+		At(menu, kTitle, typeof(Animator));
+		At(menu, kTitle + "/Ctrl_Title", typeof(Ctrl_Title));
+		At(menu, kTitle + "/Ctrl_Title/TitlePanel/Btn_Back", typeof(MenuButtonClickAction), typeof(BoxCollider));
+		At(menu, kTitle + "/Ctrl_Title/TitlePanel/Link_Title");
+		At(menu, kAnnounce, typeof(Animator));
+		At(menu, kAnnounce + "/Ctrl_Announce/AnnouncePanel/Ctrl_Announce", typeof(Animator));
+		At(menu, kAnnounce + "/Ctrl_Announce/AnnouncePanel/Ctrl_Announce/LabelS_Announce", typeof(UILabel));
+		At(menu, kCenter + "MenuCmn_Card");
+		At(menu, "UI Root_EF/UICamera_NGUI/AnchorRightTop");
+		At(menu, kChr, typeof(Animator));
+		At(menu, kChr + "/Ctrl_Chr", typeof(Ctrl_Chr), typeof(MenuButtonClickAction), typeof(BoxCollider));
+		At(menu, kChr + "/Ctrl_Chr/Img_Chr", typeof(UITexture));
+		At(menu, kChr + "/Ctrl_Chr/Img_ChrShadow", typeof(UITexture));
+		At(menu, kChr + "/Ctrl_Chr/Img_Chr_Face", typeof(UISprite));
+		At(menu, kChr + "/Ctrl_Fuki01Pos/Ctrl_Fuki01", typeof(Animator));
+		At(menu, kChr + "/Ctrl_Fuki01Pos/Ctrl_Fuki01/LabelS_Message", typeof(UILabel));
+		At(menu, kStatus, typeof(Animator));
+		At(menu, kPanel, typeof(MenuButtonClickAction), typeof(BoxCollider));
+		At(menu, kPanel + "/Btn_LpRecovery", typeof(MenuButtonClickAction), typeof(BoxCollider));
+		At(menu, kPanel + "/IconExp", typeof(Animator));
+		foreach (string gauge in new[] { "/ExpGauge_Base/ExpGauge", "/LpGauge_Base/LpGauge" })
+		{
+			At(menu, kPanel + gauge, typeof(UISprite));
+		}
+		foreach (string label in new[] { "/Label_RankNo", "/Label_LpNo", "/Label_LpBase", "/LpGauge_Base/LpGauge/Label_Lp" })
+		{
+			At(menu, kPanel + label, typeof(UILabel));
+		}
+	}
+
+	/// <summary>
+	/// What the song screen finds under its root: the nine jackets, the level mark, the buttons, the
+	/// support list with its row parts, the team carousel and the start button; its title piece; and
+	/// the background layer with its slots.
+	/// </summary>
+	static void LiveMarks(GameObject scene, GameObject bg)
+	{
+		const string kSupport = kTop + "Live_SupPanelList", kUnit = kTop + "Live_PreUnit", kStart = "UI Root/UICamera/AnchorBottom/Live_PreStart";
+		At(scene, kCenter + "JacketCtrl", typeof(Animator));
+		for (int i = 1; i < 10; i++)
+		{
+			At(scene, kCenter + "JacketCtrl/Link_0" + i + "/3D_Jacket", typeof(Animator), typeof(Renderer)).GetComponent<Renderer>().material = new Material((Shader)null);
+		}
+		foreach (string panel in new[] { kCenter + "Live_SelBase", kCenter + "Live_SelLvMark", "UI Root/UICamera/AnchorLeft/Live_SelBtnL", "UI Root/UICamera/AnchorRight/Live_SelBtnR",
+			"UI Root/UICamera/AnchorRightBottom/Live_SelBtnLv", "UI Root/UICamera/AnchorRightTop/Live_SelBtnMode", kSupport, kTop + "Live_SupOrder", kUnit, kStart })
+		{
+			At(scene, panel, typeof(Animator));
+		}
+		At(scene, kCenter + "Live_SelLvMark/Ctrl_Tap", typeof(BoxCollider));
+		At(scene, kCenter + "Live_SelLvMark/IconDL");
+		At(scene, kSupport + "/Ctrl_ScrollView/ScrollView/Ctrl_Link/Link_Obj");
+		At(scene, kSupport + "/Parts/Obj_01", typeof(Animator));
+		At(scene, kSupport + "/Parts/Obj_01/Label_Name", typeof(UILabel));
+		At(scene, kSupport + "/Parts/Obj_01/Label_RankNum", typeof(UILabel));
+		At(scene, kSupport + "/ScrollBar", typeof(UIScrollBar));
+		ScrollWrapCtrl team = At(scene, kUnit, typeof(ScrollWrapCtrl)).GetComponent<ScrollWrapCtrl>();
+		team.scrollView = At(scene, kUnit + "/ScrollView", typeof(UIPanel), typeof(SpringPanel));
+		team.link01 = At(scene, kUnit + "/ScrollView/0", typeof(BoxCollider));
+		team.link02 = At(scene, kUnit + "/ScrollView/1", typeof(BoxCollider));
+		team.partsSize = 100;
+		At(scene, kUnit + "/Ctrl_Cheer");
+		At(scene, kUnit + "/Ctrl_LP/LabelS_LPNum", typeof(UILabel));
+		At(scene, kUnit + "/Ctrl_FriendPt");
+		At(scene, kStart + "/Btn_Start/Ctrl_JCHuki", typeof(Animator));
+		At(scene, kStart + "/Btn_Start/LabelS_JCStrong", typeof(Animator));
+		At(scene, kStart + "/Btn_LvUp");
+		GameObject title = new GameObject("Live_TitleName");
+		At(title, "TitleSel", typeof(UISprite));
+		title.SetActive(false);
+		Resources.assets["Data/UI/Live/Live_TitleName"] = title;
+		At(bg, "BgCache");
+		At(bg, "UI Root/UICamera", typeof(Camera));
+		for (int i = 0; i < 3; i++)
+		{
+			At(bg, "UI Root/UICamera/AnchorCenter/Ctrl_BgMove/BgLink_0" + i, typeof(UIPanel));
+		}
+		bg.AddComponent<CommonBg>();
+	}
+
+	/// <summary>
+	/// The LP window as the status part opens it: the Common scene's dialog box with its wide type and
+	/// shut button and the text part for its title, which are not written; the window's body with the
+	/// three recovery items; and the recovery effect.
+	/// </summary>
+	static GameObject LpWindow(AdvancedDialogManager dialogs)
+	{
+		GameObject root = new GameObject("DialogBox");
+		root.SetActive(false);
+		AdvancedDialogBox box = root.AddComponent<AdvancedDialogBox>();
+		box.DialogAnimator = root.AddComponent<Animator>();
+		box.BaseSprite = root.AddComponent<UISprite>();
+		box.FilterObj = At(root, "Filter", typeof(UIPanel), typeof(Animator), typeof(WidgetColorContainer));
+		box.FilterAnimator = box.FilterObj.GetComponent<Animator>();
+		box.FilterColors = box.FilterObj.GetComponent<WidgetColorContainer>();
+		box.FilterColors.WidgetColor = new Color[0];
+		box.TitleParent = At(root, "Title").transform;
+		box.BodyParent = At(root, "Body").transform;
+		box.BtnParent = At(root, "Btn").transform;
+		UIAtlas atlas = root.AddComponent<UIAtlas>();
+		atlas.spriteList.Add(new UISpriteData { name = "Window_Btn" });
+		box.DialogBoxKindAry = new AdvancedDialogBox.DialogBoxType[(int)WindowManager.boxWindowType.kWide41 + 1];
+		box.DialogBoxKindAry[(int)WindowManager.boxWindowType.kWide41] = new AdvancedDialogBox.DialogBoxType
+		{
+			ScrollViewParams = new AdvancedDialogBox.DialogBoxType.ScrollViewParam[0],
+			Buttons = new[] { new AdvancedDialogBox.DialogBoxType.Button { Name = "00:Shut", Atlas = atlas, SpriteName = "Window_Btn", TagInfo = new AdvancedDialogBox.DialogBoxType.Button.Tag() } },
+		};
+		dialogs.DialogBoxPrefab = box;
+		GameObject text = new GameObject("DialogPartText");
+		dialogs.PartText = text.AddComponent<AdvancedDialogPartText>();
+		dialogs.PartText.LabelObj = At(text, "Label", typeof(UILabel));
+		dialogs.PartText.LabelObj.SetActive(false);
+		dialogs.PartText.LabelParams = Enumerable.Range(0, (int)WindowManager.textType.kBoxTitle + 1).Select(i => new AdvancedDialogPartText.UILabelParams()).ToArray();
+		GameObject body = new GameObject("MenuCmn_LinkWinW_Lp");
+		for (int i = 1; i < 4; i++)
+		{
+			At(body, "Ctrl_Item" + i + "/Img_Item", typeof(UITexture));
+			At(body, "Ctrl_Item" + i + "/LabelS_ItemNum", typeof(UILabel));
+			At(body, "Ctrl_Item" + i + "/Ctrl_BtnUse", typeof(WidgetColorContainerMaster), typeof(BoxCollider)).GetComponent<WidgetColorContainerMaster>().WidgetColor = new Color[0];
+			At(body, "Ctrl_Item" + i + "/Ctrl_BtnBuy");
+		}
+		body.SetActive(false);
+		Resources.assets["Data/UI/MenuCmn/MenuCmn_LinkWinW_Lp"] = body;
+		Resources.assets["Data/Effect/MenuCmn/EF_LP_Recovery"] = new GameObject("EF_LP_Recovery");
+		return root;
+	}
+
+	/// <summary>
+	/// A bundle as the resource list names it (type 6, kept as downloaded) and as the device keeps it,
+	/// a file of a few bytes; the named asset taken out of it is handed in.
+	/// </summary>
+	static void Bundle(string file, string assetName = null, UnityEngine.Object asset = null)
+	{
+		ResourceManager.resourceListJsonData.j[file] = new ResourceListInfo { a = "live", c = 6 };
+		string path = Application.persistentDataPath + "/" + Util.cnvMd5("live") + "/" + Util.cnvMd5(file);
+		Directory.CreateDirectory(Path.GetDirectoryName(path));
+		File.WriteAllBytes(path, new byte[4]);
+		if (asset != null)
+		{
+			AssetBundle.assets[assetName] = asset;
 		}
 	}
 

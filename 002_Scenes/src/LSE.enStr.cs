@@ -292,6 +292,7 @@ public partial class LSE
 		Live_Live_NoneLP_Window,
 		Live_Live_IchuOver_WindowTitel,
 		Live_Live_Announce_SupportSelect,
+		Live_Live_Announce_UnitSelect,
 
 		MusicRewardInfo_MusicRewardInfoScore_Window,
 		MusicRewardInfo_MusicRewardInfoItemAnnounce1_Window,

@@ -1,4 +1,4 @@
-// Stand-in for Unity's asset loading: Resources, AssetBundle and its requests, TextAsset. No assets exist here, so loads give null (Load(path) gives what a test hands in).
+// Stand-in for Unity's asset loading: Resources, AssetBundle and its requests, TextAsset. No assets exist here, so loads give null (Load(path) and a bundle's LoadAsset give what a test hands in).
 using System;
 using System.Collections.Generic;
 
@@ -23,7 +23,7 @@ namespace UnityEngine
 
 		public static T Load<T>(string path) where T : Object
 		{
-			return null;
+			return Load(path) as T;
 		}
 
 		public static AsyncOperation UnloadUnusedAssets()
@@ -42,9 +42,12 @@ namespace UnityEngine
 		public byte[] bytes { get; set; }
 	}
 
-	/// <summary>Bundle contents can't be read here: a loaded bundle is an empty placeholder whose assets are null.</summary>
+	/// <summary>Bundle contents can't be read here: a loaded bundle is an empty placeholder whose assets are null, unless a test handed one in under its name.</summary>
 	public class AssetBundle : Object
 	{
+		/// <summary>Assets by name for any bundle's LoadAsset(name, type); empty, a test may hand in its own and clears them.</summary>
+		public static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
+
 		public static AssetBundle LoadFromMemory(byte[] binary)
 		{
 			return binary == null ? null : new AssetBundle();
@@ -67,7 +70,8 @@ namespace UnityEngine
 
 		public Object LoadAsset(string name, Type type)
 		{
-			return null;
+			Object asset;
+			return assets.TryGetValue(name, out asset) ? asset : null;
 		}
 
 		public T LoadAsset<T>(string name) where T : Object

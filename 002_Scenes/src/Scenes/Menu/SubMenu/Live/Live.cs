@@ -972,7 +972,7 @@ namespace Scenes.Menu.SubMenu.Live
 		}
 
 		/// <summary>
-		/// チーム選択（メインのチームから）とライブのステージ（固定ステージが無ければランダム）を決める
+		/// チーム選択（メインのチームから）とライブのステージ（固定ステージが無ければランダム）を決め、チーム選択の案内を入れる
 		/// </summary>
 		private void makeStageSelect()
 		{
@@ -980,6 +980,7 @@ namespace Scenes.Menu.SubMenu.Live
 			_teamWrap.scrollMax = 6;
 			_teamWrap.init(DataManager.mainUnit.unit_no);
 			InGameRapData.stageId = (EventRapData.fixStage >= 0) ? EventRapData.fixStage : makeRandomStage().stageNo * 10;
+			menuCommon.oneLineInfoEntry(new Dictionary<string, string>() { { "12", StringIchuManager.getString(LSE.enStr.Live_Live_Announce_UnitSelect) } });
 		}
 
 		/// <summary>
