@@ -22,7 +22,7 @@ public class CryptogramTests
 	[Fact]
 	public void StringComesBackFromBytesAndFromAFile()
 	{
-		const string text = "{\"a\":\"bin/アイチュウ.bin\",\"b\":1024}";
+		const string text = "{\"a\":\"bin/Master01.bin\",\"b\":1024}";
 		var cipher = new iChuCryptogram();
 		var sealedBytes = cipher.cryptStr(text);
 		Assert.Equal(text, cipher.decryptStr(sealedBytes));

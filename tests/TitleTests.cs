@@ -1,86 +1,195 @@
 using System;
+using System.Collections;
 using System.Linq;
+using Common.Data.Client;
 using Common.Data.Server;
 using Common.Network.Request;
-using LitJson;
 using Scenes.Common;
 using UnityEngine;
 using Xunit;
 
 public class TitleTests
 {
-	[Fact]
-	public void StaticConfigComesFromTheServerAndAnErrorStatusFails()
+	internal const string kBasic = "{\"status_code\":200,\"master\":{\"basic_revision\":12,\"m_product\":{},\"m_song_special\":{},\"m_song_guerrilla\":{}},\"user\":{\"public_id\":123456789,\"tutorial_id\":3,\"birthday\":\"2000-01-02\",\"in_date\":\"2020-01-01 00:00:00\",\"u_status\":{\"player_rank\":1,\"lp\":1},\"u_song\":{}}}";
+
+	sealed class Run
+	{
+		public bool rebooted, ended;
+	}
+
+	/// <summary>
+	/// Runs the title's start chain as ProcessMain starts it, on the Title scene's root with its Title, with
+	/// no static info, this public ID stored and the server answering the static, low and high info and this
+	/// basic info; then puts back the data the chain writes. The Title stays out of the frame loop: its start
+	/// looks up the title art and its update runs the setting pass, which the chain does not need. body gets
+	/// the title, the server and the run (rebooted, ended).
+	/// </summary>
+	static void StartCommon(uint publicId, string basic, Action<Scenes.Title.Title, LocalServer, Run> body)
 	{
 		Game.Start();
-		using (LocalServer server = new LocalServer())
+		Game.CommonMarks();
+		Game.NetworkFree();
+		RequiredInfoData required = DataManager.requiredInfoData;
+		var keptRequired = (required.public_id, required.revisionLow, required.updateLow, required.revisionBasic, required.newUserPushFlag);
+		var kept = (DataManager.staticInfoData, DataManager.lowFrequencyData, DataManager.basicInfoData, DataManager.highFrequencyData, DataManager.fripoData, DataManager.tutorialId);
+		required.public_id = publicId;
+		DataManager.staticInfoData = null;
+		GameObject root = new GameObject("Title");
+		Scenes.Title.Title title = root.AddComponent<Scenes.Title.Title>();
+		title.enabled = false;
+		Run run = new Run();
+		try
 		{
-			server.On("/api/info/static.json", "{\"status_code\":200,\"base_url_resource\":\"https://res.example/\",\"url_store\":\"https://store.example/app\",\"emergency_flag\":{\"purchase_integrate_flag\":1}}");
-			StaticInfoData got = null;
-			Assert.Null(Game.Request((ok, fail) => NetworkManager.staticConfigAccess(d => { got = d; ok(); }, fail)));
-			Assert.Equal("https://res.example/", got.base_url_resource);
-			Assert.Equal(1, got.emergency_flag.purchase_integrate_flag);
-			Assert.Equal("/api/info/static.json", server.requests[0].path);
+			using (LocalServer server = new LocalServer())
+			{
+				server.On("/api/info/static.json", "{\"status_code\":200,\"base_url_resource\":\"https://res.example/\",\"url_store\":\"https://store.example/app\"}");
+				server.On("/api/info/low.json", "{\"status_code\":200,\"low_revision\":7,\"m_song_normal\":{},\"m_player_rank\":{\"1\":{\"player_rank\":1,\"lp_max\":50}}}");
+				server.On("/api/info/basic.json", basic);
+				server.On("/api/info/high.json", "{\"status_code\":200,\"message_count\":2,\"item_save_info\":{},\"u_ticker\":{\"1\":\"news\"}}");
+				title.StartCoroutine(Ended((IEnumerator)Inner.Call(title, "StartCommon", (Action)(() => run.rebooted = true)), run));
+				body(title, server, run);
+				Game.NetworkFree();
+			}
+		}
+		finally
+		{
+			UnityEngine.Object.DestroyImmediate(root);
+			(required.public_id, required.revisionLow, required.updateLow, required.revisionBasic, required.newUserPushFlag) = keptRequired;
+			DataManager.requiredInfoUpdate();
+			// A cache of revision 0 counts as none when it is next read.
+			DataManager.lowFrequencyData = kept.Item2 ?? new LowFrequencyData();
+			DataManager.lowFrequencyDataUpdate();
+			(DataManager.staticInfoData, DataManager.lowFrequencyData, DataManager.basicInfoData, DataManager.highFrequencyData, DataManager.fripoData, DataManager.tutorialId) = kept;
+		}
+	}
 
-			server.On("/api/info/static.json", r => (200, "{\"status_code\":452}"));
-			ErrorObject failed = Game.Request((ok, fail) => NetworkManager.staticConfigAccess(d => ok(), fail));
-			Assert.Equal(452, failed.errorType);
-			Assert.Equal((int)apiAccessType.staticConfig, failed.apiType);
+	static IEnumerator Ended(IEnumerator routine, Run run)
+	{
+		yield return routine;
+		run.ended = true;
+	}
+
+	/// <summary>
+	/// The Common scene's dialog box and text part that the window manager makes its windows from, which are
+	/// not written: a box whose every type has the shut, OK, FAQ and init buttons, kept inactive as a prefab,
+	/// and a label for the texts. Tap waits until the window of that key is open and taps its button.
+	/// </summary>
+	internal sealed class Windows : IDisposable
+	{
+		readonly PrideRia.AdvancedDialogManager _dialogs;
+		readonly GameObject _box = new GameObject("DialogBox");
+
+		public Windows()
+		{
+			Game.Start();
+			_dialogs = PrideRia.AdvancedDialogManager.GetInstance();
+			_box.SetActive(false);
+			PrideRia.AdvancedDialogBox box = _box.AddComponent<PrideRia.AdvancedDialogBox>();
+			box.DialogAnimator = _box.AddComponent<Animator>();
+			box.BaseSprite = _box.AddComponent<UISprite>();
+			box.FilterObj = Part("Filter").gameObject;
+			box.FilterObj.AddComponent<UIPanel>();
+			box.FilterAnimator = box.FilterObj.AddComponent<Animator>();
+			box.FilterColors = box.FilterObj.AddComponent<PrideRia.WidgetColorContainer>();
+			box.FilterColors.WidgetColor = new Color[0];
+			box.TitleParent = Part("Title");
+			box.BodyParent = Part("Body");
+			box.BtnParent = Part("Btn");
+			UIAtlas atlas = _box.AddComponent<UIAtlas>();
+			atlas.spriteList.Add(new UISpriteData { name = "Window_Btn" });
+			PrideRia.AdvancedDialogBox.DialogBoxType type = new PrideRia.AdvancedDialogBox.DialogBoxType
+			{
+				ScrollViewParams = new PrideRia.AdvancedDialogBox.DialogBoxType.ScrollViewParam[0],
+				Buttons = new[] { "00:Shut", "01:Ok", "12:FAQ", "13:Init" }.Select(n => new PrideRia.AdvancedDialogBox.DialogBoxType.Button { Name = n, Atlas = atlas, SpriteName = "Window_Btn", TagInfo = new PrideRia.AdvancedDialogBox.DialogBoxType.Button.Tag() }).ToArray(),
+			};
+			box.DialogBoxKindAry = Enumerable.Repeat(type, Enum.GetValues(typeof(WindowManager.boxWindowType)).Length).ToArray();
+			_dialogs.DialogBoxPrefab = box;
+			_dialogs.PartText = new GameObject("DialogPartText").AddComponent<PrideRia.AdvancedDialogPartText>();
+			_dialogs.PartText.LabelObj = new GameObject("Label", typeof(UILabel));
+			_dialogs.PartText.LabelObj.transform.SetParent(_dialogs.PartText.transform, false);
+			_dialogs.PartText.LabelObj.SetActive(false);
+			_dialogs.PartText.LabelParams = Enumerable.Range(0, (int)WindowManager.textType.kBoxTitle + 1).Select(i => new PrideRia.AdvancedDialogPartText.UILabelParams()).ToArray();
+		}
+
+		Transform Part(string name)
+		{
+			Transform part = new GameObject(name).transform;
+			part.SetParent(_box.transform, false);
+			return part;
+		}
+
+		public void Tap(string key, string button)
+		{
+			System.Collections.Generic.Dictionary<string, int> open = (System.Collections.Generic.Dictionary<string, int>)Inner.Get(Inner.Get(typeof(WindowManager), "_instance"), "_windowDic");
+			Assert.True(Game.RunUntil(() => open.ContainsKey(key) && WindowManager.isOpenEnd(key)));
+			((PrideRia.AdvancedDialogBox)_dialogs.GetDialogByHandle(open[key])).BtnParent.Find(button).gameObject.SendMessage("OnClick");
+			Assert.True(Game.RunUntil(() => !open.ContainsKey(key)));
+		}
+
+		public void Dispose()
+		{
+			_dialogs.DialogBoxPrefab = null;
+			UnityEngine.Object.DestroyImmediate(_dialogs.PartText.gameObject);
+			_dialogs.PartText = null;
+			UnityEngine.Object.DestroyImmediate(_box);
 		}
 	}
 
 	[Fact]
-	public void LowBasicAndHighInfoAreReadAndAnIdInUseFailsTheHighInfo()
+	public void TheStartChainKeepsTheStaticLowBasicAndHighInfoAndTakesTheServersId()
 	{
-		Game.Start();
-		using (LocalServer server = new LocalServer())
+		StartCommon(0, kBasic, (title, server, run) =>
 		{
-			server.On("/api/info/low.json", "{\"status_code\":200,\"low_revision\":7}");
-			server.On("/api/info/basic.json", "{\"status_code\":200,\"master\":{\"basic_revision\":12},\"user\":{\"public_id\":123456789,\"tutorial_id\":3,\"birthday\":\"2000-01-02\"}}");
-			server.On("/api/info/high.json", "{\"status_code\":200,\"message_count\":2,\"u_ticker\":{\"1\":\"news\"}}");
+			Assert.True(Game.RunUntil(() => run.ended));
+			Assert.False(run.rebooted);
+			Assert.Equal(new[] { "/api/info/static.json", "/api/info/low.json", "/api/info/basic.json", "/api/info/high.json" }, server.requests.Select(r => r.path));
+			Assert.Equal("https://res.example/", DataManager.staticInfoData.base_url_resource);
+			Assert.Equal((7, 7, 0), (DataManager.lowFrequencyData.low_revision, (int)DataManager.requiredInfoData.revisionLow, (int)DataManager.requiredInfoData.updateLow));
+			Assert.Equal((12, 123456789u, 3), ((int)DataManager.requiredInfoData.revisionBasic, DataManager.requiredInfoData.public_id, (int)DataManager.tutorialId));
+			Assert.Equal("news", DataManager.highFrequencyData.u_ticker["1"]);
+		});
+	}
 
-			string low = null;
-			bool gzip = true;
-			Assert.Null(Game.Request((ok, fail) => NetworkManager.lowInfoAccess((s, z) => { low = s; gzip = z; ok(); }, fail)));
-			Assert.False(gzip);
-			Assert.Equal(7, JsonMapper.ToObject<LowFrequencyData>(low).low_revision);
-
-			BasicInfoData basic = null;
-			Assert.Null(Game.Request((ok, fail) => NetworkManager.baseInfoAccess((d, z) => { basic = d; ok(); }, fail)));
-			Assert.Equal(12, basic.master.basic_revision);
-			Assert.Equal(123456789u, basic.user.public_id);
-			Assert.Equal(3, basic.user.tutorial_id);
-
-			HighFrequencyData high = null;
-			Assert.Null(Game.Request((ok, fail) => NetworkManager.highInfoAccess(d => { high = d; ok(); }, fail)));
-			Assert.Equal(2, high.message_count);
-			Assert.Equal("news", high.u_ticker["1"]);
-			Assert.Equal(new[] { "/api/info/low.json", "/api/info/basic.json", "/api/info/high.json" }, server.requests.Select(r => r.path));
-
-			// Title reads 456 on the high info as the same ID in use on another device.
-			server.On("/api/info/high.json", r => (200, "{\"status_code\":456}"));
-			ErrorObject failed = Game.Request((ok, fail) => NetworkManager.highInfoAccess(d => ok(), fail));
-			Assert.Equal((int)LSE.enError.LS_Registration_Error_Type2, failed.errorType);
+	[Theory]
+	[InlineData(456, 0u, "_entry")]
+	[InlineData(471, 1u, "_error471")]
+	public void ANewPlayerOrOneWithoutACardGoesOnToTheEntryOrTheTutorialStart(int status, uint publicId, string flag)
+	{
+		// 456 before the player has an ID asks for the new-user entry; 471 sends the player back to the tutorial's start.
+		// The high info that follows is read into the player's data, held here from an earlier start.
+		Game.Start();
+		using (new SignedInPlayer())
+		{
+			StartCommon(publicId, "{\"status_code\":" + status + "}", (title, server, run) =>
+			{
+				Assert.True(Game.RunUntil(() => run.ended));
+				Assert.False(run.rebooted);
+				Assert.True((bool)Inner.Get(title, flag));
+				Assert.Contains(server.requests, r => r.path == "/api/info/high.json");
+			});
 		}
 	}
 
 	[Theory]
-	[InlineData(451, (int)LSE.enError.LS_Common_Error_Column0_1, ErrorManager.eErrorAction.kContinue)]
-	[InlineData(456, (int)LSE.enError.LS_Registration_Error_Type2, ErrorManager.eErrorAction.kContinue)]
-	[InlineData(471, (int)LSE.enError.LS_Registration_Error_Column0, ErrorManager.eErrorAction.kAbort)]
-	[InlineData(461, ErrorManager.errorList.ApiErrorVersion, ErrorManager.eErrorAction.kAbort)]
-	public void BasicInfoStatusesReachTheAccountVersionAndErrorChecks(int status, int checkedAs, int action)
+	[InlineData(451, "accountBan", "00:Shut")]
+	[InlineData(456, "idError", "00:Shut")]
+	[InlineData(461, "unknownError", "01:Ok")]
+	public void ABanAnIdInUseOrAnOldVersionStopsTheStartAtItsWindowWhichRestartsTheTitle(int status, string window, string button)
 	{
-		// Title bans on 451, asks for a new user or reports the ID in use on 456 and restarts the tutorial on 471 without a window; 461 goes to the store page.
-		Game.Start();
-		using (LocalServer server = new LocalServer())
+		// The version's window opens the store page first; it is the unknown-error window, as the basic info's error table
+		// has no 461 row, and its closing also asks the app to quit.
+		int opened = Application.openedURLs.Count;
+		using (Windows windows = new Windows())
 		{
-			server.On("/api/info/basic.json", r => (200, "{\"status_code\":" + status + "}"));
-			ErrorObject failed = Game.Request((ok, fail) => NetworkManager.baseInfoAccess((d, z) => ok(), fail));
-			Assert.Equal(checkedAs, failed.errorType);
-			Assert.Equal((int)apiAccessType.baseInfo, failed.apiType);
-			Assert.Equal(action, ErrorManager.errorAction(failed));
+			StartCommon(1, "{\"status_code\":" + status + "}", (title, server, run) =>
+			{
+				windows.Tap(window, button);
+				Assert.True(Game.RunUntil(() => run.rebooted));
+				Assert.DoesNotContain(server.requests, r => r.path == "/api/info/high.json");
+				Assert.Equal(status == 461 ? new[] { "https://store.example/app" } : new string[0], Application.openedURLs.Skip(opened));
+			});
 		}
+		Application.quitRequested = false;
 	}
 
 	[Fact]
@@ -141,7 +250,7 @@ public class TitleTests
 		{
 			int asked = 0;
 			server.On("/api/info/static.json", r => ++asked == 1 ? (500, "") : (200, "{\"status_code\":200,\"base_url_resource\":\"https://res.example/\"}"));
-			GameObject setting = new GameObject("IchuSetting");
+			GameObject setting = new GameObject("SettingPass");
 			IchuSetting pass = setting.AddComponent<IchuSetting>();
 			pass.StartCoroutine(pass.iChuSettingFunc());
 			// The server error shows the panel's retry; its tap asks again and the reply is kept.
