@@ -21,7 +21,7 @@ public static class SceneList
 		{ "Title", new[] { typeof(Scenes.Title.Title), typeof(Scenes.Menu.SubMenu.Etc.Etc03Option) } },
 		{ "DL", new[] { typeof(Scens.DL.DL) } },
 		{ "CommonBg", new[] { typeof(Scenes.Bg.CommonBg) } },
-		{ "MenuCmn", new[] { typeof(Scenes.Menu.CommonMenu.MenuCmn) } },
+		{ "MenuCmn", new[] { typeof(Scenes.Menu.CommonMenu.MenuCmn), typeof(Scenes.Menu.CommonMenu.CharacterCmn), typeof(Scenes.Menu.CommonMenu.StatusCmn) } },
 		{ "Home", new[] { typeof(Scenes.Menu.SubMenu.Home.Home) } },
 		{ "Result", new[] { typeof(Scenes.Menu.SubMenu.Result.Result) } },
 		{ "Live", new[] { typeof(Scenes.Menu.SubMenu.Live.Live) } },
@@ -35,7 +35,7 @@ public static class SceneList
 		{ "PresentBox", new[] { typeof(Scenes.Menu.SubMenu.PresentBox.PresentBox) } },
 		{ "Event", new[] { typeof(Scenes.Event.Event) } },
 		{ "Tutorial", new[] { typeof(Scenes.Menu.TutorialMenu.Tutorial) } },
-		{ "Adv", new[] { typeof(Common.Adv.Adv) } },
+		{ "Adv", new Type[0] },
 		{ "InGame", new[] { typeof(Scenes.InGame.InGame) } },
 		{ "TimingAdjust", new[] { typeof(Scenes.TimingAdjust.TimingAdjust) } },
 		{ "99_DebugRoot", new[] { typeof(Scenes.DebugRoot.DebugRoot) } },
@@ -101,6 +101,13 @@ public static class SceneList
 			util.transform.SetParent(root.transform, false);
 			util.AddComponent<Scenes.InGame.InGameFirstRead>();
 			util.AddComponent<Common.Scroll.ScrollViewCreateLinkObject>();
+		}
+		if (name == "Adv")
+		{
+			// The story scene's Adv sits on its child Main, where the script engine and the name entry find it.
+			GameObject main = new GameObject("Main");
+			main.transform.SetParent(root.transform, false);
+			main.AddComponent<Common.Adv.Adv>();
 		}
 		return root;
 	}
