@@ -3,7 +3,6 @@ using System.Collections;
 using Common.Data.Server;
 using Scenes.Common;
 using Scenes.Event;
-using UnityEngine;
 using Xunit;
 
 public class EventBingoTests
@@ -17,10 +16,10 @@ public class EventBingoTests
 		BasicInfoData saved = DataManager.basicInfoData;
 		DataManager.basicInfoData = LitJson.JsonMapper.ToObject<BasicInfoData>("{\"user\":{\"u_status\":{\"coin\":1000,\"disc_free\":6}}}");
 		const string kCard = "{\"1\":{\"place_id\":1,\"bingo_difficulty\":2,\"step_up\":1,\"task_ids\":\"1,2,3,4,5,6,7,8,9\",\"song_group_ids\":\"10,11,12,13,14,15,16,17,18\",\"clear_square_ids\":\"0,4\",\"task_value_object\":\"{\\\"2\\\":{\\\"score\\\":1500,\\\"count\\\":3,\\\"clear_song_id\\\":[10,11]}}\"}}";
-		GameObject box = EventSignTests.DialogBox("01:Ok");
 		try
 		{
 			using (LocalServer server = new LocalServer())
+			using (Dialogs dialogs = new Dialogs())
 			{
 				server.On("/api/event/bingo/info.json", "{\"status_code\":200,\"u_event_bingo\":{\"kumacaron_red\":2},\"u_event_bingo_card\":" + kCard + "}");
 				server.On("/api/event/bingo/cardsave.json", "{\"status_code\":200,\"u_event_bingo_card\":" + kCard.Replace("\"step_up\":1", "\"step_up\":2") + ",\"u_status\":{}}");
@@ -66,12 +65,11 @@ public class EventBingoTests
 				// A step-up without the discs it needs: 471, whose window sends the bingo screen back to the title.
 				server.On("/api/event/bingo/stepup.json", r => (200, "{\"status_code\":471}"));
 				Inner.Call(bingo, "init", Enum.Parse(Inner.T(serverType, "eType"), "kBingStepUp"));
-				Assert.True(EventSignTests.Refused(bingo));
+				Assert.True(dialogs.Refused(bingo));
 			}
 		}
 		finally
 		{
-			EventSignTests.DropDialogBox(box);
 			DataManager.basicInfoData = saved;
 			Game.Frames(2);
 		}

@@ -2,7 +2,6 @@ using System;
 using Common.Data.Server;
 using Scenes.Common;
 using Scenes.Event;
-using UnityEngine;
 using Xunit;
 
 public class EventElectionTests
@@ -15,10 +14,10 @@ public class EventElectionTests
 		Game.CommonMarks();
 		BasicInfoData saved = DataManager.basicInfoData;
 		DataManager.basicInfoData = LitJson.JsonMapper.ToObject<BasicInfoData>("{\"user\":{\"u_status\":{},\"u_election_ticket\":{\"1\":{\"election_id\":1,\"count_ticket\":5},\"2\":{\"election_id\":2,\"count_ticket\":8}}}}");
-		GameObject box = EventSignTests.DialogBox("01:Ok");
 		try
 		{
 			using (LocalServer server = new LocalServer())
+			using (Dialogs dialogs = new Dialogs())
 			{
 				server.On("/api/event/election.json", "{\"status_code\":200,\"u_election_ticket\":{\"1\":{\"election_id\":1,\"count_ticket\":3}}}");
 				// The election screen's server as its vote window sets it up and polls it, once a frame.
@@ -38,13 +37,12 @@ public class EventElectionTests
 				// More votes than tickets held: the server's 471, whose window sends the election screen back to the title.
 				server.On("/api/event/election.json", r => (200, "{\"status_code\":471}"));
 				send(99);
-				Assert.True(EventSignTests.Refused(vote, "execSubmit"));
+				Assert.True(dialogs.Refused(vote, "execSubmit"));
 				Assert.Equal(3, DataManager.userData.u_election_ticket["1"].count_ticket);
 			}
 		}
 		finally
 		{
-			EventSignTests.DropDialogBox(box);
 			DataManager.basicInfoData = saved;
 			Game.Frames(2);
 		}

@@ -4,7 +4,6 @@ using System.Linq;
 using Common.Data.Server;
 using Scenes.Common;
 using Scenes.Event;
-using UnityEngine;
 using Xunit;
 
 public class EventJackTests
@@ -22,11 +21,11 @@ public class EventJackTests
 			+ "\"5\":{\"event_id\":5,\"op_date\":\"2020-01-01 00:00:00\",\"ed_date\":\"2020-01-10 00:00:00\"}}},"
 			+ "\"user\":{\"u_status\":{\"disc_free\":5},\"u_event_jack_seal\":{\"4\":{\"event_id\":4,\"seal\":3},\"5\":{\"event_id\":5,\"seal\":4}}}}");
 		TimeManager.virtualNowTimeSet(TimeManager.epochTimeGet(new DateTime(2020, 1, 5)));
-		GameObject box = EventSignTests.DialogBox("01:Ok");
 		Event.EventJackSealManager.dispose();
 		try
 		{
 			using (LocalServer server = new LocalServer())
+			using (Dialogs dialogs = new Dialogs())
 			{
 				server.On("/api/event/jack/info.json", "{\"status_code\":200,\"info\":{\"total_defeat_count\":3,\"list\":{\"a\":{\"seq\":2,\"jack_enter_no\":77},\"b\":{\"seq\":1,\"jack_enter_no\":76}}},"
 					+ "\"log\":{\"list\":{\"c\":{\"seq\":1,\"result_status\":1,\"up_date\":\"2020-01-02 00:00:00\"},\"d\":{\"seq\":2,\"result_status\":2,\"up_date\":\"2020-01-04 00:00:00\"}}}}");
@@ -61,13 +60,12 @@ public class EventJackTests
 				server.On("/api/event/jack/info.json", r => (200, "{\"status_code\":469}"));
 				Inner.Set(Inner.Get(Inner.Get(jack, "val"), "set"), "eventId", (ushort)4);
 				Inner.Call(jack, "init", kGetData);
-				Assert.False(EventSignTests.Refused(jack));
+				Assert.False(dialogs.Refused(jack));
 			}
 		}
 		finally
 		{
 			Event.EventJackSealManager.dispose();
-			EventSignTests.DropDialogBox(box);
 			TimeManager.virtualNowTimeSet(clock);
 			DataManager.basicInfoData = saved;
 			Game.Frames(2);

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Linq;
 using Common.Data.Server;
 using PrideRia;
 using Scenes.Common;
@@ -32,13 +31,13 @@ public class EventSignTests
 	[Fact]
 	public void TheStartButtonSendsTheMoveOfTheWindowAgainAfterARefusalAndThenNoMore()
 	{
-		OnSignScreen(18, (sign, buttons, server) =>
+		OnSignScreen(18, (sign, buttons, server, dialogs) =>
 		{
 			BoxCollider noTouch = GameObject.Find("Common").GetComponent<BoxCollider>();
 			// The server refuses the first try (471): its error window, once closed, lets the screen go and the move stays open.
 			server.On("/api/event/sign/forward.json", r => (200, "{\"status_code\":471}"));
 			buttons.Find("Ctrl_Btn01").gameObject.SendMessage("OnClick");
-			Press("01:Ok");
+			dialogs.Press("01:Ok");
 			Assert.True(Game.RunUntil(() => !noTouch.enabled));
 			Assert.Equal(2, DataManager.userData.u_event_sign["1"].grid);
 			Assert.True((bool)Inner.Get(Inner.Get(sign, "_sdata"), "moveOk"));
@@ -66,11 +65,11 @@ public class EventSignTests
 	public void TheVipButtonsWindowSendsTheVipMoveAndStoresTheReplyUntilNoneIsLeft()
 	{
 		// 11:00: no normal move until 18:00, so the VIP button takes the move.
-		OnSignScreen(11, (sign, buttons, server) =>
+		OnSignScreen(11, (sign, buttons, server, dialogs) =>
 		{
 			server.On("/api/event/sign/forward.json", "{\"status_code\":200,\"u_event_sign\":{\"1\":{\"event_sign_id\":1,\"event_sign_sheet_id\":1,\"grid\":3,\"vip_forward_count\":2,\"forward_count\":3,\"up_date\":\"2020-01-01 11:00:00\"}},\"reward_grid_event_info\":{\"get_item_list\":{}},\"reward_random_event_info\":{\"get_item_list\":{}},\"item_save_info\":{\"u_status\":{\"disc_free\":5}}}");
 			buttons.Find("Ctrl_Btn04").gameObject.SendMessage("OnClick");
-			Press("02:Yes");
+			dialogs.Press("02:Yes");
 			Assert.True(Game.RunUntil(() => DataManager.userData.u_event_sign["1"].grid == 3 && AdvancedDialogManager.GetInstance().GetDialogCount() == 0));
 			Game.NetworkFree();
 			Assert.Equal("{\"event_sign_id\":1,\"event_sign_sheet_id\":1,\"grid\":3,\"vip_forward_flag\":1}", Assert.Single(server.requests).body);
@@ -88,10 +87,10 @@ public class EventSignTests
 	/// The sign screen at this hour of 1 January 2020, on square 2 of a 10-square sheet, moved at 10:00
 	/// in the 9:00-12:00 window, one of two VIP moves used: its buttons with the click actions its start
 	/// gives them, its board as it reads it from DataManager and its main routine as its init starts
-	/// it, with the Common scene's windows. Runs test on the sign part, its buttons and a local
-	/// server, then puts everything back.
+	/// it, with the Common scene's windows. Runs test on the sign part, its buttons, a local server and
+	/// the windows, then puts everything back.
 	/// </summary>
-	static void OnSignScreen(int hour, Action<object, Transform, LocalServer> test)
+	static void OnSignScreen(int hour, Action<object, Transform, LocalServer, Dialogs> test)
 	{
 		Game.Start();
 		Game.NetworkFree();
@@ -105,7 +104,6 @@ public class EventSignTests
 			"\"user\":{\"public_id\":1,\"tutorial_id\":8,\"u_status\":{},\"u_song\":{},\"u_event_sign\":{\"1\":{\"event_sign_id\":1,\"event_sign_sheet_id\":1,\"grid\":2,\"vip_forward_count\":1,\"forward_count\":2,\"up_date\":\"2020-01-01 10:00:00\"}}}}");
 		DataManager.lowFrequencyData = new LowFrequencyData();
 		TimeManager.virtualNowTimeSet(TimeManager.epochTimeGet(new DateTime(2020, 1, 1, hour, 0, 0)));
-		GameObject box = DialogBox("01:Ok", "02:Yes", "03:No", "12:FAQ");
 		GameObject reward = new GameObject("Event_Sign_GetRewardWindow", typeof(Scenes.Menu.CommonMenu.EventGetRewardWindow));
 		Resources.assets["Data/UI/Event/Event_Sign_GetRewardWindow"] = reward;
 		GameObject scene = new GameObject("Event");
@@ -113,6 +111,7 @@ public class EventSignTests
 		try
 		{
 			using (LocalServer server = new LocalServer())
+			using (Dialogs dialogs = new Dialogs())
 			{
 				GameObject buttons = new GameObject("Event_SignBtn");
 				buttons.transform.SetParent(scene.transform, false);
@@ -125,13 +124,12 @@ public class EventSignTests
 				Scenes.Event.Event main = scene.AddComponent<Scenes.Event.Event>();
 				Inner.Set(sign, "main", main, "_sBtn", buttons, "_sdata", Inner.New(Inner.T(signType, "SignData")));
 				main.StartCoroutine((IEnumerator)Inner.Call(sign, "mainProcess"));
-				test(sign, buttons.transform, server);
+				test(sign, buttons.transform, server, dialogs);
 			}
 		}
 		finally
 		{
 			Resources.assets.Remove("Data/UI/Event/Event_Sign_GetRewardWindow");
-			DropDialogBox(box);
 			UnityEngine.Object.Destroy(reward);
 			UnityEngine.Object.Destroy(scene);
 			Component window = sign == null ? null : (Component)Inner.Get(sign, "_getWindow");
@@ -145,82 +143,5 @@ public class EventSignTests
 			DataManager.lowFrequencyData = savedLow;
 			Game.Frames(2);
 		}
-	}
-
-	/// <summary>Presses a button of the newest window once it has opened.</summary>
-	internal static void Press(string button)
-	{
-		AdvancedDialogManager dialogs = AdvancedDialogManager.GetInstance();
-		int handle = 0;
-		Assert.True(Game.RunUntil(() => dialogs.GetLatestDialogHandle(out handle) && ((AdvancedDialogBox)dialogs.GetDialogByHandle(handle)).isEndOpen));
-		((AdvancedDialogBox)dialogs.GetDialogByHandle(handle)).BtnParent.Find(button).gameObject.SendMessage("OnClick");
-	}
-
-	/// <summary>
-	/// Polls a screen's server class once a frame, as the screen does, through a request the server
-	/// refuses: presses the error window's button, and returns whether the request ended aborted (the
-	/// screen then goes back to the title) rather than just ended.
-	/// </summary>
-	internal static bool Refused(object server, string submit = "submit")
-	{
-		Inner.Call(server, submit);
-		Press("01:Ok");
-		Assert.True(Game.RunUntil(() => (bool)Inner.Call(server, submit)));
-		Assert.False((bool)Inner.Get(server, "success"));
-		return (bool)Inner.Get(server, "isAbort");
-	}
-
-	/// <summary>
-	/// The Common scene's dialog box and text part that the window manager makes its windows from, which
-	/// are not written: a box whose every type has these buttons, with its frame, filter and title, body
-	/// and button parents, kept inactive as a prefab; and a label for the texts.
-	/// </summary>
-	internal static GameObject DialogBox(params string[] buttonNames)
-	{
-		AdvancedDialogManager dialogs = AdvancedDialogManager.GetInstance();
-		GameObject root = new GameObject("DialogBox");
-		root.SetActive(false);
-		Func<string, Transform> part = name =>
-		{
-			GameObject go = new GameObject(name);
-			go.transform.SetParent(root.transform, false);
-			return go.transform;
-		};
-		AdvancedDialogBox box = root.AddComponent<AdvancedDialogBox>();
-		box.DialogAnimator = root.AddComponent<Animator>();
-		box.BaseSprite = root.AddComponent<UISprite>();
-		box.FilterObj = part("Filter").gameObject;
-		box.FilterObj.AddComponent<UIPanel>();
-		box.FilterAnimator = box.FilterObj.AddComponent<Animator>();
-		box.FilterColors = box.FilterObj.AddComponent<WidgetColorContainer>();
-		box.FilterColors.WidgetColor = new Color[0];
-		box.TitleParent = part("Title");
-		box.BodyParent = part("Body");
-		box.BtnParent = part("Btn");
-		UIAtlas atlas = root.AddComponent<UIAtlas>();
-		atlas.spriteList.Add(new UISpriteData { name = "Window_Btn" });
-		box.DialogBoxKindAry = Enumerable.Range(0, (int)WindowManager.boxWindowType.kWide44 + 1).Select(i => new AdvancedDialogBox.DialogBoxType
-		{
-			ScrollViewParams = new AdvancedDialogBox.DialogBoxType.ScrollViewParam[0],
-			Buttons = buttonNames.Select(n => new AdvancedDialogBox.DialogBoxType.Button { Name = n, Atlas = atlas, SpriteName = "Window_Btn", TagInfo = new AdvancedDialogBox.DialogBoxType.Button.Tag() }).ToArray(),
-		}).ToArray();
-		dialogs.DialogBoxPrefab = box;
-		GameObject text = new GameObject("DialogPartText");
-		dialogs.PartText = text.AddComponent<AdvancedDialogPartText>();
-		dialogs.PartText.LabelObj = new GameObject("Label", typeof(UILabel));
-		dialogs.PartText.LabelObj.transform.SetParent(text.transform, false);
-		dialogs.PartText.LabelObj.SetActive(false);
-		dialogs.PartText.LabelParams = Enumerable.Range(0, (int)WindowManager.textType.kBoxTitle + 1).Select(i => new AdvancedDialogPartText.UILabelParams()).ToArray();
-		return root;
-	}
-
-	/// <summary>Takes the dialog box and text part of DialogBox away again.</summary>
-	internal static void DropDialogBox(GameObject box)
-	{
-		AdvancedDialogManager dialogs = AdvancedDialogManager.GetInstance();
-		dialogs.DialogBoxPrefab = null;
-		UnityEngine.Object.Destroy(dialogs.PartText.gameObject);
-		dialogs.PartText = null;
-		UnityEngine.Object.Destroy(box);
 	}
 }

@@ -18,11 +18,11 @@ public class EventTourTests
 		Game.NetworkFree();
 		Game.CommonMarks();
 		TourParamData tourSave = DataManager.tourSaveLoad();
-		GameObject box = EventSignTests.DialogBox("01:Ok");
 		try
 		{
 			using (new SignedInPlayer())
 			using (LocalServer server = new LocalServer())
+			using (Dialogs dialogs = new Dialogs())
 			{
 				server.On("/api/event/tour/info.json", "{\"status_code\":200,\"u_event_tour_start\":{\"event_id\":2,\"unit_hp\":100,\"unit_remaining_hp\":40,\"song_ids\":\"12,34,56\"},\"u_event_tour_song\":{\"1\":{\"event_tour_song_no\":1,\"song_id\":12,\"total_rank\":2}}}");
 				server.On("/api/event/tour/save.json", "{\"status_code\":200}");
@@ -64,13 +64,12 @@ public class EventTourTests
 				// HP recovery without enough discs: 465, whose window ends the request and leaves the tour screen as it is.
 				server.On("/api/event/tour/hp.json", r => (200, "{\"status_code\":465}"));
 				Inner.Call(tour, "init", Enum.Parse(Inner.T(serverType, "eType"), "kRecover"));
-				Assert.False(EventSignTests.Refused(tour));
+				Assert.False(dialogs.Refused(tour));
 				Assert.Equal(9, DataManager.userStatus.disc_free);
 			}
 		}
 		finally
 		{
-			EventSignTests.DropDialogBox(box);
 			if (tourSave == null)
 			{
 				DataManager.tourSaveDelete();

@@ -1,6 +1,8 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -68,6 +70,27 @@ public static class Game
 		connecting.transform.SetParent(common.transform, false);
 		typeof(Scenes.Common.LoadingCtlManager).GetField("_connecting", BindingFlags.NonPublic | BindingFlags.Instance)
 			.SetValue(common.GetComponentInChildren<Scenes.Common.LoadingCtlManager>(), connecting);
+	}
+
+	/// <summary>The object at this path under root, made where missing, with these components added.</summary>
+	public static GameObject At(GameObject root, string path, params Type[] components)
+	{
+		Transform at = root.transform;
+		foreach (string name in path.Split('/'))
+		{
+			Transform next = at.Find(name);
+			if (next == null)
+			{
+				next = new GameObject(name).transform;
+				next.SetParent(at, false);
+			}
+			at = next;
+		}
+		foreach (Type type in components)
+		{
+			at.gameObject.AddComponent(type);
+		}
+		return at.gameObject;
 	}
 
 	public static void Frames(int count)
@@ -274,6 +297,195 @@ public sealed class SignedInPlayer : IDisposable
 	{
 		Scenes.Common.DataManager.basicInfoData = _basic;
 		Scenes.Common.DataManager.lowFrequencyData = _low;
+	}
+}
+
+/// <summary>
+/// The Common scene's dialog box and text part that the window manager makes its windows from, which are
+/// not written: a box whose every kind has all the window manager's buttons (a window shows the ones it
+/// asks for), with its frame, filter and title, body and button parents, kept inactive as a prefab; and a
+/// label for the texts. Dispose takes them away once the windows have closed.
+/// </summary>
+public sealed class Dialogs : IDisposable
+{
+	readonly PrideRia.AdvancedDialogManager _dialogs;
+	readonly Dictionary<string, int> _open;
+	readonly GameObject _box = new GameObject("DialogBox");
+
+	public Dialogs()
+	{
+		Game.Start();
+		_dialogs = PrideRia.AdvancedDialogManager.GetInstance();
+		object windows = Inner.Get(typeof(Scenes.Common.WindowManager), "_instance");
+		_open = (Dictionary<string, int>)Inner.Get(windows, "_windowDic");
+		_box.SetActive(false);
+		PrideRia.AdvancedDialogBox box = _box.AddComponent<PrideRia.AdvancedDialogBox>();
+		box.DialogAnimator = _box.AddComponent<Animator>();
+		box.BaseSprite = _box.AddComponent<UISprite>();
+		box.FilterObj = Game.At(_box, "Filter", typeof(UIPanel), typeof(Animator), typeof(PrideRia.WidgetColorContainer));
+		box.FilterAnimator = box.FilterObj.GetComponent<Animator>();
+		box.FilterColors = box.FilterObj.GetComponent<PrideRia.WidgetColorContainer>();
+		box.FilterColors.WidgetColor = new Color[0];
+		box.TitleParent = Game.At(_box, "Title").transform;
+		box.BodyParent = Game.At(_box, "Body").transform;
+		box.BtnParent = Game.At(_box, "Btn").transform;
+		UIAtlas atlas = _box.AddComponent<UIAtlas>();
+		atlas.spriteList.Add(new UISpriteData { name = "Window_Btn" });
+		PrideRia.AdvancedDialogBox.DialogBoxType kind = new PrideRia.AdvancedDialogBox.DialogBoxType
+		{
+			ScrollViewParams = new PrideRia.AdvancedDialogBox.DialogBoxType.ScrollViewParam[0],
+			Buttons = ((Dictionary<int, string>)Inner.Get(windows, "_buttonTagDic")).Values.Select(n => new PrideRia.AdvancedDialogBox.DialogBoxType.Button
+			{
+				Name = n,
+				Atlas = atlas,
+				SpriteName = "Window_Btn",
+				TagInfo = new PrideRia.AdvancedDialogBox.DialogBoxType.Button.Tag(),
+			}).ToArray(),
+		};
+		box.DialogBoxKindAry = Enumerable.Repeat(kind, Enum.GetValues(typeof(Scenes.Common.WindowManager.boxWindowType)).Length).ToArray();
+		_dialogs.DialogBoxPrefab = box;
+		GameObject text = new GameObject("DialogPartText");
+		_dialogs.PartText = text.AddComponent<PrideRia.AdvancedDialogPartText>();
+		_dialogs.PartText.LabelObj = Game.At(text, "Label", typeof(UILabel));
+		_dialogs.PartText.LabelObj.SetActive(false);
+		_dialogs.PartText.LabelParams = Enumerable.Range(0, (int)Scenes.Common.WindowManager.textType.kBoxTitle + 1).Select(i => new PrideRia.AdvancedDialogPartText.UILabelParams()).ToArray();
+	}
+
+	public bool IsOpen(string key)
+	{
+		return _open.ContainsKey(key);
+	}
+
+	/// <summary>The newest window, or the window of key (null: the newest), once it has opened; else null.</summary>
+	PrideRia.AdvancedDialogBox Window(string key, out int handle)
+	{
+		handle = -1;
+		bool found = key == null ? _dialogs.GetLatestDialogHandle(out handle) : _open.TryGetValue(key, out handle);
+		PrideRia.AdvancedDialogBox box = found ? _dialogs.GetDialogByHandle(handle) as PrideRia.AdvancedDialogBox : null;
+		return box != null && box.isEndOpen ? box : null;
+	}
+
+	/// <summary>Runs frames until the window of that key has opened.</summary>
+	public void Opened(string key)
+	{
+		int handle;
+		Assert.True(Game.RunUntil(() => Window(key, out handle) != null));
+	}
+
+	/// <summary>Presses a button of the newest window; see Press(key, button).</summary>
+	public void Press(string button)
+	{
+		Press(null, button);
+	}
+
+	/// <summary>
+	/// Presses a button of the window of that key (null: the newest) once it has opened with that button
+	/// shown; then runs frames until that window has gone or another has opened over it.
+	/// </summary>
+	public void Press(string key, string button)
+	{
+		int handle = -1, newest;
+		Transform tap = null;
+		Assert.True(Game.RunUntil(() =>
+		{
+			PrideRia.AdvancedDialogBox box = Window(key, out handle);
+			tap = box == null ? null : box.BtnParent.Find(button);
+			return tap != null && tap.gameObject.activeSelf;
+		}));
+		tap.gameObject.SendMessage("OnClick");
+		Assert.True(Game.RunUntil(() => !_dialogs.GetLatestDialogHandle(out newest) || newest != handle));
+	}
+
+	/// <summary>
+	/// Polls a screen's server class once a frame, as the screen does, through a request the server refuses
+	/// into its error window (the window of key when given): presses the window's OK, polls the class to its
+	/// end and returns whether it ended aborted (the screen then goes back to the title) rather than just
+	/// ended; it never succeeds, and no window is left.
+	/// </summary>
+	public bool Refused(object server, string submit = "submit", string key = null)
+	{
+		int handle;
+		bool ended = false;
+		Assert.True(Game.RunUntil(() => (ended = (bool)Inner.Call(server, submit)) || Window(key, out handle) != null));
+		Assert.False(ended);
+		Press(key, "01:Ok");
+		Assert.True(Game.RunUntil(() => (bool)Inner.Call(server, submit)));
+		Assert.False((bool)Inner.Get(server, "success"));
+		Assert.Equal(0, _dialogs.GetDialogCount());
+		return (bool)Inner.Get(server, "isAbort");
+	}
+
+	public void Dispose()
+	{
+		Game.RunUntil(() => _dialogs.GetDialogCount() == 0);
+		_dialogs.DialogBoxPrefab = null;
+		UnityEngine.Object.DestroyImmediate(_dialogs.PartText.gameObject);
+		_dialogs.PartText = null;
+		UnityEngine.Object.DestroyImmediate(_box);
+	}
+}
+
+/// <summary>
+/// The story scene as the Player loads it (its root and Adv on the child Main, from the scene list), with
+/// the screen objects that its start and its script engine find by path; its root registers and parks
+/// on its first frame and is activated as the transition manager does; then it starts for this story kind
+/// (0, the tutorial, has no setting and off buttons) and is kept out of the frame loop, whose update would
+/// run the setting pass and fetch and play the script. Connect starts the scene's request for the step
+/// its fields and StoryRapData hold, as its update does once the script asks for it and the network is
+/// free. Dispose runs the scene's terminate step, which lifts its touch block, and removes the scene.
+/// </summary>
+public sealed class AdvScene : IDisposable
+{
+	public readonly Common.Adv.Adv adv;
+	readonly GameObject _root;
+	readonly int _distinction = Common.RapData.StoryRapData._selectDistinctionData;
+
+	public AdvScene(int distinction)
+	{
+		Game.Start();
+		Game.CommonMarks();
+		Game.NetworkFree();
+		Common.RapData.StoryRapData._selectDistinctionData = distinction;
+		_root = SceneList.Load("Adv");
+		adv = _root.GetComponentInChildren<Common.Adv.Adv>();
+		adv.enabled = false;
+		const string kView = "UI Root_3D/Camera_SS1/View/", kClear = kView + "story_clear/PT_story_clear/";
+		foreach (string path in new[] { "UI Root_Chr/Adv_Chr", "UI Root_Chr/UICamera/AnchorCenter", "UI Root/UICamera/AnchorCenter/Adv_Cut01/Ctrl_Cut", "UI Root/UICamera/AnchorCenter/Adv_Cut02/Ctrl_Cut",
+			"UI Root/UICamera/AnchorBottom/Adv_SettingBtn/Btn_Setting", "UI Root/UICamera/AnchorBottom/Adv_Off/Btn_Off",
+			kView + "Adv_Effect27_kirakiraF", kView + "Adv_Effect28_kirakiraB", kView + "Adv_Effect29_FlowerB", kView + "Adv_Effect30_FireB", kView + "Adv_Effect31_donyoriF", kView + "Adv_Effect32_donyoriB",
+			kClear + "story_clear_Star1", kClear + "story_clear_Star2", kClear + "story_clear_kirakira", kClear + "InGame_Mask" })
+		{
+			Game.At(_root, path);
+		}
+		Game.At(_root, kView + "story_clear", typeof(Script_SpriteStudio_PartsRoot));
+		Game.Frames(1);
+		_root.SetActive(true);
+		try
+		{
+			Inner.Call(adv, "Start");
+		}
+		catch (TargetInvocationException)
+		{
+			// The start stops at the story's strings, which the Common scene's string database holds and which is
+			// not written; the script engine and the touch block are made before them.
+		}
+	}
+
+	/// <summary>failed gets the error the step hands back for the way to the title.</summary>
+	public void Connect(Action<Scenes.Common.ErrorObject> failed = null)
+	{
+		Game.NetworkFree();
+		adv.StartCoroutine((IEnumerator)Inner.Call(adv, "networkConnect", failed ?? (e => { })));
+	}
+
+	public void Dispose()
+	{
+		adv.StartCoroutine((IEnumerator)Inner.Call(adv, "subTerminate"));
+		PrideRia.SceneTransitionManager manager = PrideRia.SceneTransitionManager.GetInstance();
+		manager.SetRequest(PrideRia.SceneTransitionManager.enRequestType.Remove, "Adv");
+		Assert.True(Game.RunUntil(() => !manager.IsExistScene("Adv")));
+		Common.RapData.StoryRapData._selectDistinctionData = _distinction;
+		Game.NetworkFree();
 	}
 }
 

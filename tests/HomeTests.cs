@@ -22,13 +22,7 @@ public class HomeTests
 		Util.urlSchemeCall();
 		Application.absoluteURL = string.Empty;
 		// The menu the home finds at MenuCmn, with the footer panel whose buttons it turns off while it asks.
-		GameObject menu = new GameObject("MenuCmn"), footer = menu;
-		foreach (string name in (MenuCmnConst.kAnchorBottom + "/MenuCmn_FooterPanel/Ctrl_FooterPanel").Split('/'))
-		{
-			GameObject child = new GameObject(name);
-			child.transform.SetParent(footer.transform, false);
-			footer = child;
-		}
+		GameObject menu = new GameObject("MenuCmn"), footer = Game.At(menu, MenuCmnConst.kAnchorBottom + "/MenuCmn_FooterPanel/Ctrl_FooterPanel");
 		Inner.Set(menu.AddComponent<MenuCmn>(), "_ctrlFooterPanel", footer.AddComponent<Ctrl_FooterPanel>());
 		GameObject scene = new GameObject("Home");
 		Home home = scene.AddComponent<Home>();

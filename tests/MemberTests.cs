@@ -95,16 +95,12 @@ public class MemberTests
 		Game.CommonMarks();
 		using (new SignedInPlayer())
 		using (LocalServer server = new LocalServer())
-		using (ProfileTests.Windows windows = new ProfileTests.Windows(WindowManager.boxWindowType.kSmall02))
+		using (Dialogs windows = new Dialogs())
 		{
 			server.On("/api/card/sale.json", "{\"status_code\":471}");
 			ServerConnectingBase sale = Begin("kGraduate", ("graduate.graduateList", new List<long?> { 3 }), ("graduate.totalCoin", 100u));
-			Assert.False(sale.submit());
 			// A refused sale (471) shows the sale table's window for it, keyed error403; its OK aborts the sequence.
-			windows.Press("error403", "01:Ok");
-			Assert.True(Game.RunUntil(sale.submit));
-			Assert.False(sale.success);
-			Assert.True(sale.isAbort);
+			Assert.True(windows.Refused(sale, "submit", "error403"));
 			Assert.Equal(10000u, DataManager.userStatus.coin);
 			Assert.Equal(3, DataManager.haveCardList.Count);
 		}

@@ -1,80 +1,12 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using Common.Adv;
 using Common.Network.Request;
-using Common.RapData;
 using LitJson;
 using Scenes.Common;
-using UnityEngine;
 using Xunit;
 
 public class NewUserTests
 {
-	/// <summary>
-	/// The tutorial's story scene: the Adv root with its Adv on Main (where the tutorial's script objects find it)
-	/// and the screen objects that its start and its script engine look up, started as the frame loop starts it
-	/// and then kept out of the loop, whose update would fetch and play the script. Connect starts the scene's
-	/// request for the step its fields hold, as its update does once the script asks for it and the network is
-	/// free. Dispose removes the scene and lifts the touch block its start set.
-	/// </summary>
-	internal sealed class TutorialStory : IDisposable
-	{
-		public readonly Adv adv;
-		readonly GameObject _root = new GameObject("Adv");
-		readonly int _distinction = StoryRapData._selectDistinctionData;
-
-		public TutorialStory()
-		{
-			Game.Start();
-			Game.CommonMarks();
-			Game.NetworkFree();
-			StoryRapData._selectDistinctionData = 0;
-			const string kView = "UI Root_3D/Camera_SS1/View/";
-			foreach (string path in new[] { "Main", "UI Root/UICamera/Btn_Setting", "UI Root/UICamera/Btn_Off", "UI Root_Chr/UICamera/AnchorCenter", "Adv_Chr",
-				"AdvUI Root/UICamera/AnchorCenter/Adv_Cut01/Ctrl_Cut", "AdvUI Root/UICamera/AnchorCenter/Adv_Cut02/Ctrl_Cut",
-				kView + "Adv_Effect27_kirakiraF", kView + "Adv_Effect28_kirakiraB", kView + "Adv_Effect29_FlowerB", kView + "Adv_Effect30_FireB", kView + "Adv_Effect31_donyoriF", kView + "Adv_Effect32_donyoriB",
-				kView + "story_clear/PT_story_clear/story_clear_Star1", kView + "story_clear/PT_story_clear/story_clear_Star2", kView + "story_clear/PT_story_clear/story_clear_kirakira", kView + "story_clear/PT_story_clear/InGame_Mask" })
-			{
-				Transform at = _root.transform;
-				foreach (string name in path.Split('/'))
-				{
-					Transform next = at.Find(name) ?? new GameObject(name).transform;
-					next.SetParent(at, false);
-					at = next;
-				}
-			}
-			_root.transform.Find(kView + "story_clear").gameObject.AddComponent<Script_SpriteStudio_PartsRoot>();
-			adv = _root.transform.Find("Main").gameObject.AddComponent<Adv>();
-			adv.enabled = false;
-			try
-			{
-				Inner.Call(adv, "Start");
-			}
-			catch (System.Reflection.TargetInvocationException)
-			{
-				// The start stops at the story's strings, which the Common scene's string database holds and which is
-				// not written; the script engine and the touch block are made before them.
-			}
-		}
-
-		public void Connect()
-		{
-			Game.NetworkFree();
-			adv.StartCoroutine((IEnumerator)Inner.Call(adv, "networkConnect", (Action<ErrorObject>)(e => { })));
-		}
-
-		public void Dispose()
-		{
-			// The engine's finalizer reads the reward list that only a finished story sets.
-			GC.SuppressFinalize(Inner.Get(adv, "_scriptEmgin"));
-			UnityEngine.Object.DestroyImmediate(_root);
-			NoTouchManager.noTouchEnable(false);
-			StoryRapData._selectDistinctionData = _distinction;
-			Game.NetworkFree();
-		}
-	}
-
 	[Theory]
 	[InlineData("たろう　", null, 2)]
 	[InlineData("Ｐｒｏ 太郎", null, 1)]
@@ -89,7 +21,7 @@ public class NewUserTests
 	[Fact]
 	public void TheNameIsCheckedByTheServerAndARefusedOneAsksForAnother()
 	{
-		using (TutorialStory story = new TutorialStory())
+		using (AdvScene story = new AdvScene(0))
 		using (LocalServer server = new LocalServer())
 		{
 			server.On("/api/player/ngword.json", r => (200, r.body.Contains("NG") ? "{\"status_code\":457}" : "{\"status_code\":200}"));
@@ -115,8 +47,8 @@ public class NewUserTests
 	{
 		Game.Start();
 		string uuid = DataManager.requiredInfoData.uuid;
-		using (TitleTests.Windows windows = new TitleTests.Windows())
-		using (TutorialStory story = new TutorialStory())
+		using (Dialogs windows = new Dialogs())
+		using (AdvScene story = new AdvScene(0))
 		using (LocalServer server = new LocalServer())
 		{
 			int asked = 0;
@@ -129,7 +61,7 @@ public class NewUserTests
 			story.adv._day = 29;
 			story.Connect();
 			// The server not answering: the window's button sends it again.
-			windows.Tap("error504", "01:Ok");
+			windows.Press("error504", "01:Ok");
 			Assert.True(Game.RunUntil(() => story.adv._tutoFlag == 21 && story.adv._comFlag));
 			JsonData entry = JsonMapper.ToObject(server.requests[1].body);
 			Assert.Equal(("たろう", 2000, 2, 29), ((string)entry["player_name"], (int)entry["year"], (int)entry["month"], (int)entry["day"]));

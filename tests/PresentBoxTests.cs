@@ -159,26 +159,11 @@ public class PresentBoxTests
 		return GameObject.Find("/PresentBox");
 	}
 
-	/// <summary>The object at this path, made from the root down where missing, with these components added.</summary>
+	/// <summary>The object at this path under the root named first (made where missing), with these components added.</summary>
 	static GameObject At(string path, params Type[] components)
 	{
-		string[] names = path.Split('/');
-		GameObject go = GameObject.Find("/" + names[0]) ?? new GameObject(names[0]);
-		foreach (string name in names.Skip(1))
-		{
-			Transform child = go.transform.Find(name);
-			if (child == null)
-			{
-				child = new GameObject(name).transform;
-				child.SetParent(go.transform, false);
-			}
-			go = child.gameObject;
-		}
-		foreach (Type type in components)
-		{
-			go.AddComponent(type);
-		}
-		return go;
+		int cut = path.IndexOf('/');
+		return Game.At(GameObject.Find("/" + path.Substring(0, cut)) ?? new GameObject(path.Substring(0, cut)), path.Substring(cut + 1), components);
 	}
 
 	static T At<T>(string path) where T : Component

@@ -1,8 +1,5 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
-using PrideRia;
 using Scenes.Common;
 using Scenes.Menu.CommonMenu;
 using UnityEngine;
@@ -22,7 +19,7 @@ public class ProfileTests
 		{
 			using (new SignedInPlayer())
 			using (LocalServer server = new LocalServer())
-			using (Windows windows = new Windows(WindowManager.boxWindowType.kSmall02, WindowManager.boxWindowType.kMedium11))
+			using (Dialogs windows = new Dialogs())
 			{
 				server.On("/api/player/name.json", r => (200, r.body.Contains("Bad") ? "{\"status_code\":457}" : "{\"status_code\":200}"));
 				server.On("/api/player/producer.json", "{\"status_code\":200}");
@@ -86,60 +83,11 @@ public class ProfileTests
 	}
 
 	/// <summary>Opens an edit window through the profile's button routine, types text into its label and presses OK.</summary>
-	static void Edit(Windows windows, object profile, string open, string key, string label, string text)
+	static void Edit(Dialogs windows, object profile, string open, string key, string label, string text)
 	{
 		Inner.Call(profile, open);
 		windows.Opened(key);
 		WindowManager.bodyObject(key).transform.Find(label).GetComponent<UILabel>().text = text;
 		windows.Press(key, "01:Ok");
-	}
-
-	/// <summary>
-	/// The Common scene's dialog box and text part that the window manager makes its windows from, which
-	/// are not written: EventSignTests' box with the shut and OK buttons, its box kind standing also for the
-	/// kinds named here. Dispose takes them away.
-	/// </summary>
-	internal sealed class Windows : IDisposable
-	{
-		readonly AdvancedDialogManager _dialogs = AdvancedDialogManager.GetInstance();
-		readonly GameObject _box;
-		readonly Dictionary<string, int> _open = (Dictionary<string, int>)Inner.Get(Inner.Get(typeof(WindowManager), "_instance"), "_windowDic");
-
-		public Windows(params WindowManager.boxWindowType[] kinds)
-		{
-			_box = (GameObject)typeof(EventSignTests).GetMethod("DialogBox", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { _dialogs, new[] { "00:Shut", "01:Ok" } });
-			AdvancedDialogBox.DialogBoxType[] types = _dialogs.DialogBoxPrefab.DialogBoxKindAry;
-			foreach (WindowManager.boxWindowType kind in kinds)
-			{
-				types[(int)kind] = types[(int)WindowManager.boxWindowType.kMedium13];
-			}
-		}
-
-		public bool IsOpen(string key)
-		{
-			return _open.ContainsKey(key);
-		}
-
-		/// <summary>Runs frames until the window of that key has opened.</summary>
-		public void Opened(string key)
-		{
-			Assert.True(Game.RunUntil(() => IsOpen(key) && WindowManager.isOpenEnd(key)));
-		}
-
-		/// <summary>Presses a button of the window of that key once it has opened.</summary>
-		public void Press(string key, string button)
-		{
-			Opened(key);
-			((AdvancedDialogBox)_dialogs.GetDialogByHandle(_open[key])).BtnParent.Find(button).gameObject.SendMessage("OnClick");
-		}
-
-		public void Dispose()
-		{
-			Game.RunUntil(() => _dialogs.GetDialogCount() == 0);
-			_dialogs.DialogBoxPrefab = null;
-			UnityEngine.Object.Destroy(_dialogs.PartText.gameObject);
-			_dialogs.PartText = null;
-			UnityEngine.Object.Destroy(_box);
-		}
 	}
 }

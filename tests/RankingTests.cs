@@ -22,6 +22,7 @@ public class RankingTests
 		try
 		{
 			using (LocalServer server = new LocalServer())
+			using (Dialogs dialogs = new Dialogs())
 			{
 				server.On("/api/ranking/normal.json", "{\"status_code\":200,\"total_count\":45,\"score\":900,\"ranking\":2,\"ranking_list\":{\"a\":{\"public_id\":30,\"ranking\":2},\"b\":{\"public_id\":20,\"ranking\":2},\"c\":{\"public_id\":10,\"ranking\":1},\"d\":{\"public_id\":40}}}");
 				server.On("/api/ranking/event.json", "{\"status_code\":200,\"total_count\":1,\"score\":0,\"ranking_list\":{\"a\":{\"public_id\":10,\"ranking\":1,\"score\":500}}}");
@@ -60,9 +61,8 @@ public class RankingTests
 				// submit without success or an abort, so the ranking screen stays.
 				server.On("/api/ranking/event.json", r => (200, "{\"status_code\":460}"));
 				RankingRapData.eventId = 999;
-				FriendTests.SubmitPastErrorWindow(start());
-				Assert.False((bool)Inner.Get(submit, "success"));
-				Assert.False((bool)Inner.Get(submit, "isAbort"));
+				start();
+				Assert.False(dialogs.Refused(submit, "execSubmit"));
 			}
 		}
 		finally

@@ -28,7 +28,7 @@ public class ScoutTests
 				MenuCmn common = menu.AddComponent<MenuCmn>();
 				common.enabled = false;
 				Inner.Set(common, "bgm", new MenuCmn.SoundCtl());
-				new GameObject("MenuCmn_CardInfo").transform.SetParent(Child(menu, MenuCmnConst.kAnchorCenter), false);
+				new GameObject("MenuCmn_CardInfo").transform.SetParent(Game.At(menu, MenuCmnConst.kAnchorCenter).transform, false);
 				scene = new GameObject("Scout");
 				Scout scout = scene.AddComponent<Scout>();
 				// Its start makes the draw's lists and stops at the screens not handed in; the entry
@@ -86,17 +86,5 @@ public class ScoutTests
 		scout.StartCoroutine((IEnumerator)Inner.Call(scout, "ScoutResultConnect", data, (byte)1, discs, consume));
 		Assert.True(Game.RunUntil(() => server.requests.Count > sent));
 		Game.NetworkFree();
-	}
-
-	static Transform Child(GameObject root, string path)
-	{
-		Transform t = root.transform;
-		foreach (string name in path.Split('/'))
-		{
-			Transform child = new GameObject(name).transform;
-			child.SetParent(t, false);
-			t = child;
-		}
-		return t;
 	}
 }

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Common.Data.Server;
 using LitJson;
-using PrideRia;
 using Scenes.Common;
 using Scenes.Menu.CommonMenu;
 using Scenes.Menu.SubMenu.Shop;
@@ -108,11 +107,11 @@ public class ShopTests
 		long clock = TimeManager.virtualNowTime();
 		GameObject status = new GameObject("StatusCmn");
 		StatusCmn lpWindow = status.AddComponent<StatusCmn>();
-		Windows(true);
 		try
 		{
 			using (new SignedInPlayer())
 			using (LocalServer server = new LocalServer())
+			using (Dialogs dialogs = new Dialogs())
 			{
 				// The LP window's disc button (sts 3): the step asks in its own window, sends, and answers the
 				// LP window 0 (done) or 2 (an error shown, choose again).
@@ -123,7 +122,7 @@ public class ShopTests
 					lpWindow.StartCoroutine((IEnumerator)Inner.Call(lpWindow, "LpRecoveryItemUse", 3, (Action<int>)(s => result = s)));
 					foreach (string button in buttons)
 					{
-						Press(button);
+						dialogs.Press(button);
 					}
 					Assert.True(Game.RunUntil(() => result != -1));
 					return result;
@@ -157,7 +156,6 @@ public class ShopTests
 		}
 		finally
 		{
-			Windows(false);
 			UnityEngine.Object.Destroy(status);
 			TimeManager.virtualNowTimeSet(clock);
 		}
@@ -173,18 +171,18 @@ public class ShopTests
 		foreach (string path in new[] { "AnchorRightTop/Shop_Top_New", "AnchorRightTop/Shop_Buy", "AnchorRightTop/Shop_TradeBingo",
 			"AnchorRightTop/Shop_PropertyBingo", "AnchorRightTop/Shop_GorgeousMenu", "AnchorLeftTop/Shop_Gorgeous_List" })
 		{
-			Mark(scene, "UI Root/UICamera/" + path);
+			Game.At(scene, "UI Root/UICamera/" + path);
 		}
-		UILabel discs = Mark(scene, "UI Root/UICamera/AnchorRightTop/Shop_Property/LabelS_PropertyNum").AddComponent<UILabel>();
+		UILabel discs = Game.At(scene, "UI Root/UICamera/AnchorRightTop/Shop_Property/LabelS_PropertyNum").AddComponent<UILabel>();
 		Resources.assets["Data/UI/Shop/Shop_TitleName"] = new GameObject("Shop_TitleName");
 		Shop shop = scene.AddComponent<Shop>();
 		BoxCollider blocker = GameObject.Find("Common").GetComponent<BoxCollider>();
 		bool blocked = blocker.enabled;
-		Windows(true);
 		try
 		{
 			using (new SignedInPlayer())
 			using (LocalServer server = new LocalServer())
+			using (Dialogs dialogs = new Dialogs())
 			{
 				// The sub scene's start as SubMenuBase.Start calls it (the menu is not written), and the init the
 				// menu runs; the init stops at the top list, which is not handed in.
@@ -195,10 +193,10 @@ public class ShopTests
 				// The slot row's button with discs in hand: No sends nothing, Yes buys 5 slots.
 				server.On("/api/shop/cardmax.json", "{\"status_code\":200,\"u_status\":{\"card_max\":15,\"disc_free\":50}}");
 				shop.extendMemberBuy();
-				Press("03:No");
+				dialogs.Press("03:No");
 				shop.extendMemberBuy();
-				Press("02:Yes");
-				Press("01:Ok");
+				dialogs.Press("02:Yes");
+				dialogs.Press("01:Ok");
 				Game.NetworkFree();
 				Assert.Equal(new[] { "/api/shop/cardmax.json" }, server.requests.Select(r => r.path));
 				Assert.Equal((15, 50), (DataManager.userStatus.card_max, DataManager.userStatus.disc_total()));
@@ -220,7 +218,6 @@ public class ShopTests
 		}
 		finally
 		{
-			Windows(false);
 			// The exchange keeps touch blocked until after its reward window, which needs the menu.
 			blocker.enabled = blocked;
 			Resources.assets.Remove("Data/UI/Shop/Shop_TitleName");
@@ -228,91 +225,6 @@ public class ShopTests
 			UnityEngine.Object.Destroy(scene);
 			Game.Frames(2);
 		}
-	}
-
-	/// <summary>The object at path under root, made with the ones on the way where they are missing.</summary>
-	static GameObject Mark(GameObject root, string path)
-	{
-		Transform at = root.transform;
-		foreach (string name in path.Split('/'))
-		{
-			Transform next = at.Find(name);
-			if (next == null)
-			{
-				next = new GameObject(name).transform;
-				next.SetParent(at, false);
-			}
-			at = next;
-		}
-		return at.gameObject;
-	}
-
-	/// <summary>
-	/// The Common scene's dialog box and text part that the window manager makes its windows from, not
-	/// written: a box whose every kind has the buttons the shop's windows use, kept inactive as a prefab,
-	/// and a label part for the texts. Windows(false) takes them away.
-	/// </summary>
-	static void Windows(bool on)
-	{
-		AdvancedDialogManager dialogs = AdvancedDialogManager.GetInstance();
-		if (!on)
-		{
-			UnityEngine.Object.Destroy(dialogs.DialogBoxPrefab.gameObject);
-			UnityEngine.Object.Destroy(dialogs.PartText.gameObject);
-			dialogs.DialogBoxPrefab = null;
-			dialogs.PartText = null;
-			return;
-		}
-		GameObject root = new GameObject("DialogBox");
-		root.SetActive(false);
-		AdvancedDialogBox box = root.AddComponent<AdvancedDialogBox>();
-		box.DialogAnimator = root.AddComponent<Animator>();
-		box.BaseSprite = root.AddComponent<UISprite>();
-		box.FilterObj = Mark(root, "Filter");
-		box.FilterObj.AddComponent<UIPanel>();
-		box.FilterAnimator = box.FilterObj.AddComponent<Animator>();
-		box.FilterColors = box.FilterObj.AddComponent<WidgetColorContainer>();
-		box.FilterColors.WidgetColor = new Color[0];
-		box.TitleParent = Mark(root, "Title").transform;
-		box.BodyParent = Mark(root, "Body").transform;
-		box.BtnParent = Mark(root, "Btn").transform;
-		UIAtlas atlas = root.AddComponent<UIAtlas>();
-		atlas.spriteList.Add(new UISpriteData { name = "Window_Btn" });
-		AdvancedDialogBox.DialogBoxType kind = new AdvancedDialogBox.DialogBoxType
-		{
-			ScrollViewParams = new AdvancedDialogBox.DialogBoxType.ScrollViewParam[0],
-			Buttons = new[] { "01:Ok", "02:Yes", "03:No", "05:Cancel", "10:Ok" }.Select(n => new AdvancedDialogBox.DialogBoxType.Button
-			{
-				Name = n,
-				Atlas = atlas,
-				SpriteName = "Window_Btn",
-				TagInfo = new AdvancedDialogBox.DialogBoxType.Button.Tag(),
-			}).ToArray(),
-		};
-		box.DialogBoxKindAry = Enumerable.Repeat(kind, (int)WindowManager.boxWindowType.kWide44 + 1).ToArray();
-		dialogs.DialogBoxPrefab = box;
-		GameObject text = new GameObject("DialogPartText");
-		dialogs.PartText = text.AddComponent<AdvancedDialogPartText>();
-		dialogs.PartText.LabelObj = Mark(text, "Label");
-		dialogs.PartText.LabelObj.AddComponent<UILabel>();
-		dialogs.PartText.LabelObj.SetActive(false);
-		dialogs.PartText.LabelParams = Enumerable.Range(0, (int)WindowManager.textType.kBoxTitle + 1).Select(i => new AdvancedDialogPartText.UILabelParams()).ToArray();
-	}
-
-	/// <summary>Waits until the newest window has opened with that button shown, taps it and waits until the window has gone.</summary>
-	static void Press(string button)
-	{
-		AdvancedDialogManager dialogs = AdvancedDialogManager.GetInstance();
-		int handle = 0;
-		Transform tap = null;
-		Assert.True(Game.RunUntil(() =>
-		{
-			AdvancedDialogBox box = dialogs.GetLatestDialogHandle(out handle) ? dialogs.GetDialogByHandle(handle) as AdvancedDialogBox : null;
-			tap = box != null && box.isEndOpen ? box.BtnParent.Find(button) : null;
-			return tap != null && tap.gameObject.activeSelf;
-		}));
-		tap.gameObject.SendMessage("OnClick");
-		Assert.True(Game.RunUntil(() => dialogs.GetDialogByHandle(handle) == null));
 	}
 
 	[Theory]

@@ -97,18 +97,18 @@ public class SongSelectTests
 		Live keepLive = EventRapData.liveObject;
 		var keepPlay = (InGameRapData.stageId, InGameRapData.liveKind, InGameRapData.eventType, InGameRapData.eventId, InGameRapData.saManager, EventRapData.sceneType);
 		var keepMenu = (MenuCmn.subSceneChangeShop, MenuCmn.subSceneChangeShopMacaroon, MenuCmn.subSceneChangeLiveStart, MenuCmn.newfooterDataUpdate);
-		GameObject menu = new GameObject("MenuCmn"), scene = new GameObject("Live"), bg = new GameObject("CommonBg"), box = null;
-		AdvancedDialogManager dialogs = AdvancedDialogManager.GetInstance();
+		GameObject menu = new GameObject("MenuCmn"), scene = new GameObject("Live"), bg = new GameObject("CommonBg");
 		// The Common scene's fade layer, which the team page fades in with.
 		GameObject common = GameObject.Find("Common");
 		FadeManager fader = common.GetComponentInChildren<FadeManager>();
 		object keepFade = Inner.Get(fader, "_fade");
-		At(common, "UI Root/UICamera/FadeLayerSys00", typeof(GUITexture), typeof(Fade));
+		Game.At(common, "UI Root/UICamera/FadeLayerSys00", typeof(GUITexture), typeof(Fade));
 		Inner.Call(fader, "Start");
 		try
 		{
 			using (new SignedInPlayer())
 			using (LocalServer server = new LocalServer())
+			using (Dialogs dialogs = new Dialogs())
 			{
 				// Song 101 needs 15 LP at Easy; 102 needs 5 at Easy, where it is cleared, and 10 at Normal. The player has 10 LP.
 				LowFrequencyData low = DataManager.lowFrequencyData;
@@ -142,7 +142,7 @@ public class SongSelectTests
 
 				MenuMarks(menu);
 				LiveMarks(scene, bg);
-				box = LpWindow(dialogs);
+				LpWindow();
 				Live live = scene.AddComponent<Live>();
 				Game.Frames(1);
 				// As the menu starts it: its own setup, the screen's delegate and the screen's start.
@@ -154,12 +154,10 @@ public class SongSelectTests
 
 				// 101 in the middle wants 15 LP: the LP window, and no request; its shut button closes it.
 				tap.SendMessage("OnClick");
-				Assert.True(Game.RunUntil(() => dialogs.GetDialogCount() == 1 && WindowManager.isOpenEnd("lpWindow")));
+				Assert.True(Game.RunUntil(() => AdvancedDialogManager.GetInstance().GetDialogCount() == 1 && WindowManager.isOpenEnd("lpWindow")));
 				Assert.Empty(server.requests);
-				int handle;
-				dialogs.GetLatestDialogHandle(out handle);
-				((AdvancedDialogBox)dialogs.GetDialogByHandle(handle)).BtnParent.Find("00:Shut").gameObject.SendMessage("OnClick");
-				Assert.True(Game.RunUntil(() => dialogs.GetDialogCount() == 0 && !menu.GetComponent<MenuCmn>().interruptFlg));
+				dialogs.Press("lpWindow", "00:Shut");
+				Assert.True(Game.RunUntil(() => AdvancedDialogManager.GetInstance().GetDialogCount() == 0 && !menu.GetComponent<MenuCmn>().interruptFlg));
 
 				// At Normal only 102 is open; its 10 LP are there, so the supports are asked for and listed.
 				scene.transform.Find("UI Root/UICamera/AnchorRightBottom/Live_SelBtnLv").gameObject.SendMessage("OnClick");
@@ -168,7 +166,7 @@ public class SongSelectTests
 				Transform rows = scene.transform.Find(kTop + "Live_SupPanelList/Ctrl_ScrollView/ScrollView/Ctrl_Link");
 				Assert.True(Game.RunUntil(() => rows.GetComponentsInChildren<UILabel>().Length == 4 && live.isAllAnmEnd()));
 				Assert.Equal("/api/game/support.json", Assert.Single(server.requests).path);
-				Assert.Equal(0, dialogs.GetDialogCount());
+				Assert.Equal(0, AdvancedDialogManager.GetInstance().GetDialogCount());
 				GameObject sou = rows.GetComponentsInChildren<UILabel>().First(l => l.text == "Sou").transform.parent.gameObject;
 
 				// The second row, then the start button with the main team.
@@ -210,13 +208,6 @@ public class SongSelectTests
 					UnityEngine.Object.Destroy(asset);
 				}
 			}
-			dialogs.DialogBoxPrefab = null;
-			if (box != null)
-			{
-				UnityEngine.Object.Destroy(dialogs.PartText.gameObject);
-				dialogs.PartText = null;
-				UnityEngine.Object.Destroy(box);
-			}
 			ResourceManager.cacheClear();
 			if (Directory.Exists(Application.persistentDataPath + "/" + Util.cnvMd5("live")))
 			{
@@ -236,27 +227,6 @@ public class SongSelectTests
 
 	const string kCenter = "UI Root/UICamera/AnchorCenter/", kTop = "UI Root/UICamera/AnchorTop/";
 
-	/// <summary>The object at this path under root (made where missing), with these components added.</summary>
-	static GameObject At(GameObject root, string path, params Type[] components)
-	{
-		Transform at = root.transform;
-		foreach (string name in path.Split('/'))
-		{
-			Transform next = at.Find(name);
-			if (next == null)
-			{
-				next = new GameObject(name).transform;
-				next.SetParent(at, false);
-			}
-			at = next;
-		}
-		foreach (Type type in components)
-		{
-			at.gameObject.AddComponent(type);
-		}
-		return at.gameObject;
-	}
-
 	/// <summary>
 	/// The menu scene's root with its character and status parts, and what its setup finds: footer
 	/// buttons, title and announce panels, the leader picture and speech frame, the status panel.
@@ -269,41 +239,41 @@ public class SongSelectTests
 		const string kFooter = "UI Root/UICamera/AnchorBottom/MenuCmn_FooterPanel", kTitle = "UI Root/UICamera/AnchorLeftTop/MenuCmn_TitlePanel";
 		const string kAnnounce = "UI Root/UICamera/AnchorLeftTop/MenuCmn_AnnouncePanel", kChr = kTop + "MenuCmn_Chr01";
 		const string kStatus = "UI Root/UICamera/AnchorRightTop/MenuCmn_StatusPanel", kPanel = kStatus + "/Ctrl_StatusPanel/StatusPanel";
-		At(menu, kFooter, typeof(Animator));
-		At(menu, kFooter + "/Ctrl_FooterPanel", typeof(Animator), typeof(Ctrl_FooterPanel));
+		Game.At(menu, kFooter, typeof(Animator));
+		Game.At(menu, kFooter + "/Ctrl_FooterPanel", typeof(Animator), typeof(Ctrl_FooterPanel));
 		string[] buttons = { "01Home", "02Story", "03Live", "04Ichu", "05Scout", "06Shop", "07Friend", "08Etc", "09CloseOpen" };
 		foreach (string button in buttons)
 		{
-			At(menu, kFooter + "/Ctrl_FooterPanel/Btn_" + button, typeof(MenuButtonClickAction), typeof(BoxCollider), typeof(UISprite));
-			At(menu, kFooter + "/Ctrl_FooterPanel/Btn_" + button + "/NewIcon" + button.Substring(0, 2), typeof(Animator));
+			Game.At(menu, kFooter + "/Ctrl_FooterPanel/Btn_" + button, typeof(MenuButtonClickAction), typeof(BoxCollider), typeof(UISprite));
+			Game.At(menu, kFooter + "/Ctrl_FooterPanel/Btn_" + button + "/NewIcon" + button.Substring(0, 2), typeof(Animator));
 		}
-		At(menu, kTitle, typeof(Animator));
-		At(menu, kTitle + "/Ctrl_Title", typeof(Ctrl_Title));
-		At(menu, kTitle + "/Ctrl_Title/TitlePanel/Btn_Back", typeof(MenuButtonClickAction), typeof(BoxCollider));
-		At(menu, kTitle + "/Ctrl_Title/TitlePanel/Link_Title");
-		At(menu, kAnnounce, typeof(Animator));
-		At(menu, kAnnounce + "/Ctrl_Announce/AnnouncePanel/Ctrl_Announce", typeof(Animator));
-		At(menu, kAnnounce + "/Ctrl_Announce/AnnouncePanel/Ctrl_Announce/LabelS_Announce", typeof(UILabel));
-		At(menu, kCenter + "MenuCmn_Card");
-		At(menu, "UI Root_EF/UICamera_NGUI/AnchorRightTop");
-		At(menu, kChr, typeof(Animator));
-		At(menu, kChr + "/Ctrl_Chr", typeof(Ctrl_Chr), typeof(MenuButtonClickAction), typeof(BoxCollider));
-		At(menu, kChr + "/Ctrl_Chr/Img_Chr", typeof(UITexture));
-		At(menu, kChr + "/Ctrl_Chr/Img_ChrShadow", typeof(UITexture));
-		At(menu, kChr + "/Ctrl_Chr/Img_Chr_Face", typeof(UISprite));
-		At(menu, kChr + "/Ctrl_Fuki01Pos/Ctrl_Fuki01", typeof(Animator));
-		At(menu, kChr + "/Ctrl_Fuki01Pos/Ctrl_Fuki01/LabelS_Message", typeof(UILabel));
-		At(menu, kStatus, typeof(Animator));
-		At(menu, kPanel, typeof(MenuButtonClickAction), typeof(BoxCollider));
-		At(menu, kPanel + "/Btn_LpRecovery", typeof(MenuButtonClickAction), typeof(BoxCollider));
-		At(menu, kPanel + "/IconExp", typeof(Animator));
+		Game.At(menu, kTitle, typeof(Animator));
+		Game.At(menu, kTitle + "/Ctrl_Title", typeof(Ctrl_Title));
+		Game.At(menu, kTitle + "/Ctrl_Title/TitlePanel/Btn_Back", typeof(MenuButtonClickAction), typeof(BoxCollider));
+		Game.At(menu, kTitle + "/Ctrl_Title/TitlePanel/Link_Title");
+		Game.At(menu, kAnnounce, typeof(Animator));
+		Game.At(menu, kAnnounce + "/Ctrl_Announce/AnnouncePanel/Ctrl_Announce", typeof(Animator));
+		Game.At(menu, kAnnounce + "/Ctrl_Announce/AnnouncePanel/Ctrl_Announce/LabelS_Announce", typeof(UILabel));
+		Game.At(menu, kCenter + "MenuCmn_Card");
+		Game.At(menu, "UI Root_EF/UICamera_NGUI/AnchorRightTop");
+		Game.At(menu, kChr, typeof(Animator));
+		Game.At(menu, kChr + "/Ctrl_Chr", typeof(Ctrl_Chr), typeof(MenuButtonClickAction), typeof(BoxCollider));
+		Game.At(menu, kChr + "/Ctrl_Chr/Img_Chr", typeof(UITexture));
+		Game.At(menu, kChr + "/Ctrl_Chr/Img_ChrShadow", typeof(UITexture));
+		Game.At(menu, kChr + "/Ctrl_Chr/Img_Chr_Face", typeof(UISprite));
+		Game.At(menu, kChr + "/Ctrl_Fuki01Pos/Ctrl_Fuki01", typeof(Animator));
+		Game.At(menu, kChr + "/Ctrl_Fuki01Pos/Ctrl_Fuki01/LabelS_Message", typeof(UILabel));
+		Game.At(menu, kStatus, typeof(Animator));
+		Game.At(menu, kPanel, typeof(MenuButtonClickAction), typeof(BoxCollider));
+		Game.At(menu, kPanel + "/Btn_LpRecovery", typeof(MenuButtonClickAction), typeof(BoxCollider));
+		Game.At(menu, kPanel + "/IconExp", typeof(Animator));
 		foreach (string gauge in new[] { "/ExpGauge_Base/ExpGauge", "/LpGauge_Base/LpGauge" })
 		{
-			At(menu, kPanel + gauge, typeof(UISprite));
+			Game.At(menu, kPanel + gauge, typeof(UISprite));
 		}
 		foreach (string label in new[] { "/Label_RankNo", "/Label_LpNo", "/Label_LpBase", "/LpGauge_Base/LpGauge/Label_Lp" })
 		{
-			At(menu, kPanel + label, typeof(UILabel));
+			Game.At(menu, kPanel + label, typeof(UILabel));
 		}
 	}
 
@@ -315,92 +285,64 @@ public class SongSelectTests
 	static void LiveMarks(GameObject scene, GameObject bg)
 	{
 		const string kSupport = kTop + "Live_SupPanelList", kUnit = kTop + "Live_PreUnit", kStart = "UI Root/UICamera/AnchorBottom/Live_PreStart";
-		At(scene, kCenter + "JacketCtrl", typeof(Animator));
+		Game.At(scene, kCenter + "JacketCtrl", typeof(Animator));
 		for (int i = 1; i < 10; i++)
 		{
-			At(scene, kCenter + "JacketCtrl/Link_0" + i + "/3D_Jacket", typeof(Animator), typeof(Renderer)).GetComponent<Renderer>().material = new Material((Shader)null);
+			Game.At(scene, kCenter + "JacketCtrl/Link_0" + i + "/3D_Jacket", typeof(Animator), typeof(Renderer)).GetComponent<Renderer>().material = new Material((Shader)null);
 		}
 		foreach (string panel in new[] { kCenter + "Live_SelBase", kCenter + "Live_SelLvMark", "UI Root/UICamera/AnchorLeft/Live_SelBtnL", "UI Root/UICamera/AnchorRight/Live_SelBtnR",
 			"UI Root/UICamera/AnchorRightBottom/Live_SelBtnLv", "UI Root/UICamera/AnchorRightTop/Live_SelBtnMode", kSupport, kTop + "Live_SupOrder", kUnit, kStart })
 		{
-			At(scene, panel, typeof(Animator));
+			Game.At(scene, panel, typeof(Animator));
 		}
-		At(scene, kCenter + "Live_SelLvMark/Ctrl_Tap", typeof(BoxCollider));
-		At(scene, kCenter + "Live_SelLvMark/IconDL");
-		At(scene, kSupport + "/Ctrl_ScrollView/ScrollView/Ctrl_Link/Link_Obj");
-		At(scene, kSupport + "/Parts/Obj_01", typeof(Animator));
-		At(scene, kSupport + "/Parts/Obj_01/Label_Name", typeof(UILabel));
-		At(scene, kSupport + "/Parts/Obj_01/Label_RankNum", typeof(UILabel));
-		At(scene, kSupport + "/ScrollBar", typeof(UIScrollBar));
-		ScrollWrapCtrl team = At(scene, kUnit, typeof(ScrollWrapCtrl)).GetComponent<ScrollWrapCtrl>();
-		team.scrollView = At(scene, kUnit + "/ScrollView", typeof(UIPanel), typeof(SpringPanel));
-		team.link01 = At(scene, kUnit + "/ScrollView/0", typeof(BoxCollider));
-		team.link02 = At(scene, kUnit + "/ScrollView/1", typeof(BoxCollider));
+		Game.At(scene, kCenter + "Live_SelLvMark/Ctrl_Tap", typeof(BoxCollider));
+		Game.At(scene, kCenter + "Live_SelLvMark/IconDL");
+		Game.At(scene, kSupport + "/Ctrl_ScrollView/ScrollView/Ctrl_Link/Link_Obj");
+		Game.At(scene, kSupport + "/Parts/Obj_01", typeof(Animator));
+		Game.At(scene, kSupport + "/Parts/Obj_01/Label_Name", typeof(UILabel));
+		Game.At(scene, kSupport + "/Parts/Obj_01/Label_RankNum", typeof(UILabel));
+		Game.At(scene, kSupport + "/ScrollBar", typeof(UIScrollBar));
+		ScrollWrapCtrl team = Game.At(scene, kUnit, typeof(ScrollWrapCtrl)).GetComponent<ScrollWrapCtrl>();
+		team.scrollView = Game.At(scene, kUnit + "/ScrollView", typeof(UIPanel), typeof(SpringPanel));
+		team.link01 = Game.At(scene, kUnit + "/ScrollView/0", typeof(BoxCollider));
+		team.link02 = Game.At(scene, kUnit + "/ScrollView/1", typeof(BoxCollider));
 		team.partsSize = 100;
-		At(scene, kUnit + "/Ctrl_Cheer");
-		At(scene, kUnit + "/Ctrl_LP/LabelS_LPNum", typeof(UILabel));
-		At(scene, kUnit + "/Ctrl_FriendPt");
-		At(scene, kStart + "/Btn_Start/Ctrl_JCHuki", typeof(Animator));
-		At(scene, kStart + "/Btn_Start/LabelS_JCStrong", typeof(Animator));
-		At(scene, kStart + "/Btn_LvUp");
+		Game.At(scene, kUnit + "/Ctrl_Cheer");
+		Game.At(scene, kUnit + "/Ctrl_LP/LabelS_LPNum", typeof(UILabel));
+		Game.At(scene, kUnit + "/Ctrl_FriendPt");
+		Game.At(scene, kStart + "/Btn_Start/Ctrl_JCHuki", typeof(Animator));
+		Game.At(scene, kStart + "/Btn_Start/LabelS_JCStrong", typeof(Animator));
+		Game.At(scene, kStart + "/Btn_LvUp");
 		GameObject title = new GameObject("Live_TitleName");
-		At(title, "TitleSel", typeof(UISprite));
+		Game.At(title, "TitleSel", typeof(UISprite));
 		title.SetActive(false);
 		Resources.assets["Data/UI/Live/Live_TitleName"] = title;
-		At(bg, "BgCache");
-		At(bg, "UI Root/UICamera", typeof(Camera));
+		Game.At(bg, "BgCache");
+		Game.At(bg, "UI Root/UICamera", typeof(Camera));
 		for (int i = 0; i < 3; i++)
 		{
-			At(bg, "UI Root/UICamera/AnchorCenter/Ctrl_BgMove/BgLink_0" + i, typeof(UIPanel));
+			Game.At(bg, "UI Root/UICamera/AnchorCenter/Ctrl_BgMove/BgLink_0" + i, typeof(UIPanel));
 		}
 		bg.AddComponent<CommonBg>();
 	}
 
 	/// <summary>
-	/// The LP window as the status part opens it: the Common scene's dialog box with its wide type and
-	/// shut button and the text part for its title, which are not written; the window's body with the
-	/// three recovery items; and the recovery effect.
+	/// The LP window's parts as the status part opens it: the window's body with the three recovery
+	/// items, and the recovery effect.
 	/// </summary>
-	static GameObject LpWindow(AdvancedDialogManager dialogs)
+	static void LpWindow()
 	{
-		GameObject root = new GameObject("DialogBox");
-		root.SetActive(false);
-		AdvancedDialogBox box = root.AddComponent<AdvancedDialogBox>();
-		box.DialogAnimator = root.AddComponent<Animator>();
-		box.BaseSprite = root.AddComponent<UISprite>();
-		box.FilterObj = At(root, "Filter", typeof(UIPanel), typeof(Animator), typeof(WidgetColorContainer));
-		box.FilterAnimator = box.FilterObj.GetComponent<Animator>();
-		box.FilterColors = box.FilterObj.GetComponent<WidgetColorContainer>();
-		box.FilterColors.WidgetColor = new Color[0];
-		box.TitleParent = At(root, "Title").transform;
-		box.BodyParent = At(root, "Body").transform;
-		box.BtnParent = At(root, "Btn").transform;
-		UIAtlas atlas = root.AddComponent<UIAtlas>();
-		atlas.spriteList.Add(new UISpriteData { name = "Window_Btn" });
-		box.DialogBoxKindAry = new AdvancedDialogBox.DialogBoxType[(int)WindowManager.boxWindowType.kWide41 + 1];
-		box.DialogBoxKindAry[(int)WindowManager.boxWindowType.kWide41] = new AdvancedDialogBox.DialogBoxType
-		{
-			ScrollViewParams = new AdvancedDialogBox.DialogBoxType.ScrollViewParam[0],
-			Buttons = new[] { new AdvancedDialogBox.DialogBoxType.Button { Name = "00:Shut", Atlas = atlas, SpriteName = "Window_Btn", TagInfo = new AdvancedDialogBox.DialogBoxType.Button.Tag() } },
-		};
-		dialogs.DialogBoxPrefab = box;
-		GameObject text = new GameObject("DialogPartText");
-		dialogs.PartText = text.AddComponent<AdvancedDialogPartText>();
-		dialogs.PartText.LabelObj = At(text, "Label", typeof(UILabel));
-		dialogs.PartText.LabelObj.SetActive(false);
-		dialogs.PartText.LabelParams = Enumerable.Range(0, (int)WindowManager.textType.kBoxTitle + 1).Select(i => new AdvancedDialogPartText.UILabelParams()).ToArray();
 		GameObject body = new GameObject("MenuCmn_LinkWinW_Lp");
 		for (int i = 1; i < 4; i++)
 		{
-			At(body, "Ctrl_Item" + i + "/Img_Item", typeof(UITexture));
-			At(body, "Ctrl_Item" + i + "/LabelS_ItemNum", typeof(UILabel));
-			At(body, "Ctrl_Item" + i + "/Ctrl_BtnUse", typeof(WidgetColorContainerMaster), typeof(BoxCollider)).GetComponent<WidgetColorContainerMaster>().WidgetColor = new Color[0];
-			At(body, "Ctrl_Item" + i + "/Ctrl_BtnBuy");
+			Game.At(body, "Ctrl_Item" + i + "/Img_Item", typeof(UITexture));
+			Game.At(body, "Ctrl_Item" + i + "/LabelS_ItemNum", typeof(UILabel));
+			Game.At(body, "Ctrl_Item" + i + "/Ctrl_BtnUse", typeof(WidgetColorContainerMaster), typeof(BoxCollider)).GetComponent<WidgetColorContainerMaster>().WidgetColor = new Color[0];
+			Game.At(body, "Ctrl_Item" + i + "/Ctrl_BtnBuy");
 		}
 		body.SetActive(false);
 		Resources.assets["Data/UI/MenuCmn/MenuCmn_LinkWinW_Lp"] = body;
 		Resources.assets["Data/Effect/MenuCmn/EF_LP_Recovery"] = new GameObject("EF_LP_Recovery");
-		return root;
 	}
 
 	/// <summary>

@@ -90,7 +90,6 @@ public class StoryTests
 		// A producer file named by a script is never fetched, even when the resource list has it.
 		ResourceManager.resourceListJsonData = new ResourceListJsonData { j = new Dictionary<string, ResourceListInfo> { { "Pro_001.ab", new ResourceListInfo { b = 10 } } } };
 		ScriptEngin engine = (ScriptEngin)RuntimeHelpers.GetUninitializedObject(typeof(ScriptEngin));
-		GC.SuppressFinalize(engine);
 		Func<string, FieldInfo> field = name => typeof(ScriptEngin).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
 		Func<string, object[], object> call = (name, args) => typeof(ScriptEngin).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(engine, args);
 		field("_readBinary").SetValue(engine, script);
@@ -118,52 +117,17 @@ public class StoryTests
 		}
 	}
 
-	/// <summary>
-	/// The Adv scene's root, named and carrying Adv as in the scene list, with the screen objects that
-	/// the script engine finds by path when the scene starts; runs the frame in which it starts.
-	/// </summary>
-	static Adv AdvScene()
-	{
-		GameObject root = new GameObject("Adv");
-		const string kView = "UI Root_3D/Camera_SS1/View/";
-		foreach (string path in new[] { "Adv_Effect30_FireB", "Adv_Effect27_kirakiraF", "Adv_Effect28_kirakiraB", "Adv_Effect31_donyoriF", "Adv_Effect32_donyoriB", "Adv_Effect29_FlowerB",
-			"story_clear/PT_story_clear/story_clear_Star1", "story_clear/PT_story_clear/story_clear_Star2", "story_clear/PT_story_clear/story_clear_kirakira", "story_clear/PT_story_clear/InGame_Mask" })
-		{
-			At(root, kView + path);
-		}
-		At(root, kView + "story_clear").AddComponent<Script_SpriteStudio_PartsRoot>();
-		foreach (string path in new[] { "UI Root_Chr/Adv_Chr", "UI Root_Chr/UICamera/AnchorCenter", "Main", "UI Root/UICamera/AnchorCenter/Adv_Cut01/Ctrl_Cut", "UI Root/UICamera/AnchorCenter/Adv_Cut02/Ctrl_Cut",
-			"UI Root/UICamera/AnchorBottom/Adv_SettingBtn/Btn_Setting", "UI Root/UICamera/AnchorBottom/Adv_Off/Btn_Off" })
-		{
-			At(root, path);
-		}
-		Adv adv = root.AddComponent<Adv>();
-		Game.Frames(1);
-		return adv;
-	}
-
-	/// <summary>The object at path under root, made with the ones above it where they are not there yet.</summary>
-	static GameObject At(GameObject root, string path)
-	{
-		int cut = path.LastIndexOf('/');
-		Transform parent = cut < 0 ? root.transform : At(root, path.Substring(0, cut)).transform;
-		Transform at = parent.Find(path.Substring(cut + 1)) ?? new GameObject(path.Substring(cut + 1)).transform;
-		at.SetParent(parent, false);
-		return at.gameObject;
-	}
-
 	/// <summary>The scene's completion step as its update starts it once the script has ended; the error it reports back, if any.</summary>
-	static ErrorObject Complete(Adv adv, int kind, int classification, int chapter, int story)
+	static ErrorObject Complete(AdvScene scene, int kind, int classification, int chapter, int story)
 	{
 		StoryRapData._selectDistinctionData = kind;
 		StoryRapData._selectClassificationData = classification;
 		StoryRapData._selectChapterData = chapter;
 		StoryRapData._selectStoryData = story;
 		ErrorObject failed = null;
-		Game.NetworkFree();
-		adv._netFlag = true;
-		adv.StartCoroutine((IEnumerator)Inner.Call(adv, "networkConnect", (Action<ErrorObject>)(e => failed = e)));
-		Assert.True(Game.RunUntil(() => !adv._netFlag || failed != null));
+		scene.adv._netFlag = true;
+		scene.Connect(e => failed = e);
+		Assert.True(Game.RunUntil(() => !scene.adv._netFlag || failed != null));
 		return failed;
 	}
 
@@ -171,21 +135,15 @@ public class StoryTests
 	public void TheStoryScenesEndReportsAFirstClearStoresItAndItsRewardsAndAnErrorLeavesItOpen()
 	{
 		Game.Start();
-		Game.CommonMarks();
-		Game.NetworkFree();
-		bool keep = AppManager.isCamera00Keep, settled = AppManager.is1stSettingEnd;
 		int[] picked = { StoryRapData._selectDistinctionData, StoryRapData._selectClassificationData, StoryRapData._selectChapterData, StoryRapData._selectStoryData };
 		bool back = StoryRapData._storyBackFlag;
 		byte growth = AdvRapData.growthMessage;
-		// The first pass has run and kept its camera, as when a story is picked from the menu.
-		AppManager.isCamera00Keep = AppManager.is1stSettingEnd = true;
-		// A story other than the tutorial's: the engine makes its setting and off buttons.
-		StoryRapData._selectDistinctionData = 1;
-		Adv adv = null;
 		try
 		{
 			using (new SignedInPlayer())
 			using (LocalServer server = new LocalServer())
+			// A story other than the tutorial's: the engine makes its setting and off buttons.
+			using (AdvScene scene = new AdvScene(1))
 			{
 				UserData user = DataManager.userData;
 				user.u_story_episode = JsonMapper.ToObject<Dictionary<string, Dictionary<string, MainEpisodeListData>>>("{\"2\":{\"4\":{\"clear_flag\":1},\"5\":{\"clear_flag\":0}}}");
@@ -197,45 +155,36 @@ public class StoryTests
 				string reply = "{\"status_code\":200,\"item_event_info\":{\"get_item_list\":{\"1\":{\"seq\":1,\"num\":50,\"type\":2}}},\"item_save_info\":{\"u_status\":{\"disc_free\":150}}}";
 				server.On("/api/story/main.json", reply).On("/api/story/love.json", reply);
 				server.On("/api/story/event.json", r => (200, "{\"status_code\":452}"));
-				adv = AdvScene();
 
-				Assert.Null(Complete(adv, 1, 1, 2, 5));
+				Assert.Null(Complete(scene, 1, 1, 2, 5));
 				Assert.Equal("{\"story_chapter_id\":2,\"story_episode_id\":5}", server.requests[0].body);
 				Assert.Equal(1, user.u_story_episode["2"]["5"].clear_flag);
 				Assert.Equal(150u, DataManager.userStatus.disc_free);
 				Assert.Equal(1, AdvRapData.growthMessage);
-				ScriptEngin engine = (ScriptEngin)Inner.Get(adv, "_scriptEmgin");
+				ScriptEngin engine = (ScriptEngin)Inner.Get(scene.adv, "_scriptEmgin");
 				Assert.Equal(50u, engine.get_item_list["1"].num);
 				Assert.True((bool)Inner.Get(engine, "_firstFlag"));
 
 				// A story cleared before is not reported again.
-				Assert.Null(Complete(adv, 1, 1, 2, 4));
+				Assert.Null(Complete(scene, 1, 1, 2, 4));
 				Assert.Single(server.requests);
 				Assert.False((bool)Inner.Get(engine, "_firstFlag"));
 
-				Assert.Null(Complete(adv, 2, 7, 3, 2));
+				Assert.Null(Complete(scene, 2, 7, 3, 2));
 				Assert.Equal("{\"chara_id\":7,\"cardgroup_id\":3,\"story_love_episode_id\":2}", server.requests[1].body);
 				Assert.Equal(1, user.u_story_love_episode["7"]["3"]["2"].clear_flag);
 
 				// An error status is handed back for the way to the title, and the story stays open.
-				Assert.Equal(452, Complete(adv, 3, 1, 40, 1).errorType);
+				Assert.Equal(452, Complete(scene, 3, 1, 40, 1).errorType);
 				Assert.Equal("{\"story_event_id\":40,\"story_event_episode_id\":1}", server.requests[2].body);
 				Assert.Equal(0, user.u_story_event_episode["40"]["1"].clear_flag);
-				Assert.True(adv._netFlag);
+				Assert.True(scene.adv._netFlag);
 				// The error window that would end the request is the Common scene's, not written here.
 				NetworkManager.forceDisConnect();
 			}
 		}
 		finally
 		{
-			if (adv != null)
-			{
-				adv.StartCoroutine((IEnumerator)Inner.Call(adv, "subTerminate"));
-				UnityEngine.Object.Destroy(adv.gameObject);
-			}
-			Game.Frames(2);
-			AppManager.isCamera00Keep = keep;
-			AppManager.is1stSettingEnd = settled;
 			(StoryRapData._selectDistinctionData, StoryRapData._selectClassificationData, StoryRapData._selectChapterData, StoryRapData._selectStoryData) = (picked[0], picked[1], picked[2], picked[3]);
 			StoryRapData._storyBackFlag = back;
 			AdvRapData.growthMessage = growth;

@@ -69,72 +69,6 @@ public class TitleTests
 		run.ended = true;
 	}
 
-	/// <summary>
-	/// The Common scene's dialog box and text part that the window manager makes its windows from, which are
-	/// not written: a box whose every type has the shut, OK, FAQ and init buttons, kept inactive as a prefab,
-	/// and a label for the texts. Tap waits until the window of that key is open and taps its button.
-	/// </summary>
-	internal sealed class Windows : IDisposable
-	{
-		readonly PrideRia.AdvancedDialogManager _dialogs;
-		readonly GameObject _box = new GameObject("DialogBox");
-
-		public Windows()
-		{
-			Game.Start();
-			_dialogs = PrideRia.AdvancedDialogManager.GetInstance();
-			_box.SetActive(false);
-			PrideRia.AdvancedDialogBox box = _box.AddComponent<PrideRia.AdvancedDialogBox>();
-			box.DialogAnimator = _box.AddComponent<Animator>();
-			box.BaseSprite = _box.AddComponent<UISprite>();
-			box.FilterObj = Part("Filter").gameObject;
-			box.FilterObj.AddComponent<UIPanel>();
-			box.FilterAnimator = box.FilterObj.AddComponent<Animator>();
-			box.FilterColors = box.FilterObj.AddComponent<PrideRia.WidgetColorContainer>();
-			box.FilterColors.WidgetColor = new Color[0];
-			box.TitleParent = Part("Title");
-			box.BodyParent = Part("Body");
-			box.BtnParent = Part("Btn");
-			UIAtlas atlas = _box.AddComponent<UIAtlas>();
-			atlas.spriteList.Add(new UISpriteData { name = "Window_Btn" });
-			PrideRia.AdvancedDialogBox.DialogBoxType type = new PrideRia.AdvancedDialogBox.DialogBoxType
-			{
-				ScrollViewParams = new PrideRia.AdvancedDialogBox.DialogBoxType.ScrollViewParam[0],
-				Buttons = new[] { "00:Shut", "01:Ok", "12:FAQ", "13:Init" }.Select(n => new PrideRia.AdvancedDialogBox.DialogBoxType.Button { Name = n, Atlas = atlas, SpriteName = "Window_Btn", TagInfo = new PrideRia.AdvancedDialogBox.DialogBoxType.Button.Tag() }).ToArray(),
-			};
-			box.DialogBoxKindAry = Enumerable.Repeat(type, Enum.GetValues(typeof(WindowManager.boxWindowType)).Length).ToArray();
-			_dialogs.DialogBoxPrefab = box;
-			_dialogs.PartText = new GameObject("DialogPartText").AddComponent<PrideRia.AdvancedDialogPartText>();
-			_dialogs.PartText.LabelObj = new GameObject("Label", typeof(UILabel));
-			_dialogs.PartText.LabelObj.transform.SetParent(_dialogs.PartText.transform, false);
-			_dialogs.PartText.LabelObj.SetActive(false);
-			_dialogs.PartText.LabelParams = Enumerable.Range(0, (int)WindowManager.textType.kBoxTitle + 1).Select(i => new PrideRia.AdvancedDialogPartText.UILabelParams()).ToArray();
-		}
-
-		Transform Part(string name)
-		{
-			Transform part = new GameObject(name).transform;
-			part.SetParent(_box.transform, false);
-			return part;
-		}
-
-		public void Tap(string key, string button)
-		{
-			System.Collections.Generic.Dictionary<string, int> open = (System.Collections.Generic.Dictionary<string, int>)Inner.Get(Inner.Get(typeof(WindowManager), "_instance"), "_windowDic");
-			Assert.True(Game.RunUntil(() => open.ContainsKey(key) && WindowManager.isOpenEnd(key)));
-			((PrideRia.AdvancedDialogBox)_dialogs.GetDialogByHandle(open[key])).BtnParent.Find(button).gameObject.SendMessage("OnClick");
-			Assert.True(Game.RunUntil(() => !open.ContainsKey(key)));
-		}
-
-		public void Dispose()
-		{
-			_dialogs.DialogBoxPrefab = null;
-			UnityEngine.Object.DestroyImmediate(_dialogs.PartText.gameObject);
-			_dialogs.PartText = null;
-			UnityEngine.Object.DestroyImmediate(_box);
-		}
-	}
-
 	[Fact]
 	public void TheStartChainKeepsTheStaticLowBasicAndHighInfoAndTakesTheServersId()
 	{
@@ -179,11 +113,11 @@ public class TitleTests
 		// The version's window opens the store page first; it is the unknown-error window, as the basic info's error table
 		// has no 461 row, and its closing also asks the app to quit.
 		int opened = Application.openedURLs.Count;
-		using (Windows windows = new Windows())
+		using (Dialogs windows = new Dialogs())
 		{
 			StartCommon(1, "{\"status_code\":" + status + "}", (title, server, run) =>
 			{
-				windows.Tap(window, button);
+				windows.Press(window, button);
 				Assert.True(Game.RunUntil(() => run.rebooted));
 				Assert.DoesNotContain(server.requests, r => r.path == "/api/info/high.json");
 				Assert.Equal(status == 461 ? new[] { "https://store.example/app" } : new string[0], Application.openedURLs.Skip(opened));
@@ -219,28 +153,17 @@ public class TitleTests
 		DataManager.staticInfoData = null;
 		// The white fill and the start-up panel with its retry button, where the Common scene's fade and loading managers find them.
 		GameObject common = GameObject.Find("Common");
-		Func<string, GameObject> mark = path =>
-		{
-			Transform at = common.transform;
-			foreach (string name in path.Split('/'))
-			{
-				Transform next = at.Find(name) ?? new GameObject(name).transform;
-				next.SetParent(at, false);
-				at = next;
-			}
-			return at.gameObject;
-		};
-		mark("UI Root/UICamera/FadeLayerSys00").AddComponent<GUITexture>().gameObject.AddComponent<Fade>();
+		Game.At(common, "UI Root/UICamera/FadeLayerSys00", typeof(GUITexture), typeof(Fade));
 		FadeManager fader = common.GetComponentInChildren<FadeManager>();
 		object keepFade = Inner.Get(fader, "_fade");
 		Inner.Call(fader, "Start");
 		const string kPanel = "UI RootSystem/UICamera/AnchorCenter/Loading_Startup/";
-		GameObject retry = mark(kPanel + "Ctrl_Retry/Ctrl_Btn");
-		mark(kPanel + "Ctrl_Startup");
-		mark(kPanel + "Ctrl_Percent/Percent");
+		GameObject retry = Game.At(common, kPanel + "Ctrl_Retry/Ctrl_Btn");
+		Game.At(common, kPanel + "Ctrl_Startup");
+		Game.At(common, kPanel + "Ctrl_Percent/Percent");
 		foreach (string sprite in new[] { "Ctrl_Base/Ctrl_Gage/Bar", "Ctrl_Percent/Value_1", "Ctrl_Percent/Value_10", "Ctrl_Percent/Value_100" })
 		{
-			mark(kPanel + sprite).AddComponent<UISprite>();
+			Game.At(common, kPanel + sprite, typeof(UISprite));
 		}
 		LoadingCtlManager loading = common.GetComponentInChildren<LoadingCtlManager>();
 		object keepStartUp = Inner.Get(loading, "_startUp");

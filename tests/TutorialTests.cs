@@ -14,8 +14,8 @@ public class TutorialTests
 		required.public_id = 0;
 		// The low info the title read before the story; the last step replaces the basic info.
 		using (new SignedInPlayer())
-		using (TitleTests.Windows windows = new TitleTests.Windows())
-		using (NewUserTests.TutorialStory story = new NewUserTests.TutorialStory())
+		using (Dialogs windows = new Dialogs())
+		using (AdvScene story = new AdvScene(0))
 		using (LocalServer server = new LocalServer())
 		{
 			server.On("/api/player/tutorial.json", "{\"status_code\":200,\"item_event_info\":{\"get_item_list\":{\"1\":{\"seq\":1,\"num\":50,\"type\":2}}},\"item_save_info\":{}}");
@@ -40,7 +40,7 @@ public class TutorialTests
 			server.On("/api/player/tutorial.json", r => (200, "{\"status_code\":452}"));
 			story.adv._tutoFlag = 21;
 			story.Connect();
-			windows.Tap("error452", "01:Ok");
+			windows.Press("error452", "01:Ok");
 			Assert.Equal("Title", MenuSceneInfo.nextScene);
 		}
 		(required.public_id, required.revisionBasic, MenuSceneInfo.nextScene) = kept;

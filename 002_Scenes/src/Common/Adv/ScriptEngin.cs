@@ -214,11 +214,11 @@ namespace Common.Adv
 			// This finalizer only drops references. Scene objects are destroyed in scriptDelete,
 			// which has to be called explicitly.
 			_readBinary = null;
-			for( int i = 0; i < _charaObj.Count; i++ )
+			for( int i = 0; i < _charaObj?.Count; i++ )
 			{
 				_charaObj[i] = null;
 			}
-			_charaObj.Clear();
+			_charaObj?.Clear();
 			_charaObj = null;
 
 
@@ -254,17 +254,20 @@ namespace Common.Adv
 			_scriptText = null;
 			_chrCtrl = null;
 
-			for( int i = 0; i < _clearEffect.Length; i++ )
+			for( int i = 0; i < _clearEffect?.Length; i++ )
 			{
 				_clearEffect[i] = null;
 			}
 			_clearEffect = null;
 
-			foreach( string id in get_item_list.Keys )
+			if( get_item_list != null )
 			{
-				get_item_list[id] = null;
+				foreach( string id in get_item_list.Keys )
+				{
+					get_item_list[id] = null;
+				}
+				get_item_list.Clear();
 			}
-			get_item_list.Clear();
 			get_item_list = null;
 			
 			_sem = null;
