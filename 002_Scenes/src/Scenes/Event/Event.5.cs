@@ -1033,7 +1033,7 @@ namespace Scenes.Event
 
                 // Replaces the common title with the election title prefab; its children start
                 // hidden and are shown later by the interfaces.
-                main._goTitle = NGUITools.AddChild(UnityEngine.GameObject.Find("MenuCmn" + Scenes.Menu.CommonMenu.MenuCmnConst.kTitlePanelLinkPath), 
+                main._goTitle = NGUITools.AddChild(UnityEngine.GameObject.Find("MenuCmn/" + Scenes.Menu.CommonMenu.MenuCmnConst.kTitlePanelLinkPath), 
                                                      UnityEngine.Resources.Load<UnityEngine.GameObject>("Data/UI/Event/Election/Election_TitleName"));
 
                 for(int i = 0, n = main._goTitle.transform.childCount; i < n; ++i)

@@ -113,7 +113,7 @@ namespace Scenes.Event
             _goRootObject = Util.getChild(gameObject, _kRoot);
 
             // 他のシーンから戻ってきた時はタイトルは生成されていないので生成する
-            _goTitle = NGUITools.AddChild(GameObject.Find("MenuCmn" + MenuCmnConst.kTitlePanelLinkPath), Resources.Load<GameObject>("Data/UI/Event/Event_TitleName"));
+            _goTitle = NGUITools.AddChild(GameObject.Find("MenuCmn/" + MenuCmnConst.kTitlePanelLinkPath), Resources.Load<GameObject>("Data/UI/Event/Event_TitleName"));
             for (int i = 0, max = _goTitle.transform.childCount; i < max; i++)
             {
                 _goTitle.transform.GetChild(i).gameObject.SetActive(false);

@@ -74,7 +74,7 @@ namespace Scenes.Menu.SubMenu.Friend
             _instance = this;
             _mainObject = Common.Util.getChild(gameObject, _kRoot);
 
-            _goTitle = NGUITools.AddChild(GameObject.Find("MenuCmn" + CommonMenu.MenuCmnConst.kTitlePanelLinkPath), Common.ResourceManager.load<GameObject>("Data/UI/Friend/Friend_TitleName"));
+            _goTitle = NGUITools.AddChild(GameObject.Find("MenuCmn/" + CommonMenu.MenuCmnConst.kTitlePanelLinkPath), Common.ResourceManager.load<GameObject>("Data/UI/Friend/Friend_TitleName"));
 
             for(int i = 0, end = _goTitle.transform.childCount; i < end; i++)
             {

@@ -100,7 +100,7 @@ namespace Scenes.Menu.SubMenu.Member
         public override void subStart()
 		{
             _mainObject = Util.getChild(base.gameObject, _kRoot);
-			_goTitle = NGUITools.AddChild(GameObject.Find("MenuCmn" + MenuCmnConst.kTitlePanelLinkPath), ResourceManager.load<GameObject>("Data/UI/Member/Member_TitleName"));
+			_goTitle = NGUITools.AddChild(GameObject.Find("MenuCmn/" + MenuCmnConst.kTitlePanelLinkPath), ResourceManager.load<GameObject>("Data/UI/Member/Member_TitleName"));
 			// All title variants start hidden; SetTitle shows one at a time.
 			for (int i = 0, imax = _goTitle.transform.childCount; i < imax; i++)
 			{

@@ -56,7 +56,7 @@ namespace Scenes.Menu.SubMenu.Ranking
 					_kAnimationIn,
 					_kAnimationOut,
 				};
-				string path_ = gameObject.name + _kAnchorLeftTop;
+				string path_ = gameObject.name + "/" + _kAnchorLeftTop;
 				string ctrlPath = path_ + "/Ranking_ScrollView";
 				_mgoRanking = Util.getMenuGameObject(ctrlPath, kAnimationList);
 
@@ -93,13 +93,13 @@ namespace Scenes.Menu.SubMenu.Ranking
 					_kAnimationIn,
 					_kAnimationOut,
 				};
-				string path_ = gameObject.name + _kAnchorRightTop;
+				string path_ = gameObject.name + "/" + _kAnchorRightTop;
 				string ctrlPath = path_ + "/Ranking_Menu1";
 				_mgoRightMenu1 = Util.getMenuGameObject(ctrlPath, kAnimationList);
 			}
 			string menuCmnPath = "MenuCmn";
 
-			_goTitle = NGUITools.AddChild(GameObject.Find(menuCmnPath + Scenes.Menu.CommonMenu.MenuCmnConst.kTitlePanelLinkPath), Resources.Load<GameObject>("Data/UI/Ranking/Ranking_TitleName"));
+			_goTitle = NGUITools.AddChild(GameObject.Find(menuCmnPath + "/" + Scenes.Menu.CommonMenu.MenuCmnConst.kTitlePanelLinkPath), Resources.Load<GameObject>("Data/UI/Ranking/Ranking_TitleName"));
 			_titleChildList = new Dictionary<eState, GameObject>();
 			// Each title child is keyed by its role; children with other names map to kNone, so at
 			// most one such child may exist, since Add rejects a repeated key.

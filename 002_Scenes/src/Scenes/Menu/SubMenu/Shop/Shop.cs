@@ -796,7 +796,7 @@ namespace Scenes.Menu.SubMenu.Shop
             string MenuCmnName = "MenuCmn";
             // The title is created under the shared menu title panel and stays hidden until Init
             // activates it.
-            _goTitle = NGUITools.AddChild(GameObject.Find(MenuCmnName + MenuCmnConst.kTitlePanelLinkPath),
+            _goTitle = NGUITools.AddChild(GameObject.Find(MenuCmnName + "/" + MenuCmnConst.kTitlePanelLinkPath),
                 Resources.Load<GameObject>("Data/UI/Shop/Shop_TitleName"));
             _goTitle.SetActive(false);
             // Clearing the references makes the first ScrollCreate and ScrollCreate_Top calls take
