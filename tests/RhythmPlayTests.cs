@@ -52,13 +52,13 @@ public class RhythmPlayTests
 				Assert.Equal("/api/game/result.json", server.requests[1].path);
 				Assert.Contains("\"hash\":\"9f2c41\"", server.requests[1].body);
 
-				// A refused start leaves the hash and the LP as they were.
+				// A refused start leaves the hash and the LP as they were; its 500 window's OK goes back to the title.
 				server.On("/api/game/lp.json", r => (200, "{\"status_code\":500}"));
-				ErrorObject failed = null;
-				NetworkManager.inGameStartUseLpAccess(new Common.Network.Request.inGameStartUseLp(useLp), d => InGameRapData.requestHash = d.hash, e => failed = e);
-				Assert.True(Game.RunUntil(() => failed != null));
-				NetworkManager.end();
-				Assert.Equal(500, failed.errorType);
+				Inner.Call(submit, "init", Enum.ToObject(Inner.T(Main, "InGameSubmitServer+eType"), 1));
+				using (Dialogs dialogs = new Dialogs())
+				{
+					Assert.True(dialogs.Refused(submit, "execSubmit", "error500"));
+				}
 				Assert.Equal("9f2c41", InGameRapData.requestHash);
 				Assert.Equal(20, DataManager.userStatus.lp);
 			}
@@ -329,13 +329,18 @@ public class RhythmPlayTests
 				Assert.Equal(2, Inner.Get(window, "disc"));
 				Assert.Equal(2, DataManager.userStatus.disc_free);
 
-				// An error status takes no disc.
+				// An error status takes no disc; its 452 window's OK goes back to the title.
 				server.On("/api/game/continue.json", r => (200, "{\"status_code\":452}"));
-				ErrorObject failed = null;
-				NetworkManager.inGameContinueAccess(new Common.Network.Request.inGameContinueRequest(1, 30, InGameRapData.requestHash), d => DataManager.discUpdate(d.u_status), e => failed = e);
-				Assert.True(Game.RunUntil(() => failed != null));
-				NetworkManager.end();
-				Assert.Equal(452, failed.errorType);
+				using (Dialogs dialogs = new Dialogs())
+				{
+					continued = (IEnumerator)Inner.Call(window, "SubmitServerContinue");
+					Assert.True(Game.RunUntil(() => (continued.MoveNext() && continued.Current.ToString() != "kWait") || dialogs.IsOpen("error452")));
+					dialogs.Press("error452", "01:Ok");
+					Assert.True(Game.RunUntil(() => continued.MoveNext() && continued.Current.ToString() != "kWait"));
+				}
+				Assert.Equal("kFaild", continued.Current.ToString());
+				Assert.True((bool)Inner.Get(window, "isAbort"));
+				Assert.Equal(2, Inner.Get(window, "disc"));
 				Assert.Equal(2, DataManager.userStatus.disc_free);
 			}
 		}
