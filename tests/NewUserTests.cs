@@ -1,8 +1,11 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
-using Common.Network.Request;
+using System.Linq;
+using System.Reflection;
 using LitJson;
 using Scenes.Common;
+using UnityEngine;
 using Xunit;
 
 public class NewUserTests
@@ -79,20 +82,78 @@ public class NewUserTests
 	}
 
 	[Fact]
-	public void TheTakeOverSendsIdAndPasswordAndAWrongOneLeavesTheInputOpen()
+	public void TheTakeOverSendsIdAndCodeAndAWrongCodeOpensTheInputAgainUntilTheRightOneRestartsTheTitle()
 	{
 		Game.Start();
-		using (LocalServer server = new LocalServer())
+		Game.CommonMarks();
+		Game.NetworkFree();
+		byte lostFileCheck = DataManager.requiredInfoData.lostFileCheck;
+		// The input window's body, with the ID and code fields its decide button reads.
+		GameObject body = new GameObject("Etc_LinkWinM_TakeOverInput");
+		body.SetActive(false);
+		Game.At(body, "Ctrl_Id", typeof(UIInput));
+		Game.At(body, "Ctrl_Pass", typeof(UIInput));
+		Resources.assets["Data/UI/Etc/Etc_LinkWinM_TakeOverInput"] = body;
+		// The title scene from the scene list, activated after it registers and parks on its first frame; the Title stays out of
+		// the frame loop, whose update would run the setting pass and the start chain.
+		GameObject root = SceneList.Load("Title");
+		Scenes.Title.Title title = root.GetComponent<Scenes.Title.Title>();
+		title.enabled = false;
+		Game.Frames(1);
+		root.SetActive(true);
+		try
 		{
-			server.On("/api/transfer/input.json", "{\"status_code\":200}");
-			Assert.Null(Game.Request((ok, fail) => NetworkManager.passwordInputAccess(new passwordInputRequest(123456789, "TESTCODE"), ok, fail)));
-			JsonData sent = JsonMapper.ToObject(server.requests[0].body);
-			Assert.Equal((123456789, "TESTCODE"), ((int)sent["public_id"], (string)sent["transfer_code"]));
-
-			server.On("/api/transfer/input.json", r => (200, "{\"status_code\":458}"));
-			ErrorObject wrong = Game.Request((ok, fail) => NetworkManager.passwordInputAccess(new passwordInputRequest(123456789, "WRONG"), ok, fail));
-			Assert.Equal(458, wrong.errorType);
-			Assert.Equal(ErrorManager.eErrorAction.kContinue, ErrorManager.errorAction(wrong));
+			Inner.Call(title, "subStart");
 		}
+		catch (TargetInvocationException)
+		{
+			// The start stops at the title art, after it has found the take-over windows' class on the scene's root.
+		}
+		try
+		{
+			using (Dialogs windows = new Dialogs())
+			using (LocalServer server = new LocalServer())
+			{
+				server.On("/api/transfer/input.json", r => (200, r.body.Contains("WRONG") ? "{\"status_code\":458}" : "{\"status_code\":200}"));
+				bool rebooted = false;
+				title.StartCoroutine((IEnumerator)Inner.Call(title, "EntryProcess", (Action)(() => rebooted = true)));
+				windows.Press("first", "15:Takeover");
+				TakeOver(windows, "123456789", "WRONG");
+				// A wrong code (458): its window, then the input again, and nothing kept.
+				windows.Press("error458", "01:Ok");
+				windows.Opened("takeOver");
+				Assert.False(rebooted);
+				Assert.Equal(lostFileCheck, DataManager.requiredInfoData.lostFileCheck);
+
+				TakeOver(windows, "123456789", "TESTCODE");
+				windows.Press("takeOver", "01:Ok");
+				Assert.True(Game.RunUntil(() => rebooted));
+				// The next start checks the files for what the taken-over account lacks.
+				Assert.Equal(1, DataManager.requiredInfoData.lostFileCheck);
+				Assert.Equal(new[] { "WRONG", "TESTCODE" }, server.requests.Select(r => (string)JsonMapper.ToObject(r.body)["transfer_code"]));
+				Assert.All(server.requests, r => Assert.Equal((123456789, DataManager.requiredInfoData.uuid), ((int)JsonMapper.ToObject(r.body)["public_id"], r.headers["X-Uuid"])));
+				Game.NetworkFree();
+			}
+		}
+		finally
+		{
+			Resources.assets.Remove("Data/UI/Etc/Etc_LinkWinM_TakeOverInput");
+			UnityEngine.Object.Destroy(body);
+			PrideRia.SceneTransitionManager manager = PrideRia.SceneTransitionManager.GetInstance();
+			manager.SetRequest(PrideRia.SceneTransitionManager.enRequestType.Remove, "Title");
+			Assert.True(Game.RunUntil(() => !manager.IsExistScene("Title")));
+			DataManager.requiredInfoData.lostFileCheck = lostFileCheck;
+			DataManager.requiredInfoUpdate();
+		}
+	}
+
+	/// <summary>Types the ID and code into the title's take-over input once it has opened and presses its decide button.</summary>
+	static void TakeOver(Dialogs windows, string id, string code)
+	{
+		windows.Opened("takeOver");
+		GameObject input = WindowManager.bodyObject("takeOver");
+		input.transform.Find("Ctrl_Id").GetComponent<UIInput>().value = id;
+		input.transform.Find("Ctrl_Pass").GetComponent<UIInput>().value = code;
+		windows.Press("takeOver", "04:Decide");
 	}
 }

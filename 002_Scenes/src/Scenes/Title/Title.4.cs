@@ -497,7 +497,11 @@ namespace Scenes.Title{
 										ErrorManager.openErrorWindow(e_, retry);
 										break;
 									case ErrorType.Ignore:
-										ErrorManager.openErrorWindow(e_);
+										// A wrong ID or password (458): the window's OK ends the request and shows the transfer input again.
+										ErrorManager.openErrorWindow(e_, () => {
+											comLoop = true;
+											NetworkManager.end();
+										});
 										break;
 									case ErrorType.Interruption:
 									default:
@@ -575,7 +579,7 @@ namespace Scenes.Title{
 									rebootDelegate_();
 									yield break;
 								}
-							}else{
+							}else if(!comLoop){
 								yield return StartCoroutine(_takeOver.takeOverSuccess());
 								Sys.Log("欠損チェックを行う必要あり18");
 								// A successful transfer marks the lost-file check and saves it
