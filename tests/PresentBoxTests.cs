@@ -22,9 +22,81 @@ public class PresentBoxTests
 	[Fact]
 	public void HomeFetchesTheBoxAndTheScreensButtonsClaimWhatFitsOrAllAndTakeItOffTheList()
 	{
+		InTheMenu(server =>
+		{
+			// 100 coins, 9950 discs (100 held: over the 9999 limit) and 50 coins, listed oldest first.
+			server.On("/api/info/box.json", "{\"status_code\":200,\"u_box\":{\"list\":{" +
+				"\"1\":{\"box_no\":1,\"type\":2,\"num\":100,\"in_date\":\"2030-01-01 00:00:00\"}," +
+				"\"2\":{\"box_no\":2,\"type\":3,\"num\":9950,\"in_date\":\"2030-01-03 00:00:00\"}," +
+				"\"3\":{\"box_no\":3,\"type\":2,\"num\":50,\"in_date\":\"2030-01-02 00:00:00\"}}}}");
+			Home home = new GameObject("Home").AddComponent<Home>();
+			// Its start stops at the panels not handed in; its buttons' controls as it finds them.
+			Game.Frames(1);
+			Inner.Set(home, "_iconBtn", At<Home_IconBtn>("Home/" + MenuCmnConst.kAnchorRightTop + "/Home_IconBtn"),
+				"_eventBanner", At<Home_EventBanner>("Home/" + MenuCmnConst.kAnchorRight + "/Home_EventBanner"),
+				"_bannerList", At<Home_BannerList>("Home/" + MenuCmnConst.kAnchorRight + "/Home_BannerList"));
+			home.getDelegateObject();
+			Game.NetworkFree();
+			home.StartCoroutine((IEnumerator)Inner.Call(home, "PresentBoxUpdate"));
+			Assert.True(Game.RunUntil(() => MenuSceneInfo.nextSubScene == "PresentBox"));
+			Game.NetworkFree();
+			Assert.Equal(new[] { "1", "2", "3" }, DataManager.userData.u_box.list.Keys.OrderBy(k => k));
+
+			PresentBox box = Open();
+			Assert.Equal(new[] { "1", "3", "2" }, List(box));
+
+			// The get button claims what fits under the limits; what the server gave leaves the box and the list.
+			server.On("/api/box/get.json", "{\"status_code\":200,\"get_box_no_list\":{\"0\":1,\"1\":3},\"item_save_info\":{\"u_status\":{\"player_rank\":1,\"disc_free\":100,\"coin\":10150,\"card_max\":10}}}");
+			Tap(box, "Ctrl_BtnGet");
+			Assert.Equal("[1,3]", JsonMapper.ToObject(server.requests.Last().body)["box_no_list"].ToJson());
+			Assert.Equal(new[] { "2" }, DataManager.userData.u_box.list.Keys);
+			Assert.Equal(10150u, DataManager.userStatus.coin);
+
+			// Taking all sends the discs over the limit too; with the box empty the screen shows its empty part.
+			server.On("/api/box/get.json", "{\"status_code\":200,\"get_box_no_list\":{\"0\":2},\"item_save_info\":{\"u_status\":{\"player_rank\":1,\"disc_free\":9999,\"coin\":10150,\"card_max\":10}}}");
+			Tap(box, "Ctrl_BtnAll");
+			Assert.Equal("[2]", JsonMapper.ToObject(server.requests.Last().body)["box_no_list"].ToJson());
+			Assert.Empty(DataManager.userData.u_box.list);
+			Assert.Empty(List(box));
+			Assert.True(GameObject.Find(kList + "Parts/Obj_02").activeSelf);
+			Assert.Equal(9999, DataManager.userStatus.disc_total());
+		});
+	}
+
+	[Fact]
+	public void ARefusedClaimLeavesTheBoxAsItWasAndGoesBackToTheTitle()
+	{
+		InTheMenu(server =>
+		{
+			using (Dialogs dialogs = new Dialogs())
+			{
+				// The box as the basic info left it: 100 coins, which fit.
+				DataManager.userData.u_box = JsonMapper.ToObject<PresentBoxInfoData>("{\"list\":{\"1\":{\"box_no\":1,\"type\":2,\"num\":100,\"in_date\":\"2030-01-01 00:00:00\"}}}");
+				PresentBox box = Open();
+
+				// The server refuses the get button's claim; its window's OK takes the player back to the title.
+				server.On("/api/box/get.json", "{\"status_code\":471}");
+				GameObject.Find(kMenu + "Ctrl_BtnGet").SendMessage("OnClick");
+				dialogs.Press("01:Ok");
+				Assert.Equal("[1]", JsonMapper.ToObject(server.requests.Last().body)["box_no_list"].ToJson());
+				Assert.Equal("Title", MenuSceneInfo.nextScene);
+				Assert.True(Game.RunUntil(() => box.isSceneEnd));
+				Assert.Equal(new[] { "1" }, DataManager.userData.u_box.list.Keys);
+				Assert.Equal(new[] { "1" }, List(box));
+				Assert.Equal(10000u, DataManager.userStatus.coin);
+			}
+		});
+	}
+
+	/// <summary>
+	/// Runs a job for a signed-in player and a local server with the common menu and the Common scene's
+	/// parts that the box's path uses; puts back what the job changed.
+	/// </summary>
+	static void InTheMenu(Action<LocalServer> job)
+	{
 		Game.Start();
 		Game.CommonMarks();
-		string next = MenuSceneInfo.nextSubScene;
+		string next = MenuSceneInfo.nextSubScene, nextScene = MenuSceneInfo.nextScene;
 		// The Common scene's now-loading mark, which the list shows while it is rebuilt.
 		LoadingCtlManager loading = GameObject.Find("Common").GetComponentInChildren<LoadingCtlManager>();
 		Inner.Set(loading, "_nowLoading", new GameObject("Loading_NowLoading"));
@@ -41,52 +113,13 @@ public class PresentBoxTests
 			using (LocalServer server = new LocalServer())
 			{
 				menu = Menu();
-				// 100 coins, 9950 discs (100 held: over the 9999 limit) and 50 coins, listed oldest first.
-				server.On("/api/info/box.json", "{\"status_code\":200,\"u_box\":{\"list\":{" +
-					"\"1\":{\"box_no\":1,\"type\":2,\"num\":100,\"in_date\":\"2030-01-01 00:00:00\"}," +
-					"\"2\":{\"box_no\":2,\"type\":3,\"num\":9950,\"in_date\":\"2030-01-03 00:00:00\"}," +
-					"\"3\":{\"box_no\":3,\"type\":2,\"num\":50,\"in_date\":\"2030-01-02 00:00:00\"}}}}");
-				Home home = new GameObject("Home").AddComponent<Home>();
-				// Its start stops at the panels not handed in; its buttons' controls as it finds them.
-				Game.Frames(1);
-				Inner.Set(home, "_iconBtn", At<Home_IconBtn>("Home/" + MenuCmnConst.kAnchorRightTop + "/Home_IconBtn"),
-					"_eventBanner", At<Home_EventBanner>("Home/" + MenuCmnConst.kAnchorRight + "/Home_EventBanner"),
-					"_bannerList", At<Home_BannerList>("Home/" + MenuCmnConst.kAnchorRight + "/Home_BannerList"));
-				home.getDelegateObject();
-				Game.NetworkFree();
-				home.StartCoroutine((IEnumerator)Inner.Call(home, "PresentBoxUpdate"));
-				Assert.True(Game.RunUntil(() => MenuSceneInfo.nextSubScene == "PresentBox"));
-				Game.NetworkFree();
-				Assert.Equal(new[] { "1", "2", "3" }, DataManager.userData.u_box.list.Keys.OrderBy(k => k));
-
-				// The box as the menu brings it in: its start, then its entry, which lists the gifts.
-				PresentBox box = Screen().AddComponent<PresentBox>();
-				Game.Frames(1);
-				box.getDelegateObject();
-				box.subSceneStartFunc();
-				Assert.True(Game.RunUntil(() => box.status == SubMenuBase.kStatus._kMainLoop));
-				Assert.Equal(new[] { "1", "3", "2" }, List(box));
-
-				// The get button claims what fits under the limits; what the server gave leaves the box and the list.
-				server.On("/api/box/get.json", "{\"status_code\":200,\"get_box_no_list\":{\"0\":1,\"1\":3},\"item_save_info\":{\"u_status\":{\"player_rank\":1,\"disc_free\":100,\"coin\":10150,\"card_max\":10}}}");
-				Tap(box, "Ctrl_BtnGet");
-				Assert.Equal("[1,3]", JsonMapper.ToObject(server.requests.Last().body)["box_no_list"].ToJson());
-				Assert.Equal(new[] { "2" }, DataManager.userData.u_box.list.Keys);
-				Assert.Equal(10150u, DataManager.userStatus.coin);
-
-				// Taking all sends the discs over the limit too; with the box empty the screen shows its empty part.
-				server.On("/api/box/get.json", "{\"status_code\":200,\"get_box_no_list\":{\"0\":2},\"item_save_info\":{\"u_status\":{\"player_rank\":1,\"disc_free\":9999,\"coin\":10150,\"card_max\":10}}}");
-				Tap(box, "Ctrl_BtnAll");
-				Assert.Equal("[2]", JsonMapper.ToObject(server.requests.Last().body)["box_no_list"].ToJson());
-				Assert.Empty(DataManager.userData.u_box.list);
-				Assert.Empty(List(box));
-				Assert.True(GameObject.Find(kList + "Parts/Obj_02").activeSelf);
-				Assert.Equal(9999, DataManager.userStatus.disc_total());
+				job(server);
 			}
 		}
 		finally
 		{
 			MenuSceneInfo.nextSubScene = next;
+			MenuSceneInfo.nextScene = nextScene;
 			ResourceManager.resourceListJsonData = resources;
 			UnityEngine.Object.Destroy((GameObject)Inner.Get(loading, "_nowLoading"));
 			Inner.Set(loading, "_nowLoading", null);
@@ -97,6 +130,17 @@ public class PresentBoxTests
 			Resources.assets.Remove("Data/UI/PresentBox/PresentBox_TitleName");
 			Game.Frames(1);
 		}
+	}
+
+	/// <summary>The box as the menu brings it in: its start, then its entry, which lists the gifts.</summary>
+	static PresentBox Open()
+	{
+		PresentBox box = Screen().AddComponent<PresentBox>();
+		Game.Frames(1);
+		box.getDelegateObject();
+		box.subSceneStartFunc();
+		Assert.True(Game.RunUntil(() => box.status == SubMenuBase.kStatus._kMainLoop));
+		return box;
 	}
 
 	/// <summary>Taps one of the screen's buttons and runs frames until the screen has done what the tap asked.</summary>
