@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Common.Data.Client;
 using Common.Data.Server;
+using Common.RapData;
 using Scenes.Common;
 using Scenes.Event;
+using Scenes.Menu.SubMenu.Result;
 using Xunit;
 
 public class EventJackTests
@@ -69,6 +72,50 @@ public class EventJackTests
 			TimeManager.virtualNowTimeSet(clock);
 			DataManager.basicInfoData = saved;
 			Game.Frames(2);
+		}
+	}
+
+	[Fact]
+	public void TheResultsHelpWindowAsksForHelpOnYesAndSendsNothingOnNo()
+	{
+		Game.Start();
+		Game.NetworkFree();
+		Game.CommonMarks();
+		// The resource list the title loads, with no bundle downloaded.
+		ResourceListJsonData resources = ResourceManager.resourceListJsonData;
+		ResourceManager.resourceListJsonData = new ResourceListJsonData { j = new Dictionary<string, ResourceListInfo>() };
+		try
+		{
+			using (LocalServer server = new LocalServer())
+			using (Dialogs dialogs = new Dialogs())
+			{
+				// The dialog box's body is a scroll view panel, whose clipping the window turns off.
+				PrideRia.AdvancedDialogManager.GetInstance().DialogBoxPrefab.BodyParent.gameObject.AddComponent<UIPanel>();
+				server.On("/api/event/jack/help.json", "{\"status_code\":200}");
+				// The result's window controller as its start makes it, and the reward window that its score step, which
+				// comes first, sets up from the ranks the play left.
+				ResultWindowController window = new ResultWindowController();
+				ResultRapData.data.dataRewardScore = ResultRapData.data.dataRewardCombo = ResultRapData.data.dataRewardTotal = new ResultRewardData();
+				window.initRewardWindow();
+				// The jack step's help window for the encounter the play ended, polled once a frame as the step does.
+				Func<string, bool> help = button =>
+				{
+					window.initJack(5, 77);
+					Assert.False(window.execJack());
+					dialogs.Press(button);
+					Assert.True(Game.RunUntil(window.execJack));
+					return window.success;
+				};
+				Assert.False(help("03:No"));
+				Assert.Empty(server.requests);
+				Assert.True(help("02:Yes"));
+				Assert.Equal("{\"event_id\":5,\"event_jack_enter_no\":77}", Assert.Single(server.requests).body);
+			}
+		}
+		finally
+		{
+			ResourceManager.resourceListJsonData = resources;
+			ResultRapData.releaseData();
 		}
 	}
 }
