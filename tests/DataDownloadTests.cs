@@ -52,6 +52,7 @@ public class DataDownloadTests
 		using (LocalServer server = new LocalServer(kHost))
 		{
 			// The list is not there yet: the request fails with the code's transport error.
+			Game.NetworkFree();
 			ErrorObject failed = null;
 			bool got = false;
 			NetworkManager.resourceDownLoad(ConstManager.kResourceList, bin =>
