@@ -84,7 +84,8 @@ public class RhythmPlayTests
 		try
 		{
 			// Three notes, the last two at the same time, then a record cut short by the end of the file.
-			byte[] chart = Chart("ICHUSCORE", (0, 0, 10f), (3, 1, 12f), (2, 2, 12f));
+			string header = (string)Inner.Get(Inner.T(Main, "InGameInheritance"), "_kFileHeaderOutput");
+			byte[] chart = Chart(header, (0, 0, 10f), (3, 1, 12f), (2, 2, 12f));
 			File.WriteAllBytes(path, new iChuCryptogram().cryptBin(chart.Concat(new byte[6]).ToArray()));
 			object play = Play();
 			IList notes = ReadChart(play, path);
@@ -100,7 +101,7 @@ public class RhythmPlayTests
 			// Mirror play reverses the lanes; another header gives no notes.
 			InGameRapData.maniacType = (byte)InGameConst.ManiacType.kMirror;
 			Assert.Equal(new[] { 3, 0, 1 }, ReadChart(Play(), path).Cast<object>().Select(n => (int)Inner.Get(n, "position")));
-			File.WriteAllBytes(path, new iChuCryptogram().cryptBin(Chart("ICHUSCORF", (0, 0, 10f))));
+			File.WriteAllBytes(path, new iChuCryptogram().cryptBin(Chart(header.Remove(header.Length - 1) + "F", (0, 0, 10f))));
 			Assert.Empty(ReadChart(Play(), path));
 		}
 		finally

@@ -45,7 +45,7 @@ public class SettingsTests
 		DataManager.optionUpdate();
 
 		// The setting pass every scene runs first, up to the options.
-		GameObject setting = new GameObject("IchuSetting");
+		GameObject setting = new GameObject("SettingPass");
 		IchuSetting pass = setting.AddComponent<IchuSetting>();
 		pass.StartCoroutine(pass.iChuSettingFunc());
 		Assert.True(Game.RunUntil(() => DataManager.optionData.dataUpdateOption == 1));
