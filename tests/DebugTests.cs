@@ -32,7 +32,7 @@ public class DebugTests
 	}
 
 	[Fact]
-	public void TheDebugRootsTutorialPlayAndStoryChoicesLoadInGameAndAdv()
+	public void TheDebugRootsTutorialPlayStoryAndMenuChoicesLoadInGameAdvAndTheMenu()
 	{
 		SceneFlowTests.WithBareScenes(names =>
 		{
@@ -99,6 +99,15 @@ public class DebugTests
 					moved("99_DebugRoot", "InGame");
 					Assert.True(InGameRapData.tutorial);
 					Assert.Equal(Util.ingameFrameRate(), Application.targetFrameRate);
+
+					// Started again as the start scene, before any menu sub scene was set.
+					MenuSceneInfo.currentSubScene = null;
+					manager.SetRequest(SceneTransitionManager.enRequestType.Load, "99_DebugRoot");
+					manager.SetRequest(SceneTransitionManager.enRequestType.Activate, "99_DebugRoot");
+					moved(null, "99_DebugRoot");
+					click("m_menuStart");
+					moved("99_DebugRoot", "MenuCmn");
+					Assert.Equal("Home", MenuSceneInfo.currentSubScene);
 				}
 			}
 			finally

@@ -559,12 +559,10 @@ namespace Scenes.Common
 					break;
 
 				case "DebugRoot":
-				case "DebugCheck":
-				case "AdvCheck":
-					// The debug scenes are loaded under the names IchuSetting gives them as start scenes.
+					// The debug root is loaded under the name IchuSetting gives it as a start scene.
 					sceneManager.SetRequest( 
 						type:   SceneTransitionManager.enRequestType.kCrossFade, 
-						sceneNames:  new List< string >{ this.currentSceneName == "DebugRoot" ? "99_DebugRoot" : this.currentSceneName == "DebugCheck" ? "98_DebugCheck" : this.currentSceneName },
+						sceneNames:  new List< string >{ "99_DebugRoot" },
 						takeOverDelegate: delegate{
 							sceneManager.SetRequest( 
 								type:   SceneTransitionManager.enRequestType.kOnlyLoad, 
@@ -576,6 +574,10 @@ namespace Scenes.Common
 										sceneNames:  new List< string >{ MenuSceneInfo.nextScene },
 										takeOverDelegate: null
 									);
+									if(MenuSceneInfo.nextScene == "MenuCmn")
+									{
+										MenuSceneInfo.currentSubScene = "Home";
+									}
 								}
 							);
 						}
