@@ -53,9 +53,9 @@ public class AdvCheck : IchuFramework
 			moveNextScene();
 		}
 		
-		// Only adv's flags are cleared, not _comFlag, so _act starts again each frame while
-		// _comFlag stays true.
+		// _comFlag and adv's flags are cleared, so _act starts once each time _comFlag is set.
 		if(_comFlag){
+			_comFlag = false;
 			adv._comFlag = false;
 			adv._netFlag = false;
 			StartCoroutine(_act());
