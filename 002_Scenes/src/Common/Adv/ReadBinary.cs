@@ -43,7 +43,7 @@ namespace Common.Adv
 			}
 			else
 			{
-				FileStream fs = new FileStream(path_, FileMode.Open);
+				FileStream fs = new FileStream(path_, FileMode.Open, FileAccess.Read);
 				BinaryReader br = new BinaryReader(fs);
 				// Reads the whole file at once; the cast to int limits files to int.MaxValue
 				// bytes.
