@@ -287,11 +287,12 @@ namespace Common.Adv
 							// This value is always overwritten in case 0; for slides alpha is
 							// unused.
 							alpha = -1.4f / (int)obj2_;
+							offsetDirection = (int)obj3_;
 							Scenes.Bg.CommonBg.bgBackUIPanel.alpha = 1.0f;
 							panel = Scenes.Bg.CommonBg.bgFrontUIPanel;
-							time = (int)obj3_ / 1000.0f;
-							// offsetDirection here is still 0 because nothing in this task assigns
-							// it, so only the fade branch runs.
+							time = (int)obj2_ / 1000.0f;
+							// offsetDirection comes from obj3_ as in background-in; 0 fades and
+							// 1 to 4 slide.
 							switch (offsetDirection)
 							{
 								case 0:
