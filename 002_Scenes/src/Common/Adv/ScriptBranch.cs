@@ -223,6 +223,7 @@ namespace Common.Adv
 						if (_branchFlag && _branchDestination != "?")
 						{
 							RemoveChoise();
+							return Flag;
 						}
 						//アニメーションがなくなったら
 						if (_animatorFlag)
@@ -263,6 +264,7 @@ namespace Common.Adv
 						if (_branchFlag && _branchDestination != "?")
 						{
 							RemoveChoise();
+							return Flag;
 						}
 						//アニメーションがなくなったら
 						if (_animatorFlag)
