@@ -413,12 +413,14 @@ namespace Common.Adv
         {
             scriptObjLog("removeObject :" + _objectName);
 
-            _removeFlag = false;
+            _removeFlag = true;
             // Unbinding waits until no commands are queued. Otherwise the object is kept and Move
             // or CharaCommandEndCheck calls this again when _removeFlag is set.
             if (_command.Count <= 0)
             {
                 scriptObjLog("removeObject :" + _objectName + " remove");
+
+                _removeFlag = false;
 
                 _ctrl = null;
                 _scale_b = null;
