@@ -1538,9 +1538,12 @@ namespace Common.Adv
 					short _accelerationDeceleration = (short)obj4_;
 					
 					float _totalAmountMovement = 0;
-					// The alpha ratio is based on the horizontal distance only. A move with x = 0
-					// and a non-zero alpha mode divides by zero.
+					// The alpha ratio is based on the horizontal distance, or on the vertical
+					// distance when x = 0. A move with x = 0, y = 0 and a non-zero alpha mode
+					// divides by zero.
 					_totalAmountMovement = _targetX;
+					if (_totalAmountMovement == 0)
+						_totalAmountMovement = _targetY;
 					if (_totalAmountMovement < 0)
 						_totalAmountMovement *= -1;
 					
@@ -1571,9 +1574,10 @@ namespace Common.Adv
 
 						if (_ScriptCharacter.getChrObject() != null)
 						{
-							// Completion requires an exact x match. This is reliable only because
-							// moveCheckX snaps to the target.
-							if (_ScriptCharacter.getChrObject().transform.localPosition.x == _objPos.x)
+							// Completion requires an exact x and y match. This is reliable only
+							// because moveCheckX and moveCheckY snap to the target.
+							if (_ScriptCharacter.getChrObject().transform.localPosition.x == _objPos.x &&
+								_ScriptCharacter.getChrObject().transform.localPosition.y == _objPos.y)
 							{
 								_ret = true;
 							}
