@@ -475,9 +475,9 @@ namespace Common.Adv
                     System.Object obj7_ = null 
         ){
             _command.Add(new Command(command_, obj1_, obj2_, obj3_, obj4_, obj5_, obj6_, obj7_));
-            // Flags dispatch only when the added command has the same id as the queue head, as
-            // happens when the queue was empty before.
-            if(_command[0].getCommand() == command_){
+            // Flags dispatch only when the added command is the queue head, that is when the
+            // queue was empty before.
+            if(_command.Count == 1){
                 _commandFlag = true;
             }
         }
@@ -496,7 +496,7 @@ namespace Common.Adv
         )
         {
             _command.Add(new Command(command_, obj1_, obj2_, obj3_, obj4_, obj5_, obj6_, obj7_));
-            if(_command[0].getCommand() == command_){
+            if(_command.Count == 1){
                 _commandFlag = true;
             }
 
@@ -600,16 +600,16 @@ namespace Common.Adv
                     //アクションがあれば設定」
                     if(_act != null)
                     {
-                        // Cleared after the call so the completion action cannot fire twice; it
-                        // may queue further commands first.
-                        _act();
-                        _act = null;
-
                         if(_command != null){
                             _command.Clear();
                             _command = null;
                             _command = new List<Command>();
                         }
+
+                        // Cleared after the call so the completion action cannot fire twice; the
+                        // commands it queues go to the fresh queue.
+                        _act();
+                        _act = null;
                         // Set so the next update dispatches whatever is at the head of the fresh
                         // queue.
                         _commandFlag = true;
