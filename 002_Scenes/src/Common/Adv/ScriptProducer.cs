@@ -399,10 +399,10 @@ namespace Common.Adv
                 _face = GameObject.Find(_objectName + "/Ctrl_Pro/Img_Pro_Face");
             }
 
-            if (_face != null)
+            if (_face != null && _atlas != null)
             {
                 UISprite sprite = _face.GetComponent(typeof(UISprite)) as UISprite;
-                // Throws if the face atlas has not finished loading while the face object exists.
+                // Skipped until the face atlas has finished loading.
                 _atlas.spriteMaterial.shader = Resources.Load("Documents/Adv/FaceCut_1st") as Shader;
                 sprite.depth = 4;
                 sprite.atlas = _atlas;
