@@ -105,6 +105,7 @@ namespace Common
                 }
 
                 // 楽曲登録
+                JaketName.Clear();
                 for (short i = 0; i < MusicIndex; i++)
                 {
                     // D3 pads to three digits: i = 0 gives Jacket_001 and i = 9 gives Jacket_010.
