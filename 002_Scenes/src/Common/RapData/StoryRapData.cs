@@ -55,8 +55,8 @@ namespace Common.RapData
         }
 
         /// <summary>
-        /// Rebuilds the static tables on every Awake, including a duplicate's, because only the
-        /// _instance assignment is guarded.
+        /// Builds the static tables on the first instance's Awake; a later duplicate leaves the
+        /// shared state as it is.
         /// </summary>
         void Awake()
         {
@@ -65,6 +65,10 @@ namespace Common.RapData
             {
                 _instance = this;
                 _instance._scriptName = null;
+            }
+            else
+            {
+                return;
             }
             //本編
             mainStoryChapterList = new Dictionary<int, string>();
