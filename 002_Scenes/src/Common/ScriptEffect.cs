@@ -989,7 +989,10 @@ namespace Common
 					updateTaskAction = (falg) =>
 					{
 						// obj2 is the layer: 0 front, 1 back, 2 both.
-						setEffect((short)obj2_);
+						if(_effectF != null && _effectB != null)
+						{
+							setEffect((short)obj2_);
+						}
 						return true;
 					};
 					break;
