@@ -831,10 +831,11 @@ namespace Common {
 					break;
 				}
 				UI.alpha = alpha;
-				if (UI.alpha >= 1.0f || UI.alpha <= 0.0f) {
+				// A move that starts at its target gives 0 / 0, which ends the fade at once.
+				if (UI.alpha >= 1.0f || UI.alpha <= 0.0f || float.IsNaN(UI.alpha)) {
 					flag = true;
 				}
-				return true;
+				return flag;
 			}
 
 			/// <summary>
@@ -880,7 +881,7 @@ namespace Common {
 					}
 					commandText += textCommand(view, false);
 					_length++;
-					view = _text.Substring(_length - 1, 1);
+					view = (_text.Length >= _length) ? _text.Substring(_length - 1, 1) : string.Empty;
 				}
 				view = commandText + view;
 				return view;
@@ -912,7 +913,7 @@ namespace Common {
 						}
 						changeText += textCommand(commandText, true);
 						length += 1;
-						commandText = text_.Substring(length - 1, 1);
+						commandText = (text_.Length >= length) ? text_.Substring(length - 1, 1) : string.Empty;
 					}
 					commandText = changeText + commandText;
 					resultText += commandText;
