@@ -72,7 +72,12 @@ namespace Common.Scroll
         public void SetView(int setViewNum_, int strength_)
         {
             // The index is clamped to the visible rows. With an empty list the clamp yields -1 and
-            // indexing throws. _centerChild is never assigned in the code shown here.
+            // indexing throws. _centerChild is taken from the row container, added there if missing.
+            if (_centerChild == null)
+            {
+                _centerChild = _ctrlLink.GetComponent<UICenterOnChild>();
+                if (_centerChild == null) { _centerChild = _ctrlLink.AddComponent<UICenterOnChild>(); }
+            }
             if (setViewNum_ < 0){ setViewNum_ = 0; }
             if (setViewNum_ > _ctrlTransList.Count - 1){ setViewNum_ = _ctrlTransList.Count - 1; }
             _centerChild.springStrength = strength_;
