@@ -146,7 +146,7 @@ namespace Common.Scroll
         {
 	        _ctrlLink        = scrollView.transform.FindChild("Ctrl_Link").gameObject;
 	        _linkObjRoot     = _ctrlLink.transform.FindChild("Link_Obj02").gameObject;
-	        _scrollBar		 = base.gameObject.transform.FindChild("ScrollBar").gameObject;
+	        _scrollBar		 = (base.gameObject.transform.FindChild("ScrollBar") != null) ? base.gameObject.transform.FindChild("ScrollBar").gameObject : null;
 
 	        _uiScrollview    = scrollView.GetComponent<UIScrollView>();
 	        _wrap            = _ctrlLink.GetComponent<ScrollWrapCustom>();
@@ -167,8 +167,8 @@ namespace Common.Scroll
 		        }
 	        }
 
-	        // _parts is never assigned here, so this adds a child cloned from whatever _parts
-	        // holds at this point.
+	        // _parts takes the assigned parts prefab, and a child cloned from it is added.
+	        _parts = parts;
 	        GameObject go = NGUITools.AddChild(_linkObjRoot, _parts);
 	        go.name = _kPartsName;
 
@@ -283,9 +283,9 @@ namespace Common.Scroll
 		        };
 	        }
 
-	        // _partsRoot is never assigned in this class, so this call throws unless it has
-	        // already been set.
-	        _partsRoot.SetActive(false);
+	        // _partsRoot is never assigned in this class, so it is only hidden when it has
+	        // been set.
+	        if (_partsRoot != null) { _partsRoot.SetActive(false); }
 	        _linkObjRoot.SetActive(false);
         }
     }
