@@ -919,9 +919,9 @@ namespace Common.Scroll
 				}
 
 				var obj  = this.main.transform.GetChild( row ).transform.GetChild( _pressCol ).gameObject;
-				// Always tests against the default prefab's colliders, whatever key built the
-				// item.
-				var list = _colliderList[kDefaultPartsKey];
+				// Tests against the colliders of the prefab key recorded for that item when it was
+				// built.
+				var list = _colliderList[_partsByteList[row * _getCountX + col]];
 				// Collider bounds are in item space, so the touch is shifted by the row offset and
 				// the item's x before comparing.
 				var ty   = _baseHeight * row;
