@@ -130,10 +130,10 @@ namespace Common.Scroll
 		private void Update () {
 			if( !enableUpdate ) return;
 			var value = _panelTransform.localPosition.x;
-			if( 0 <= value ) return;
+			if( 0 < value ) value = 0f;
 			// Panel x is negative once scrolled left, so the scrolled column count is the floored
-			// ratio negated; non-negative positions return early and never recycle.
-			int num = Scenes.Common.Util.manualFloor( value / _cellWidth ) * -1;
+			// ratio of the negated position; non-negative positions count as column 0.
+			int num = Scenes.Common.Util.manualFloor( -value / _cellWidth );
 			if( num < 0 ){
 				num = 0;
 			}
@@ -252,6 +252,7 @@ namespace Common.Scroll
 			obj.SetActive(false);
 			gridReset();
 			positionReset();
+			_currentCol = 0;
 			enableUpdate = enabled_;
 		}
 

@@ -385,6 +385,7 @@ namespace Common.Scroll
             gridReset();
 
             if(reset) positionReset();
+            _currentRow = 0;
 
             enableUpdate = enabled_;
         }

@@ -500,6 +500,7 @@ namespace Common.Scroll
 			preLoadObject.SetActive(false);
 			gridReset();
 			positionReset();
+			this._currentRow = 0;
 			this.enableUpdate = enabled_;
 		}
 
