@@ -466,6 +466,7 @@ namespace Common.Scroll
             } else if(_pressObject != null) {
                 _pressObject.SendMessage("OnPress",false,SendMessageOptions.DontRequireReceiver);
                 _pressObject = null;
+                _ratorLongPress = null;
             }
         }
 
@@ -505,9 +506,9 @@ namespace Common.Scroll
 
             if(_vecStart.x <= vec.x  && vec.x <= _vecEnd.x && _vecStart.y >= vec.y && vec.y >= _vecEnd.y) {
 
-                // The offset goes negative as y falls, so floor and negation give a zero-based
-                // row. Example: cell 100 with y = -120 gives floor(-1.7) = -2, so row 2.
-                var _line = Scenes.Common.Util.manualFloor((vec.y - _vecStart.y) / _cellHeight) * -1;
+                // The offset from the top edge grows as y falls, so its floor gives a zero-based
+                // row. Example: cell 100 with y = -120 gives floor(1.7) = 1, so row 1.
+                var _line = Scenes.Common.Util.manualFloor((_vecStart.y - vec.y) / _cellHeight);
 
                 var max_ = ctrlPath.transform.childCount - 1;
                 if(max_ < _line + 1)  return null;
@@ -550,7 +551,7 @@ namespace Common.Scroll
 
             if(_vecStart.x <= vec.x  && vec.x <= _vecEnd.x && _vecStart.y >= vec.y && vec.y >= _vecEnd.y) {
 
-                var _line = Scenes.Common.Util.manualFloor((vec.y - _vecStart.y) / _cellHeight) * -1;
+                var _line = Scenes.Common.Util.manualFloor((_vecStart.y - vec.y) / _cellHeight);
 
                 obj = ctrlPath.transform.GetChild(_line + 1).gameObject.GetComponent<MenuButtonClickEventDelegate>();
             }

@@ -660,11 +660,12 @@ namespace Common.Scroll
 			if (this._pressObject != null)
 			{
 				// The press is forwarded to the hit item so it gets its own OnPress. Release
-				// clears _pressObject, so a long press that completes after release does nothing.
+				// clears _pressObject and stops the long-press timer.
 				this._pressObject.SendMessage("OnPress", pressed_, SendMessageOptions.DontRequireReceiver);
 				if (!pressed_)
 				{
 					this._pressObject = null;
+					this._ratorLongPress = null;
 				}
 			}
 		}
