@@ -894,7 +894,7 @@ namespace Common.Scroll
 					return returnObj;
 				}
 
-				var row = Util.manualFloor( ( pointPosition.y - _vecStart.y ) / _baseHeight ) * -1;
+				var row = Util.manualFloor( ( _vecStart.y - pointPosition.y ) / _baseHeight );
 				var col = Util.manualFloor( ( pointPosition.x - _vecStart.x ) / _baseWidth );
 
 				if (  row * _getCountX + col >= this.max )
@@ -1634,7 +1634,7 @@ namespace Common.Scroll
 				var pointPosition      = this.main.transform.InverseTransformPoint( Camera.main.ScreenToWorldPoint( vec ) );
 				// Row under the touch, counted from the top. A point above the first row or below
 				// the last gives an index out of range for _partsByteList or the child list.
-				var col                = Util.manualFloor( ( pointPosition.y - _vecStart.y ) / _baseHeight ) * -1;
+				var col                = Util.manualFloor( ( _vecStart.y - pointPosition.y ) / _baseHeight );
 
 				// Uses the colliders of the prefab key recorded for that row when it was built.
 				var list = _colliderList[ _partsByteList[col] ];

@@ -155,7 +155,7 @@ namespace Common.Scroll
             var vec = _ctrlLink.transform.InverseTransformPoint(Camera.main.ScreenToWorldPoint(inputPos));
 
             if(_vecStart.x <= vec.x  && vec.x <= _vecEnd.x && _vecStart.y >= vec.y && vec.y >= _vecEnd.y) {
-                var _line     = Scenes.Common.Util.manualFloor((vec.y - _vecStart.y) / _baseHeight) * -1;
+                var _line     = Scenes.Common.Util.manualFloor((_vecStart.y - vec.y) / _baseHeight);
                 var _column   = Scenes.Common.Util.manualFloor((vec.x - _vecStart.x) / _baseWidth);
 
                 // Empty slots in the last row are ignored.

@@ -828,7 +828,7 @@ namespace Common.Scroll
 			{
 				// 縦と横の一致でだいたいを絞り込む.
 				// 縦列番号を調べる.
-				int indexCol = Scenes.Common.Util.manualFloor((p.y - this._vecStart.y) / this._baseHeight) * -1;
+				int indexCol = Scenes.Common.Util.manualFloor((this._vecStart.y - p.y) / this._baseHeight);
 
 				// 横で番号を探す.
 				double xStart = p.x + this._vecStart.x * -1;
@@ -912,7 +912,7 @@ namespace Common.Scroll
 			{
 				// 縦と横の一致でだいたいを絞り込む.
 				// 縦列番号を調べる.
-				int indexCol = Scenes.Common.Util.manualFloor((p.y - this._vecStart.y) / this._baseHeight) * -1;
+				int indexCol = Scenes.Common.Util.manualFloor((this._vecStart.y - p.y) / this._baseHeight);
 
 				// The row's click handler is read from the slot object itself, not from the item
 				// inside it.

@@ -435,7 +435,7 @@ namespace Common.Scroll
             if( _vecStart.x <= _pointVec.x && _pointVec.x <= _vecEnd.x && 
                 _vecStart.y >= _pointVec.y && _pointVec.y >= _vecEnd.y ) {
                 //行数を計算
-                int _row = ( Util.manualFloor( (_pointVec.y - _vecStart.y) / _baseHeight ) ) * -1;
+                int _row = Util.manualFloor( (_vecStart.y - _pointVec.y) / _baseHeight );
                 int _rowWholeNum = _ctrlLink.transform.childCount - 1;
                 // A null return covers a tap below the last built row, for example when max
                 // exceeds the rows actually present.
@@ -486,7 +486,7 @@ namespace Common.Scroll
             if( _vecStart.x <= _pointVec.x && _pointVec.x <= _vecEnd.x && 
                _vecStart.y >= _pointVec.y && _pointVec.y >= _vecEnd.y ) {
                 //行数を計算
-                int _row = ( Util.manualFloor( (_pointVec.y - _vecStart.y) / _baseHeight ) ) * -1;
+                int _row = Util.manualFloor( (_vecStart.y - _pointVec.y) / _baseHeight );
                 // Unlike GetPointColliderObject, this does not check the row count, so it relies
                 // on rows matching max.
                 _ret = _ctrlLink.transform.GetChild( _row + 1 ).gameObject.GetComponent<MenuButtonClickEventDelegate>();

@@ -487,7 +487,7 @@ namespace Common.Scroll
 				if (this._vecStart.x <= gridPos.x && gridPos.x <= this._vecEnd.x && this._vecStart.y >= gridPos.y && gridPos.y >= this._vecEnd.y) {
 					// Turns the grid-local y into a row index measured from the top edge,
 					// _vecStart.y. The result is 0 or greater inside the hit area.
-					int pos = Util.manualFloor((gridPos.y - this._vecStart.y) / this._grid.cellHeight) * -1;
+					int pos = Util.manualFloor((this._vecStart.y - gridPos.y) / this._grid.cellHeight);
 					int max = this._grid.gameObject.transform.childCount - 1;
 					// Indices past the last built row child return null rather than throw.
 					if (max < pos + 1) {
@@ -527,7 +527,7 @@ namespace Common.Scroll
 				this._vec3 = vec3;
 				Vector3 gridPos = this._grid.gameObject.transform.InverseTransformPoint(Camera.main.ScreenToWorldPoint(vec3));
 				if (this._vecStart.x <= gridPos.x && gridPos.x <= this._vecEnd.x && this._vecStart.y >= gridPos.y && gridPos.y >= this._vecEnd.y) {
-					int pos = Util.manualFloor((gridPos.y - this._vecStart.y) / this._grid.cellHeight) * -1;
+					int pos = Util.manualFloor((this._vecStart.y - gridPos.y) / this._grid.cellHeight);
 					ret = this._grid.gameObject.transform.GetChild(pos + 1).gameObject.GetComponent<MenuButtonClickEventDelegate>() as MenuButtonClickEventDelegate;
 				}
 				return ret;
