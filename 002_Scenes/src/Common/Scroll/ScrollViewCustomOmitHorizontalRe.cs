@@ -775,7 +775,7 @@ namespace Common.Scroll
 				this.callReset();
 			}
 
-			for (int i = 0, max = this._moveList.Count; i < max; i++)
+			for (int i = 0, max = this._moveList.Count; i < max && i < this.max; i++)
 			{
 				this.ObjectReset(i);
 			}
