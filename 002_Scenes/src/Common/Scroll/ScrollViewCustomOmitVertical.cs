@@ -308,6 +308,7 @@ namespace Common.Scroll
         void OnPress(bool pressed_)
         {
             if( pressed_ ) {
+                _ratorLongPress = null;
                 GameObject _obj = GetPointColliderObject();
                 if( _obj != null ) {
                     _pressObject = _obj;
@@ -442,7 +443,7 @@ namespace Common.Scroll
                 if( _rowWholeNum < ( _row + 1 ) ) {
                     return null;
                 }
-            	GameObject _rowPartsObj = _ctrlLink.transform.GetChild( _row + 1 ).gameObject.transform.GetChild(0).gameObject;
+            	GameObject _rowPartsObj = _partsObjectList[_row].parts[ _objectPartsNumList[_row] ];
 
                 //columnを計算（横一列しかない為、Xの中心からの距離を算定しておしまい）
                 float _rowPx = _baseHeight * _row;
