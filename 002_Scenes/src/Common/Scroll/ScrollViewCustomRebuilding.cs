@@ -463,6 +463,7 @@ namespace Common.Scroll
 					}
 				}
 				else {
+					this._ratorLongPress = null;
 					if (this._pressObject != null) {
 						this._pressObject.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 						this._pressObject = null;
@@ -540,13 +541,13 @@ namespace Common.Scroll
 			/// <param name="parent_">Parent.</param>
 			/// <param name="key_">Key.</param>
 			private GameObject GetObjectReflection (GameObject parent_, string key_) {
-				// Tries a direct child first, then descends through the first child at each level
-				// until it finds a match.
+				// Tries a direct child first, then searches each child's subtree in turn until it
+				// finds a match.
 				GameObject ret = Util.getChild(parent_, key_) as GameObject;
 				if (ret == null) {
 					for(int i = 0,maxi = parent_.transform.childCount; i < maxi; i++) {
 						//一番最初か、もしくはリンクオブジェクトの子ならば再探索
-						ret = this.GetObjectReflection(parent_.transform.GetChild(0).gameObject, key_);
+						ret = this.GetObjectReflection(parent_.transform.GetChild(i).gameObject, key_);
 						if (ret != null) {
 							break;
 						}
@@ -602,6 +603,7 @@ namespace Common.Scroll
 			public override void create(bool val_) {
 				int setMax = this._dispRow + _kDispRowPlus;
 				base.destruct();
+				this._rowPartsList.Clear();
 				int max = (this._max < setMax) ? setMax : this._max;
 				
 				for (int i = 0; i < max; i++) {
@@ -725,9 +727,7 @@ namespace Common.Scroll
 				GameObject obj = NGUITools.AddChild(link_, original);
 				obj.name = _kPartsName;
 				obj.SetActive(true);
-				if (!this._rowPartsList.ContainsKey(index_)) {
-					this._rowPartsList.Add(index_, type);
-				}
+				this._rowPartsList[index_] = type;
 				return obj;
 			}
 		}
