@@ -87,7 +87,7 @@ namespace UnityEngine
 			}
 		}
 
-		internal static Vector3 Scale(Vector3 a, Vector3 b)
+		public static Vector3 Scale(Vector3 a, Vector3 b)
 		{
 			return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 		}

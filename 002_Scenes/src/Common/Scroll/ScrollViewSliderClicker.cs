@@ -36,6 +36,7 @@ public class ScrollViewSliderClicker : UnityEngine.MonoBehaviour {
       // half width of 50.
       var object_size_x = collider_.size.x / 2 * object_point.x;
       var object_size_y = collider_.size.y / 2 * object_point.y;
+      object_pos += UnityEngine.Vector3.Scale( collider_.center, object_point );
       // Adds the summed localPositions of every ancestor up to this object, so parent rotation and
       // scale are ignored.
       object_pos = main_.GetReflectionVector3(collider_.gameObject.transform.parent.gameObject) + object_pos;
@@ -100,8 +101,7 @@ public class ScrollViewSliderClicker : UnityEngine.MonoBehaviour {
         {
             _pressObject = temp_object_;
             var sampleMods_ = temp_object_.GetComponent<Scenes.Menu.MenuButtonClickEventDelegate>();
-            // The long-press timer is started only when the button has a long-press handler; a
-            // press without one leaves any earlier timer running.
+            // The long-press timer is started only when the button has a long-press handler.
             if (sampleMods_ != null && sampleMods_.onLongPress.Count > 0)
             {
                 _ratorLongPress = LongPressAct();
@@ -113,7 +113,7 @@ public class ScrollViewSliderClicker : UnityEngine.MonoBehaviour {
     // moved off it; the reference is then cleared.
     if ( _pressObject != null ) {
       _pressObject.SendMessage( "OnPress", pressed_, UnityEngine.SendMessageOptions.RequireReceiver );
-      if ( !pressed_ ) { _pressObject = null; }
+      if ( !pressed_ ) { _pressObject = null; _ratorLongPress = null; }
     }
     
   }
@@ -204,10 +204,11 @@ public class ScrollViewSliderClicker : UnityEngine.MonoBehaviour {
        }
 
     //LongPressイベント処理
-        if (  _pressObject != null && _pressObject.GetComponent<Scenes.Menu.MenuButtonClickEventDelegate>().onLongPress.Count > 0 )
+        var pressDelegate_ = _pressObject != null ? _pressObject.GetComponent<Scenes.Menu.MenuButtonClickEventDelegate>() : null;
+        if (  pressDelegate_ != null && pressDelegate_.onLongPress.Count > 0 )
         {
             // Only the first long-press handler is run.
-            _pressObject.GetComponent<Scenes.Menu.MenuButtonClickEventDelegate>().onLongPress[0].Execute();
+            pressDelegate_.onLongPress[0].Execute();
         }
 
         yield return 0;
