@@ -157,11 +157,11 @@ public class ScrollWrapCtrl : UnityEngine.MonoBehaviour {
                 // Only the first two slots have colliders toggled; they are off while the panel is
                 // still springing toward its target.
                 this._listParts[0].GetComponent<UnityEngine.BoxCollider>().enabled = false;
-                this._listParts[1].GetComponent<UnityEngine.BoxCollider>().enabled = false;
+                if ( this._listParts.Count > 1 ) { this._listParts[1].GetComponent<UnityEngine.BoxCollider>().enabled = false; }
       }
       else {
                 this._listParts[0].GetComponent<UnityEngine.BoxCollider>().enabled = true;
-                this._listParts[1].GetComponent<UnityEngine.BoxCollider>().enabled = true;
+                if ( this._listParts.Count > 1 ) { this._listParts[1].GetComponent<UnityEngine.BoxCollider>().enabled = true; }
       }
       }
 
