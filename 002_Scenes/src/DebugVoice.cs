@@ -46,6 +46,7 @@ public class DebugVoice : MonoBehaviour {
 	bool _voicePlay;
 
 	CueSheet _cue;
+	string _playFile;
 
 	playMode _playMode;
 	playPairStep _playPairStep;
@@ -168,13 +169,13 @@ public class DebugVoice : MonoBehaviour {
 						if(_playStatus == playStatus.kPlay && _cue.getPlayerState() == CriAtomExPlayer.Status.PlayEnd){
 							_voicePlay = false;
 							_playStatus = playStatus.kNone;
-							CharData.voiceData vData = _charData[_selChar].getVoiceData(_selScreen,_selText);
-							SoundManager.removeCueList(vData.file);
+							SoundManager.removeCueList(_playFile);
 						}
 						if(_voiceStart == true && _voicePlay == false){
 							_voicePlay = true;
 							CharData.voiceData vData = _charData[_selChar].getVoiceData(_selScreen,_selText);
 
+							_playFile = vData.file;
 							_cue = SoundManager.addCueList(vData.file, false, DataManager.voiceDataPath(vData.file), 0);
 							_cue.play(vData.cue, true);
 							_playStatus = playStatus.kPlay;
@@ -183,8 +184,7 @@ public class DebugVoice : MonoBehaviour {
 					}else{
 
 						if(_playStatus == playStatus.kPlay && _cue.getPlayerState() == CriAtomExPlayer.Status.PlayEnd){
-							CharData.voiceData vData = _charData[_selChar].getVoiceData(_selScreen,_selText);
-							SoundManager.removeCueList(vData.file);
+							SoundManager.removeCueList(_playFile);
 							_voiceStart = true;
 							_voicePlay = false;
 							if((++_selText >= _selTextLimit) == true){
@@ -198,6 +198,7 @@ public class DebugVoice : MonoBehaviour {
 							_voicePlay = true;
 							CharData.voiceData vData = _charData[_selChar].getVoiceData(_selScreen,_selText);
 							
+							_playFile = vData.file;
 							_cue = SoundManager.addCueList(vData.file, false, DataManager.voiceDataPath(vData.file), 0);
 							_cue.play(vData.cue, true);
 							_playStatus = playStatus.kPlay;
@@ -210,15 +211,7 @@ public class DebugVoice : MonoBehaviour {
 						if(_playStatus == playStatus.kPlay && _cue.getPlayerState() == CriAtomExPlayer.Status.PlayEnd){
 							_voicePlay = false;
 							_playStatus = playStatus.kNone;
-							PairData.voiceData vData = new PairData.voiceData();
-							if(_playPairStep == playPairStep.kNone){
-								PairData.pairData pdata = _pairData[_selCharPair].pairListData[_selPairIdx][_selPetternIdx][_selTextPair];
-								vData = pdata.sub;
-							}else if(_playPairStep == playPairStep.kSub){
-								PairData.pairData pdata = _pairData[_selCharPair].pairListData[_selPairIdx][_selPetternIdx][_selTextPair];
-								vData = pdata.main;
-							}
-							SoundManager.removeCueList(vData.file);
+							SoundManager.removeCueList(_playFile);
 							if(_playPairStep == playPairStep.kNone){
 								_playPairStep = playPairStep.kSub;
 								_voiceStart = true;
@@ -237,6 +230,7 @@ public class DebugVoice : MonoBehaviour {
 								vData = pdata.main;
 							}
 							
+							_playFile = vData.file;
 							_cue = SoundManager.addCueList(vData.file, false, DataManager.voiceDataPath(vData.file), 0);
 							_cue.play(vData.cue, true);
 							_playStatus = playStatus.kPlay;
@@ -245,17 +239,9 @@ public class DebugVoice : MonoBehaviour {
 					}else{
 
 						if(_playStatus == playStatus.kPlay && _cue.getPlayerState() == CriAtomExPlayer.Status.PlayEnd){
-							PairData.voiceData vData = new PairData.voiceData();
-							if(_playPairStep == playPairStep.kNone){
-								PairData.pairData pdata = _pairData[_selCharPair].pairListData[_selPairIdx][_selPetternIdx][_selTextPair];
-								vData = pdata.sub;
-							}else if(_playPairStep == playPairStep.kSub){
-								PairData.pairData pdata = _pairData[_selCharPair].pairListData[_selPairIdx][_selPetternIdx][_selTextPair];
-								vData = pdata.main;
-							}
 							_voiceStart = true;
 							_voicePlay = false;
-							SoundManager.removeCueList(vData.file);
+							SoundManager.removeCueList(_playFile);
 							if(_playPairStep == playPairStep.kNone){
 								_playPairStep = playPairStep.kSub;
 								_voiceStart = true;
@@ -278,6 +264,7 @@ public class DebugVoice : MonoBehaviour {
 							}else if(_playPairStep == playPairStep.kSub){
 								vData = _pairData[_selCharPair].pairListData[_selPairIdx][_selPetternIdx][_selTextPair].main;
 							}
+							_playFile = vData.file;
 							_cue = SoundManager.addCueList(vData.file, false, DataManager.voiceDataPath(vData.file), 0);
 							_cue.play(vData.cue, true);
 							_playStatus = playStatus.kPlay;
@@ -302,6 +289,10 @@ public class DebugVoice : MonoBehaviour {
 			_selChar = GUI.SelectionGrid(new Rect (0, 0, 200, _charList.Length*15), _selChar, _charList, 1);
 			GUI.EndScrollView ();
 
+			if(_selScreen >= _charData[_selChar].screenList.Length){
+				_selScreen = 0;
+			}
+
 
 			_vecScreen = GUI.BeginScrollView(new Rect (250, 0, 250, 150), _vecScreen, new Rect (250, 0, 0, _charData[_selChar].screenList.Length*15));
 			_selScreen = GUI.SelectionGrid(new Rect (250, 0, 250, _charData[_selChar].screenList.Length*15), _selScreen, _charData[_selChar].screenList, 1);
@@ -309,6 +300,9 @@ public class DebugVoice : MonoBehaviour {
 
 			
 			string[] aryText = _charData[_selChar].getTextList(_selScreen);
+			if(_selText >= aryText.Length){
+				_selText = 0;
+			}
 			_vecText = GUI.BeginScrollView(new Rect (0, 170, 550, 150), _vecText, new Rect (0, 170, 0, aryText.Length*15));
 			_selText = GUI.SelectionGrid(new Rect (0, 170, 550, aryText.Length*15), _selText, aryText, 1);
 			GUI.EndScrollView ();
@@ -363,6 +357,9 @@ public class DebugVoice : MonoBehaviour {
 				_selPairIdx = 0;
 			}
 			List<PairData.pairData> pList = _pairData[_selCharPair].pairListData[_selPairIdx][_selPetternIdx];
+			if(_selTextPair >= pList.Count){
+				_selTextPair = 0;
+			}
 			string[] aryName0 = new string[pList.Count];
 			string[] aryName1 = new string[pList.Count];
 			for(int i = 0, j = pList.Count; i < j; i++){
