@@ -108,8 +108,13 @@ public class FinalCameraManager : MonoBehaviour
 	//create render texture
 	public void createTexture()
 	{
+		RenderTexture oldTexture = finalTexture;
 		finalTexture = new RenderTexture(Screen.width, Screen.height, 24, RenderTextureFormat.ARGB32);
 		SetRenderTexture();
+		if(oldTexture != null) {
+			oldTexture.Release();
+			Destroy(oldTexture);
+		}
 	}
 	//set game object
 	public void SetGameObject(GameObject obj_)
@@ -135,6 +140,10 @@ public class FinalCameraManager : MonoBehaviour
 	{
 		for(int i = 0; i < attachObject.Count; ++i) {
 			clearRenderTexture(attachObject[i]);
+		}
+		if(finalTexture != null) {
+			finalTexture.Release();
+			Destroy(finalTexture);
 		}
 		finalTexture = null;
 	}

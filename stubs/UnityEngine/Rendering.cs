@@ -165,6 +165,11 @@ namespace UnityEngine
 		}
 
 		public static RenderTexture active { get; set; }
+
+		/// <summary>Frees the texture's memory on the graphics card; nothing is held here.</summary>
+		public void Release()
+		{
+		}
 	}
 
 	public class Sprite : Object
