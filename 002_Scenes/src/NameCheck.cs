@@ -75,7 +75,7 @@ public partial class NameCheck
 				}
 				err = 1;
 				count= 0;
-				sno = SNO.WAIT;
+				sno = (name.Length == 0) ? SNO.END : SNO.WAIT;
 				break;
 			case SNO.WAIT:
 				string chk = name.Substring(count, 1);
