@@ -199,6 +199,7 @@ namespace PrideRia
 
 		protected virtual void OnDestroy(){
 
+			s_dialogList.Remove(this);
 			BasePanel	= null;
 			BaseSprite	= null;
 
@@ -229,9 +230,10 @@ namespace PrideRia
                     {
                         m_isPrevFilterOff = false;
 
-                        // Hides the filter of the dialog directly below, which was kept until this
-                        // dialog's own filter was showing.
+                        // Hides the visible filter of the nearest dialog below, which was kept until
+                        // this dialog's own filter was showing.
                         int hideDialogIndex = s_dialogList.IndexOf(this) - 1;
+                        while (hideDialogIndex >= 0 && !s_dialogList[hideDialogIndex].FilterObj.activeSelf) { hideDialogIndex--; }
                         if (hideDialogIndex >= 0)
                         {
                             GameObject dialogFilterObj = s_dialogList[hideDialogIndex].FilterObj;

@@ -130,8 +130,8 @@ namespace PrideRia
     }
 
     /// <summary>
-    /// Set when this dialog opened over a visible filter; tells the open step to hide the filter of
-    /// the dialog directly below so only one filter shows.
+    /// Set when this dialog opened over a visible filter; tells the open step to hide the visible
+    /// filter of the nearest dialog below so only one filter shows.
     /// </summary>
     private bool m_isPrevFilterOff = false; //ダイアログ閉じた際にフィルターアニメーションその1を再生したか
 
@@ -278,6 +278,7 @@ namespace PrideRia
 
                 //===== 上のダイアログのフィルターを消す =====
                 int prevDialogIndex = s_dialogList.IndexOf( this ) - 1;
+                while ( prevDialogIndex >= 0 && s_dialogList[prevDialogIndex].FilterObj.activeSelf == false ) { prevDialogIndex--; }
                 if ( prevDialogIndex >= 0 )
                 {
                     var prevDialog = s_dialogList[prevDialogIndex];
