@@ -75,9 +75,12 @@ namespace PrideRia
 				{
 					// Only alpha changes, so hidden buttons keep their colliders. Flags map to
 					// children in creation order, and flags past childCount are ignored. Each
-					// child is expected to have a first child with a UISprite, such as its tag.
+					// child's first child, when present, is expected to have a UISprite, such as its tag.
 					BtnParent.GetChild(i).GetComponent<UISprite>().alpha = isVisibleBtns[i] ? 1f : 0f;
-					BtnParent.GetChild(i).GetChild(0).GetComponent<UISprite>().alpha = isVisibleBtns[i] ? 1f : 0f;
+					if(BtnParent.GetChild(i).childCount > 0)
+					{
+						BtnParent.GetChild(i).GetChild(0).GetComponent<UISprite>().alpha = isVisibleBtns[i] ? 1f : 0f;
+					}
 				}
 			}
 		}
