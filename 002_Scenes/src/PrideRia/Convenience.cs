@@ -75,7 +75,10 @@ namespace PrideRia
 			//	ルートと対象の間にあるGameObjectを検索していき、格納
 			for (int i=1; i<scenePath.Length; ++i)
 			{
-				GetChildObjectAtName(scenePath[i], target, out target);
+				if (GetChildObjectAtName(scenePath[i], target, out target) == false)
+				{
+					return false;
+				}
 			}
 			return true;
 		}
