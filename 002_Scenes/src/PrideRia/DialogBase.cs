@@ -235,6 +235,7 @@ namespace PrideRia
 
     protected virtual void OnDestroy()
     {
+        s_dialogList.Remove( this );
         BasePanel = null;
         BaseSprite = null;
     }
