@@ -341,11 +341,18 @@ namespace PrideRia
 						}
 						else if (tag.spriteName.IndexOf("Cancel") > 0)
 						{
-							Btn1_1.SetClickEvent(OnPressUp1_1);
+							Btn2_2.SetClickEvent(OnPressUp2_2);
 						}
 						else if (tag.spriteName.IndexOf("Ok") > 0)
 						{
-							Btn1_1.SetClickEvent(OnPressUp1_1);
+							if (btnElem == BUTTON_SET_2_NAME)
+							{
+								Btn2_1.SetClickEvent(OnPressUp2_1);
+							}
+							else
+							{
+								Btn1_1.SetClickEvent(OnPressUp1_1);
+							}
 						}
 						else if (tag.spriteName.IndexOf("Close") > 0)
 						{
