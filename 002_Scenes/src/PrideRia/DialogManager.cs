@@ -333,11 +333,13 @@ public class DialogManager : UnityEngine.MonoBehaviour
 
         dlgCreateParams.DialogBoxTypeIndex = boxTypeIndex;
         dlgCreateParams.ButtonType = enBtnType;
+        int createdHandle = 0;
         dlgCreateParams.ButtonEvent = new System.Collections.Generic.List<PrideRia.DelegateMethodType.DelegateCallback_NoReturnArg0>() {
-            CloseComErrDialog
+            () => { this.Close( createdHandle ); }
         };
         dlgCreateParams.ClosedEvent = comErrClosedEvent;
         m_comErrDialogHandle = this.CreateDialog( dialogType, dlgCreateParams, null );
+        createdHandle = m_comErrDialogHandle;
 
         DialogBase dialog = null;
         GetDialogByHandle( m_comErrDialogHandle, out dialog );
