@@ -154,15 +154,19 @@ public class Fade : UnityEngine.MonoBehaviour
 
     private void onFinished()
     {
-        if( m_onFinished != null ) {
-            m_onFinished();
-        } else if( m_onFinishedArg != null ) {
-            m_onFinishedArg( m_arg );
-        }
+        OnFinished finished = m_onFinished;
+        OnFinishedArg finishedArg = m_onFinishedArg;
+        object arg = m_arg;
 
-        // Callbacks are one-shot. They are cleared after firing, even if the callback itself
-        // registered a new one, so a callback set from inside the callback is discarded.
+        // Callbacks are one-shot. They are cleared before firing, so a callback set from
+        // inside the callback is kept.
         SetFinished( null );
+
+        if( finished != null ) {
+            finished();
+        } else if( finishedArg != null ) {
+            finishedArg( arg );
+        }
     }
 
     public enFade FadeState { get { return m_enFade; } }
