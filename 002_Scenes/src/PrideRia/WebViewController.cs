@@ -88,8 +88,8 @@ namespace PrideRia
 			}else{
 				m_marginRight = (int)((((float)Screen.width - wvr.Width)/2.2f) - (float)wvr.CenterX);
 				m_marginLeft = (int)((((float)Screen.width - wvr.Width)/2.2f) + (float)wvr.CenterX);
-				m_marginTop = (int)((((float)Screen.height - wvr.Height)/0.93f) - (float)wvr.CenterY);
-				m_marginBottom = (int)((((float)Screen.height - wvr.Height)/0.85f) + (float)wvr.CenterY);
+				m_marginTop = (int)((((float)Screen.height - wvr.Height)/2.0f) - (float)wvr.CenterY);
+				m_marginBottom = (int)((((float)Screen.height - wvr.Height)/2.0f) + (float)wvr.CenterY);
 			}
 			Sys.Log("Margin= r:" + m_marginRight
 			                + ", l:" + m_marginLeft
