@@ -117,6 +117,9 @@ namespace Scenes.Bg {
 		}
 		
 		void OnDestroy() {
+			if ( _instance != this ) {
+				return;
+			}
 			_instance._bgCache     = null;
 			_instance._currentBg     = null;
 			_instance._currentMenuBg = null;
