@@ -1180,7 +1180,7 @@ namespace Scenes.Common {
             String[] num = name_.Split('/');
             // Background events have two parts. Unlike the other parsers, the whole name is passed
             // through unchanged.
-            if(num.Length != 2) {
+            if(num.Length != 2 || _background == null) {
                 return;
             }
 
@@ -1452,7 +1452,9 @@ namespace Scenes.Common {
             _isJack = false;
             var max = _danceJackList.Length;
             for(int a = 0; a < max; a++) {
-                _danceJackList[a].jackBreak = true;
+                if(_danceJackList[a] != null) {
+                    _danceJackList[a].jackBreak = true;
+                }
             }
 
             var controller = (StageAnimationDance)null;
@@ -1460,7 +1462,7 @@ namespace Scenes.Common {
             for(int a = 0; a < chkMax; a++) {
                 if(_danceList[a] != null) {
                     controller = _danceList[a];
-                    if(InGame.InGame.isSDAnimationEnabled()) {
+                    if(InGame.InGame.isSDAnimationEnabled() && _danceJackList[a] != null) {
                         controller.setDanceAnimation(controller.action, _danceJackList[a].jdAction);
                         controller.setDanceAnimation(controller.move, _danceJackList[a].jdMove);
                     }
