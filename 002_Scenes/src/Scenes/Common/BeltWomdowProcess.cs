@@ -83,19 +83,15 @@ namespace Scenes.Common {
 						//途中経過をスキップする(掛け羅度等で不完全なアニメをスキップ)
 						if(_anm.GetCurrentAnimatorStateInfo(0).normalizedTime < 1.0f) {
 							// A tap during an unfinished In animation jumps to that set's finished
-							// _On state and counts as a step.
-							_anm.Play(string.Format("DialogBox_Scroll{0}_Set{1:D2}_On", _scrollType, i+2));
+							// _On state.
+							_anm.Play(string.Format("DialogBox_Scroll{0}_Set{1:D2}_On", _scrollType, i+1));
 							addTime = 0.0f;
 							isInAnm = false;
-							i++;
-							if(i >= count) {
-								loop = false;
-							}
 						}
 						//途中経過でないならセットする
 						else {
 							_anm.Play(string.Format("DialogBox_Scroll{0}_Set{1:D2}_In", _scrollType, i+2));
-							isInAnm	= false;
+							isInAnm	= true;
 							addTime = 0.0f;
 							i++;
 							if(i >= count) {
