@@ -63,6 +63,11 @@ public static class CriAtomEx
 		/// <summary>Milliseconds.</summary>
 		public long length;
 	}
+
+	public enum ResumeMode
+	{
+		PausedPlayback,
+	}
 }
 
 public static class CriWareErrorHandler

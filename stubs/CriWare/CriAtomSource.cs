@@ -181,6 +181,11 @@ public class CriAtomExPlayback
 		SetPaused(true);
 	}
 
+	public void Resume(CriAtomEx.ResumeMode mode)
+	{
+		SetPaused(false);
+	}
+
 	public bool IsPaused()
 	{
 		return _paused;

@@ -172,7 +172,14 @@ namespace Scenes.Common
 
 		public void pause(bool pause_, string cueName_)
 		{
-			_cueList[cueName_].Pause();
+			if (pause_)
+			{
+				_cueList[cueName_].Pause();
+			}
+			else
+			{
+				_cueList[cueName_].Resume(CriAtomEx.ResumeMode.PausedPlayback);
+			}
 		}
 
 
