@@ -32,8 +32,8 @@ namespace Scenes.Common
 						}
 
 						// A chapter with no progress entry is judged by its first episode's open
-						// condition. If that condition is already met, control falls through to
-						// the lookups below, which index this same chapter key.
+						// condition. If that condition is already met, that episode is announced
+						// as the next one to play.
 						if(!_instance._basicInfoData.user.u_story_episode.ContainsKey(chapterKey)){
 							switch(s.story_open_type){
 							case 0: // 開放済み
@@ -54,6 +54,7 @@ namespace Scenes.Common
 								}
 								break;
 							}
+							return string.Format(StringIchuManager.getString(LSE.enStr.Home_Home_Announce6), age, tyapter, s.story_episode_id);
 						}
 						// An episode the user has no record for yet is judged by its open
 						// condition: open_type 0 announces it at once, and rank or song conditions
