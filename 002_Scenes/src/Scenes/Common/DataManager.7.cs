@@ -453,18 +453,17 @@ namespace Scenes.Common
                             //UUIDに互換性が無ければ、ロード失敗扱いにする
                             else
                             {
-                                requiredInfoData = null;
-                                // requiredInfoData was set to null just above, so this branch
-                                // throws a NullReferenceException before the lostFileCheck flag is
-                                // written or ErrorObject(3000) is thrown; callers with throwFlg
-                                // true see that exception instead.
+                                // With throwFlg true the current record is flagged and saved
+                                // before it is dropped, and then ErrorObject(3000) is thrown.
                                 if (throwFlg == true)
                                 {
                                     Sys.Log("欠損チェックを行う必要あり");
                                     requiredInfoData.lostFileCheck = 1;
                                     requiredInfoUpdate();
+                                    requiredInfoData = null;
                                     throw new ErrorObject(3000);
                                 }
+                                requiredInfoData = null;
                             }
                         }
                     }
