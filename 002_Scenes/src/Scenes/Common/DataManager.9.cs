@@ -453,7 +453,7 @@ namespace Scenes.Common
 				lowFrequencyData.m_story_love_episode[cardInfoM( cardid_ ).chara_id.ToString()][group.ToString()].Keys.ToList().ForEach( (k_) => 
 				          {
 					// The episode opens when open_intimacy is at or below intimacy. The dictionary
-					// variant below uses a strict less-than.
+					// variant below uses the same test.
 					if(lowFrequencyData.m_story_love_episode[cardInfoM( cardid_ ).chara_id.ToString()][group.ToString()][k_].open_intimacy <= intimacy)
 					{
 						//未閲覧かどうか
@@ -531,8 +531,8 @@ namespace Scenes.Common
 			{
 				lowFrequencyData.m_story_love_episode[cardInfoM( cardid_ ).chara_id.ToString()][group.ToString()].Keys.ToList().ForEach( (k_) => 
 				          {
-					// The comparison is strict here, so intimacy must exceed open_intimacy.
-					if(lowFrequencyData.m_story_love_episode[cardInfoM( cardid_ ).chara_id.ToString()][group.ToString()][k_].open_intimacy < intimacy)
+					// The episode opens when open_intimacy is at or below intimacy.
+					if(lowFrequencyData.m_story_love_episode[cardInfoM( cardid_ ).chara_id.ToString()][group.ToString()][k_].open_intimacy <= intimacy)
 					{
 						//未閲覧かどうか
 						if(userData.u_story_love_episode.ContainsKey(cardInfoM(cardid_).chara_id.ToString() ))
