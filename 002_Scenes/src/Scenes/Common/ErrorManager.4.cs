@@ -15,7 +15,7 @@ namespace Scenes.Common
         public static int errorAction( ErrorObject e_ )
         {
             // 0 means no decision yet. The assert at the end relies on every branch overwriting
-            // it; only the apiType 79 branch can leave it at 0.
+            // it.
             int action = 0;
 
             // Each apiType group below lists its own extra codes that return 3. Moving an apiType
@@ -424,9 +424,9 @@ namespace Scenes.Common
                 }
                 break;
 
-            // This inner switch has no default. Any errorType not listed here, for example 504
-            // aside, 404 or 999, leaves action at 0 and fails the assert below. The listed codes,
-            // including 500, all return 1 here, whereas the fallback group returns 3 for 500.
+            // Any errorType not listed here, for example 404 or 999, takes the default and
+            // returns 1. The listed codes, including 500, all return 1 here, whereas the fallback
+            // group returns 3 for 500.
             case 79:
                 switch ( e_.errorType ) {
                 case 504:
@@ -440,6 +440,9 @@ namespace Scenes.Common
                 case 451: case 452: case 456:
                 case 461: case 464:
                 case 500: case 551: case 471:
+                    action = 1;
+                    break;
+                default:
                     action = 1;
                     break;
                 }
@@ -497,9 +500,7 @@ namespace Scenes.Common
                 break;
             }
 
-            // Reached with 0 only through apiType 79 with an unlisted errorType. Whether execution
-            // continues after a failed assert depends on Sys.Assert, so 0 may still be returned to
-            // the caller.
+            // Every branch above sets action, so 0 is not expected here.
             Sys.Assert( action != 0, "errorAction error" );
 
             return( action );
