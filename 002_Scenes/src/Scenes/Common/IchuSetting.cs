@@ -186,7 +186,7 @@ namespace Scenes.Common
 					// kept, then reinterpreted as int for the seed. Overflow here is intended and
 					// wraps silently.
 					TimeSpan _nowTime = _dt - new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc);
-					uint _now = (uint)_nowTime.TotalMilliseconds;
+					uint _now = unchecked((uint)(ulong)_nowTime.TotalMilliseconds);
 					U.setRandomSeed((int)_now);
 
 					AppManager.is1stSettingEnd = true;
