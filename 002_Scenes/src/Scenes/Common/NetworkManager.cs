@@ -94,7 +94,7 @@ namespace Scenes.Common {
 		}
 	}
 	void OnDestroy() {
-		if(_instance != null) {
+		if(_instance == this) {
 			_instance = null;
 		}
 	}
@@ -165,6 +165,8 @@ namespace Scenes.Common {
 			_instance._retryIdentity = true;	// 毎回の再誤認可（リトライ用）
 			
 			var end = new UnityEngine.WaitForEndOfFrame();
+			bool completed = false;
+			try {
 			// 通信
 			while(_instance._retryLoop) {
 				// The timeout budget is per attempt. Each retry gets the full timeoutSecond_
@@ -411,6 +413,14 @@ namespace Scenes.Common {
 				// Re-armed so that the next attempt parks again after its outcome. Without this, a
 				// retry would loop straight back after its result.
 				_instance._retryWait = true; //初回通信を想定。残りは再通信を待機させる
+			}
+			completed = true;
+			} finally {
+				if(!completed) {
+					DisConnect();
+					_instance.networkActive = false;
+					_instance._enumerator = null;
+				}
 			}
 			// One more frame passes before networkActive is cleared. A ConnectingStart issued from
 			// a success_ callback in the same frame is still rejected with 1504.
