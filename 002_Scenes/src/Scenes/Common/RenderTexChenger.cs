@@ -29,6 +29,10 @@ namespace Scenes.Common {
 				width = 512;
 			}
 
+			if(baseRT != null){
+				baseRT.Release();
+				Destroy(baseRT);
+			}
 			baseRT = new RenderTexture(width, 512, 8, RenderTextureFormat.ARGB32);
 
 			GetComponent<Camera>().targetTexture = baseRT;
@@ -60,6 +64,7 @@ namespace Scenes.Common {
 				System.IO.File.WriteAllBytes(Application.temporaryCachePath + "/scoreResult.jpg", bytes); //保存したファイルがバイナリで入っている。 バイナリは0か1で入ってくる
 			}
 
+			drawTex.Apply();
 			callback(drawTex);
 		}
 
