@@ -30,11 +30,13 @@ namespace Scenes.Common
 		}
 		void OnDestroy()
 		{
-			// Clears the controller through _instance, not this, so a second component destroyed
-			// after the first would dereference null; only the first instance ever owns it.
-			_instance._sceneControl = null;
+			// Only the instance that owns the controller clears it and the static reference;
+			// a duplicate component leaves them in place.
+			if (_instance == this) {
+				_instance._sceneControl = null;
 
-			_instance = null;
+				_instance = null;
+			}
 		}
 
 		/// <summary>
