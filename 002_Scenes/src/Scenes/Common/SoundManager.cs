@@ -89,8 +89,9 @@ namespace Scenes.Common
 				// The check covers only the .acb file. A missing .awb is not detected here.
 				fileExist = System.IO.File.Exists(filePass_+".acb");
 			}
-			// Duplicate names and missing files both fall through to the else branch, which
-			// returns an empty CueSheet that has not been initialised.
+			// Duplicate names and missing files both fall through to the else branch. A duplicate
+			// name returns the loaded sheet; a missing file returns an empty CueSheet that has not
+			// been initialised.
 			if (!_instance._cueSheetList.ContainsKey(cueSheetName_) && fileExist!=false)
 			{
 				float vol = 1f;
@@ -154,6 +155,10 @@ namespace Scenes.Common
 			}
 			else
 			{
+				if (_instance._cueSheetList.ContainsKey(cueSheetName_))
+				{
+					cueSheet = _instance._cueSheetList[cueSheetName_];
+				}
 				PrideRia.Sys.Log("@@ filePass_ @@"+filePass_);
 			}
 			
