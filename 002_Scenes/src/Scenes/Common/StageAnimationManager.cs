@@ -253,7 +253,7 @@ namespace Scenes.Common
 					if (str == string.Empty) {
 						break;
 					}
-					float playTime = float.Parse(strArray[l++]);
+					float playTime = float.Parse(strArray[l++], System.Globalization.CultureInfo.InvariantCulture);
 
 					FunctionData functionData = new FunctionData();
 					functionData.name = strArray[l++];
