@@ -41,6 +41,9 @@ namespace Scenes.Common
 
 		void Update( )
 		{
+			if( _instance != this ) {
+				return;
+			}
 			// realtimeSinceStartup keeps counting while the game is paused, so _deltaTime is real
 			// elapsed seconds rather than scaled game time.
 			_instance._nowTime = Time.realtimeSinceStartup;
