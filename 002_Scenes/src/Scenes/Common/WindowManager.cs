@@ -182,8 +182,12 @@ namespace Scenes.Common
 
         private void OnDestroy()
         {
-			// This clears the shared dictionaries and nulls _instance whichever instance is
+			// This clears the shared dictionaries and nulls _instance when the live instance is
 			// destroyed. Any static call made afterwards throws NullReferenceException.
+			if (_instance != this)
+			{
+				return;
+			}
 			_instance._windowDic.Clear ();
 			_instance._windowDic = null;
 			_instance._windowProcess.Clear ();
@@ -424,7 +428,7 @@ namespace Scenes.Common
             // The Btn and NoBtn text types lay the body out with or without room for buttons.
             textType textType = isBtnThere(btnAction_) ? textType.kBoxSmall :  textType.kBoxSmallNoBtn;
             int deco = 0;
-            boxOpen(key_, boxWindowType.kSmall01, textType.kBoxTitle, textType, scrollType_, title_, body_, btnAction_, bodyPrefab_, deco, closeDelegate_);
+            boxOpen(key_, boxWindowType.kSmall01, textType.kBoxTitle, textType, scrollType_, title_, body_, btnAction_, bodyPrefab_, deco, closeDelegate_, url_);
         }
         public static void boxOpenId02(string key_, string title_, UnityEngine.GameObject bodyPrefab_, scrollType scrollType_, Dictionary<int, System.Action> btnAction_, System.Action closeDelegate_ = null, string url_ = null)
         {
@@ -441,7 +445,7 @@ namespace Scenes.Common
             PrideRia.Sys.Assert(CheckBtnVariation(useBtnVariation, btnAction_), "Button Type Error");
             textType textType = isBtnThere(btnAction_) ? textType.kBoxSmall : textType.kBoxSmallNoBtn;
             int deco = 0;
-            boxOpen(key_, boxWindowType.kSmall02, textType.kBoxTitle, textType, scrollType_, title_, body_, btnAction_, bodyPrefab_, deco, closeDelegate_);
+            boxOpen(key_, boxWindowType.kSmall02, textType.kBoxTitle, textType, scrollType_, title_, body_, btnAction_, bodyPrefab_, deco, closeDelegate_, url_);
         }
         public static void boxOpenId03(string key_, string title_, UnityEngine.GameObject bodyPrefab_, scrollType scrollType_, Dictionary<int, System.Action> btnAction_, System.Action closeDelegate_ = null, string url_ = null)
         {
@@ -457,7 +461,7 @@ namespace Scenes.Common
             PrideRia.Sys.Assert(CheckBtnVariation(useBtnVariation, btnAction_), "Button Type Error");
             textType textType = isBtnThere(btnAction_) ? textType.kBoxSmall : textType.kBoxSmallNoBtn;
             int deco = 0;
-            boxOpen(key_, boxWindowType.kSmall03, textType.kBoxTitle, textType, scrollType_, title_, body_, btnAction_, bodyPrefab_, deco, closeDelegate_);
+            boxOpen(key_, boxWindowType.kSmall03, textType.kBoxTitle, textType, scrollType_, title_, body_, btnAction_, bodyPrefab_, deco, closeDelegate_, url_);
         }
         public static void boxOpenId04(string key_, string title_, UnityEngine.GameObject bodyPrefab_, scrollType scrollType_, Dictionary<int, System.Action> btnAction_, System.Action closeDelegate_ = null, string url_ = null)
         {
@@ -473,7 +477,7 @@ namespace Scenes.Common
             PrideRia.Sys.Assert(CheckBtnVariation(useBtnVariation, btnAction_), "Button Type Error");
             textType textType = isBtnThere(btnAction_) ? textType.kBoxSmall : textType.kBoxSmallNoBtn;
             int deco = 0;
-            boxOpen(key_, boxWindowType.kSmall04, textType.kBoxTitle, textType, scrollType_, title_, body_, btnAction_, bodyPrefab_, deco, closeDelegate_);
+            boxOpen(key_, boxWindowType.kSmall04, textType.kBoxTitle, textType, scrollType_, title_, body_, btnAction_, bodyPrefab_, deco, closeDelegate_, url_);
         }
         public static void boxOpenId11(string key_, string title_, UnityEngine.GameObject bodyPrefab_, scrollType scrollType_, Dictionary<int, System.Action> btnAction_, System.Action closeDelegate_ = null, string url_ = null)
         {
@@ -490,7 +494,7 @@ namespace Scenes.Common
             PrideRia.Sys.Assert(CheckBtnVariation(useBtnVariation, btnAction_), "Button Type Error");
             textType textType = isBtnThere(btnAction_) ? textType.kBoxMedium: textType.kBoxMediumNoBtn;
             int deco = 0;
-            boxOpen(key_, boxWindowType.kMedium11, textType.kBoxTitle, textType, scrollType_, title_, body_, btnAction_, bodyPrefab_, deco, closeDelegate_);
+            boxOpen(key_, boxWindowType.kMedium11, textType.kBoxTitle, textType, scrollType_, title_, body_, btnAction_, bodyPrefab_, deco, closeDelegate_, url_);
         }
         public static void boxOpenId12(string key_, string title_, UnityEngine.GameObject bodyPrefab_, scrollType scrollType_, Dictionary<int, System.Action> btnAction_, System.Action closeDelegate_ = null, string url_ = null)
         {
@@ -506,7 +510,7 @@ namespace Scenes.Common
             PrideRia.Sys.Assert(CheckBtnVariation(useBtnVariation, btnAction_), "Button Type Error");
             textType textType = isBtnThere(btnAction_) ? textType.kBoxMedium: textType.kBoxMediumNoBtn;
             int deco = 0;
-            boxOpen(key_, boxWindowType.kMedium12, textType.kBoxTitle, textType, scrollType_, title_, body_, btnAction_, bodyPrefab_, deco, closeDelegate_);
+            boxOpen(key_, boxWindowType.kMedium12, textType.kBoxTitle, textType, scrollType_, title_, body_, btnAction_, bodyPrefab_, deco, closeDelegate_, url_);
         }
         public static void boxOpenId13(string key_, string title_, UnityEngine.GameObject bodyPrefab_, scrollType scrollType_, Dictionary<int, System.Action> btnAction_, System.Action closeDelegate_ = null, string url_ = null)
         {
@@ -522,7 +526,7 @@ namespace Scenes.Common
             PrideRia.Sys.Assert(CheckBtnVariation(useBtnVariation, btnAction_), "Button Type Error");
             textType textType = isBtnThere(btnAction_) ? textType.kBoxMedium: textType.kBoxMediumNoBtn;
             int deco = 0;
-            boxOpen(key_, boxWindowType.kMedium13, textType.kBoxTitle, textType, scrollType_, title_, body_, btnAction_, bodyPrefab_, deco, closeDelegate_);
+            boxOpen(key_, boxWindowType.kMedium13, textType.kBoxTitle, textType, scrollType_, title_, body_, btnAction_, bodyPrefab_, deco, closeDelegate_, url_);
         }
         public static void boxOpenId14(string key_, string title_, UnityEngine.GameObject bodyPrefab_, scrollType scrollType_, Dictionary<int, System.Action> btnAction_, System.Action closeDelegate_ = null, string url_ = null)
         {
@@ -538,7 +542,7 @@ namespace Scenes.Common
             PrideRia.Sys.Assert(CheckBtnVariation(useBtnVariation, btnAction_), "Button Type Error");
             textType textType = isBtnThere(btnAction_) ? textType.kBoxMedium: textType.kBoxMediumNoBtn;
             int deco = 0;
-            boxOpen(key_, boxWindowType.kMedium14, textType.kBoxTitle, textType, scrollType_, title_, body_, btnAction_, bodyPrefab_, deco, closeDelegate_);
+            boxOpen(key_, boxWindowType.kMedium14, textType.kBoxTitle, textType, scrollType_, title_, body_, btnAction_, bodyPrefab_, deco, closeDelegate_, url_);
         }
         public static void boxOpenId21(string key_, string title_, UnityEngine.GameObject bodyPrefab_, scrollType scrollType_, Dictionary<int, System.Action> btnAction_, System.Action closeDelegate_ = null, string url_ = null)
         {
@@ -601,7 +605,7 @@ namespace Scenes.Common
             PrideRia.Sys.Assert(CheckBtnVariation(useBtnVariation, btnAction_), "Button Type Error");
             textType textType = isBtnThere(btnAction_) ? textType.kBoxLarge: textType.kBoxLargeNoBtn;
             int deco = 0;
-            boxOpen(key_, boxWindowType.kLarge23, textType.kBoxTitle, textType, scrollType_, title_, body_, btnAction_, bodyPrefab_, deco, closeDelegate_);
+            boxOpen(key_, boxWindowType.kLarge23, textType.kBoxTitle, textType, scrollType_, title_, body_, btnAction_, bodyPrefab_, deco, closeDelegate_, url_);
         }
         public static void boxOpenId24(string key_, string title_, UnityEngine.GameObject bodyPrefab_, scrollType scrollType_, Dictionary<int, System.Action> btnAction_, System.Action closeDelegate_ = null, string url_ = null)
         {
@@ -617,7 +621,7 @@ namespace Scenes.Common
             PrideRia.Sys.Assert(CheckBtnVariation(useBtnVariation, btnAction_), "Button Type Error");
             textType textType = isBtnThere(btnAction_) ? textType.kBoxLarge : textType.kBoxLargeNoBtn;
             int deco = 0;
-            boxOpen(key_, boxWindowType.kLarge24, textType.kBoxTitle, textType, scrollType_, title_, body_, btnAction_, bodyPrefab_, deco, closeDelegate_);
+            boxOpen(key_, boxWindowType.kLarge24, textType.kBoxTitle, textType, scrollType_, title_, body_, btnAction_, bodyPrefab_, deco, closeDelegate_, url_);
         }
         public static void boxOpenId31(string key_, string title_, UnityEngine.GameObject bodyPrefab_, scrollType scrollType_, Dictionary<int, System.Action> btnAction_, System.Action closeDelegate_ = null, string url_ = null)
         {
@@ -635,7 +639,7 @@ namespace Scenes.Common
             PrideRia.Sys.Assert(CheckBtnVariation(useBtnVariation, btnAction_), "Button Type Error");
             textType textType = isBtnThere(btnAction_) ? textType.kBoxExtra : textType.kBoxExtraNoBtn;
             int deco = 0;
-            boxOpen(key_, boxWindowType.kExtra31, textType.kBoxTitle, textType, scrollType_, title_, body_, btnAction_, bodyPrefab_, deco, closeDelegate_);
+            boxOpen(key_, boxWindowType.kExtra31, textType.kBoxTitle, textType, scrollType_, title_, body_, btnAction_, bodyPrefab_, deco, closeDelegate_, url_);
         }
         public static void boxOpenId32(string key_, string title_, UnityEngine.GameObject bodyPrefab_, scrollType scrollType_, Dictionary<int, System.Action> btnAction_, System.Action closeDelegate_ = null, string url_ = null)
         {
@@ -651,7 +655,7 @@ namespace Scenes.Common
             PrideRia.Sys.Assert(CheckBtnVariation(useBtnVariation, btnAction_), "Button Type Error");
             textType textType = isBtnThere(btnAction_) ? textType.kBoxExtra : textType.kBoxExtraNoBtn;
             int deco = 0;
-            boxOpen(key_, boxWindowType.kExtra32, textType.kBoxTitle, textType, scrollType_, title_, body_, btnAction_, bodyPrefab_, deco, closeDelegate_);
+            boxOpen(key_, boxWindowType.kExtra32, textType.kBoxTitle, textType, scrollType_, title_, body_, btnAction_, bodyPrefab_, deco, closeDelegate_, url_);
         }
         public static void boxOpenId33(string key_, string title_, UnityEngine.GameObject bodyPrefab_, scrollType scrollType_, Dictionary<int, System.Action> btnAction_, System.Action closeDelegate_ = null, string url_ = null)
         {
@@ -667,7 +671,7 @@ namespace Scenes.Common
             PrideRia.Sys.Assert(CheckBtnVariation(useBtnVariation, btnAction_), "Button Type Error");
             textType textType = isBtnThere(btnAction_) ? textType.kBoxExtra : textType.kBoxExtraNoBtn;
             int deco = 0;
-            boxOpen(key_, boxWindowType.kExtra33, textType.kBoxTitle, textType, scrollType_, title_, body_, btnAction_, bodyPrefab_, deco, closeDelegate_);
+            boxOpen(key_, boxWindowType.kExtra33, textType.kBoxTitle, textType, scrollType_, title_, body_, btnAction_, bodyPrefab_, deco, closeDelegate_, url_);
         }
         public static void boxOpenId34(string key_, string title_, UnityEngine.GameObject bodyPrefab_, scrollType scrollType_, Dictionary<int, System.Action> btnAction_, System.Action closeDelegate_ = null, string url_ = null)
         {
@@ -683,7 +687,7 @@ namespace Scenes.Common
             PrideRia.Sys.Assert(CheckBtnVariation(useBtnVariation, btnAction_), "Button Type Error");
             textType textType = isBtnThere(btnAction_) ? textType.kBoxExtra : textType.kBoxExtraNoBtn;
             int deco = 0;
-            boxOpen(key_, boxWindowType.kExtra34, textType.kBoxTitle, textType, scrollType_, title_, body_, btnAction_, bodyPrefab_, deco, closeDelegate_);
+            boxOpen(key_, boxWindowType.kExtra34, textType.kBoxTitle, textType, scrollType_, title_, body_, btnAction_, bodyPrefab_, deco, closeDelegate_, url_);
         }
         public static void boxOpenId41(string key_, string title_, UnityEngine.GameObject bodyPrefab_, scrollType scrollType_, Dictionary<int, System.Action> btnAction_, System.Action closeDelegate_ = null, string url_ = null)
         {
@@ -699,7 +703,7 @@ namespace Scenes.Common
             PrideRia.Sys.Assert(CheckBtnVariation(useBtnVariation, btnAction_), "Button Type Error");
             textType textType = isBtnThere(btnAction_) ? textType.kBoxWide : textType.kBoxWideNoBtn;
             int deco = 0;
-            boxOpen(key_, boxWindowType.kWide41, textType.kBoxTitle, textType, scrollType_, title_, body_, btnAction_, bodyPrefab_, deco, closeDelegate_);
+            boxOpen(key_, boxWindowType.kWide41, textType.kBoxTitle, textType, scrollType_, title_, body_, btnAction_, bodyPrefab_, deco, closeDelegate_, url_);
         }
         public static void boxOpenId42(string key_, string title_, UnityEngine.GameObject bodyPrefab_, scrollType scrollType_, Dictionary<int, System.Action> btnAction_, System.Action closeDelegate_ = null, string url_ = null)
         {
@@ -715,7 +719,7 @@ namespace Scenes.Common
             PrideRia.Sys.Assert(CheckBtnVariation(useBtnVariation, btnAction_), "Button Type Error");
             textType textType = isBtnThere(btnAction_) ? textType.kBoxWide : textType.kBoxWideNoBtn;
             int deco = 0;
-            boxOpen(key_, boxWindowType.kWide42, textType.kBoxTitle, textType, scrollType_, title_, body_, btnAction_, bodyPrefab_, deco, closeDelegate_);
+            boxOpen(key_, boxWindowType.kWide42, textType.kBoxTitle, textType, scrollType_, title_, body_, btnAction_, bodyPrefab_, deco, closeDelegate_, url_);
         }
         public static void boxOpenId43(string key_, string title_, UnityEngine.GameObject bodyPrefab_, scrollType scrollType_, Dictionary<int, System.Action> btnAction_, System.Action closeDelegate_ = null, string url_ = null)
         {
@@ -731,7 +735,7 @@ namespace Scenes.Common
             PrideRia.Sys.Assert(CheckBtnVariation(useBtnVariation, btnAction_), "Button Type Error");
             textType textType = isBtnThere(btnAction_) ? textType.kBoxWide : textType.kBoxWideNoBtn;
             int deco = 0;
-            boxOpen(key_, boxWindowType.kWide43, textType.kBoxTitle, textType, scrollType_, title_, body_, btnAction_, bodyPrefab_, deco, closeDelegate_);
+            boxOpen(key_, boxWindowType.kWide43, textType.kBoxTitle, textType, scrollType_, title_, body_, btnAction_, bodyPrefab_, deco, closeDelegate_, url_);
         }
         public static void boxOpenId44(string key_, string title_, UnityEngine.GameObject bodyPrefab_, scrollType scrollType_, Dictionary<int, System.Action> btnAction_, System.Action closeDelegate_ = null, string url_ = null)
         {
