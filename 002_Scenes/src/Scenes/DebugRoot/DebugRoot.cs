@@ -612,7 +612,7 @@ namespace Scenes.DebugRoot
             this.m_systemInfo.GetComponent<DebugClickAction>().clickAction(() =>
             {
                 // The info page hides the other-menu buttons one by one; returning from the info
-                // page reactivates only the root, not these buttons.
+                // page reactivates the root and these buttons.
                 this.m_selectRoot.SetActive(false);
                 this.m_etcRoot.SetActive(false);
                 this.m_downLoad.SetActive(false);
@@ -821,6 +821,14 @@ namespace Scenes.DebugRoot
             {
                 this.m_selectRoot.SetActive(false);
                 this.m_etcRoot.SetActive(true);
+                this.m_downLoad.SetActive(true);
+                this.m_share00.SetActive(true);
+                this.m_share01.SetActive(true);
+                this.m_share02.SetActive(true);
+                this.m_saveDel.SetActive(true);
+                this.m_cacheDel.SetActive(true);
+                this.m_listDel.SetActive(true);
+                this.m_resourceDel.SetActive(true);
                 this.m_infoPage.SetActive(false);
             });
 
