@@ -243,7 +243,7 @@ namespace Scenes
                         {
                             // Songs are built once per place and song difficulty and then cached,
                             // so switching difficulties back and forth does not rebuild the lists.
-                            if (!_listData.ContainsKey(id_) || (_listData.ContainsKey(id_) && !_listData[id_].ContainsKey(difficultyId_)))
+                            if (!_listData.ContainsKey(id_) || !_main._selectDifficulty.difficultyDivide[difficultyId_].All(d => _listData[id_].ContainsKey(d)))
                             {
                                 // Each bingo difficulty expands to several song difficulties; a
                                 // song is listed under every one of them it actually has event
@@ -253,6 +253,10 @@ namespace Scenes
                                 for (int i = 0; i < _lottery.Length; i++)
                                 {
                                     byte num = _lottery[i];
+                                    if (_listData.ContainsKey(id_) && _listData[id_].ContainsKey(num))
+                                    {
+                                        continue;
+                                    }
                                     for (int j = 0, j_ = _data_.Count; j < j_; j++)
                                     {
                                         string _k = Common.Util.padUShort2Str(_data_[j].song_id);
