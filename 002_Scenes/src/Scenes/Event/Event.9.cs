@@ -17,6 +17,7 @@ namespace Scenes.Event
             public Event main { get; set; }
 
             bool _runningMainProcess { get; set; }
+            bool _gridRewardOpened { get; set; }
             EventSign.SignData _sdata { get; set; }
             GameObject _sBtn { get; set; }
             GameObject _sSign { get; set; }
@@ -166,7 +167,9 @@ namespace Scenes.Event
                 // clc is the close callback of every reward popup, so the order is: square reward,
                 // then storage-full warnings, then the input lock is lifted. The lock stays on
                 // until the last step in this chain.
-                if (_sdata.RewardGrid.ContainsKey(_sdata.grid.ToString()))
+                bool gridRewardDone = _gridRewardOpened;
+                _gridRewardOpened = false;
+                if (!gridRewardDone && _sdata.RewardGrid.ContainsKey(_sdata.grid.ToString()))
                 {
                     main.StartCoroutine(GridReward(false));
 
@@ -339,6 +342,7 @@ namespace Scenes.Event
             /// </summary>
             IEnumerator GridReward(bool goal = false)
             {
+                _gridRewardOpened = true;
                 
                 EventSignUseItemList list = null;
                 global::Common.Data.Server.Common.ItemList item = null;
