@@ -394,9 +394,9 @@ namespace Scenes.Event
 			{
 				if( this._isSealManager )
 				{
-					// Closing a window opened by the sticker manager turns exchange off and
+					// Closing a window opened by the sticker manager refreshes the sticker panel and
 					// returns. Any other window choice leads on to stamina use.
-					EventJackSealManager.setSealData( this._mgoJackSeal.gameObj, this._sealManager.isLevel1, false );
+					EventJackSealManager.setSealData( this._mgoJackSeal.gameObj, this._sealManager.isLevel1, !this.main._isEventEnd );
 					this._state = state.kBreak;
 					this._isSealManager = false;
 				}
