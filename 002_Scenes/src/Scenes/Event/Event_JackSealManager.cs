@@ -202,8 +202,8 @@ namespace Scenes.Event  {
 					    
 				int bossId = DataManager.basicInfoData.master.event_jack_config.boss_sheet[str].event_jack_boss_ids[Util.padInt2Str(val, 1)] - 1;
 				
-				// After the minus-one shift, an id of 1 or lower is not treated as a boss.
-				return bossId > 1;
+				// After the minus-one shift, an id of 0 or lower is not treated as a boss.
+				return bossId > 0;
 			}
 
 			public void setJackResultData(GameObject obj_, bool isAdd_) {
