@@ -107,6 +107,7 @@ namespace Scenes.Event
                                 }
                                 else {
                                     hh += 1;
+                                    mm = 0;
                                 }
 
                                 Util.getChildComp<UILabel>(_sBtn, "Ctrl_KumaInfo/Label_RemainingTime").text = GetStringTime(StringIchuManager.getString(LSE.enStr.SignBoostDefaultTimeTxt), hh, mm, 0);
