@@ -283,9 +283,9 @@ namespace Scenes
                         if ( index_ == InGameConst.Judge.kMiss )
                         {
                             // The roll is in [0,100) scaled from getRandDec; a miss becomes
-                            // perfect when the roll is at or above effect.
+                            // perfect when the roll is below effect.
                             rand = Util.getRandDec() * 100;
-                            if (rand >= _skillData.effect) ret = InGameConst.Judge.kPerfect;
+                            if (rand < _skillData.effect) ret = InGameConst.Judge.kPerfect;
                         }
                         break;
                     case _kPerfectTime:
@@ -327,7 +327,7 @@ namespace Scenes
                         break;
                     case _kGarudProbability:
                         rand = Util.getRandDec() * 100;
-                        if (rand >= _skillData.effect) ret = InGameConst.Judge.kGood;
+                        if (rand < _skillData.effect) ret = InGameConst.Judge.kGood;
                         break;
                     default:
                         break;
