@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 namespace Scenes.InGame {
@@ -54,7 +55,7 @@ public class AudienceController
         // The whole cue is ignored unless the code is exactly three characters and the speed
         // parses.
         if(name.Length != 3) { return; }
-        if(!decimal.TryParse(names[1], out speed_)) { return; }
+        if(names.Length < 2 || !decimal.TryParse(names[1], NumberStyles.Number, CultureInfo.InvariantCulture, out speed_)) { return; }
         
         string colorName = name.Substring(0,1);
         string texName   = name.Substring(1,1);

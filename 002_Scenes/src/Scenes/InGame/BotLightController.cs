@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 namespace Scenes.InGame {
@@ -50,7 +51,7 @@ public class BotLightController
         decimal speed_ = 0;
         
         if(name.Length != 2) { return; }
-        if(!decimal.TryParse(names[1], out speed_)) { return; }
+        if(names.Length < 2 || !decimal.TryParse(names[1], NumberStyles.Number, CultureInfo.InvariantCulture, out speed_)) { return; }
         
         string colorName = name_.Substring(0,1);
         string texName   = name_.Substring(1,1);

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace Scenes.InGame {
 public class DanceController
@@ -81,7 +82,7 @@ public class DanceController
         decimal speed_ = 0;
         
         if(names.Length != 3) { return; }
-        if(!decimal.TryParse(names[2], out speed_)) {
+        if(!decimal.TryParse(names[2], NumberStyles.Number, CultureInfo.InvariantCulture, out speed_)) {
             speed_ = -1;
         }
         

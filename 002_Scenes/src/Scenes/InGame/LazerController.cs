@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 namespace Scenes.InGame
@@ -56,7 +57,7 @@ namespace Scenes.InGame
             // The cue is dropped unless the code has exactly three characters and the speed
             // parses.
             if (name.Length != 3) { return; }
-            if (!decimal.TryParse(names[1], out speed_)) { return; }
+            if (names.Length < 2 || !decimal.TryParse(names[1], NumberStyles.Number, CultureInfo.InvariantCulture, out speed_)) { return; }
 
             string colorName = name.Substring(0, 1);
             string texName = name.Substring(1, 1);

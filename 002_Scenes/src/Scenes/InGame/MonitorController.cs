@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using Scenes.Common;
 
@@ -102,7 +103,7 @@ public class MonitorController
         
         // The cue is ignored unless the code is exactly five characters and the speed parses.
         if(name.Length != 5) { return; }
-        if(!decimal.TryParse(names[1], out speed_)) { return; }
+        if(names.Length < 2 || !decimal.TryParse(names[1], NumberStyles.Number, CultureInfo.InvariantCulture, out speed_)) { return; }
         
         string colorName = name.Substring(0,1);
         string texName   = name.Substring(1,1);

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 namespace Scenes.InGame {
@@ -53,7 +54,7 @@ public class SpotController
         
         // Requires a three-character code and a parseable speed; otherwise nothing is played.
         if(name.Length != 3) { return; }
-        if(!decimal.TryParse(names[1], out speed_)) { return; }
+        if(names.Length < 2 || !decimal.TryParse(names[1], NumberStyles.Number, CultureInfo.InvariantCulture, out speed_)) { return; }
         
         string colorName = name_.Substring(0,1);
         string texName   = name_.Substring(1,1);

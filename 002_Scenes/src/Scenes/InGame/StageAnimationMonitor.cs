@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace Scenes.InGame {
 
@@ -52,7 +53,7 @@ namespace Scenes.InGame {
 
 			// A speed that does not parse also leaves the entry disabled, unlike the dance parser,
 			// which falls back to -1.
-			if( decimal.TryParse( add[ 1 ], out dt ) == false )
+			if( decimal.TryParse( add[ 1 ], NumberStyles.Number, CultureInfo.InvariantCulture, out dt ) == false )
 			{
 				return;
 			}

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using Scenes.Common;
 
 namespace Scenes.InGame {
@@ -22,7 +23,7 @@ namespace Scenes.InGame {
 			decimal def = 0;
 
 			//	プレイ条件チェック
-			if(key.Length != 3 || !decimal.TryParse(params_[1],out def)){
+			if(key.Length != 3 || !decimal.TryParse(params_[1],NumberStyles.Number,CultureInfo.InvariantCulture,out def)){
 				return;
 			}
 

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Common = Scenes.Common;
 using System.Text;
+using System.Globalization;
 
 namespace Scenes.InGame {
 
@@ -57,7 +58,7 @@ namespace Scenes.InGame {
 			}
 
 			_list.isPlayEnable = true;
-			if (!decimal.TryParse(add[2], out dt)) {
+			if (!decimal.TryParse(add[2], NumberStyles.Number, CultureInfo.InvariantCulture, out dt)) {
 				// If the speed does not parse, it becomes -1.
 				dt = new decimal(-1);
 			}
