@@ -690,6 +690,7 @@ namespace Scenes.InGame {
 				}
 				// ボタン
 				private void BtnNo() {
+					_delay = _delay / 2.0f + 0.5f ;
 					_next = eStep.kResult;
 					Close();
 				}
