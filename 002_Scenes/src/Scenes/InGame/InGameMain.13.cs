@@ -254,7 +254,7 @@ namespace Scenes.InGame {
 			}
 
 			/// <summary>
-			/// Once all _disp parking slots are full, every parked sprite is destroyed at once.
+			/// Once all _disp parking slots are full, every parked sprite is deactivated at once.
 			/// Then the next window is activated.
 			/// </summary>
 			public void nextDisp()
@@ -262,7 +262,7 @@ namespace Scenes.InGame {
 				if (_viewDeleteObject[_disp - 1] != null) {
 					for (int i = 0; i < _disp; i++) {
 						if (_viewDeleteObject[i] != null) {
-							NGUITools.DestroyImmediate(_viewDeleteObject[i]);
+							_viewDeleteObject[i].SetActive(false);
 							_viewDeleteObject[i] = null;
 						}
 					}
