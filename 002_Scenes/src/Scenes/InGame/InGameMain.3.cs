@@ -239,14 +239,14 @@ namespace Scenes.InGame
                 public bool isAbort { get; set; }
                 /// <summary>
                 /// With continues left the player is offered to continue directly; with none, the
-                /// flow starts at the "really quit" confirmation.
+                /// flow starts at the window offering to buy more continues.
                 /// </summary>
                 private step openStep
                 {
                     get
                     {
-                        // disc of 0 or less goes to kConfirm.
-                        return (this.disc > 0) ? step.kOpen : step.kConfirm;
+                        // disc of 0 or less goes to kOpenNoDisc.
+                        return (this.disc > 0) ? step.kOpen : step.kOpenNoDisc;
                     }
                 }
                 /// <summary>
@@ -625,7 +625,11 @@ namespace Scenes.InGame
                         // When the token request fails this yields kFaild but the enumerator is
                         // not ended, so a caller that keeps calling MoveNext continues past this
                         // point; execOpenWindow stops at the first non-kWait value.
-                        if (!success) yield return ret;
+                        if (!success)
+                        {
+                            LoadingCtlManager.connectingDraw(false);
+                            yield return ret;
+                        }
 
                         LoadingCtlManager.connectingDraw(false);
 
@@ -744,11 +748,14 @@ namespace Scenes.InGame
                         {
                             // Only error code 461 produces kOneMoreTime, which execOpenWindow
                             // turns into a reload of the shop list; any other error code here
-                            // yields nothing, and MoveNext returning false leaves the step
-                            // unchanged so it is polled again.
+                            // yields kFaild.
                             if (PaymentManager.etcErrorCode() == 461)
                             {
                                 yield return response.kOneMoreTime;
+                            }
+                            else
+                            {
+                                yield return response.kFaild;
                             }
                         }
                         // 定義しないエラー
