@@ -486,7 +486,7 @@ namespace Scenes.InGame
 								{
 									// A still enabled animator is disabled and the stage changes
 									// on a later frame, so the change takes at least two frames.
-									if (!_musicInfoAnimator.enabled)
+									if (_musicInfoAnimator.enabled)
 									{
 										_musicInfoAnimator.disable();
 									}
