@@ -136,7 +136,7 @@ namespace Scenes.InGame
                     UnityEngine.GameObject ce = _main._anchor3DCamera.getChild("3D_CircleEf/" + data_.circleName);
                     ce.transform.rotation = Quaternion.Euler(0.0f, 0.0f, sd);
                     float degreeSecond = (float)((((double)_kCircleEfMaxDegree - st) * n - sd) / _main._stime);
-                    _syncRotation = new Quaternion(0, 0, data_.invert ? 180 : 0, 0);
+                    _syncRotation = Quaternion.Euler(0.0f, 0.0f, data_.invert ? 180.0f : 0.0f);
   
                     QueueInit(query_);
                     // The queue is filled before the trail is built from the same query_, so both
