@@ -136,6 +136,7 @@ namespace Scenes.InGame
                         tmp_.times = _times;
                         tmp_.rdm = _rdm;
                         tmp_.cardId = _cardId;
+                        tmp_.toughness = toughness;
                         // 発動条件をクローンに横流し
                         tmp_.type = this.type;
                         // 発動条件用のインスタンスを作成して、クローンに横流し
@@ -465,6 +466,7 @@ namespace Scenes.InGame
                             _ignition = tmp = Judgment();
                             _times = _current;
                             _diff  = 0f;
+                            _plus  = 0f;
                         }
                         return tmp;
                     }
