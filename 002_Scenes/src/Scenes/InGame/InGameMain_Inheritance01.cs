@@ -447,9 +447,9 @@ namespace Scenes.InGame
                 public InGameConst.Judge skillGarud(InGameConst.Judge index_)
                 { InGameConst.Judge ret = index_;
                   
-                  // Only Perfect and Bad judgements reach the guard skills; Good and every other
+                  // Only Bad judgements reach the guard skills; Perfect, Good and every other
                   // judgement pass through untouched.
-                  if (!_enable || (ret != InGameConst.Judge.kPerfect && ret != InGameConst.Judge.kBad)) { return ret; }
+                  if (!_enable || ret != InGameConst.Judge.kBad) { return ret; }
 
                   switch (_skillId)
                   { case 23: // 四次元ポケット調整
