@@ -1106,6 +1106,7 @@ public class InGamePerformance : MonoBehaviour
 					int nCount = Input.touchCount <= 0 ? 1 : Input.touchCount;
 					for (int i = 0; i < nCount; i++)
 					{
+						if (Input.touchCount > 0 && Input.GetTouch(i).phase != TouchPhase.Began) continue;
 						Vector3 nTapPos = Input.touchCount <= 0 ? Input.mousePosition : (Vector3)Input.GetTouch (i).position;
 						Vector3 wp = Camera.main.ScreenToWorldPoint(nTapPos);
 						
