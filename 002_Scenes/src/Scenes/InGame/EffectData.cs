@@ -62,9 +62,6 @@ namespace Scenes.InGame
         public void watchStop()
         {
             _progressTime.Stop();
-            // After this, progressTime, watchStart and watchReset throw NullReferenceException, so
-            // stop only once the effect is finished.
-            _progressTime = null;
         }
     }
 }

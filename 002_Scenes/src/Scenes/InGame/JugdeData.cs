@@ -61,7 +61,6 @@ namespace Scenes.InGame
         public void watchStop()
         {
             _progressTime.Stop();
-            _progressTime = null;
         }
 
 		public bool isCreate
