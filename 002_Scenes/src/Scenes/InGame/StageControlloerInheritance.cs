@@ -115,6 +115,7 @@ namespace Scenes.InGame {
 		public void clear(){
 			// The next add rebuilds the list and the name builders and resets _playIdx to -1.
 			_playList = null;
+			_listLimit = 0;
 		}
 
 		protected virtual void subAdd(){
