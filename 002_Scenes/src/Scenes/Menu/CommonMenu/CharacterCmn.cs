@@ -395,7 +395,8 @@ namespace Scenes.Menu.CommonMenu {
 
         /// <summary>
         /// Rebuilds the solo and pair candidate lists for screenNo_ from the loaded files;
-        /// _soloSerif must already be loaded, and _pairSerif too when the leader has pair voices.
+        /// _soloSerif must already be loaded. Without _pairSerif the pair list stays null, and the
+        /// home screen then chooses solo lines only.
         /// </summary>
         public void createSceneTorkSync( int screenNo_ ) {
 
@@ -417,7 +418,7 @@ namespace Scenes.Menu.CommonMenu {
             }
 
             int i = 0;
-            if( DataManager.leaderIsVoiceIchu() ) {
+            if( DataManager.leaderIsVoiceIchu() && this._pairSerif != null ) {
                 // Copies the pair entries so that the filter below works on a fixed snapshot.
                 List<global::Common.Data.Client.PairInData> tmp = new List<global::Common.Data.Client.PairInData>( this._pairSerif.pair.Values );
                 this._pairSerifList = new List<global::Common.Data.Client.PairInData>();
@@ -1042,7 +1043,7 @@ namespace Scenes.Menu.CommonMenu {
                                     // leader, there are at least two voiced members, the leader
                                     // has pair voices, and more than one distinct chara is
                                     // present; otherwise solo is chosen.
-                                    if( leaderOnry || DataManager.unitIchuCount( DataManager.mainUnit ) <= 1 || !DataManager.leaderIsVoiceIchu() || DataManager.unitCharaVariationCount( DataManager.mainUnit ) <= 1 ) {
+                                    if( leaderOnry || DataManager.unitIchuCount( DataManager.mainUnit ) <= 1 || !DataManager.leaderIsVoiceIchu() || DataManager.unitCharaVariationCount( DataManager.mainUnit ) <= 1 || this._pairSerifList == null ) {
                                         scond = 0;
                                         sts = 1;
                                         stsSolo = 0;
