@@ -123,8 +123,10 @@ namespace Scenes.Menu.CommonMenu {
 			/// </summary>
 			public void play(string cueId_)
 			{
-				// This overload checks isCueData() but does not forward to delegateClass.
-				if(isCueData() && _cueSheet.getPlayerState() != CriAtomExPlayer.Status.Playing){
+				// A delegating instance forwards the cue id to its target.
+				if(delegateClass != null){
+					delegateClass.play(cueId_);
+				}else if(isCueData() && _cueSheet.getPlayerState() != CriAtomExPlayer.Status.Playing){
 					_cueId = cueId_;
 					_cueSheet.play(_cueId, true);
 				}
