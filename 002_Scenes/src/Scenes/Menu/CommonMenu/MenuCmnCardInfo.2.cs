@@ -110,9 +110,9 @@ namespace Scenes.Menu.CommonMenu
 					Action errorBack = null;
 							Screen.sleepTimeout = SleepTimeout.SystemSetting;
 
-					// Only the default branch opens an error window. For release and retirement,
-					// errorEnd is built but nothing in this method calls it, and downloadEnd stays
-					// false, so the wait loop below keeps going.
+					// Every error opens an error window. For release and retirement, errorEnd is
+					// built first and passed to it, and downloadEnd stays false, so the wait loop
+					// below keeps going.
 					switch(ErrorManager.errorAction(e_))
 					{
 					case ConstManager.kErrorActionTitleReturn:
@@ -130,8 +130,9 @@ namespace Scenes.Menu.CommonMenu
 							}; break;
 
 					default:
-						ErrorManager.openErrorWindow(e_, errorEnd, errorBack); break;
+						break;
 					}
+					ErrorManager.openErrorWindow(e_, errorEnd, errorBack);
 				},
 				(uint fileSize)=>
 					{
