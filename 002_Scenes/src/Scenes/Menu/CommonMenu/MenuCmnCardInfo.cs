@@ -603,7 +603,8 @@ namespace Scenes.Menu.CommonMenu
         public void PlayerProfileIn(int scroll_, System.Action inEnd_ = null)
         {
             constScene = 23;
-            StartCoroutine(Init());
+            inEnd = inEnd_;
+            StartCoroutine(Init(scroll_));
         }
 
         public void ConfirmScoutIn(ushort cardid_, ushort crownNum_,
@@ -611,7 +612,7 @@ namespace Scenes.Menu.CommonMenu
             System.Action end_ = null,
             System.Action inEnd_ = null)
         {
-            CommonGet(6001, delbtn1_, end_, inEnd_, null, null);
+            CommonGet(6001, delbtn1_, null, null, end_, inEnd_);
 
             cardid = new List<ushort> { cardid_ };
             _needCrown = crownNum_;
@@ -627,7 +628,7 @@ namespace Scenes.Menu.CommonMenu
            System.Action end_ = null,
            System.Action inEnd_ = null)
         {
-            CommonGet(6001, delbtn1_, end_, inEnd_, null, null);
+            CommonGet(6001, delbtn1_, null, null, end_, inEnd_);
 
             cardid = new List<ushort> { cardid_ };
             constScene = 26;
