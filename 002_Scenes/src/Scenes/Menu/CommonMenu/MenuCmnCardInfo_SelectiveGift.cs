@@ -165,11 +165,9 @@ namespace Scenes.Menu.CommonMenu
 							_cardChange = CardChangeState.kMaxChange;
 						}
 
-						// The loop stops at the first entry that matches either the awake target
-						// card or this card itself. If that entry comes before this card's own
-						// entry, _loveMax, _levelMax and _cardHave keep the values they had before
-						// the loop.
-						break;
+						// The loop goes on past the awake target card's entry, so this card's own
+						// entry still sets _loveMax, _levelMax and _cardHave wherever it appears.
+						continue;
 					}
 
 					//自身の換装情報(換装先のIDをもっていない場合)
