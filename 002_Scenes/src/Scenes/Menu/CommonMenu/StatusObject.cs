@@ -195,7 +195,7 @@ namespace Scenes.Menu.CommonMenu
       }
       _waitTimer      = 0;
       _nowValue++;
-      _lpNowValue--;
+      _lpNowValue++;
       if (_lpNowValue < 0)
       {
         _lpNowValue = 0;
