@@ -48,11 +48,12 @@ namespace Scenes.Menu
     void Update()
     {
       // _pressed is cleared after firing, so a held press fires the long-press callback only once.
-      // _pressedAction stays true until release.
+      // _pressedAction is set so the click on release is suppressed; it is cleared on the next press.
       if (_pressed && _nextTime < Time.realtimeSinceStartup && _pressCallBack != null)
       {
         _pressCallBack();
         _pressed = false;
+        _pressedAction = true;
         _nextTime = Time.realtimeSinceStartup + _pressTime;
       }
     }
@@ -69,7 +70,10 @@ namespace Scenes.Menu
     protected virtual void OnPress(bool pressed_)
     {
       _pressed = pressed_;
-      _pressedAction = pressed_;
+      if (pressed_)
+      {
+        _pressedAction = false;
+      }
       // On both press and release the long-press deadline restarts from unscaled real time, so a
       // paused timeScale does not delay it.
       _nextTime = Time.realtimeSinceStartup + _pressTime;
