@@ -1729,6 +1729,14 @@ namespace Scenes.Menu.SubMenu.Friend
             private void CallBackActionSearch()
             {
                 _searchResultData = main._server.value.getSearchData;
+
+                if(_searchResultData == null)
+                {
+                    _goFriendData.SetActive(false);
+                    _txtFriendStatus.gameObject.SetActive(false);
+                    return;
+                }
+
                 main._display.setViewCommonData(_acResultObject, _searchResultData, 2);
                 SetSearchData();
             }
@@ -3348,11 +3356,10 @@ namespace Scenes.Menu.SubMenu.Friend
                             break;
 
                         case _kButtonIndexSend :
-                            // Sends to every row currently held by the view. This covers created
-                            // rows, which are not always all friends.
-                            foreach(FriendDisplayInclusion.FriendDisplayInclusionActionClass val in view._viewActionList.Values)
+                            // Sends to every friend in the list data, not only the created rows.
+                            for(int i = 0; i < _data.Count; i++)
                             {
-                                inclusion.val.sendId.Add(val.playerId);
+                                inclusion.val.sendId.Add(_data[i].player_id);
                             }
 
                             inclusion.init(FriendActionInclusion.ActionType.kFriendMessage);
