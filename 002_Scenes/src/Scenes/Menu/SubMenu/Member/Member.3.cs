@@ -147,7 +147,7 @@ namespace Scenes.Menu.SubMenu.Member
 							break;
 						case _kCardTypeMaterial:
 							{
-								extAlbumData = _albumDataList.Where(re => re.type == _kCardTypeMaterial);
+								extAlbumData = _albumDataList.Where(re => re.type != _kCardTypeIchu && re.type != _kCardTypeMob);
 							}
 							break;
 						case (int)_kNullValue:
