@@ -302,7 +302,7 @@ namespace Scenes.Menu.SubMenu.Member
                 }
 
                 //---------------------------------------------------------------
-                public virtual void init()
+                public override void init()
                 {
                     base.Init(_kTitle);
 
