@@ -957,7 +957,7 @@ namespace Scenes.Menu.SubMenu.Member
                 {
                     // isNew is read before dataUpdate adds the awakened card, so it shows whether
                     // the card was owned beforehand.
-                    change.isNew = DataManager.isHadCard(change.awakeCardId);
+                    change.isNew = !DataManager.isHadCard(change.awakeCardId);
                     DataManager.dataUpdate(success_.item_save_info);
                     if (success_.u_card_unit != null)
                     {
