@@ -302,6 +302,10 @@ namespace Scenes.Menu.SubMenu.Member
 
 					for( int i = 0; i < g.list.Count ; i ++ )
 					{
+						if( !_cardIdInCard.ContainsKey( g.list[ i ] ) )
+						{
+							_cardIdInCard.Add( g.list[ i ] , new List<MemberGroupCharaClass>() );
+						}
 						tmpList.AddRange( _cardIdInCard[ g.list[ i ] ] );
 					}
 
