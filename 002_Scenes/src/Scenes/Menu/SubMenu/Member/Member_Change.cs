@@ -284,11 +284,13 @@ namespace Scenes.Menu.SubMenu.Member
                         sheet.play(addvoice.cueName, true);
                     }
                 }
+                // One frame passes first so the tap that ended the skip is not counted here.
+                yield return false;
                 while (true)
                 {
-                    // Reads raw input instead of IsTouchScreen, so a touch that is still held from
-                    // the skip tap may end this wait at once.
-                    if (Input.touchCount > 0 || Input.GetMouseButtonDown(0))
+                    // Reads raw input instead of IsTouchScreen; only a touch or click that begins
+                    // in this frame ends the wait.
+                    if ((Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began) || Input.GetMouseButtonDown(0))
                     {
                         //タッチされるまで待つ
                         break;
