@@ -808,11 +808,14 @@ namespace Scenes.Menu.SubMenu.Ranking
 							ToggleTouch(false);
 						}
 						else {
-							// A failed request that was not aborted leaves the step on kSubmit;
-							// execSubmit then keeps returning true without a new request.
+							// A failed request that was not aborted moves on to kPreInit, keeping
+							// the list already shown, so touch is released and input works again.
 							if(_ratorSubmit.isAbort) {
 								main.menuCommon.subSceneEndNextSceneIs(_kTitle);
 								ToggleTouch(false);
+							}
+							else {
+								step = eStep.kPreInit;
 							}
 						}
 					}
