@@ -1145,8 +1145,8 @@ namespace Scenes.Menu.SubMenu.Result
 					ret.mgoCoin = Util.getMenuGameObject(obj_.getChild("Ctrl_Medal"), main._animList);
 					
 					var rankName = total_ ? "Result_IconRank_" : "Result_TxtRank_";
-					ret.mgoRank.gameObj.getChildComp<UISprite>("Rank").spriteName = rankName + rank_;
-					ret.mgoCoin.gameObj.getChildComp<UISprite>("Icon").spriteName = "Result_IconRank2_" + rank_;
+					ret.mgoRank.gameObj.getChildComp<UISprite>("Rank").spriteName = rankName + rank;
+					ret.mgoCoin.gameObj.getChildComp<UISprite>("Icon").spriteName = "Result_IconRank2_" + rank;
 					ret.blink = obj_.getChildComp<Animator>("Ctrl_Record");
 					ret.blink.enabled = false;
 					ret.blinkPosition = ret.blink.gameObject.transform.localPosition;
