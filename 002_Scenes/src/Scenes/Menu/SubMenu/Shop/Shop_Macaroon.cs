@@ -405,14 +405,15 @@ namespace Scenes.Menu.SubMenu.Shop
 			NoTouchManager.noTouchEnable(true);
 			LoadingCtlManager.connectingDraw(true);
 
+			_getItemList = null;
 			NetworkManager.eventBingoExchangeAccess(
 				new global::Common.Network.Request.eventBingoExchangeRequest(_eventId, exchangeId_, consume_red_, consume_yellow_, consume_blue_)
 				, bin => {
 					//	こっちで更新しているが他でもしている
 					//	成功したら保存データの更新
 					DataManager.dataUpdate(bin.item_save_info, null);
-					// Only set on success; on error _getItemList keeps its previous value, which
-					// the loop below then reads.
+					// Only set on success; on error _getItemList stays null and the effects below
+					// are skipped.
 					_getItemList = bin.item_event_info.get_item_list;
 				}
 				, error_ => {
@@ -427,6 +428,12 @@ namespace Scenes.Menu.SubMenu.Shop
 				yield return (object)0;
 			}
 			LoadingCtlManager.connectingDraw(false);
+			if(_getItemList == null)
+			{
+				NoTouchManager.noTouchEnable(false);
+				menuCommon.buttonActive(true);
+				yield break;
+			}
 			yield return (object)0;
 
 			//--------------	ここから演出関係	--------------
@@ -523,7 +530,7 @@ namespace Scenes.Menu.SubMenu.Shop
 				}
 
 				//	演出終わったらウィンドウ表示
-				var rewordWindow = RewordWindow(_getItemList);
+				var rewordWindow = RewordWindow(new Dictionary<string, ItemList>() { { "1", _getItemList[i.ToString()] } });
 				while(rewordWindow.MoveNext() )
 				{
 					yield return (object)0;
