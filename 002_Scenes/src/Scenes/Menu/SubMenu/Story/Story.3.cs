@@ -55,9 +55,9 @@ namespace Scenes.Menu.SubMenu.Story
 					// _lovechapter[4] and index_ 5 reads _lovechapter[0]; index_ above Count is
 					// out of range.
 					string key = this._lovechapter[this._lovechapter.Count - index_];
-					// card_id_2.Value throws when card_id_2 is null, so every chapter reaching
-					// this row needs a second id even when it equals the first.
-					if (this._loveStoryCardGroup[this._selectChara.ToString()][key].card_id_2.Value != this._loveStoryCardGroup[this._selectChara.ToString()][key].card_id_1)
+					// A missing second id counts as different from the first, so the pair layout
+					// is used and the second slot stays empty.
+					if (this._loveStoryCardGroup[this._selectChara.ToString()][key].card_id_2 != this._loveStoryCardGroup[this._selectChara.ToString()][key].card_id_1)
 					{
 						Util.getChild(obj_, "Link_CardIcon1").SetActive(true);
 						Util.getChild(obj_, "Link_CardIcon2").SetActive(true);
@@ -177,7 +177,7 @@ namespace Scenes.Menu.SubMenu.Story
 				// same length and in the same order.
 				string key2 = this._lovechapter[index_];
 				string chara = this._moblist[index_];
-				if (this._loveStoryCardGroup[chara][key2].card_id_2.Value != this._loveStoryCardGroup[chara][key2].card_id_1)
+				if (this._loveStoryCardGroup[chara][key2].card_id_2 != this._loveStoryCardGroup[chara][key2].card_id_1)
 				{
 					Util.getChild(obj_, "Link_CardIcon1").SetActive(true);
 					Util.getChild(obj_, "Link_CardIcon2").SetActive(true);
@@ -298,7 +298,7 @@ namespace Scenes.Menu.SubMenu.Story
 						// This icon is added to Panel01 before the branch, so it exists even when
 						// Panel01 is then hidden.
 						GameObject gameObject7 = NGUITools.AddChild(WindowManager.bodyObject("NotHaveLove").transform.FindChild("Ctrl_Icon/Panel01/Link_CardIcon").gameObject, ResourceManager.load("Data/UI/CardIcon/CardIcon_Base") as GameObject);
-						if (this._loveStoryCardGroup[this._selectChara.ToString()][this._selectGroupeID.ToString()].card_id_1 != this._loveStoryCardGroup[this._selectChara.ToString()][this._selectGroupeID.ToString()].card_id_2.Value)
+						if (this._loveStoryCardGroup[this._selectChara.ToString()][this._selectGroupeID.ToString()].card_id_1 != this._loveStoryCardGroup[this._selectChara.ToString()][this._selectGroupeID.ToString()].card_id_2)
 						{
 							if (cnt == 1)
 							{

@@ -21,10 +21,10 @@ namespace Scenes.Menu.SubMenu.Story {
             GameObject obj3;
             // Two layouts follow. When the chapter's second card differs from its first, the two
             // linked icons and the connector are shown and Link_CardIcon3 is hidden; when both ids
-            // are equal, only Link_CardIcon3 is shown with the first card. Reading card_id_2.Value
-            // here throws if the chapter has no second card, so every chapter reaching this method
-            // must carry one.
-            if (loveStory[this._selectGroupeID.ToString()].card_id_2.Value != this._loveStoryCardGroup[this._selectChara.ToString()][this._selectGroupeID.ToString()].card_id_1) {
+            // are equal, only Link_CardIcon3 is shown with the first card. A missing second id
+            // counts as different from the first, so the pair layout is used with the second slot
+            // empty.
+            if (loveStory[this._selectGroupeID.ToString()].card_id_2 != this._loveStoryCardGroup[this._selectChara.ToString()][this._selectGroupeID.ToString()].card_id_1) {
                 Story_Love3.gameObj.transform.FindChild("Ctrl_Panel/Link_CardIcon1").gameObject.SetActive(true);
                 Story_Love3.gameObj.transform.FindChild("Ctrl_Panel/Link_CardIcon2").gameObject.SetActive(true);
                 Story_Love3.gameObj.transform.FindChild("Ctrl_Panel/CardIcon").gameObject.SetActive(true);
@@ -173,7 +173,7 @@ namespace Scenes.Menu.SubMenu.Story {
                                     // An icon is always added under Panel01 before the layout
                                     // check, even when Panel01 is then hidden.
                                     GameObject icon = NGUITools.AddChild(Scenes.Common.WindowManager.bodyObject("NotHaveLove").transform.FindChild("Ctrl_Icon/Panel01/Link_CardIcon").gameObject, Scenes.Common.ResourceManager.load("Data/UI/CardIcon/CardIcon_Base") as GameObject);
-                                    if (this._loveStoryCardGroup[this._selectChara.ToString()][this._selectGroupeID.ToString()].card_id_1 != this._loveStoryCardGroup[this._selectChara.ToString()][this._selectGroupeID.ToString()].card_id_2.Value) {
+                                    if (this._loveStoryCardGroup[this._selectChara.ToString()][this._selectGroupeID.ToString()].card_id_1 != this._loveStoryCardGroup[this._selectChara.ToString()][this._selectGroupeID.ToString()].card_id_2) {
                                         // Panel01, the first card, is shown only for the row in
                                         // slot 1, the top of the list. For lower slots only the
                                         // second card's panel is shown.
@@ -256,7 +256,7 @@ namespace Scenes.Menu.SubMenu.Story {
                             }, null);
                             Scenes.Common.WindowManager.bodyObject("NotHaveLove").transform.FindChild("Label_Open").GetComponent<UILabel>().text = Scenes.Common.StringIchuManager.getString(LSE.enStr.Story_Story_FavorabilityRatingOpen_Window).Replace("{0}", Scenes.Common.StringIchuManager.getString(Scenes.Common.DataManager.cardInfoM(this._loveStoryCardGroup[this._selectChara.ToString()][this._selectGroupeID.ToString()].card_id_1).card_name_id)).Replace("{1}", (loveNum + 1).ToString()).Replace("{2}", this._loveStoryEpisode[this._selectChara.ToString()][this._selectGroupeID.ToString()][(loveNum + 1).ToString()].open_intimacy.ToString());
                             GameObject icon = NGUITools.AddChild(Scenes.Common.WindowManager.bodyObject("NotHaveLove").transform.FindChild("Ctrl_Icon/Panel01/Link_CardIcon").gameObject, Scenes.Common.ResourceManager.load("Data/UI/CardIcon/CardIcon_Base") as GameObject);
-                            if (this._loveStoryCardGroup[this._selectChara.ToString()][this._selectGroupeID.ToString()].card_id_1 != this._loveStoryCardGroup[this._selectChara.ToString()][this._selectGroupeID.ToString()].card_id_2.Value) {
+                            if (this._loveStoryCardGroup[this._selectChara.ToString()][this._selectGroupeID.ToString()].card_id_1 != this._loveStoryCardGroup[this._selectChara.ToString()][this._selectGroupeID.ToString()].card_id_2) {
                                 if (cnt == 1) {
                                     Scenes.Common.WindowManager.bodyObject("NotHaveLove").transform.FindChild("Ctrl_Icon/Panel01").gameObject.SetActive(true);
                                     icon.transform.FindChild("Img_Chr").GetComponent<UITexture>().mainTexture = Scenes.Common.ResourceManager.load2(Scenes.Common.DataManager.cardIdToIconFileName(this._loveStoryCardGroup[this._selectChara.ToString()][this._selectGroupeID.ToString()].card_id_1)).LoadAsset(Scenes.Common.DataManager.cardIdToIconFileName(this._loveStoryCardGroup[this._selectChara.ToString()][this._selectGroupeID.ToString()].card_id_1), typeof(Texture)) as Texture;
@@ -510,7 +510,7 @@ namespace Scenes.Menu.SubMenu.Story {
                     // master. The key num must exist in _loveStoryEpisode, or the click throws.
                     Scenes.Common.WindowManager.bodyObject("NotHaveLove").transform.FindChild("Label_Open").GetComponent<UILabel>().text = Scenes.Common.StringIchuManager.getString(LSE.enStr.Story_Story_FavorabilityRatingOpen_Window).Replace("{0}", Scenes.Common.StringIchuManager.getString(Scenes.Common.DataManager.cardInfoM(this._loveStoryCardGroup[this._selectChara.ToString()][this._selectGroupeID.ToString()].card_id_1).card_name_id)).Replace("{1}", num.ToString()).Replace("{2}", this._loveStoryEpisode[this._selectChara.ToString()][this._selectGroupeID.ToString()][num.ToString()].open_intimacy.ToString());
                     GameObject icon = NGUITools.AddChild(Scenes.Common.WindowManager.bodyObject("NotHaveLove").transform.FindChild("Ctrl_Icon/Panel01/Link_CardIcon").gameObject, Scenes.Common.ResourceManager.load("Data/UI/CardIcon/CardIcon_Base") as GameObject);
-                    if (this._loveStoryCardGroup[this._selectChara.ToString()][this._selectGroupeID.ToString()].card_id_1 != this._loveStoryCardGroup[this._selectChara.ToString()][this._selectGroupeID.ToString()].card_id_2.Value) {
+                    if (this._loveStoryCardGroup[this._selectChara.ToString()][this._selectGroupeID.ToString()].card_id_1 != this._loveStoryCardGroup[this._selectChara.ToString()][this._selectGroupeID.ToString()].card_id_2) {
                         // This uses num and not a per-row copy. Because the placeholder is the
                         // only row built in this branch, num still identifies its slot.
                         if (num == 1) {
