@@ -218,7 +218,7 @@ namespace Scenes.Menu.SubMenu.Story {
                                 num++;
                             }
                         }
-                    } else if (!this._userLoveStoryEpisode[this._selectChara.ToString()][this._selectGroupeID.ToString()].ContainsKey((i + 1).ToString())) {
+                    } else if ((this._loveStoryEpisode[this._selectChara.ToString()][this._selectGroupeID.ToString()].Count != i) && !this._userLoveStoryEpisode[this._selectChara.ToString()][this._selectGroupeID.ToString()].ContainsKey((i + 1).ToString())) {
                         NGUITools.AddChild(Story_Love3.gameObj.transform.FindChild("Link_Episode" + num.ToString()).gameObject, Scenes.Common.ResourceManager.load("Data/UI/Story/Story_LoveEpisode") as GameObject);
                         Story_Love3.gameObj.transform.FindChild("Link_Episode" + num.ToString() + "/Story_LoveEpisode(Clone)/Ctrl_LabelS/LabelS_EpisodeNum").GetComponent<UILabel>().text = (i + 1).ToString();
                         Story_Love3.gameObj.transform.FindChild("Link_Episode" + num.ToString() + "/Story_LoveEpisode(Clone)/Ctrl_Sprite/IconMike").gameObject.SetActive(false);
