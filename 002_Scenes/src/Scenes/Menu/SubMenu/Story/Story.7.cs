@@ -547,7 +547,7 @@ namespace Scenes.Menu.SubMenu.Story
         {
             bool wait = true;
 
-            if (id_ != 0)
+            if (id_ != 0 && id_ != kStoryCharacterChangeCardId_mob)
             {
                 // The character is reloaded unless a love episode is open, in which case a reload
                 // happens only when forced.
