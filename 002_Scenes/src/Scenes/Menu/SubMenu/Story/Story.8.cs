@@ -135,7 +135,7 @@ namespace Scenes.Menu.SubMenu.Story
                     if (!Story_Love1_Kids.isAnmSts("Out") && !Story_Love1_Kids.isAnmSts("Off"))
                     {
                         play(menuCommon.announcePanel, "Out", null);
-                        play(Story_Love1, "Out", delegate() { wait = false; });
+                        play(Story_Love1_Kids, "Out", delegate() { wait = false; });
                     }
                     while (wait)
                     {
