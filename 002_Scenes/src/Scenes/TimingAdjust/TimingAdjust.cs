@@ -1485,10 +1485,17 @@ namespace Scenes.TimingAdjust {
 				string pValue = Util.padInt2Str(i + 1, 2);
 				GameObject go = GameObject.Find(_kAnchorCenter + "/" + "InGame_TapGrade" + "/" + pKey + pValue + "_Pos");
 				GameObject gradeItem = Util.getChild(go, pKey + pValue);
-				_objectJudgeList[active] = new InGameMain.ObjectJudge(1, go, gradeItem, uiPanel, ref _judgeSpriteName);
-				// Each lane holds only one MoveData slot, so at most one live note per lane can be
-				// stored at a time.
-				_moveList[active] = new MoveData[1];
+				// Each lane holds one MoveData slot and one grade sprite per note of that lane in the chart.
+				int laneCount = 0;
+				foreach (List<MoveData> laneList in _moveDatatList.Values) {
+					foreach (MoveData laneData in laneList) {
+						if ((InGameConst.Position)laneData.position == active) {
+							++laneCount;
+						}
+					}
+				}
+				_objectJudgeList[active] = new InGameMain.ObjectJudge(laneCount, go, gradeItem, uiPanel, ref _judgeSpriteName);
+				_moveList[active] = new MoveData[laneCount];
 				MoveData[] buff = _moveList[active];
 				_moveListCount.Add(active, 0);
 				_moveListMoveCount.Add(active, 0);
