@@ -267,7 +267,7 @@ namespace Scenes.Title
             StartCoroutine(_twoYearMaskBgAnm.anmProcess());
             StartCoroutine(_twoYearMessageAnm.anmProcess());
             StartCoroutine(_twoYearTouchAnm.anmProcess());
-            StartCoroutine(_twoYearTouchAnm.anmProcess());
+            StartCoroutine(_twoYearStarAnm.anmProcess());
             StartCoroutine(_twoYearZalrariaLogoPanelAnm.anmProcess());
 
             for(int idx = 0;idx < _twoYearRoseList.Count;idx ++){
