@@ -614,12 +614,13 @@ namespace Scens.DL
         private IEnumerator Play(Animator obj_, string animName_, Action endCallback_)
         {
             obj_.Play(animName_);
-            // The state info is read only once, right after Play, so the loop relies on that
-            // snapshot.
+            // The state info is read right after Play and again every frame until the
+            // animation ends.
             AnimatorStateInfo animInfo = obj_.GetCurrentAnimatorStateInfo(0);
             while (animInfo.normalizedTime < 1f)
             {
                 yield return null;
+                animInfo = obj_.GetCurrentAnimatorStateInfo(0);
             }
             endCallback_();
         }
