@@ -93,7 +93,7 @@ public class ScrollViewScroll : MonoBehaviour {
 		//コロ単位での位置修正
 		int amari = (int)System.Math.Round(springpanel.target.x) % ((int)delta * rebith);
 		//修正後に移動先を計算して移動（次の位置）
-		springpanel.target = new Vector3((float)System.Math.Round(springpanel.target.x) + delta*rebith - amari,springpanel.target.y,springpanel.target.z);
+		springpanel.target = new Vector3((float)System.Math.Round(System.Math.Round(springpanel.target.x) + delta*rebith - amari),springpanel.target.y,springpanel.target.z);
 
 		bool wait = true;
 		check = wait;
