@@ -5,11 +5,14 @@ public class AndroidDialog {
 	//インスタンス生成
 	public AndroidDialog(){
 		// Static field: each new instance replaces the plugin shared by all instances.
-		plugin = new AndroidJavaClass("jp.co.beltetor.androiddialog.AndroidDialog");
+		plugin = ownPlugin = new AndroidJavaClass("jp.co.beltetor.androiddialog.AndroidDialog");
 		}
 
 	//プラグイン
 	private static AndroidJavaClass plugin = null;
+
+	// Plugin object created by this instance.
+	private AndroidJavaClass ownPlugin = null;
 
 	//イベント前処理
 	public void CallDialog(string gameObject,string dialogTitle,string dialogMsg){
@@ -30,7 +33,7 @@ public class AndroidDialog {
 
 		~ AndroidDialog(){
 
-		plugin.Dispose();
+		if (ownPlugin != plugin) ownPlugin.Dispose();
 
 		}
 
