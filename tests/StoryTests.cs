@@ -119,6 +119,47 @@ public class StoryTests
 		}
 	}
 
+	[Fact]
+	public void ALineThatEndsInAnInlineCodeIsShownWholeAndKeptInTheBacklog()
+	{
+		using (AdvScene scene = new AdvScene(1))
+		{
+			// The message panel that the text class finds, made as the engine's declarations make that
+			// class; then the line's record, read and run as the engine's loop runs it, a tap each frame.
+			GameObject root = GameObject.Find("Adv");
+			const string kPanel = "UI Root/UICamera/AnchorBottom/Adv_MessagePanel/";
+			Game.At(root, "UI Root/UICamera/AnchorBottom/Adv_MessagePanel_Pro");
+			UILabel message = Game.At(root, kPanel + "Ctrl_Panel/MessagePanel/LabelS_Message", typeof(UILabel)).GetComponent<UILabel>();
+			Game.At(root, kPanel + "Ctrl_Panel/Ctrl_NamePlanel/LabelS_Name", typeof(UILabel));
+			Game.At(root, kPanel + "Ctrl_Pos/Ctrl_Btn", typeof(Animator));
+			Game.At(root, kPanel + "Ctrl_Pos/Ctrl_Btn/Btn_Next", typeof(BoxCollider));
+			ScriptEngin engine = (ScriptEngin)Inner.Get(scene.adv, "_scriptEmgin");
+			ScriptExecutionManagement sem = (ScriptExecutionManagement)Inner.Get(engine, "_sem");
+			ScriptText text = new ScriptText();
+			text.setTextClass();
+			text.setScriptExecutionManagement(sem);
+			text.SetEngin(engine);
+			Inner.Set(engine, "_scriptText", text);
+			sem.setScriptObject(text);
+			string path = Path.GetTempFileName();
+			using (BinaryWriter w = new BinaryWriter(File.Create(path)))
+			{
+				w.Write((short)0x0B03); Str(w, "よろしく#<br>");
+			}
+			ReadBinary script = new ReadBinary(path);
+			File.Delete(path);
+			Inner.Set(engine, "_readBinary", script);
+			Assert.True((bool)Inner.Call(engine, "readData", script.conversion2Bytes()));
+			for (int i = 0; i < 3; i++)
+			{
+				sem.setIsTap(true);
+				sem.update();
+			}
+			Assert.Equal("よろしく\n", message.text);
+			Assert.Equal("よろしく\n", sem.getBackLog().Last().getText());
+		}
+	}
+
 	/// <summary>The scene's completion step as its update starts it once the script has ended; the error it reports back, if any.</summary>
 	static ErrorObject Complete(AdvScene scene, int kind, int classification, int chapter, int story)
 	{
