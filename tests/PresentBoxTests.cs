@@ -88,6 +88,44 @@ public class PresentBoxTests
 		});
 	}
 
+	[Fact]
+	public void ATouchOnARowsGetButtonClaimsThatRowsGift()
+	{
+		InTheMenu(server =>
+		{
+			// 100 coins and 50 coins, listed oldest first; each row's get button has a collider, which the list tests touches against.
+			DataManager.userData.u_box = JsonMapper.ToObject<PresentBoxInfoData>("{\"list\":{" +
+				"\"1\":{\"box_no\":1,\"type\":2,\"num\":100,\"in_date\":\"2030-01-01 00:00:00\"}," +
+				"\"3\":{\"box_no\":3,\"type\":2,\"num\":50,\"in_date\":\"2030-01-02 00:00:00\"}}}");
+			At(kList + "Parts/Obj_01/Ctrl_BtnGet", typeof(BoxCollider));
+			GameObject camera = new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
+			try
+			{
+				// The box's start; the list's rows are made a batch a frame, before the menu's change of screen ends and the box's entry lists the gifts.
+				PresentBox box = Screen().AddComponent<PresentBox>();
+				Game.Frames(1);
+				box.getDelegateObject();
+				Assert.True(Game.RunUntil(() => GameObject.Find("Common/Util").GetComponent<Common.Scroll.ScrollViewCreateLinkObject>().isEnd));
+				box.subSceneStartFunc();
+				Assert.True(Game.RunUntil(() => box.status == SubMenuBase.kStatus._kMainLoop));
+
+				// A touch on the first row's get button: the row hands the click to the list, which finds the button under the touch.
+				server.On("/api/box/get.json", "{\"status_code\":200,\"get_box_no_list\":{\"0\":1},\"item_save_info\":{\"u_status\":{\"player_rank\":1,\"disc_free\":100,\"coin\":10100,\"card_max\":10}}}");
+				Transform rows = GameObject.Find(kList + "Ctrl_ScrollView/ScrollView/Ctrl_Link").transform;
+				Input.mousePosition = rows.position;
+				rows.GetChild(0).gameObject.SendMessage("OnClick");
+				Assert.True(Game.RunUntil(() => (bool)Inner.Call(box, "ExclusionCheck")));
+				Assert.Equal("[1]", JsonMapper.ToObject(Assert.Single(server.requests).body)["box_no_list"].ToJson());
+				Assert.Equal(new[] { "3" }, List(box));
+			}
+			finally
+			{
+				Input.mousePosition = Vector3.zero;
+				UnityEngine.Object.Destroy(camera);
+			}
+		});
+	}
+
 	/// <summary>
 	/// Runs a job for a signed-in player and a local server with the common menu and the Common scene's
 	/// parts that the box's path uses; puts back what the job changed.
