@@ -95,6 +95,70 @@ public class DataDownloadTests
 	}
 
 	[Fact]
+	public void TheDownloadScreenShowsItsCloseButtonOnceTheFilesAreIn()
+	{
+		Game.Start();
+		ResourceListJsonData keepList = ResourceManager.resourceListJsonData;
+		StaticInfoData keepStatic = DataManager.staticInfoData;
+		BasicInfoData keepBasic = DataManager.basicInfoData;
+		LowFrequencyData keepLow = DataManager.lowFrequencyData;
+		RequiredInfoData required = DataManager.requiredInfoData;
+		(ushort revision, byte lost) keepRequired = (required.revisionResource, required.lostFileCheck);
+		DataManager.staticInfoData = new StaticInfoData { base_url_resource = kHost + "/" };
+		DataManager.basicInfoData = null;
+		DataManager.lowFrequencyData = JsonMapper.ToObject<LowFrequencyData>("{\"m_resource_scene\":{}}");
+		required.revisionResource = 1;
+		required.lostFileCheck = 0;
+		ResourceManager.resourceListJsonData = JsonMapper.ToObject<ResourceListJsonData>("{\"j\":{"
+			+ "\"Dl001.ab\":{\"a\":\"dl\",\"b\":16,\"c\":3,\"d\":0,\"e\":1,\"f\":0,\"g\":1}}}");
+		bool listed = false;
+		ResourceManager.downloadFileListCreateCoroutine(() => listed = true);
+		Assert.True(Game.RunUntil(() => listed));
+		Assert.Equal(1u, ResourceManager.downloadCount);
+
+		// The gage, its labels and animations, and the close button that the screen's start finds under its root.
+		const string kGage = "UI Root/UICamera/AnchorCenter/DL_Gage/";
+		GameObject scene = new GameObject("DL");
+		foreach (string label in new[] { "Ctrl_Anim1/Label_Percent", "Ctrl_Anim1/Label_Byte" })
+		{
+			Game.At(scene, kGage + label, typeof(UILabel));
+		}
+		Game.At(scene, kGage + "Ctrl_Anim1/Gage", typeof(UISprite));
+		Game.At(scene, kGage + "Ctrl_Anim1/LabelS_Finish");
+		foreach (string anim in new[] { "Ctrl_Anim1", "Ctrl_Anim2", "Ctrl_Anim1/Ctrl_Ten", "Ctrl_Anim1/Ctrl_Star" })
+		{
+			Game.At(scene, kGage + anim, typeof(Animator));
+		}
+		GameObject close = Game.At(scene, kGage + "Ctrl_Anim2/Ctrl_BtnClose");
+		Scens.DL.DL screen = scene.AddComponent<Scens.DL.DL>();
+		// The screen's own steps only, its start and the main process that its fade-in starts.
+		screen.enabled = false;
+		Inner.Call(screen, "subStart");
+		try
+		{
+			using (LocalServer server = new LocalServer(kHost))
+			{
+				server.On("/bin5finalfix/dl/Dl001.ab", new byte[16]);
+				Inner.Call(screen, "subUpdateStart");
+				// The files come in, the gage leaves and the button frame comes in: then the close button waits for its tap.
+				Assert.True(Game.RunUntil(() => close.GetComponent<Scenes.Menu.MenuButtonClickAction>() != null));
+			}
+			Assert.Equal(16, new FileInfo(Local("dl", "Dl001.ab")).Length);
+		}
+		finally
+		{
+			Object.Destroy(scene);
+			ResourceManager.resourceListJsonData = keepList;
+			DataManager.staticInfoData = keepStatic;
+			DataManager.basicInfoData = keepBasic;
+			DataManager.lowFrequencyData = keepLow;
+			(required.revisionResource, required.lostFileCheck) = keepRequired;
+			DataManager.requiredInfoUpdate();
+			Game.Frames(2);
+		}
+	}
+
+	[Fact]
 	public void RepairFetchesMissingFilesAndFilesOfAnotherSize()
 	{
 		Game.Start();
