@@ -144,6 +144,26 @@ public class TitleTests
 	}
 
 	[Fact]
+	public void AReplyThatIsNotTheServersJsonLetsTheNetworkGoSoTheNextCheckIsSentAndAnswered()
+	{
+		// A page in place of the server's JSON (a network's sign-in page, status 200) ends that request
+		// without a callback; the network is let go, not held against every later request.
+		Game.Start();
+		using (LocalServer server = new LocalServer())
+		{
+			server.On("/api/info/maintecheck.json", r => (200, "<html>sign in</html>"));
+			Game.NetworkFree();
+			NetworkManager.maintenanceCheckAccess(new maintenanceCheckRequest(), () => { }, e => { });
+			Assert.True(Game.RunUntil(() => server.requests.Count == 1));
+			Game.NetworkFree();
+
+			server.On("/api/info/maintecheck.json", "{\"status_code\":200}");
+			Assert.Null(Game.Request((ok, fail) => NetworkManager.maintenanceCheckAccess(new maintenanceCheckRequest(), ok, fail)));
+			Assert.Equal(2, server.requests.Count(r => r.path == "/api/info/maintecheck.json"));
+		}
+	}
+
+	[Fact]
 	public void TheFirstSettingPassOffersTheRetryOnceAfterAServerErrorOfTheStaticConfigAndThenStoresIt()
 	{
 		Game.Start();
