@@ -83,6 +83,52 @@ public class EventSignTests
 		});
 	}
 
+	[Fact]
+	public void AMoveOntoARewardSquareShowsItsRewardOnceAndThenLetsTheScreenGo()
+	{
+		OnSignScreen(18, (sign, buttons, server, dialogs) =>
+		{
+			BoxCollider noTouch = GameObject.Find("Common").GetComponent<BoxCollider>();
+			// Square 3 gives 100 coins; the walk's characters and the squares, which the board's build
+			// makes from the downloaded files, and the reward window's body are handed in.
+			object sdata = Inner.Get(sign, "_sdata");
+			((System.Collections.Generic.Dictionary<string, EventSignRewardGrid>)Inner.Get(sdata, "RewardGrid"))["3"] =
+				new EventSignRewardGrid { event_sign_id = 1, event_sign_sheet_id = 1, grid = 3, reward_type = 2, reward_num = 100, reward_icon_id = 2, self_reward_flg = true };
+			((System.Collections.Generic.Dictionary<int, GameObject>)Inner.Get(sdata, "posDic"))[3] = Game.At(buttons.parent.gameObject, "Grid03");
+			Inner.Set(sign, "_moveChr", Game.At(buttons.parent.gameObject, "Event_Sign_SdChr_Move(Clone)"), "sdchrDic", new System.Collections.Generic.Dictionary<string, Animator>
+			{
+				{ "Link_Chr01", Game.At(buttons.parent.gameObject, "Chr01", typeof(Animator)).GetComponent<Animator>() },
+				{ "Link_Chr02", Game.At(buttons.parent.gameObject, "Chr02", typeof(Animator)).GetComponent<Animator>() },
+			});
+			Game.At(buttons.gameObject, "Ctrl_MoveTime/Label_MoveDate", typeof(UILabel));
+			Game.At(buttons.gameObject, "Ctrl_MoveTime/Label_MoveTime", typeof(UILabel));
+			GameObject body = new GameObject("MenuCmn_LinkWinM_GetItem");
+			Game.At(body, "LabelS_GetValue", typeof(UILabel));
+			Game.At(body, "LabelS_GetText", typeof(UILabel));
+			Game.At(body, "Img_Item", typeof(UITexture));
+			Game.At(body, "Link_CardIcon");
+			body.SetActive(false);
+			Resources.assets["Data/UI/MenuCmn/MenuCmn_LinkWinM_GetItem"] = body;
+			Inner.Set(sign, "_getWindow", new GameObject("Event_Sign_GetRewardWindow", typeof(Scenes.Menu.CommonMenu.EventGetRewardWindow)).GetComponent<Scenes.Menu.CommonMenu.EventGetRewardWindow>());
+			Resources.assets.Remove("Data/UI/MenuCmn/MenuCmn_LinkWinM_GetItem");
+			try
+			{
+				server.On("/api/event/sign/forward.json", "{\"status_code\":200,\"u_event_sign\":{\"1\":{\"event_sign_id\":1,\"event_sign_sheet_id\":1,\"grid\":3,\"vip_forward_count\":1,\"forward_count\":3,\"up_date\":\"2020-01-01 18:00:00\"}},\"reward_grid_event_info\":{\"get_item_list\":{}},\"reward_random_event_info\":{},\"item_save_info\":{\"u_status\":{\"coin\":100}}}");
+				buttons.Find("Ctrl_Btn01").gameObject.SendMessage("OnClick");
+
+				// The walk ends on square 3 and its reward window opens; its OK ends the move and lets the screen go.
+				dialogs.Press("01:Ok");
+				Assert.True(Game.RunUntil(() => !noTouch.enabled));
+				Assert.Equal(0, AdvancedDialogManager.GetInstance().GetDialogCount());
+				Assert.Single(server.requests);
+			}
+			finally
+			{
+				UnityEngine.Object.Destroy(body);
+			}
+		});
+	}
+
 	/// <summary>
 	/// The sign screen at this hour of 1 January 2020, on square 2 of a 10-square sheet, moved at 10:00
 	/// in the 9:00-12:00 window, one of two VIP moves used: its buttons with the click actions its start
