@@ -354,6 +354,45 @@ public class RhythmPlayTests
 		}
 	}
 
+	[Fact]
+	public void ContinueWithNoDiscsLeftOffersMoreBeforeAskingToQuit()
+	{
+		Game.Start();
+		Game.CommonMarks();
+		BasicInfoData before = DataManager.basicInfoData;
+		object products = DataManager.nowValidProduct;
+		DataManager.basicInfoData = new BasicInfoData
+		{
+			master = new BasicMaster { m_product = new System.Collections.Generic.Dictionary<string, ProductListData>() },
+			user = new UserData { birthday = "1990-04-01", u_status = new StatusInfoData() },
+		};
+		DataManager.calcNowProduct();
+		try
+		{
+			using (Dialogs dialogs = new Dialogs())
+			{
+				// The play's continue window, polled once a frame as the play does: No on its first window asks whether to
+				// quit, and No there goes back to the window that offers more discs.
+				object window = Inner.New(Inner.T(Main, "InGameInheritance+InGameWindowContinue"));
+				Inner.Set(window, "disc", 0);
+				Inner.Call(window, "init");
+				Assert.False((bool)Inner.Call(window, "execOpenWindow"));
+				dialogs.Press("03:No");
+				Assert.Equal("kConfirm", Inner.Get(window, "_step").ToString());
+				Assert.False((bool)Inner.Call(window, "execOpenWindow"));
+				dialogs.Press("03:No");
+				Assert.Equal("kOpenNoDisc", Inner.Get(window, "_step").ToString());
+				Assert.False((bool)Inner.Get(window, "exit"));
+			}
+		}
+		finally
+		{
+			Inner.Set(Inner.Get(typeof(DataManager), "_instance"), "_nowValidProduct", products);
+			DataManager.basicInfoData = before;
+			Game.Frames(2);
+		}
+	}
+
 	/// <summary>The play logic as InGame's scene makes it, with the maniac rules and group skill its prepare and init steps make.</summary>
 	static object Play()
 	{
