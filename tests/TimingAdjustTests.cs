@@ -31,6 +31,19 @@ public class TimingAdjustTests
 			Inner.Call(window, "clickSliderBtn", true);
 			Assert.Equal("0.116", ((UILabel)Inner.Get(window, "_lblValue")).text);
 			Assert.Equal(0.116f, Inner.Get(window, "_delay"));
+
+			// Cancel asks whether to stop adjusting; No there rebuilds this window, which puts _delay on the slider and its label again.
+			using (Dialogs dialogs = new Dialogs())
+			{
+				Inner.Set(window, "_step", Enum.Parse(Inner.T(Adjust, "InGameTimingAdjustWindow+eStep"), "kCancelConfirm"));
+				Assert.False((bool)Inner.Call(window, "execOpen"));
+				dialogs.Press("03:No");
+				Assert.Equal("kResult", Inner.Get(window, "_step").ToString());
+			}
+			slider.value = (float)Inner.Get(window, "_delay");
+			Inner.Call(window, "setLableValue", Inner.Get(window, "_delay"));
+			Assert.Equal("0.116", ((UILabel)Inner.Get(window, "_lblValue")).text);
+			Assert.Equal(0.116f, Inner.Get(window, "_delay"));
 		}
 		finally
 		{
