@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using Common.Data.Client;
 using Scenes.Common;
 using Scenes.Menu.CommonMenu;
 using UnityEngine;
@@ -79,6 +81,37 @@ public class ProfileTests
 			}
 			UnityEngine.Object.Destroy(screen);
 			Game.Frames(2);
+		}
+	}
+
+	[Fact]
+	public void TheProfileScreensTalkIsBuiltWhenTheLeadersPairFileIsMissing()
+	{
+		Game.Start();
+		byte lostFileCheck = DataManager.requiredInfoData.lostFileCheck;
+		GameObject menu = new GameObject("MenuCmn");
+		try
+		{
+			using (new SignedInPlayer())
+			{
+				// The menu's voice channels and the leader's solo lines; the voiced leader's pair file is not there.
+				MenuCmn parent = menu.AddComponent<MenuCmn>();
+				parent.enabled = false;
+				Inner.Set(parent, "soloVoice", new MenuCmn.SoundCtl(), "pairTellVoice", new MenuCmn.SoundCtl(), "pairMineVoice", new MenuCmn.SoundCtl(), "pairOthersVoice", new MenuCmn.SoundCtl());
+				CharacterCmn character = menu.AddComponent<CharacterCmn>();
+				Inner.Set(character, "menuCmn", parent, "_soloSerif", new SoloSerifData { serif = new Dictionary<string, SoloInData>() });
+				// The profile screen's start waits for its talk lists, as Etc01Profile does.
+				bool built = false;
+				character.createSceneTorkAsync(9010, () => built = true);
+				Assert.True(Game.RunUntil(() => built));
+			}
+		}
+		finally
+		{
+			UnityEngine.Object.Destroy(menu);
+			Game.Frames(2);
+			DataManager.requiredInfoData.lostFileCheck = lostFileCheck;
+			DataManager.requiredInfoUpdate();
 		}
 	}
 
