@@ -18,7 +18,7 @@ namespace Scenes.Common
         /// <summary>
         /// 新規生成処理のキャッシュ（初回に作って使い回す）
         /// </summary>
-        private static Action<string> bqy, bqz, bra, brb, brc;
+        private static Action<string> _createRequiredInfo, _createOption, _createGrowthData, _createMagicCode, _createUserPolicy;
 
         /// <summary>
         /// 低更新頻度情報をロードする
@@ -336,9 +336,11 @@ namespace Scenes.Common
         /// <param name="throwFlg">スローフラグ</param>
         public static void requiredInfoLoad(bool throwFlg = true)
         {
-            if (bqy == null)
+            // The default-record builder is cached in a static field on first use, so later calls
+            // reuse the same delegate instead of building a new one.
+            if (_createRequiredInfo == null)
             {
-                bqy = (path_) =>
+                _createRequiredInfo = (path_) =>
                 {
                     Sys.Log("new:" + path_);
                     Sys.Log("必須情報新規生成！");
@@ -367,9 +369,6 @@ namespace Scenes.Common
                     backupUpdate(requiredInfoData);
                 };
             }
-            // The default-record builder is cached in a static field on first use, so later calls
-            // reuse the same delegate instead of building a new one.
-            Action<string> requiredInit = bqy;
             fileAccess(
                 Application.persistentDataPath,
                 new List<string>()
@@ -433,7 +432,7 @@ namespace Scenes.Common
                                 else
                                 {
                                     Sys.Log("=============初回または、リカバリー完全失敗0000");
-                                    requiredInit(path_);
+                                    _createRequiredInfo(path_);
                                 }
                             }
 
@@ -478,7 +477,7 @@ namespace Scenes.Common
                         else
                         {
                             Sys.Log("=============初回または、リカバリー完全失敗00");
-                            requiredInit(path_);
+                            _createRequiredInfo(path_);
                         }
                     }
 
@@ -495,7 +494,7 @@ namespace Scenes.Common
                     else
                     {
                         Sys.Log("=============初回または、リカバリー完全失敗");
-                        requiredInit(path_);
+                        _createRequiredInfo(path_);
                     }
 
                     // This check runs after the recovery attempt above, so even a fresh or
@@ -684,9 +683,9 @@ namespace Scenes.Common
         public static void optionLoad()
         {
       
-            if (bqz == null)
+            if (_createOption == null)
             {
-                bqz = (path_) =>
+                _createOption = (path_) =>
                 {
                     optionData = new OptionData();
 
@@ -728,8 +727,6 @@ namespace Scenes.Common
             }
             // The options file is rebuilt with defaults both when it is missing and when it fails
             // to parse, so a corrupt file silently resets the user's settings.
-            Action<string> init = bqz;
-
             fileAccess(
                 Application.persistentDataPath,
                 new List<string>()
@@ -750,12 +747,12 @@ namespace Scenes.Common
                     catch(System.SystemException e_)
                     {
                         Sys.Log("Recovery");
-                        init(path_);
+                        _createOption(path_);
                     }
                 },
                 (path_) => //Load Fail
                 {
-                    init(path_);
+                    _createOption(path_);
                 },
                 true,
                 true
@@ -792,9 +789,9 @@ namespace Scenes.Common
         public static void growthDataLoad()
         {
 
-            if (bra == null)
+            if (_createGrowthData == null)
             {
-                bra = (path_) =>
+                _createGrowthData = (path_) =>
                 {
                     DataManager.growthData = new GrowthData();
                     growthDataInit();
@@ -809,7 +806,6 @@ namespace Scenes.Common
                     }
                 };
             }
-            Action<string> init = bra;
 
             fileAccess(
                 Application.persistentDataPath,
@@ -831,12 +827,12 @@ namespace Scenes.Common
                     catch (System.SystemException e_)
                     {
                         Sys.Log("growthRecovery");
-                        init(path_);
+                        _createGrowthData(path_);
                     }
                 },
                 (path_) => //Load Fail
                 {
-                    init(path_);
+                    _createGrowthData(path_);
                 },
                 true,
                 true
@@ -863,9 +859,9 @@ namespace Scenes.Common
         public static void magicCodeLoad()
         {
 
-            if (brb == null)
+            if (_createMagicCode == null)
             {
-                brb = (path_) =>
+                _createMagicCode = (path_) =>
                 {
                     magicCodeData = new MagicCodeData();
                     magicCodeData.fontFileMagicCode = "0";
@@ -884,7 +880,6 @@ namespace Scenes.Common
                     }
                 };
             }
-            Action<string> init = brb;
 
             fileAccess(
                 Application.persistentDataPath,
@@ -906,13 +901,13 @@ namespace Scenes.Common
                     catch (System.SystemException e_)
                     {
                         Sys.Log("magic code Recovery", "red");
-                        init(path_);
+                        _createMagicCode(path_);
                     }
                 },
                 (path_) => //Load Fail
                 {
                     Sys.Log(",magic code作成" ,"green");
-                    init(path_);
+                    _createMagicCode(path_);
                 },
                 true,
                 true
@@ -1051,9 +1046,9 @@ namespace Scenes.Common
         public static void userPolicyLoad()
         {
 
-            if (brc == null)
+            if (_createUserPolicy == null)
             {
-                brc = (path_) =>
+                _createUserPolicy = (path_) =>
                 {
                     userPolicyData = new UserPolicyData();
                     userPolicyData.voice = new VoiceDownload();
@@ -1075,7 +1070,6 @@ namespace Scenes.Common
                     }
                 };
             }
-            Action<string> init = brc;
 
             fileAccess(
                 Application.persistentDataPath,
@@ -1097,13 +1091,13 @@ namespace Scenes.Common
                     catch (System.SystemException e_)
                     {
                         Sys.Log("Policy Recovery", "red");
-                        init(path_);
+                        _createUserPolicy(path_);
                     }
                 },
                 (path_) => //Load Fail
                 {
                     Sys.Log("ポリシーデータ作成","green");
-                    init(path_);
+                    _createUserPolicy(path_);
                 },
                 true,
                 true
