@@ -603,7 +603,7 @@ namespace Scenes.InGame
                 }
             }
 
-            private static double cmj<T>(MoveObjectDataClass re) where T : class, IMoveObjectComprehension, new()
+            private static double NoteTime<T>(MoveObjectDataClass re) where T : class, IMoveObjectComprehension, new()
             {
                 return re.times;    
             }

@@ -297,9 +297,9 @@ namespace Scenes.InGame
 					{
 						MoveObjectComprehension.MoveObjectStructClass cmos = new MoveObjectComprehension.MoveObjectStructClass();
 						cmos.cmax = maxCount2;
-						// Notes are split by track position 0 to 3 and ordered by cmj within each
+						// Notes are split by track position 0 to 3 and ordered by NoteTime within each
 						// track.
-						var listcm = from re in modc_ where re.position == i orderby cmj<T>(re) select re;
+						var listcm = from re in modc_ where re.position == i orderby NoteTime<T>(re) select re;
 						switch( i )
 						{
 						// Right tracks rotate with a 180 degree offset; left tracks are inverted
