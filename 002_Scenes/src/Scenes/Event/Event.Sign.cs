@@ -156,7 +156,7 @@ namespace Scenes.Event
                 
                 
             }
-            void clc()
+            void OnRewardWindowClosed()
             {
                 // Clears the decorations on the square just reached, such as the stand character
                 // and the got-item effect, before any further reward or warning is shown.
@@ -164,7 +164,7 @@ namespace Scenes.Event
                 {
                     GameObject.Destroy(t.gameObject);
                 }
-                // clc is the close callback of every reward popup, so the order is: square reward,
+                // OnRewardWindowClosed is the close callback of every reward popup, so the order is: square reward,
                 // then storage-full warnings, then the input lock is lifted. The lock stays on
                 // until the last step in this chain.
                 bool gridRewardDone = _gridRewardOpened;
@@ -331,7 +331,7 @@ namespace Scenes.Event
                 _getWindow.init(
     new EventGetRewardWindow.EventGetRewardClass(_sdata.randomItem["1"].type, _sdata.randomItemIcon, _sdata.ramdomItemIconVariation, _sdata.randomItem["1"].num, _sdata.randomItem["1"].id), (EventGetRewardWindow.titleType)2,
                 (_sdata.randomItem["1"].type == 1) ? string.Format(StringIchuManager.getString(LSE.enStr.Event_Event_Sign_Window_01), Util.rarityName(DataManager.cardInfoM((ushort)_sdata.randomItem["1"].id).rarity), StringIchuManager.getString(1000001u + DataManager.cardInfoM((ushort)_sdata.randomItem["1"].id).chara_id * 1000u)) :
-                string.Format(StringIchuManager.getString(LSE.enStr.Event_Event_Sign_Window_10), Util.itemName(_sdata.randomItem["1"].type), _sdata.randomItem["1"].num.ToString(), Util.itemNameUnit(_sdata.randomItem["1"].type)), () => clc(), false);
+                string.Format(StringIchuManager.getString(LSE.enStr.Event_Event_Sign_Window_10), Util.itemName(_sdata.randomItem["1"].type), _sdata.randomItem["1"].num.ToString(), Util.itemNameUnit(_sdata.randomItem["1"].type)), () => OnRewardWindowClosed(), false);
                 _getWindow.open();
             }
 
@@ -387,7 +387,7 @@ namespace Scenes.Event
                             _getWindow.init(
                                 rewardItem, (EventGetRewardWindow.titleType)1,
                                 (item.type == 1) ? string.Format(StringIchuManager.getString(LSE.enStr.Event_Event_Sign_Window_01), Util.rarityName(DataManager.cardInfoM((ushort)item.id).rarity), StringIchuManager.getString(1000001u + DataManager.cardInfoM((ushort)item.id).chara_id * 1000u)) :
-                                string.Format(StringIchuManager.getString(LSE.enStr.Event_Event_Sign_Window_10), Util.itemName(item.type), item.num.ToString(), Util.itemNameUnit(item.type)), () => clc());//goalもここから行く
+                                string.Format(StringIchuManager.getString(LSE.enStr.Event_Event_Sign_Window_10), Util.itemName(item.type), item.num.ToString(), Util.itemNameUnit(item.type)), () => OnRewardWindowClosed());//goalもここから行く
                             Sys.Log("アイテムID：" + item.id + ",個数" + item.num);
 
                             _getWindow.open();
@@ -402,7 +402,7 @@ namespace Scenes.Event
                                 _getWindow.init(
                                     rewardItem, (EventGetRewardWindow.titleType)3,
                                     (_sdata.RewardGrid[_sdata.grid.ToString()].reward_type == 1) ? string.Format(StringIchuManager.getString(LSE.enStr.Event_Event_Sign_Window_01), Util.rarityName(DataManager.cardInfoM((ushort)_sdata.RewardGrid[_sdata.grid.ToString()].reward_card_id).rarity), StringIchuManager.getString(1000001u + DataManager.cardInfoM((ushort)_sdata.RewardGrid[_sdata.grid.ToString()].reward_card_id).chara_id * 1000u)) :
-                                    string.Format(StringIchuManager.getString(LSE.enStr.Event_Event_Sign_Window_10), Util.itemName(_sdata.RewardGrid[_sdata.grid.ToString()].reward_type), _sdata.RewardGrid[_sdata.grid.ToString()].reward_num.ToString(), Util.itemNameUnit(_sdata.RewardGrid[_sdata.grid.ToString()].reward_type)), () => clc());
+                                    string.Format(StringIchuManager.getString(LSE.enStr.Event_Event_Sign_Window_10), Util.itemName(_sdata.RewardGrid[_sdata.grid.ToString()].reward_type), _sdata.RewardGrid[_sdata.grid.ToString()].reward_num.ToString(), Util.itemNameUnit(_sdata.RewardGrid[_sdata.grid.ToString()].reward_type)), () => OnRewardWindowClosed());
 
 
                             }
@@ -411,7 +411,7 @@ namespace Scenes.Event
                                 _getWindow.init(
                                     rewardItem, (EventGetRewardWindow.titleType)3,
                                     (_sdata.RewardGrid[_sdata.grid.ToString()].reward_type == 1) ? string.Format(StringIchuManager.getString(LSE.enStr.Event_Event_Sign_Window_06), Util.rarityName(DataManager.cardInfoM((ushort)_sdata.RewardGrid[_sdata.grid.ToString()].reward_card_id).rarity), StringIchuManager.getString(1000001u + DataManager.cardInfoM((ushort)_sdata.RewardGrid[_sdata.grid.ToString()].reward_card_id).chara_id * 1000u)) :
-                                    string.Format(StringIchuManager.getString(LSE.enStr.Event_Event_Sign_Window_13), Util.itemName(_sdata.RewardGrid[_sdata.grid.ToString()].reward_type), _sdata.RewardGrid[_sdata.grid.ToString()].reward_num.ToString(), Util.itemNameUnit(_sdata.RewardGrid[_sdata.grid.ToString()].reward_type)), () => clc());
+                                    string.Format(StringIchuManager.getString(LSE.enStr.Event_Event_Sign_Window_13), Util.itemName(_sdata.RewardGrid[_sdata.grid.ToString()].reward_type), _sdata.RewardGrid[_sdata.grid.ToString()].reward_num.ToString(), Util.itemNameUnit(_sdata.RewardGrid[_sdata.grid.ToString()].reward_type)), () => OnRewardWindowClosed());
 
 
                             }
@@ -431,7 +431,7 @@ namespace Scenes.Event
                             rewardItem = new EventGetRewardWindow.EventGetRewardClass(_sdata.RewardGrid[_sdata.grid.ToString()].reward_type, _sdata.RewardGrid[_sdata.grid.ToString()].reward_icon_id, _sdata.RewardGrid[_sdata.grid.ToString()].reward_icon_v_id, _sdata.RewardGrid[_sdata.grid.ToString()].reward_num, 0);
                             _getWindow.init(
                                 rewardItem, (EventGetRewardWindow.titleType)2,
-                                string.Format(StringIchuManager.getString(LSE.enStr.Event_Event_Sign_Window_10), Util.itemName(_sdata.RewardGrid[_sdata.grid.ToString()].reward_type), _sdata.RewardGrid[_sdata.grid.ToString()].reward_num.ToString(), Util.itemNameUnit(_sdata.RewardGrid[_sdata.grid.ToString()].reward_type)), () => clc());
+                                string.Format(StringIchuManager.getString(LSE.enStr.Event_Event_Sign_Window_10), Util.itemName(_sdata.RewardGrid[_sdata.grid.ToString()].reward_type), _sdata.RewardGrid[_sdata.grid.ToString()].reward_num.ToString(), Util.itemNameUnit(_sdata.RewardGrid[_sdata.grid.ToString()].reward_type)), () => OnRewardWindowClosed());
 
                             Sys.Log("報酬タイプ：" + _sdata.RewardGrid[_sdata.grid.ToString()].reward_type + ",個数" + _sdata.RewardGrid[_sdata.grid.ToString()].reward_num.ToString());
 
@@ -447,7 +447,7 @@ namespace Scenes.Event
                             {
                                 _getWindow.init(
                                     rewardItem, (EventGetRewardWindow.titleType)3,
-                                    string.Format(StringIchuManager.getString(LSE.enStr.Event_Event_Sign_Window_10), Util.itemName(_sdata.RewardGrid[_sdata.grid.ToString()].reward_type), _sdata.RewardGrid[_sdata.grid.ToString()].reward_num.ToString(), Util.itemNameUnit(_sdata.RewardGrid[_sdata.grid.ToString()].reward_type)), () => clc());
+                                    string.Format(StringIchuManager.getString(LSE.enStr.Event_Event_Sign_Window_10), Util.itemName(_sdata.RewardGrid[_sdata.grid.ToString()].reward_type), _sdata.RewardGrid[_sdata.grid.ToString()].reward_num.ToString(), Util.itemNameUnit(_sdata.RewardGrid[_sdata.grid.ToString()].reward_type)), () => OnRewardWindowClosed());
 
                                 Sys.Log("報酬タイプ：" + _sdata.RewardGrid[_sdata.grid.ToString()].reward_type + ",個数" + _sdata.RewardGrid[_sdata.grid.ToString()].reward_num.ToString());
 
@@ -456,7 +456,7 @@ namespace Scenes.Event
                             {
                                 _getWindow.init(
                                 rewardItem, (EventGetRewardWindow.titleType)3,
-                                   string.Format(StringIchuManager.getString(LSE.enStr.Event_Event_Sign_Window_13), Util.itemName(_sdata.RewardGrid[_sdata.grid.ToString()].reward_type), _sdata.RewardGrid[_sdata.grid.ToString()].reward_num.ToString(), Util.itemNameUnit(_sdata.RewardGrid[_sdata.grid.ToString()].reward_type)), () => clc());
+                                   string.Format(StringIchuManager.getString(LSE.enStr.Event_Event_Sign_Window_13), Util.itemName(_sdata.RewardGrid[_sdata.grid.ToString()].reward_type), _sdata.RewardGrid[_sdata.grid.ToString()].reward_num.ToString(), Util.itemNameUnit(_sdata.RewardGrid[_sdata.grid.ToString()].reward_type)), () => OnRewardWindowClosed());
 
                             }
                             _getWindow.open();
@@ -729,7 +729,7 @@ StringIchuManager.getString(LSE.enStr.Event_Event_Sign_18),
             /// <summary>
             /// Opens the rules window. Input stays locked until the window's close callback runs.
             /// </summary>
-            static void cla()
+            static void OpenRuleWindow()
             {
                 NoTouchManager.noTouchEnable(true);
                 ResidentCueManager.clickPlay();
@@ -754,7 +754,7 @@ StringIchuManager.getString(LSE.enStr.Event_Event_Sign_18),
             /// <summary>
             /// Leaves for Home with input locked. The next scene is expected to lift the lock.
             /// </summary>
-            void clb()
+            void MoveHome()
 
             {
                 ResidentCueManager.cancellPlay();
@@ -763,7 +763,7 @@ StringIchuManager.getString(LSE.enStr.Event_Event_Sign_18),
                 _runningMainProcess = false;
             }
 
-            static void clf()
+            static void ReleaseTouch()
             {
                 NoTouchManager.noTouchEnable(false);
             }

@@ -63,7 +63,7 @@ namespace Scenes.Event
 
                 // 通知OFF
                 Util.getChild(_sBtn, "Ctrl_Btn03").AddComponent<MenuButtonClickAction>().clickAction(delegate () {
-                    clb();
+                    MoveHome();
                 });
 
                 // 擬態
