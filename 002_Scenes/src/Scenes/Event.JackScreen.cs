@@ -770,7 +770,7 @@ namespace Scenes
                     SetRator( main._moveSupport.update() );
                 }
 
-                private void cko(int index_, string path_)
+                private void SetJackButtonAction(int index_, string path_)
                 {
                     SetButtonActionData(_mgoJackBtn.gameObj, path_, index_);
                 }

@@ -357,7 +357,7 @@ namespace Scenes.Event
 					this._isEnableUpdate = false;
 				}
 			}
-			private void ckn( int idx_, GameObject obj_, bool isLiveNext_ )
+			private void SetButtonAction( int idx_, GameObject obj_, bool isLiveNext_ )
 			{
 				ActionButtonClass a = new ActionButtonClass(this) { type = idx_ };
 				Util.attachClickEventToObject( obj_, a.action );

@@ -193,11 +193,11 @@ namespace Scenes.Event
 				this._buttonActionList = new ActionButtonClass[5];
           	// Button slots 0 to 3 sit on the left menu. Slot 4 is the sticker button, so all five
           	// slots of _buttonActionList are filled.
-          	System.Action<int, string> pri = (index_, path_) => { SetButtonActionData( this._mgoJackBtn.gameObj, path_, index_ ); };
-          	pri( 0, _kBtnNameRules );
-          	pri( 1, _kBtnNameRanking );
-          	pri( 2, _kBtnNameReward );
-				pri (3, "Ctrl_Btn4");
+          	System.Action<int, string> setButton = (index_, path_) => { SetButtonActionData( this._mgoJackBtn.gameObj, path_, index_ ); };
+          	setButton( 0, _kBtnNameRules );
+          	setButton( 1, _kBtnNameRanking );
+          	setButton( 2, _kBtnNameReward );
+				setButton (3, "Ctrl_Btn4");
 				this.SetButtonActionData( this._mgoJackSeal.gameObj, "Ctrl_Btn", 4 );
 
 				Event.setBackground( 2, false );

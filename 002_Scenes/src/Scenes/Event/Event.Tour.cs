@@ -709,7 +709,7 @@ namespace Scenes.Event
                 }
                 #endregion
 
-                private void clg(int index_, GameObject obj_)
+                private void SetButtonAction(int index_, GameObject obj_)
                 {
                     var actBtn = new ActionButtonClass(this);
                     actBtn.type = index_;
