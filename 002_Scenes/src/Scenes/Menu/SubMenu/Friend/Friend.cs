@@ -3207,7 +3207,7 @@ namespace Scenes.Menu.SubMenu.Friend
 
                     _buttonDataList = new FriendScrollViewInnerButtonActionClass[2];
 
-                    Action<int, string> cus = (int index_, string name_) =>
+                    Action<int, string> setButton = (int index_, string name_) =>
                     {
                         FriendScrollViewInnerButtonActionClass data = new FriendScrollViewInnerButtonActionClass(this);
                         data.obj = Common.Util.getChild(mgo.gameObj, name_);
@@ -3216,12 +3216,12 @@ namespace Scenes.Menu.SubMenu.Friend
                         _buttonDataList[index_] = data;
                     };
 
-                    cus(_kButtonIndexMode, "Ctrl_BtnOnOff");
-                    cus(_kButtonIndexSend, "Ctrl_BtnAll");
+                    setButton(_kButtonIndexMode, "Ctrl_BtnOnOff");
+                    setButton(_kButtonIndexSend, "Ctrl_BtnAll");
 
                     _modeSprite = Common.Util.getChildComp<UISprite>(_buttonDataList[_kButtonIndexMode].obj, "Text");
 
-                    cus = null;
+                    setButton = null;
                     _isModeRelease = false;
                 }
 
