@@ -223,10 +223,10 @@ namespace Scenes.Menu.CommonMenu
 				// This activates the loaded prefab asset itself before WindowManager opens it as
 				// the window body.
 				IntroductionWindow.SetActive(true);
-				WindowManager.boxOpenId11(  "Etc_Introduction" , Scenes.Common.StringIchuManager.getString(  30216 ) , IntroductionWindow , WindowManager.scrollType.kScroll01 , new Dictionary<int,System.Action>(){{1,()=>{LoadingCtlManager.connectingDraw(false);NoTouchManager.noTouchEnable(false);WindowManager.close("Etc_Introduction");}},{4,()=>Etc(IntroductionWindow)}} , ()=>{Sys.Log("終了処理");NoTouchManager.touchPermit = true;} , null 	);
+				WindowManager.boxOpenId11(  "Etc_Introduction" , Scenes.Common.StringIchuManager.getString(  30216 ) , IntroductionWindow , WindowManager.scrollType.kScroll01 , new Dictionary<int,System.Action>(){{1,()=>{LoadingCtlManager.connectingDraw(false);NoTouchManager.noTouchEnable(false);WindowManager.close("Etc_Introduction");}},{4,()=>SubmitIntroduction(IntroductionWindow)}} , ()=>{Sys.Log("終了処理");NoTouchManager.touchPermit = true;} , null 	);
 
 
-				// The button-4 lambda captures this variable, so Etc is passed the live window
+				// The button-4 lambda captures this variable, so SubmitIntroduction is passed the live window
 				// body set here, not the prefab.
 				IntroductionWindow = WindowManager.bodyObject("Etc_Introduction");
 
@@ -270,12 +270,12 @@ namespace Scenes.Menu.CommonMenu
 
 				NameWindow.SetActive(true);
 				// Both name-edit windows are opened under the same id "Etc_NameEnter_WindowTitle".
-				// Nme and Nme2 therefore read the same label path, and this id has to stay in step
+				// SubmitUserName and SubmitProducerName therefore read the same label path, and this id has to stay in step
 				// with the lookups there.
-				WindowManager.boxOpenId11(  "Etc_NameEnter_WindowTitle" , Scenes.Common.StringIchuManager.getString(  30219 ) , NameWindow , WindowManager.scrollType.kScroll01 , new Dictionary<int,System.Action>(){{1,()=>{LoadingCtlManager.connectingDraw(false);NoTouchManager.noTouchEnable(false);WindowManager.close("Etc_NameEnter_WindowTitle");}},{4,()=>Nme(NameWindow)}} , ()=>{Sys.Log("終了処理");NoTouchManager.touchPermit = true;} , null );
+				WindowManager.boxOpenId11(  "Etc_NameEnter_WindowTitle" , Scenes.Common.StringIchuManager.getString(  30219 ) , NameWindow , WindowManager.scrollType.kScroll01 , new Dictionary<int,System.Action>(){{1,()=>{LoadingCtlManager.connectingDraw(false);NoTouchManager.noTouchEnable(false);WindowManager.close("Etc_NameEnter_WindowTitle");}},{4,()=>SubmitUserName(NameWindow)}} , ()=>{Sys.Log("終了処理");NoTouchManager.touchPermit = true;} , null );
 
 				// The button-4 lambda above captures this variable rather than its value. After
-				// this reassignment, Nme receives the opened window body instead of the loaded
+				// this reassignment, SubmitUserName receives the opened window body instead of the loaded
 				// prefab.
 				NameWindow = WindowManager.bodyObject("Etc_NameEnter_WindowTitle");
 
@@ -291,8 +291,8 @@ namespace Scenes.Menu.CommonMenu
 
 				ProducerNameWindow.SetActive(true);
 				// This reuses the user-name window id, so only one of the two name windows can be
-				// open at a time. Nme2 finds its label through this id.
-				WindowManager.boxOpenId11(  "Etc_NameEnter_WindowTitle" , Scenes.Common.StringIchuManager.getString(  30220 ) , ProducerNameWindow , WindowManager.scrollType.kScroll01 , new Dictionary<int,System.Action>(){{1,()=>{LoadingCtlManager.connectingDraw(false);NoTouchManager.noTouchEnable(false);WindowManager.close("Etc_NameEnter_WindowTitle");}},{4,()=>Nme2(ProducerNameWindow)}} , ()=>{Sys.Log("終了処理");NoTouchManager.touchPermit = true;} , null );
+				// open at a time. SubmitProducerName finds its label through this id.
+				WindowManager.boxOpenId11(  "Etc_NameEnter_WindowTitle" , Scenes.Common.StringIchuManager.getString(  30220 ) , ProducerNameWindow , WindowManager.scrollType.kScroll01 , new Dictionary<int,System.Action>(){{1,()=>{LoadingCtlManager.connectingDraw(false);NoTouchManager.noTouchEnable(false);WindowManager.close("Etc_NameEnter_WindowTitle");}},{4,()=>SubmitProducerName(ProducerNameWindow)}} , ()=>{Sys.Log("終了処理");NoTouchManager.touchPermit = true;} , null );
 
 				ProducerNameWindow = WindowManager.bodyObject("Etc_NameEnter_WindowTitle");
 
@@ -323,7 +323,7 @@ namespace Scenes.Menu.CommonMenu
 
 			//***********************************************************************************
 			//プロフィール編集ボタン
-			private void Etc(GameObject swapObj_){
+			private void SubmitIntroduction(GameObject swapObj_){
 
 				// touchPermit blocks a second submit while one is in progress. It becomes true
 				// again only in the failure callback or in the window's close handler.
@@ -363,7 +363,7 @@ namespace Scenes.Menu.CommonMenu
 			}
 
 			//ユーザー名の変更
-			private void Nme(GameObject swapObj_){
+			private void SubmitUserName(GameObject swapObj_){
 				if(NoTouchManager.touchPermit){
 					NoTouchManager.touchPermit = false;
 
@@ -395,7 +395,7 @@ namespace Scenes.Menu.CommonMenu
 			}
 
 			//プロデューサー名の変更
-			private void Nme2(GameObject swapObj_){
+			private void SubmitProducerName(GameObject swapObj_){
 				if(NoTouchManager.touchPermit){
 					NoTouchManager.touchPermit = false;
 
