@@ -3215,7 +3215,7 @@ namespace Common.Adv
 					_settingButton = (GameObject)(ResourceManager.load("Data/UI/Adv/Adv_Window03"));	
 					_settingButton.SetActive(true);
 					
-					WindowManager.boxOpenId14( "AdvResult" , null , _settingButton , (WindowManager.scrollType)2, new Dictionary<int, Action>(){
+					WindowManager.boxOpenId14( "AdvResult" , null , _settingButton , WindowManager.scrollType.kScroll03, new Dictionary<int, Action>(){
 						{4,()=>{
 							WindowManager.close("AdvResult");
 						}}
@@ -3535,7 +3535,7 @@ namespace Common.Adv
 				
 				// The close callback runs after every way of closing. The buttons only set flags
 				// such as _resultFlag and _backLogFlag, and those flags are acted on here.
-				WindowManager.boxOpenId11( "Adv" , "オプション" , _settingButton , (WindowManager.scrollType)5 , new Dictionary<int, Action>(){
+				WindowManager.boxOpenId11( "Adv" , "オプション" , _settingButton , WindowManager.scrollType.kScroll03clippingNone , new Dictionary<int, Action>(){
 					// ウインドウ×の時
 					{1,()=>{
 						WindowManager.close("Adv");
@@ -3606,7 +3606,7 @@ namespace Common.Adv
 			GameObject logWindow = (GameObject)(ResourceManager.load("Data/UI/Adv/Adv_Window01"));
 			logWindow.SetActive(true);
 			_sound.allVoiceStop();
-			WindowManager.boxOpenId31( "AdvLog" , "ログ" , logWindow , (WindowManager.scrollType)1 , new Dictionary<int, Action>(){
+			WindowManager.boxOpenId31( "AdvLog" , "ログ" , logWindow , WindowManager.scrollType.kScroll02 , new Dictionary<int, Action>(){
 				// ウインドウ×の時
 				{1,()=>{
 					WindowManager.close("AdvLog");

@@ -503,7 +503,7 @@ namespace Scenes.Event
                 string ConsumedConfwindow = "LimitOverWindow";
 
                 WindowManager.boxOpenId12(ConsumedConfwindow,
-                chara_ ? StringIchuManager.getString(LSE.enStr.Event_Event_Sign_Window_12) : StringIchuManager.getString(LSE.enStr.Event_Event_Sign_Window_11), chara_ ? StringIchuManager.getString(LSE.enStr.Window12) : StringIchuManager.getString(LSE.enStr.Window10), (Scenes.Common.WindowManager.scrollType)1, new Dictionary<int, Action> {
+                chara_ ? StringIchuManager.getString(LSE.enStr.Event_Event_Sign_Window_12) : StringIchuManager.getString(LSE.enStr.Event_Event_Sign_Window_11), chara_ ? StringIchuManager.getString(LSE.enStr.Window12) : StringIchuManager.getString(LSE.enStr.Window10), Scenes.Common.WindowManager.scrollType.kScroll02, new Dictionary<int, Action> {
 
                             {4, () =>
                                         {
@@ -736,7 +736,7 @@ StringIchuManager.getString(LSE.enStr.Event_Event_Sign_18),
 
                 WindowManager.boxOpenId21("Event_Rule",
                             StringManager.GetInstance().getString(35281),null,
-                            (WindowManager.scrollType)1,new Dictionary<int, System.Action> {
+                            WindowManager.scrollType.kScroll02,new Dictionary<int, System.Action> {
 
                                      {1, () =>
                                                  {
