@@ -18,7 +18,7 @@ namespace Scenes.Common
 			int type = (int)WindowManager.scrollType.kScroll01;
 			var action = new System.Collections.Generic.Dictionary<int, System.Action>
 			{
-				{(int)WindowManager.kBtnCenterOk, () =>
+				{WindowManager.kBtnCenterOk, () =>
 					{
 						// btn01_ is accepted but never used here; only btn00_ is tied to the OK
 						// button.
@@ -70,7 +70,7 @@ namespace Scenes.Common
 			int type = (int)WindowManager.scrollType.kScroll02;
 			System.Collections.Generic.Dictionary<int, System.Action> action = new System.Collections.Generic.Dictionary<int, System.Action>
 			{
-				{(int)WindowManager.kBtnShut, () =>
+				{WindowManager.kBtnShut, () =>
 					{
 						WindowManager.close(key_);
 					}
@@ -108,7 +108,7 @@ namespace Scenes.Common
 			// this layout uses boxOpenId02.
 			System.Collections.Generic.Dictionary<int, System.Action> action = new System.Collections.Generic.Dictionary<int, System.Action>
 			{
-				{(int)WindowManager.kBtnCenterOk, () =>
+				{WindowManager.kBtnCenterOk, () =>
 					{
 						index = 1;
 						WindowManager.close(key_);
@@ -157,7 +157,7 @@ namespace Scenes.Common
             int imgType = (int)WindowManager.scrollType.kScroll01;
             System.Collections.Generic.Dictionary<int, System.Action> action = new System.Collections.Generic.Dictionary<int, System.Action>
             {
-                {(int)WindowManager.kBtnCenterOk, () =>
+                {WindowManager.kBtnCenterOk, () =>
                     {
                         index = 1;
                         WindowManager.close(key_);
@@ -204,7 +204,7 @@ namespace Scenes.Common
 			// two-button layout.
 			System.Collections.Generic.Dictionary<int, System.Action> action = new System.Collections.Generic.Dictionary<int, System.Action>
 			{
-				{(int)WindowManager.kBtnCenterOk, () =>
+				{WindowManager.kBtnCenterOk, () =>
 					{
 						index = 1;
 						WindowManager.close(key_);
@@ -250,13 +250,13 @@ namespace Scenes.Common
 			int imgType = (int)WindowManager.scrollType.kScroll01;
 			System.Collections.Generic.Dictionary<int, System.Action> action = new System.Collections.Generic.Dictionary<int, System.Action>
 			{
-				{(int)WindowManager.kBtnOk, () =>
+				{WindowManager.kBtnOk, () =>
 					{
 						index = 1;
 						WindowManager.close(key_);
 					}
 				},
-				{(int)WindowManager.kBtnFAQ, () =>
+				{WindowManager.kBtnFAQ, () =>
 					{
 						index = 2;
 						WindowManager.close(key_);
@@ -309,13 +309,13 @@ namespace Scenes.Common
 			int imgType = (int)WindowManager.scrollType.kScroll01;
 			System.Collections.Generic.Dictionary<int, System.Action> action = new System.Collections.Generic.Dictionary<int, System.Action>
 			{
-				{(int)WindowManager.kBtnOk, () =>
+				{WindowManager.kBtnOk, () =>
 					{
 						index = 1;
 						WindowManager.close(key_);
 					}
 				},
-				{(int)WindowManager.kBtnInit, () =>
+				{WindowManager.kBtnInit, () =>
 					{
 						index = 2;
 						WindowManager.close(key_);
