@@ -64,7 +64,7 @@ namespace Scenes.Title{
 						// Choosing back reports NoError and leaves both flags false, so the loop
 						// ends. If the dialog closes without any of the three buttons, err stays
 						// null and the callback receives null.
-						err = new ErrorObject((int)ErrorManager.errorList.NoError);
+						err = new ErrorObject(ErrorManager.errorList.NoError);
 					};
 					functions.Add(BoxId11.CenterBack, window0);
 
@@ -211,7 +211,7 @@ namespace Scenes.Title{
 
 					// NoError is reported whether or not the wipe was confirmed. Declining the
 					// wipe also ends the loop.
-					err = new ErrorObject((int)ErrorManager.errorList.NoError);
+					err = new ErrorObject(ErrorManager.errorList.NoError);
 					loop = false;
 				}
 			}while(loop);
@@ -245,7 +245,7 @@ namespace Scenes.Title{
 					Action window02 = () => {
 						WindowManager.close(WINDOW_ID);
 						mail = false;
-						err = new ErrorObject((int)ErrorManager.errorList.NoError);
+						err = new ErrorObject(ErrorManager.errorList.NoError);
 					};
 					functions.Add(BoxId11.CenterCheck, window02);
 
@@ -254,7 +254,7 @@ namespace Scenes.Title{
 					Action window0 = () => {
 						WindowManager.close(WINDOW_ID);
 						mail = false;
-						err = new ErrorObject((int)ErrorManager.errorList.NoError);
+						err = new ErrorObject(ErrorManager.errorList.NoError);
 					};
 					functions.Add(BoxId11.CenterBack, window0);
 
