@@ -1198,7 +1198,7 @@ namespace Scenes.Menu.SubMenu.Ranking
 				for (int i = _kMinIndex, max = rarityObj.transform.childCount; i <= max; ++i) {
 					Util.getChild(rarityObj, "LvMark" + Util.padInt2Str(i, 2)).SetActive(i <= friendStatus.rarity);
 				}
-				((UIGrid)rarityObj.GetComponent<UIGrid>()).enabled = true;
+				rarityObj.GetComponent<UIGrid>().enabled = true;
 				rarityObj.SetActive(true);
 
 				var btn = Util.getComponentToObject<MenuButtonClickEventDelegate>(Util.getChild(obj_, "Link_CardIcon"));
