@@ -90,7 +90,7 @@ namespace Scenes.Menu.SubMenu.Shop
 			// finishes before the title changes.
 			while(!isAllAnmEnd())
 			{
-				yield return (object)0;
+				yield return 0;
 			}
 
 			Util.getChildComp<UISprite>(_goTitle, "Title").spriteName = _kShopTitle_Macaroon;
@@ -132,11 +132,11 @@ namespace Scenes.Menu.SubMenu.Shop
 
 			while(!isAllAnmEnd())
 			{
-				yield return (object)0;
+				yield return 0;
 			}
 
 			NoTouchManager.noTouchEnable(false);
-			yield return (object)0;
+			yield return 0;
 		}
 
 		//----------------------------------------
@@ -399,7 +399,7 @@ namespace Scenes.Menu.SubMenu.Shop
 			while(NetworkManager.isNetworkActive())
 			{
 				NetworkManager.forceDisConnect();
-				yield return (object)0;
+				yield return 0;
 			}
 
 			NoTouchManager.noTouchEnable(true);
@@ -425,7 +425,7 @@ namespace Scenes.Menu.SubMenu.Shop
 			// Blocks until the callback has run, so _getItemList and saved data are current below.
 			while(NetworkManager.isNetworkActive())
 			{
-				yield return (object)0;
+				yield return 0;
 			}
 			LoadingCtlManager.connectingDraw(false);
 			if(_getItemList == null)
@@ -434,7 +434,7 @@ namespace Scenes.Menu.SubMenu.Shop
 				menuCommon.buttonActive(true);
 				yield break;
 			}
-			yield return (object)0;
+			yield return 0;
 
 			//--------------	ここから演出関係	--------------
 
@@ -526,14 +526,14 @@ namespace Scenes.Menu.SubMenu.Shop
 				var kumaAnim = changeKumaAnimation(anim, cardItemAnim, _getItemList[i.ToString()].type);
 				while(kumaAnim.MoveNext() )
 				{
-					yield return (object)0;
+					yield return 0;
 				}
 
 				//	演出終わったらウィンドウ表示
 				var rewordWindow = RewordWindow(new Dictionary<string, ItemList>() { { "1", _getItemList[i.ToString()] } });
 				while(rewordWindow.MoveNext() )
 				{
-					yield return (object)0;
+					yield return 0;
 				}
 
 				Destroy(_kumaObject);
