@@ -376,8 +376,8 @@ namespace Common.Adv
 		public IEnumerator scriptCheck(Action callBack_)
 		{
 			// The empty path makes ReadBinary use its default source. callBack_ runs only when
-			// binaryCheck passes, so a failed check leaves the caller waiting with no error flag
-			// set.
+			// binaryCheck passes; on a failed check the caller downloads the script and checks
+			// again.
 			_readBinary = new ReadBinary(string.Empty);
 			yield return 0;
 			if ( _readBinary.binaryCheck() )
