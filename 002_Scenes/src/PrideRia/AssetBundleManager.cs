@@ -43,7 +43,6 @@ namespace PrideRia
 		
 		bool						m_isCreatingPrefabInScene;
 		bool						m_isWaiting;
-		bool						m_isWaitingIndividual;
 		bool						m_isFinishedOutputPrefabListXml;
 		bool						m_isErrorOutputPrefabListXml;
 		bool						m_isDownloadAssetBundlePhase;
@@ -618,10 +617,8 @@ namespace PrideRia
 			//	プレハブ作成コルーチン、もしくは個別アセット読み込び待ちコルーチン処理中なら、終わるのを待つ
 			while (m_isCreatingPrefabInScene == true || m_www2 != null)
 			{
-				m_isWaitingIndividual = true;
 				yield return new WaitForEndOfFrame();
 			}
-			m_isWaitingIndividual = false;
 			
 			string dataPath = Application.persistentDataPath;
 			if (Application.persistentDataPath[0] == '/')
