@@ -14,6 +14,19 @@ public class TimingAdjustTests
 	{
 		Game.Start();
 		GameObject root = new GameObject("TimingAdjustTests");
+		// The result window's body, which the window loads when it is made: its slider, buttons and labels.
+		GameObject body = new GameObject("TimingAdjust_LinkWinW_Adjust");
+		foreach (string label in new[] { "LabelS_Adjust1", "LabelS_Adjust2", "LabelS_Adjust3", "LabelS_Adjust4", "LabelS_Adjust5", "AdjustValue_Panel/Label_Value" })
+		{
+			Game.At(body, label, typeof(UILabel));
+		}
+		Game.At(body, "Slider", typeof(UISlider));
+		foreach (string button in new[] { "Slider/Ctrl_Btn/Btn", "Slider/Ctrl_PlusMinus/Btn_Minus", "Slider/Ctrl_PlusMinus/Btn_Plus", "Ctrl_Btn/Ctrl_Btn01", "Ctrl_Btn/Ctrl_Btn02", "Ctrl_Btn/Ctrl_Btn03" })
+		{
+			Game.At(body, button, typeof(UIEventListener));
+		}
+		body.SetActive(false);
+		Resources.assets["Data/UI/TimingAdjust/TimingAdjust_LinkWinW_Adjust"] = body;
 		try
 		{
 			// Each tap's lateness against its beat, as the metronome step records them.
@@ -32,23 +45,29 @@ public class TimingAdjustTests
 			Assert.Equal("0.116", ((UILabel)Inner.Get(window, "_lblValue")).text);
 			Assert.Equal(0.116f, Inner.Get(window, "_delay"));
 
-			// Cancel asks whether to stop adjusting; No there rebuilds this window, which puts _delay on the slider and its label again.
+			// Cancel asks whether to stop adjusting; No there opens this window again, with the same value on its slider and label.
 			using (Dialogs dialogs = new Dialogs())
 			{
 				Inner.Set(window, "_step", Enum.Parse(Inner.T(Adjust, "InGameTimingAdjustWindow+eStep"), "kCancelConfirm"));
 				Assert.False((bool)Inner.Call(window, "execOpen"));
 				dialogs.Press("03:No");
 				Assert.Equal("kResult", Inner.Get(window, "_step").ToString());
+				Inner.Call(window, "execOpen");
+				dialogs.Opened("TimingAdjust");
+				Assert.Equal("0.116", ((UILabel)Inner.Get(window, "_lblValue")).text);
+				Assert.Equal(0.116f, Inner.Get(window, "_delay"));
+				// Its confirm button takes the value and closes it.
+				WindowManager.bodyObject("TimingAdjust").transform.Find("Slider/Ctrl_Btn/Btn").gameObject.SendMessage("OnClick");
+				Assert.True(Game.RunUntil(() => !dialogs.IsOpen("TimingAdjust")));
+				Assert.Equal(0.116f, Inner.Get(adjust, "_delayAveTime"));
 			}
-			slider.value = (float)Inner.Get(window, "_delay");
-			Inner.Call(window, "setLableValue", Inner.Get(window, "_delay"));
-			Assert.Equal("0.116", ((UILabel)Inner.Get(window, "_lblValue")).text);
-			Assert.Equal(0.116f, Inner.Get(window, "_delay"));
 		}
 		finally
 		{
 			SoundManager.removeCueList(kCueSheet);
 			UnityEngine.Object.Destroy(root);
+			Resources.assets.Remove("Data/UI/TimingAdjust/TimingAdjust_LinkWinW_Adjust");
+			UnityEngine.Object.Destroy(body);
 			Game.Frames(1);
 		}
 	}
