@@ -1,4 +1,6 @@
+using System.Linq;
 using Common.Data.Client;
+using Common.Data.Server;
 using LitJson;
 using Scenes.Common;
 using Scenes.Menu.SubMenu.Etc;
@@ -59,5 +61,44 @@ public class SettingsTests
 
 		DataManager.optionData = JsonMapper.ToObject<OptionData>(keep);
 		DataManager.optionUpdate();
+	}
+
+	[Fact]
+	public void TheTermsOfUseEntryShowsTheTermsOfUseInItsWindow()
+	{
+		Game.Start();
+		StaticInfoData staticInfo = DataManager.staticInfoData;
+		GameObject screen = new GameObject("Etc");
+		// The window's web view part (not here): a web view controller with its UI root.
+		GameObject webView = new GameObject("DialogBoxParts_WebView");
+		webView.AddComponent<PrideRia.WebViewController>().TargetUIRoot = webView.AddComponent<UIRoot>();
+		Resources.assets["DialogBoxParts_WebView"] = webView;
+		try
+		{
+			using (Dialogs windows = new Dialogs())
+			{
+				GameObject body = PrideRia.AdvancedDialogManager.GetInstance().DialogBoxPrefab.BodyParent.gameObject;
+				body.AddComponent<UIPanel>();
+				body.AddComponent<UIScrollView>();
+				DataManager.staticInfoData = new StaticInfoData { url_top = "https://top.example/", url_rules = "https://rules.example/" };
+				screen.AddComponent<Etc>().enabled = false;
+				Etc10Agreement agreement = screen.AddComponent<Etc10Agreement>();
+				Game.Frames(1);
+				agreement.StartCoroutine(agreement.etcSubInit());
+				Game.Frames(2);
+				agreement.StartCoroutine(agreement.etcSubMain());
+				windows.Opened("Etc");
+				Assert.Equal("https://rules.example/", Object.FindObjectsOfType<WebViewObject>().Single().url);
+				WindowManager.close("Etc");
+			}
+		}
+		finally
+		{
+			DataManager.staticInfoData = staticInfo;
+			Resources.assets.Remove("DialogBoxParts_WebView");
+			Object.Destroy(webView);
+			Object.Destroy(screen);
+			Game.Frames(2);
+		}
 	}
 }

@@ -67,8 +67,8 @@ namespace Scenes.Menu.SubMenu.Etc
 			}
 
 			string _url = "https://www.google.co.jp/";
-			_url = DataManager.staticInfoData.url_top;
-			// Opens the window under key "Etc" with the url_top address from server data. Closing
+			_url = DataManager.staticInfoData.url_rules;
+			// Opens the window under key "Etc" with the url_rules address from server data. Closing
 			// runs from the button map, and Closed runs as the close callback.
 			WindowManager.boxOpenId21(_kWindowKey, StringIchuManager.getString(enStr.Etc_Etc_UserAgreement_WindowTitle), string.Empty, WindowManager.scrollType.kScroll02, _openWindow, _actionClosed, null, _url);
 			isOpen		= true;
