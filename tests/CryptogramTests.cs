@@ -55,4 +55,12 @@ public class CryptogramTests
 		other.setCryptKey("another key of the server");
 		Assert.NotEqual("resource list", Encoding.UTF8.GetString(other.decryptBin(sealedBytes, false)));
 	}
+
+	[Fact]
+	public void AOneCharacterKeyOpensWhatItSealed()
+	{
+		var cipher = new iChuCryptogram();
+		cipher.setCryptKey("k");
+		Assert.Equal("resource list", cipher.decryptStr(cipher.cryptStr("resource list")));
+	}
 }

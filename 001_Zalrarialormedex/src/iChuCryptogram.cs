@@ -144,14 +144,14 @@ namespace Zalraria.lormedex {
                     if (!dir) {
                         key_pos--;
                         if (key_pos < 0) {
-                            key_pos = 1;
+                            key_pos = Math.Min(1, _limit - 1);
                             dir = true;
                         }
                     }
                     else {
                         key_pos++;
                         if (key_pos >= _limit) {
-                            key_pos -= 2;
+                            key_pos = Math.Max(0, key_pos - 2);
                             dir = false;
                         }
                     }
@@ -182,13 +182,13 @@ namespace Zalraria.lormedex {
                     if (!dir) {
                         key_pos--;
                         if (key_pos < 0) {
-                            key_pos = 1;
+                            key_pos = Math.Min(1, _limit - 1);
                             dir = true;
                         }
                     } else {
                         key_pos++;
                         if (key_pos >= _limit) {
-                            key_pos -= 2;
+                            key_pos = Math.Max(0, key_pos - 2);
                             dir = false;
                         }
                     }
@@ -221,14 +221,14 @@ namespace Zalraria.lormedex {
                     if (!dir) {
                         key_pos--;
                         if (key_pos < 0) {
-                            key_pos = 1;
+                            key_pos = Math.Min(1, _limit - 1);
                             dir = true;
                         }
                     }
                     else {
                         key_pos++;
                         if (key_pos >= _limit) {
-                            key_pos -= 2;
+                            key_pos = Math.Max(0, key_pos - 2);
                             dir = false;
                         }
                     }
