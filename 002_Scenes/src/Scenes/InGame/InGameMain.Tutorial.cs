@@ -397,9 +397,9 @@ namespace Scenes.InGame
 				{
 					if (_ratorSubmit.MoveNext())
 					{
-						// _seqEnd is set only when a step yields kSuccess; kWait and kFaild leave
-						// it false, so a failed request keeps the caller waiting.
-						_seqEnd = (_ratorSubmit.Current == response.kSuccess);
+						// _seqEnd is set when a step yields kSuccess; kWait and kFaild leave it as
+						// it is, so after a failure only the error window's default branch ends it.
+						_seqEnd |= (_ratorSubmit.Current == response.kSuccess);
 					}
 
 					return _seqEnd;
