@@ -46,7 +46,7 @@ namespace Scenes.InGame
 
 				if( InGameRapData.outside.musicDifficultyData == null )
 				{
-					InGameRapData.outside.musicDifficultyData = DataManager.songInData( InGameRapData.outside.musicData.song_id, InGameRapData.outside.musicDifficultyData.difficulty );
+					InGameRapData.outside.musicDifficultyData = DataManager.songInData( InGameRapData.outside.musicData.song_id, ConstManager.kMusicDifficultyEasy );
 				}
 
 				// 曲属性
