@@ -257,6 +257,9 @@ namespace PrideRia
 
             var dialogBoxSettingParams = new AdvancedDialogBox.DialogBoxSettingParams();
             dialogBoxSettingParams.DialogBoxTypeIndex = displayedType;
+            dialogBoxSettingParams.ShowBtnsName = new string[] { "10:Ok" };
+            dialogBoxSettingParams.BtnsNameAndAction = new Dictionary<string, Action>() { { "10:Ok", buttonPressedActionAry[0].Invoke } };
+            dialogBoxSettingParams.ClosedEvent = lastSubscriber.Invoke;
 
             // Only one error dialog handle is kept, so opening a second one makes
             // CloseComErrDialog target the newer one.
