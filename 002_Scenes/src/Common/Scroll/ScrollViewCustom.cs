@@ -1070,6 +1070,7 @@ namespace Common.Scroll
 			private float										_delta;
 			private IEnumerator									_ratorLongPress	= null;
 			private Vector3	 									_vecBefore;
+			private bool										_pressFunctionRun	= false;
 
 			///
 			/// <summary>
@@ -1250,6 +1251,13 @@ namespace Common.Scroll
 			/// </summary>
 			public void	clickAction()
 			{
+				// クリック処理とロングプレス処理は別にしておかないと実行できない
+				if ( _pressFunctionRun == true )
+				{
+					_pressFunctionRun = false;
+					return;
+				}
+
 				var obj = GetPointColliderObject();
 
 				if ( obj != null )
@@ -1692,9 +1700,10 @@ namespace Common.Scroll
 
 				if ( _pressObject != null )
 				{
-					// Runs only the first long-press listener. Unlike the grid variant, this one
-					// does not set a flag to suppress the click that follows.
+					// Runs only the first long-press listener; the flag suppresses the click that
+					// follows.
 					_pressObject.GetComponent<Scenes.Menu.MenuButtonClickEventDelegate>().onLongPress[0].Execute();
+					_pressFunctionRun = true;
 				}
 
 				yield return 0;

@@ -174,6 +174,11 @@ namespace Common.Scroll
         private IEnumerator      _ratorLongPress;
 
         /// <summary>
+        /// 長押し後のクリックを一度止めるフラグ
+        /// </summary>
+        private bool             _pressFunctionRun = false;
+
+        /// <summary>
         /// 画面を押下した際のオブジェクト
         /// </summary>
         private GameObject       _pressObject;
@@ -427,6 +432,12 @@ namespace Common.Scroll
         /// リンククリック
         /// </summary>
         private void OnClick() {
+            // クリック処理とロングプレス処理は別にしておかないと実行できない
+            if(_pressFunctionRun) {
+                _pressFunctionRun = false;
+                return;
+            }
+
             var obj = GetPointColliderObject();
 
             var _flg = false;
@@ -584,6 +595,7 @@ namespace Common.Scroll
 
                 if(_pressObject != null) {
                     _pressObject.GetComponent<MenuButtonClickEventDelegate>().onLongPress[0].Execute();
+                    _pressFunctionRun = true;
                 }
 
             } else yield break;
