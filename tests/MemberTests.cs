@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using Common.Data.Client;
 using Common.Data.Server;
 using Common.Data.Server.Common;
 using LitJson;
@@ -167,6 +168,37 @@ public class MemberTests
 				Assert.Equal((uint)A001.cardLevelTbl[10], from);
 				Assert.Equal((uint)A001.cardLevelTbl[15], to);
 			});
+		}
+	}
+
+	[Fact]
+	public void TheLessonStageLoadsAgainAfterTheLessonRemovedIt()
+	{
+		Game.Start();
+		// The lesson's stage bundle as the resource list names it (type 6) and as the device keeps it; its prefab is handed in.
+		string file = Member.kLessonStageName + ".ab";
+		ResourceListJsonData resources = ResourceManager.resourceListJsonData;
+		ResourceManager.resourceListJsonData = new ResourceListJsonData { j = new Dictionary<string, ResourceListInfo> { { file, new ResourceListInfo { a = "stage", c = 6 } } } };
+		string path = Application.persistentDataPath + "/" + Util.cnvMd5("stage") + "/" + Util.cnvMd5(file);
+		System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(path));
+		System.IO.File.WriteAllBytes(path, new byte[4]);
+		AssetBundle.assets[Member.kLessonStageName] = new GameObject(Member.kLessonStageName);
+		try
+		{
+			// The lesson result adds the stage, waits for it and removes it when it leaves; the next lesson adds it again.
+			for (int i = 0; i < 2; i++)
+			{
+				StageAnimationManager stage = new StageAnimationManager();
+				stage.addStage(Member.kLessonStageName);
+				Assert.True(Game.RunUntil(() => stage.isAdd));
+				ResourceManager.removeStage();
+			}
+		}
+		finally
+		{
+			AssetBundle.assets.Remove(Member.kLessonStageName);
+			ResourceManager.resourceListJsonData = resources;
+			Game.Frames(2);
 		}
 	}
 

@@ -935,6 +935,7 @@ namespace Scenes.Common
 						yield return 0;
 					}
 				}
+				_readReserve.Remove(reName);
 				//コールバック
 				callback(ab);
 
