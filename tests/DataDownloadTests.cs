@@ -189,9 +189,12 @@ public class DataDownloadTests
 		Put(Local("required", "Font.ab", false), 30);
 		Put(Local("required", "Sound001_01_001_001.acb"), 29);
 		listed = false;
-		ResourceManager.requiredFileListCreate(() => listed = true);
+		uint sizeAtCallback = 0;
+		ResourceManager.requiredFileListCreate(() => { sizeAtCallback = ResourceManager.downloadSize; listed = true; });
 		Assert.True(SpinWait.SpinUntil(() => listed && ResourceManager.downloadCount == 2, 5000));
 		Assert.Equal(30u + 50, ResourceManager.downloadSize);
+		// The caller reads the size once its callback has run.
+		Assert.Equal(30u + 50, sizeAtCallback);
 		ResourceManager.resourceListJsonData = keepList;
 		ResourceManager.requiredListJsonData = keepRequired;
 	}

@@ -1982,8 +1982,7 @@ namespace Scenes.Common
 
 		/// <summary>
 		/// Runs on a background thread, loops forever, and never ends. Only the required-list state
-		/// does any work. The callback is invoked on this thread, before the count and size are
-		/// published.
+		/// does any work. The callback is invoked on this thread, after the count and size are set.
 		/// </summary>
 		private void ThreadAction()
 		{
@@ -2001,9 +2000,9 @@ namespace Scenes.Common
 				}
 				else if (_instance._status == status._kCreateRequiredFileName) {
 					uint size = RequiredFileListCreate();
-					_callback();
 					_instance._downloadCount = (uint)_downloadFileList.Count();
 					_instance._downloadSize = size;
+					_callback();
 					ParamReset();
 				}
 				Thread.Sleep(0);
