@@ -112,9 +112,12 @@ public class DataDownloadTests
 		ResourceManager.resourceListJsonData = JsonMapper.ToObject<ResourceListJsonData>("{\"j\":{"
 			+ "\"Dl001.ab\":{\"a\":\"dl\",\"b\":16,\"c\":3,\"d\":0,\"e\":1,\"f\":0,\"g\":1}}}");
 		bool listed = false;
-		ResourceManager.downloadFileListCreateCoroutine(() => listed = true);
+		uint countAtCallback = 0;
+		ResourceManager.downloadFileListCreateCoroutine(() => { countAtCallback = ResourceManager.downloadCount; listed = true; });
 		Assert.True(Game.RunUntil(() => listed));
 		Assert.Equal(1u, ResourceManager.downloadCount);
+		// The callback already sees the count.
+		Assert.Equal(1u, countAtCallback);
 
 		// The gage, its labels and animations, and the close button that the screen's start finds under its root.
 		const string kGage = "UI Root/UICamera/AnchorCenter/DL_Gage/";

@@ -191,8 +191,7 @@ namespace Scenes.Common
 		}
 
 		/// <summary>
-		/// Runs the list build, then calls callback_ before it sets downloadCount and downloadSize.
-		/// Code inside callback_ still sees the values reset to 0 at the start.
+		/// Runs the list build, sets downloadCount and downloadSize, then calls callback_.
 		/// </summary>
 		public IEnumerator DownloadFileListCreateCoroutine(Action callback_)
 		{
@@ -210,10 +209,10 @@ namespace Scenes.Common
 
 			#endregion Create Success
 
-			callback_();
-
 			_instance._downloadCount = (uint)_downloadFileList.Count();
 			_instance._downloadSize = size;
+
+			callback_();
 		}
 
 		/// <summary>
