@@ -3604,6 +3604,7 @@ namespace Scenes.Common
 									_instance._binCache[assetBundleName_] = UnityEngine.AssetBundle.LoadFromFile(path_);
 									ret = _instance._binCache[assetBundleName_].LoadAsset(fileName_);
 								} catch (SystemException) {
+									_instance._binCache.Remove(assetBundleName_);
 									ES2.Delete(path_);
 									DataManager.requiredInfoData.lostFileCheck = 1;
 									DataManager.requiredInfoUpdate();
