@@ -579,13 +579,14 @@ namespace Scenes.Common
 		}
 
 		/// <summary>
-		/// Only names containing "Item0" after index 0 are routed to a bundle. Of the "Item01_" and
-		/// "Item02_" positions, the larger index is used. Characters 4–5 of that suffix are removed
-		/// to form the bundle name; for example, "Item01_x" becomes "Item_x.ab".
+		/// Only names containing "Item0" after index 0 and an "Item01_" or "Item02_" are routed to a
+		/// bundle. Of the "Item01_" and "Item02_" positions, the larger index is used. Characters
+		/// 4–5 of that suffix are removed to form the bundle name; for example, "Item01_x" becomes
+		/// "Item_x.ab".
 		/// </summary>
 		private static UnityEngine.Object AsbCheckLoad(string path_)
 		{
-			if(path_.IndexOf("Item0") > 0) {
+			if(path_.IndexOf("Item0") > 0 && (path_.IndexOf("Item01_") > 0 || path_.IndexOf("Item02_") > 0)) {
 				string str = path_.Substring((path_.IndexOf("Item01_") < path_.IndexOf("Item02_"))?path_.IndexOf("Item02_"):path_.IndexOf("Item01_"));
 				return CreateFromFileLoad(str.Remove(4, 2) + ".ab", str);
 			}
