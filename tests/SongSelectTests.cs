@@ -225,6 +225,52 @@ public class SongSelectTests
 		}
 	}
 
+	[Fact]
+	public void TheFooterLiveMarkStaysOffForASongAboveThePlayersRankAndLightsOnceTheRankOpensIt()
+	{
+		Game.Start();
+		bool keepUpdate = MenuCmn.newfooterDataUpdate;
+		GameObject menu = new GameObject("MenuCmn");
+		try
+		{
+			using (new SignedInPlayer())
+			{
+				// Song 101 is played at its three difficulties; 102 opens at rank 5. The player is rank 1.
+				DataManager.lowFrequencyData.m_song_normal = Songs(Song(101, 1), Song(102, 2, rank: 5));
+				DataManager.lowFrequencyData.m_story_episode = new Dictionary<string, Dictionary<string, MainStoryEpisodeListData>>();
+				BasicMaster master = DataManager.basicInfoData.master;
+				master.card_growth_campaign = new Dictionary<string, GrowthCampaign>();
+				master.m_event_jack = new Dictionary<string, EventJackInfoData>();
+				master.m_event_group_fes = new Dictionary<string, EventGroupFestivalInfoData>();
+				master.m_event_tour = new Dictionary<string, EventTourInfoData>();
+				master.m_event_bingo = new Dictionary<string, EventBingoInfoData>();
+				DataManager.userData.u_story_love_episode = new Dictionary<string, Dictionary<string, Dictionary<string, LoveEpisodeListData>>>();
+				DataManager.userData.public_id = 31;
+				DataManager.userData.u_song["101"] = Enumerable.Range(1, 3).ToDictionary(d => d.ToString(), d => new SongListData { song_id = 101, difficulty = (byte)d, clear_flag = 1, max_score = 1000 });
+				// The new marks as the title's data step builds them for a player new to the device, played songs seen; the footer.
+				DataManager.NewDataLoad();
+				MenuMarks(menu);
+				GameObject footer = menu.transform.Find("UI Root/UICamera/AnchorBottom/MenuCmn_FooterPanel/Ctrl_FooterPanel").gameObject;
+				Inner.Set(menu.GetComponent<MenuCmn>(), "_ctrlFooterPanel", footer.GetComponent<Ctrl_FooterPanel>());
+				Animator mark = footer.transform.Find("Btn_03Live/NewIcon03").GetComponent<Animator>();
+				MenuCmn.newfooterDataUpdate = true;
+				Game.Frames(1);
+				Assert.True(mark.GetCurrentAnimatorStateInfo(0).IsName("NewIcon_Off"));
+
+				DataManager.userStatus.player_rank = 5;
+				MenuCmn.newfooterDataUpdate = true;
+				Game.Frames(1);
+				Assert.True(mark.GetCurrentAnimatorStateInfo(0).IsName("NewIcon_On"));
+			}
+		}
+		finally
+		{
+			UnityEngine.Object.Destroy(menu);
+			MenuCmn.newfooterDataUpdate = keepUpdate;
+			Game.Frames(2);
+		}
+	}
+
 	const string kCenter = "UI Root/UICamera/AnchorCenter/", kTop = "UI Root/UICamera/AnchorTop/";
 
 	/// <summary>

@@ -98,7 +98,7 @@ namespace Scenes.Common{
 				switch(open_type){
 					case 1://ランク開放の場合
 						ushort? open_value = _instance._lowFrequencyData.m_song_normal[song_.song_id.ToString()].song_open_value;
-						if(open_value != null && open_value.Value >= _instance._basicInfoData.user.u_status.player_rank){
+						if(open_value != null && open_value.Value <= _instance._basicInfoData.user.u_status.player_rank){
 							return true;
 						}
 						break;
