@@ -148,6 +148,10 @@ public class ShopTests
 					Game.Frames(1);
 					Assert.Equal((lp, next), (DataManager.userStatus.lp, LpManager.minutes * 60 + LpManager.second));
 				}
+				// A resume after more than 18 hours (65556 s) fills the LP.
+				TimeManager.virtualNowTimeSet(now += 65556000L);
+				LpManager.recoveryReStart();
+				Assert.Equal(50, DataManager.userStatus.lp);
 				TimeManager.virtualNowTimeSet(now += 5000000L);
 				LpManager.recoveryReStart();
 				Assert.True(LpManager.isLpFull());

@@ -98,10 +98,10 @@ namespace Scenes.Common {
 		/// LP, and 70 s into the next interval the next LP is 230 s away.
 		/// </summary>
 		public static void recoveryReStart() {
-			ushort sec = (ushort)((TimeManager.virtualNowTime() - _instance._startTime)/1000);
+			uint sec = (uint)((TimeManager.virtualNowTime() - _instance._startTime)/1000);
 			if(_instance._recoveryScond > sec){
 				_instance._active = true;
-				_instance._recoveryScond -= sec;
+				_instance._recoveryScond -= (ushort)sec;
 				_instance._startTime = TimeManager.virtualNowTime();
 			}else{
 				ushort recovery = 0;
@@ -116,7 +116,7 @@ namespace Scenes.Common {
 					DataManager.userStatus.lp = DataManager.rankStatus(0).lp_max;
 					_instance._active = false;
 				}else{	/* 回復続き */
-					sec -= (ushort)(DataManager.userStatus.lp_recovery_time * recoveryNum); /* 残り時間回避 */
+					sec -= (uint)(DataManager.userStatus.lp_recovery_time * recoveryNum); /* 残り時間回避 */
 					_instance._active = true;
 
 					_instance._recoveryScond= (ushort)(DataManager.userStatus.lp_recovery_time - sec);
