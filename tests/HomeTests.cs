@@ -53,4 +53,54 @@ public class HomeTests
 			Game.Frames(2);
 		}
 	}
+
+	[Fact]
+	public void ASuccessFromTheNewsPageOnTheFirstVisitRefreshesTheBaseInfoWhenItsWindowIsShut()
+	{
+		Game.Start();
+		Game.CommonMarks();
+		Game.NetworkFree();
+		GameObject scene = new GameObject("Home");
+		// The home's icon buttons with the gift count, and the dialog's web view part with its UI root.
+		const string kIcons = "UI Root/UICamera/AnchorRightTop/Home_IconBtn";
+		for (int i = 1; i < 6; i++)
+		{
+			Game.At(scene, kIcons + "/Ctrl_Btn0" + i + "Pos/Ctrl_Btn0" + i + "/Ctrl_Icon/Btn_Icon0" + i + "/NewIcon" + i);
+		}
+		UILabel gifts = Game.At(scene, kIcons + "/Ctrl_Btn01Pos/Ctrl_Btn01/Ctrl_Icon/Btn_Icon01/LabelS_Gift", typeof(UILabel)).GetComponent<UILabel>();
+		Home home = scene.AddComponent<Home>();
+		Inner.Set(home, "_iconBtn", Game.At(scene, kIcons, typeof(Home_IconBtn)).GetComponent<Home_IconBtn>());
+		GameObject part = new GameObject("DialogBoxParts_WebView");
+		part.AddComponent<PrideRia.WebViewController>().TargetUIRoot = part.AddComponent<UIRoot>();
+		part.SetActive(false);
+		Resources.assets["DialogBoxParts_WebView"] = part;
+		try
+		{
+			using (new SignedInPlayer())
+			using (LocalServer server = new LocalServer())
+			using (Dialogs dialogs = new Dialogs())
+			{
+				server.On("/api/info/basic.json", TitleTests.kBasic);
+				// The box's scroll view panel, which the web view takes its size from.
+				GameObject body = PrideRia.AdvancedDialogManager.GetInstance().DialogBoxPrefab.BodyParent.gameObject;
+				body.AddComponent<UIScrollView>();
+				body.AddComponent<UIPanel>();
+				// The news window as the home's entry opens it on the first visit; its page reports success.
+				Game.Frames(1);
+				home.StartCoroutine((IEnumerator)Inner.Call(home, "EventInfo", "https://game-api.example/news", 0f, false, false));
+				dialogs.Opened("webViewInfo");
+				Assert.Single(Object.FindObjectsOfType<WebViewObject>()).callback("success");
+				dialogs.Press("webViewInfo", "00:Shut");
+				Assert.True(Game.RunUntil(() => DataManager.basicInfoData.user.public_id == 123456789 && !NetworkManager.isNetworkActive()));
+				Assert.Equal("0", gifts.text);
+			}
+		}
+		finally
+		{
+			Resources.assets.Remove("DialogBoxParts_WebView");
+			Object.Destroy(part);
+			Object.Destroy(scene);
+			Game.Frames(2);
+		}
+	}
 }

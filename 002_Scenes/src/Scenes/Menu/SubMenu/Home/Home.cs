@@ -1314,6 +1314,11 @@ namespace Scenes.Menu.SubMenu.Home
 
 			yield return new WaitForSeconds (delay_);
 
+			WindowManager.webViewCallBack = msg =>
+			{
+				Sys.Log(msg);
+				message = msg;
+			};
 			WindowManager.boxOpenId21 ("webViewInfo", title,
 				null, WindowManager.scrollType.kScroll01, new Dictionary<int, Action>() {
 				{1, () => {
@@ -1323,14 +1328,6 @@ namespace Scenes.Menu.SubMenu.Home
 			},
 				() =>
 				{
-					// The web view callback is set only after the window has closed, and message
-					// was cleared on entry. So the switch sees a message only if the callback has
-					// already run.
-					WindowManager.webViewCallBack = msg =>
-					{
-						Sys.Log(msg);
-						message = msg;
-					};
 					switch (message)
 					{
 						case "success":
