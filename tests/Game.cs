@@ -311,6 +311,7 @@ public sealed class Dialogs : IDisposable
 	readonly PrideRia.AdvancedDialogManager _dialogs;
 	readonly Dictionary<string, int> _open;
 	readonly GameObject _box = new GameObject("DialogBox");
+	GameObject _webView;
 
 	public Dialogs()
 	{
@@ -349,6 +350,20 @@ public sealed class Dialogs : IDisposable
 		_dialogs.PartText.LabelObj = Game.At(text, "Label", typeof(UILabel));
 		_dialogs.PartText.LabelObj.SetActive(false);
 		_dialogs.PartText.LabelParams = Enumerable.Range(0, (int)Scenes.Common.WindowManager.textType.kBoxTitle + 1).Select(i => new PrideRia.AdvancedDialogPartText.UILabelParams()).ToArray();
+	}
+
+	/// <summary>
+	/// Hands in the box's web view part (the DialogBoxParts_WebView asset: a web view controller with its own UI
+	/// root, as the Common scene's dialog root isn't here) and the body's scroll view panel it takes its size from.
+	/// </summary>
+	public void WebView()
+	{
+		_webView = new GameObject("DialogBoxParts_WebView");
+		_webView.AddComponent<PrideRia.WebViewController>().TargetUIRoot = _webView.AddComponent<UIRoot>();
+		_webView.SetActive(false);
+		Resources.assets["DialogBoxParts_WebView"] = _webView;
+		_dialogs.DialogBoxPrefab.BodyParent.gameObject.AddComponent<UIPanel>();
+		_dialogs.DialogBoxPrefab.BodyParent.gameObject.AddComponent<UIScrollView>();
 	}
 
 	public bool IsOpen(string key)
@@ -422,6 +437,11 @@ public sealed class Dialogs : IDisposable
 		UnityEngine.Object.DestroyImmediate(_dialogs.PartText.gameObject);
 		_dialogs.PartText = null;
 		UnityEngine.Object.DestroyImmediate(_box);
+		if (_webView != null)
+		{
+			Resources.assets.Remove("DialogBoxParts_WebView");
+			UnityEngine.Object.DestroyImmediate(_webView);
+		}
 	}
 }
 

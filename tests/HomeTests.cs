@@ -61,7 +61,7 @@ public class HomeTests
 		Game.CommonMarks();
 		Game.NetworkFree();
 		GameObject scene = new GameObject("Home");
-		// The home's icon buttons with the gift count, and the dialog's web view part with its UI root.
+		// The home's icon buttons with the gift count.
 		const string kIcons = "UI Root/UICamera/AnchorRightTop/Home_IconBtn";
 		for (int i = 1; i < 6; i++)
 		{
@@ -70,10 +70,6 @@ public class HomeTests
 		UILabel gifts = Game.At(scene, kIcons + "/Ctrl_Btn01Pos/Ctrl_Btn01/Ctrl_Icon/Btn_Icon01/LabelS_Gift", typeof(UILabel)).GetComponent<UILabel>();
 		Home home = scene.AddComponent<Home>();
 		Inner.Set(home, "_iconBtn", Game.At(scene, kIcons, typeof(Home_IconBtn)).GetComponent<Home_IconBtn>());
-		GameObject part = new GameObject("DialogBoxParts_WebView");
-		part.AddComponent<PrideRia.WebViewController>().TargetUIRoot = part.AddComponent<UIRoot>();
-		part.SetActive(false);
-		Resources.assets["DialogBoxParts_WebView"] = part;
 		try
 		{
 			using (new SignedInPlayer())
@@ -81,10 +77,7 @@ public class HomeTests
 			using (Dialogs dialogs = new Dialogs())
 			{
 				server.On("/api/info/basic.json", TitleTests.kBasic);
-				// The box's scroll view panel, which the web view takes its size from.
-				GameObject body = PrideRia.AdvancedDialogManager.GetInstance().DialogBoxPrefab.BodyParent.gameObject;
-				body.AddComponent<UIScrollView>();
-				body.AddComponent<UIPanel>();
+				dialogs.WebView();
 				// The news window as the home's entry opens it on the first visit; its page reports success.
 				Game.Frames(1);
 				home.StartCoroutine((IEnumerator)Inner.Call(home, "EventInfo", "https://game-api.example/news", 0f, false, false));
@@ -97,8 +90,6 @@ public class HomeTests
 		}
 		finally
 		{
-			Resources.assets.Remove("DialogBoxParts_WebView");
-			Object.Destroy(part);
 			Object.Destroy(scene);
 			Game.Frames(2);
 		}

@@ -69,17 +69,11 @@ public class SettingsTests
 		Game.Start();
 		StaticInfoData staticInfo = DataManager.staticInfoData;
 		GameObject screen = new GameObject("Etc");
-		// The window's web view part (not here): a web view controller with its UI root.
-		GameObject webView = new GameObject("DialogBoxParts_WebView");
-		webView.AddComponent<PrideRia.WebViewController>().TargetUIRoot = webView.AddComponent<UIRoot>();
-		Resources.assets["DialogBoxParts_WebView"] = webView;
 		try
 		{
 			using (Dialogs windows = new Dialogs())
 			{
-				GameObject body = PrideRia.AdvancedDialogManager.GetInstance().DialogBoxPrefab.BodyParent.gameObject;
-				body.AddComponent<UIPanel>();
-				body.AddComponent<UIScrollView>();
+				windows.WebView();
 				DataManager.staticInfoData = new StaticInfoData { url_top = "https://top.example/", url_rules = "https://rules.example/" };
 				screen.AddComponent<Etc>().enabled = false;
 				Etc10Agreement agreement = screen.AddComponent<Etc10Agreement>();
@@ -95,8 +89,6 @@ public class SettingsTests
 		finally
 		{
 			DataManager.staticInfoData = staticInfo;
-			Resources.assets.Remove("DialogBoxParts_WebView");
-			Object.Destroy(webView);
 			Object.Destroy(screen);
 			Game.Frames(2);
 		}

@@ -121,12 +121,7 @@ public class SongSelectTests
 				BasicMaster master = DataManager.basicInfoData.master;
 				master.m_song_difficulty_special = master.m_song_difficulty_guerrilla = master.m_song_difficulty_event = Difficulties();
 				master.m_song_event = new Dictionary<string, SpecialSongListData>();
-				master.card_growth_campaign = new Dictionary<string, GrowthCampaign>();
-				master.m_event_jack = new Dictionary<string, EventJackInfoData>();
-				master.m_event_group_fes = new Dictionary<string, EventGroupFestivalInfoData>();
-				master.m_event_tour = new Dictionary<string, EventTourInfoData>();
-				master.m_event_bingo = new Dictionary<string, EventBingoInfoData>();
-				DataManager.userData.u_story_love_episode = new Dictionary<string, Dictionary<string, Dictionary<string, LoveEpisodeListData>>>();
+				NoCampaignEventOrLoveStory(master);
 				DataManager.userData.u_song["102"] = new Dictionary<string, SongListData> { { "1", new SongListData { clear_flag = 1 } } };
 				DataManager.stageData = new StageData { stageList = new Dictionary<string, StageStatus> { { "3", new StageStatus { stageNo = 3 } } } };
 				TimeManager.virtualNowTimeSet((long)(Now - TimeManager.kEpochTime).TotalMilliseconds);
@@ -239,12 +234,7 @@ public class SongSelectTests
 				DataManager.lowFrequencyData.m_song_normal = Songs(Song(101, 1), Song(102, 2, rank: 5));
 				DataManager.lowFrequencyData.m_story_episode = new Dictionary<string, Dictionary<string, MainStoryEpisodeListData>>();
 				BasicMaster master = DataManager.basicInfoData.master;
-				master.card_growth_campaign = new Dictionary<string, GrowthCampaign>();
-				master.m_event_jack = new Dictionary<string, EventJackInfoData>();
-				master.m_event_group_fes = new Dictionary<string, EventGroupFestivalInfoData>();
-				master.m_event_tour = new Dictionary<string, EventTourInfoData>();
-				master.m_event_bingo = new Dictionary<string, EventBingoInfoData>();
-				DataManager.userData.u_story_love_episode = new Dictionary<string, Dictionary<string, Dictionary<string, LoveEpisodeListData>>>();
+				NoCampaignEventOrLoveStory(master);
 				DataManager.userData.public_id = 31;
 				DataManager.userData.u_song["101"] = Enumerable.Range(1, 3).ToDictionary(d => d.ToString(), d => new SongListData { song_id = 101, difficulty = (byte)d, clear_flag = 1, max_score = 1000 });
 				// The new marks as the title's data step builds them for a player new to the device, played songs seen; the footer.
@@ -416,6 +406,17 @@ public class SongSelectTests
 			op_date = opens ?? Now.AddYears(-1), ed_date = ends ?? Now.AddYears(1),
 			week_object = week, hour_object = hours ?? new string('1', 24),
 		};
+	}
+
+	/// <summary>No growth campaign and no event in the master, and no love story episode of the player, as the menu's marks read them.</summary>
+	static void NoCampaignEventOrLoveStory(BasicMaster master)
+	{
+		master.card_growth_campaign = new Dictionary<string, GrowthCampaign>();
+		master.m_event_jack = new Dictionary<string, EventJackInfoData>();
+		master.m_event_group_fes = new Dictionary<string, EventGroupFestivalInfoData>();
+		master.m_event_tour = new Dictionary<string, EventTourInfoData>();
+		master.m_event_bingo = new Dictionary<string, EventBingoInfoData>();
+		DataManager.userData.u_story_love_episode = new Dictionary<string, Dictionary<string, Dictionary<string, LoveEpisodeListData>>>();
 	}
 
 	static Dictionary<string, SpecialSongListData> Songs(params SpecialSongListData[] songs)
